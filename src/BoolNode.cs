@@ -1,0 +1,7 @@
+public class BoolNode : ConfigNode {
+    public bool BoolValue;
+
+    public BoolNode(bool value) {
+        BoolValue = value;
+    }
+}

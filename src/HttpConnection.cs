@@ -1,0 +1,728 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Security;
+using System.Text;
+using System.Threading;
+using Org.BouncyCastle.Crypto.Tls;
+using Org.BouncyCastle.Security;
+using SocketEx;
+
+internal sealed class HttpConnection : IDisposable
+{
+    private enum ReconnectStep : int
+    {
+        None = 0,
+        Reconnect = 1,
+        Authenticate = 2,
+        ProxyAuthenticate = 3,
+    }
+
+    private TcpClient client;
+    private Stream stream;
+    private DateTime lastProcessTime;
+
+    internal string Identifier { get; private set; }
+
+    internal AbortReason State { get; private set; }
+
+    internal HTTPRequest Request { get; private set; }
+
+    internal DateTime LastActivity { get; private set; }
+
+    internal DateTime RedirectedAt { get; private set; }
+
+    internal ConnectionConfig Proxy { get; private set; }
+
+    internal Uri CurrentUri { get; private set; }
+
+    internal bool HasProxyConfig
+    {
+        get
+        {
+            return this.Proxy != null;
+        }
+    }
+
+    internal bool IsActive
+    {
+        get
+        {
+            return this.State > AbortReason.Initial && this.State < AbortReason.Free;
+        }
+    }
+
+    internal bool IsIdle
+    {
+        get
+        {
+            return this.State == AbortReason.Initial || this.State == AbortReason.Free;
+        }
+    }
+
+    internal bool IsStale
+    {
+        get
+        {
+            return this.IsIdle && DateTime.UtcNow - this.lastProcessTime > HttpManager.ConnectionTimeout;
+        }
+    }
+
+    internal HttpConnection(string identifier)
+    {
+        this.Identifier = identifier;
+        this.State = AbortReason.Initial;
+        this.lastProcessTime = DateTime.UtcNow;
+    }
+
+    internal void ProcessRequest(HTTPRequest request)
+    {
+        if (this.State == AbortReason.Processing)
+        {
+            throw new Exception("Connection already processing a request!");
+        }
+        this.LastActivity = DateTime.MaxValue;
+        this.State = AbortReason.Processing;
+        this.Request = request;
+        new Thread(new ParameterizedThreadStart(this.ProcessThread)).Start();
+    }
+
+    internal void SetStateAndFinish(AbortReason reason)
+    {
+        this.State = reason;
+        if (this.State == AbortReason.TimedOut)
+        {
+            this.RedirectedAt = DateTime.UtcNow;
+        }
+        bool flag = this.stream != null;
+        if (flag)
+        {
+            this.stream.Dispose();
+        }
+    }
+
+    internal void ResetState()
+    {
+        bool flag = this.State == AbortReason.TimedOut;
+        if (flag)
+        {
+            this.lastProcessTime = DateTime.MinValue;
+        }
+        this.State = AbortReason.Free;
+        this.Request = null;
+    }
+
+    internal void InvokeProgressCallbacks()
+    {
+        bool flag = this.Request.FormMode != null && this.Request.IsCompleted;
+        if (flag)
+        {
+            try
+            {
+                this.Request.FormMode.Invoke(this.Request, this.Request.Attempts, this.Request.ProgressOffset);
+            }
+            catch (Exception ex)
+            {
+                HttpManager.ActiveLogger.LKBDJENNFCP("HTTPManager", "HandleProgressCallback - OnProgress", ex);
+            }
+            this.Request.IsCompleted = false;
+        }
+        bool flag2 = this.Request.Listener != null && this.Request.HasSentData;
+        if (flag2)
+        {
+            try
+            {
+                this.Request.Listener.Invoke(this.Request, this.Request.BytesSent, this.Request.TotalBytes);
+            }
+            catch (Exception ex2)
+            {
+                HttpManager.ActiveLogger.LKBDJENNFCP("HTTPManager", "HandleProgressCallback - OnUploadProgress", ex2);
+            }
+            this.Request.HasSentData = false;
+        }
+    }
+
+    internal void HandleCallback()
+    {
+        try
+        {
+            this.InvokeProgressCallbacks();
+            bool flag = this.State == AbortReason.Upgraded;
+            if (flag)
+            {
+                bool flag2 = this.Request != null && this.Request.Response != null && this.Request.Response.SwitchingProtocols;
+                if (flag2)
+                {
+                    this.Request.InvokeUpgradeCallback();
+                }
+                this.State = AbortReason.WaitForProtocolShutdown;
+            }
+            else
+            {
+                this.Request.InvokeCallback();
+            }
+        }
+        catch (Exception ex)
+        {
+            HttpManager.ActiveLogger.LKBDJENNFCP("HTTPManager", "HandleCallback", ex);
+        }
+    }
+
+    private Uri GetRedirectUri(string location)
+    {
+        Uri uri = null;
+        try
+        {
+            uri = new Uri(location);
+        }
+        catch (UriFormatException)
+        {
+            Uri baseUri = this.Request.BaseUri;
+            UriBuilder uriBuilder = new UriBuilder(baseUri.Scheme, baseUri.Host, baseUri.Port, location);
+            uri = uriBuilder.Uri;
+        }
+        return uri;
+    }
+
+    private void ProcessThread(object state)
+    {
+        bool retried = false;
+        bool tryToRedirect = false;
+        ReconnectStep action = ReconnectStep.None;
+        try
+        {
+            bool flag2 = !this.HasProxyConfig && this.Request.HasProxy;
+            if (flag2)
+            {
+                this.Proxy = this.Request.Proxy;
+            }
+            bool flag3 = this.TryLoadFromCache();
+            if (flag3)
+            {
+                return;
+            }
+            bool flag4 = this.client != null && !this.client.IsConnected();
+            if (flag4)
+            {
+                this.Close();
+            }
+            do
+            {
+                bool flag5 = action == ReconnectStep.Reconnect;
+                if (flag5)
+                {
+                    this.Close();
+                    Thread.Sleep(100);
+                }
+                this.CurrentUri = this.Request.TargetUri;
+                action = ReconnectStep.None;
+                this.Connect();
+                bool flag6 = this.State == AbortReason.AbortRequested;
+                if (flag6)
+                {
+                    throw new Exception("AbortRequested");
+                }
+                bool flag7 = !this.Request.DisableCache;
+                if (flag7)
+                {
+                    CacheConfig.OPHAACPCHGC(this.Request);
+                }
+                bool flag8 = false;
+                try
+                {
+                    this.Request.SendRequest(this.stream);
+                    flag8 = true;
+                }
+                catch (Exception ex)
+                {
+                    this.Close();
+                    bool flag9 = this.State == AbortReason.TimedOut;
+                    if (flag9)
+                    {
+                        throw new Exception("AbortRequested");
+                    }
+                    bool flag10 = !retried && !this.Request.HHKKIFLMEIG;
+                    if (flag10)
+                    {
+                        retried = true;
+                        action = ReconnectStep.Reconnect;
+                    }
+                    else
+                    {
+                        throw ex;
+                    }
+                }
+                if (flag8)
+                {
+                    bool flag11 = this.ReceiveResponse();
+                    bool flag12 = this.State == AbortReason.TimedOut;
+                    if (flag12)
+                    {
+                        throw new Exception("AbortRequested");
+                    }
+                    bool flag13 = !flag11 && !retried && !this.Request.HHKKIFLMEIG;
+                    if (flag13)
+                    {
+                        retried = true;
+                        action = ReconnectStep.Reconnect;
+                    }
+                    bool flag14 = this.Request.Response != null;
+                    if (flag14)
+                    {
+                        switch (this.Request.Response.StatusCode)
+                        {
+                            case 401:
+                                {
+                                    string firstHeaderValue = AuthenticationHandlerRegistry.FLPCBJALGNM(this.Request.Response.GetHeaderList("www-authenticate"));
+                                    bool flag15 = !string.IsNullOrEmpty(firstHeaderValue);
+                                    if (flag15)
+                                    {
+                                        AuthenticationHandler handler = AuthenticationHandlerRegistry.NGEODJDAMBK(this.Request.TargetUri);
+                                        handler.CHNINBLFPJJ(firstHeaderValue);
+                                        bool flag16 = this.Request.Authentication != null && handler.CMCFMDJFJHP(this.Request.TargetUri);
+                                        if (flag16)
+                                        {
+                                            bool flag17 = !this.Request.HasHeader("Authorization") || handler.FFFMOINDJFM;
+                                            if (flag17)
+                                            {
+                                                action = ReconnectStep.Authenticate;
+                                            }
+                                        }
+                                    }
+                                    break;
+                                }
+                            case 407:
+                                {
+                                    bool hasProxy = this.Request.HasProxy;
+                                    if (hasProxy)
+                                    {
+                                        string firstHeaderValue2 = AuthenticationHandlerRegistry.FLPCBJALGNM(this.Request.Response.GetHeaderList("proxy-authenticate"));
+                                        bool flag18 = !string.IsNullOrEmpty(firstHeaderValue2);
+                                        if (flag18)
+                                        {
+                                            AuthenticationHandler handler2 = AuthenticationHandlerRegistry.NGEODJDAMBK(this.Request.Proxy.Address);
+                                            handler2.CHNINBLFPJJ(firstHeaderValue2);
+                                            bool flag19 = this.Request.Proxy.Handler != null && handler2.CMCFMDJFJHP(this.Request.Proxy.Address);
+                                            if (flag19)
+                                            {
+                                                bool flag20 = !this.Request.HasHeader("Proxy-Authorization") || handler2.FFFMOINDJFM;
+                                                if (flag20)
+                                                {
+                                                    action = ReconnectStep.ProxyAuthenticate;
+                                                }
+                                            }
+                                        }
+                                    }
+                                    break;
+                                }
+                            case 301:
+                            case 302:
+                            case 307:
+                            case 308:
+                                {
+                                    bool flag21 = this.Request.RedirectCount >= this.Request.MaxRedirects;
+                                    if (!flag21)
+                                    {
+                                        this.Request.RedirectCount++;
+                                        string value = this.Request.Response.GetFirstHeader("location");
+                                        bool flag22 = !string.IsNullOrEmpty(value);
+                                        if (flag22)
+                                        {
+                                            Uri uri = this.GetRedirectUri(value);
+                                            bool flag23 = !this.Request.InvokeBeforeRedirect(uri);
+                                            if (flag23)
+                                            {
+                                                HttpManager.ActiveLogger.NKKFJNCPCED("HTTPConnection", "OnBeforeRedirection returned False");
+                                            }
+                                            else
+                                            {
+                                                this.Request.RemoveHeaderKey("Host");
+                                                this.Request.SetHeader("Referer", this.Request.TargetUri.ToString());
+                                                this.Request.RedirectUri = uri;
+                                                this.Request.Response = null;
+                                                tryToRedirect = (this.Request.IsRedirected = true);
+                                            }
+                                        }
+                                        else
+                                        {
+                                            throw new MissingFieldException(string.Format("Got redirect status({0}) without 'location' header!", this.Request.Response.StatusCode.ToString()));
+                                        }
+                                    }
+                                    break;
+                                }
+                        }
+                        bool useCookieJar = this.Request.UseCookieJar;
+                        if (useCookieJar)
+                        {
+                            CookieJar.StoreResponseCookies(this.Request.Response);
+                        }
+                        this.TryStoreInCache();
+                        bool flag25 = this.Request.Response == null || (!this.Request.Response.Failed && this.Request.Response.HasHeaderValue("connection", "close"));
+                        if (flag25)
+                        {
+                            this.Close();
+                        }
+                    }
+                }
+            }
+            while (action != ReconnectStep.None);
+        }
+        catch (TimeoutException ex2)
+        {
+            this.Request.Response = null;
+            this.Request.RequestException = ex2;
+            this.Request.State = RequestState.ConnectionTimedOut;
+            this.Close();
+        }
+        catch (Exception ex3)
+        {
+            bool flag26 = this.Request != null;
+            if (flag26)
+            {
+                bool useStreaming = this.Request.UseStreaming;
+                if (useStreaming)
+                {
+                    CacheConfig.BGNMBKBDPMA(this.Request.TargetUri, true);
+                }
+                this.Request.Response = null;
+                switch (this.State)
+                {
+                    case AbortReason.AbortRequested:
+                        this.Request.State = RequestState.Aborted;
+                        break;
+                    case AbortReason.TimedOut:
+                        this.Request.State = RequestState.TimedOut;
+                        break;
+                    default:
+                        this.Request.RequestException = ex3;
+                        this.Request.State = RequestState.Error;
+                        break;
+                }
+            }
+            this.Close();
+        }
+        finally
+        {
+            bool flag27 = this.Request != null;
+            if (flag27)
+            {
+                lock (HttpManager.syncRoot)
+                {
+                    bool flag29 = this.Request != null && this.Request.Response != null && this.Request.Response.SwitchingProtocols;
+                    if (flag29)
+                    {
+                        this.State = AbortReason.Upgraded;
+                    }
+                    else
+                    {
+                        this.State = tryToRedirect ? AbortReason.Redirected : ((this.client == null) ? AbortReason.Closed : AbortReason.WaitForRecycle);
+                    }
+                    bool flag30 = this.Request.State == RequestState.Processing;
+                    if (flag30)
+                    {
+                        bool flag31 = this.State == AbortReason.Closed || this.State == AbortReason.WaitForRecycle;
+                        if (flag31)
+                        {
+                            bool hasResponse = this.Request.Response != null;
+                            if (hasResponse)
+                            {
+                                this.Request.State = RequestState.Finished;
+                            }
+                            else
+                            {
+                                this.Request.State = RequestState.Error;
+                            }
+                        }
+                    }
+                    bool flag32 = this.Request.State == RequestState.ConnectionTimedOut;
+                    if (flag32)
+                    {
+                        this.State = AbortReason.Closed;
+                    }
+                    this.lastProcessTime = DateTime.UtcNow;
+                }
+                CacheConfig.HONOGGHAJKF();
+                CookieJar.SaveCookies();
+            }
+        }
+    }
+
+    private void Connect()
+    {
+        Uri uri = this.Request.HasProxy ? this.Request.Proxy.Address : this.Request.TargetUri;
+        bool flag = this.client == null;
+        if (flag)
+        {
+            this.client = new TcpClient();
+        }
+        bool flag2 = !this.client.Connected;
+        if (flag2)
+        {
+            this.client.ConnectTimeout = this.Request.ConnectTimeout;
+            this.client.Connect(uri.Host, uri.Port);
+            bool flag3 = (int)HttpManager.ActiveLogger.PEJAODMMOKP <= 1;
+            if (flag3)
+            {
+                HttpManager.ActiveLogger.NKKFJNCPCED("HTTPConnection", "Connected to " + uri.Host + ":" + uri.Port.ToString());
+            }
+        }
+        else
+        {
+            bool flag4 = (int)HttpManager.ActiveLogger.PEJAODMMOKP <= 1;
+            if (flag4)
+            {
+                HttpManager.ActiveLogger.NKKFJNCPCED("HTTPConnection", "Already connected to " + uri.Host + ":" + uri.Port.ToString());
+            }
+        }
+        lock (HttpManager.syncRoot)
+        {
+            this.LastActivity = DateTime.UtcNow;
+        }
+        bool flag6 = this.stream == null;
+        if (flag6)
+        {
+            bool flag7 = ResponseFactory.IsSecureScheme(this.Request.TargetUri);
+            bool flag8 = this.HasProxyConfig;
+            if (flag8)
+            {
+                bool flag9 = !this.Proxy.KeepAlive || (flag7 && this.Proxy.AllowRedirect);
+                if (flag9)
+                {
+                    this.stream = this.client.GetStream();
+                    BinaryWriter bw = new BinaryWriter(this.stream);
+                    bool okToSendFlag2;
+                    do
+                    {
+                        okToSendFlag2 = false;
+                        TextExtensions.WriteAsciiString(bw, string.Format("CONNECT {0}:{1} HTTP/1.1", this.Request.TargetUri.Host, this.Request.TargetUri.Port));
+                        bw.Write(HTTPRequest.CrLf);
+                        TextExtensions.WriteAsciiString(bw, "Proxy-Connection: Keep-Alive");
+                        bw.Write(HTTPRequest.CrLf);
+                        TextExtensions.WriteAsciiString(bw, "Connection: Keep-Alive");
+                        bw.Write(HTTPRequest.CrLf);
+                        TextExtensions.WriteAsciiString(bw, string.Format("Host: {0}:{1}", this.Request.TargetUri.Host, this.Request.TargetUri.Port));
+                        bw.Write(HTTPRequest.CrLf);
+                        bool flag11 = this.HasProxyConfig && this.Proxy.Handler != null;
+                        if (flag11)
+                        {
+                            switch (this.Proxy.Handler.NNFGNOKHKCG)
+                            {
+                                case AuthenticationType.Basic:
+                                    {
+                                        string value = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(this.Proxy.Handler.FPGCGIHAAJE + ":" + this.Proxy.Handler.JJCCMMBBOFA));
+                                        bw.Write(TextExtensions.StringToAsciiBytes(string.Format("Proxy-Authorization: {0}", value)));
+                                        bw.Write(HTTPRequest.CrLf);
+                                        break;
+                                    }
+                                case AuthenticationType.Unknown:
+                                case AuthenticationType.Digest:
+                                    {
+                                        AuthenticationHandler handler = AuthenticationHandlerRegistry.DPOFFAGLJIL(this.Proxy.Address);
+                                        bool flag12 = handler != null;
+                                        if (flag12)
+                                        {
+                                            string value2 = handler.DNBMNKIDBCO(this.Request, this.Proxy.Handler);
+                                            bool flag13 = !string.IsNullOrEmpty(value2);
+                                            if (flag13)
+                                            {
+                                                bw.Write(TextExtensions.StringToAsciiBytes(string.Format("Proxy-Authorization: {0}", value2)));
+                                                bw.Write(HTTPRequest.CrLf);
+                                            }
+                                        }
+                                        break;
+                                    }
+                            }
+                        }
+                        bw.Write(HTTPRequest.CrLf);
+                        bw.Flush();
+                        this.Request.FinalResponse = new HttpResponse(this.Request, this.stream, false, false);
+                        bool flag15 = !this.Request.FinalResponse.ReadStatusLine(-1, true);
+                        if (flag15)
+                        {
+                            throw new Exception("Connection to the Proxy Server failed!");
+                        }
+                        bool flag16 = (int)HttpManager.ActiveLogger.PEJAODMMOKP <= 1;
+                        if (flag16)
+                        {
+                            HttpManager.ActiveLogger.NKKFJNCPCED("HTTPConnection", string.Concat(new object[]
+                            {
+                                "Proxy returned - status code: ",
+                                this.Request.FinalResponse.StatusCode,
+                                " message: ",
+                                this.Request.FinalResponse.ReasonPhrase
+                            }));
+                        }
+                        int statusCode = this.Request.FinalResponse.StatusCode;
+                        if (statusCode == 407)
+                        {
+                            string firstHeaderValue = AuthenticationHandlerRegistry.FLPCBJALGNM(this.Request.FinalResponse.GetHeaderList("proxy-authenticate"));
+                            bool flag19 = !string.IsNullOrEmpty(firstHeaderValue);
+                            if (flag19)
+                            {
+                                AuthenticationHandler handler2 = AuthenticationHandlerRegistry.NGEODJDAMBK(this.Proxy.Address);
+                                handler2.CHNINBLFPJJ(firstHeaderValue);
+                                bool flag20 = this.Proxy.Handler != null && handler2.CMCFMDJFJHP(this.Proxy.Address);
+                                if (flag20)
+                                {
+                                    bool flag21 = !this.Request.HasHeader("Proxy-Authorization") || handler2.FFFMOINDJFM;
+                                    if (flag21)
+                                    {
+                                        okToSendFlag2 = true;
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+                            bool flag22 = !this.Request.FinalResponse.IsSuccess;
+                            if (flag22)
+                            {
+                                throw new Exception(string.Format("Proxy returned Status Code: \"{0}\", Message: \"{1}\" and Response: {2}", this.Request.FinalResponse.StatusCode, this.Request.FinalResponse.ReasonPhrase, this.Request.FinalResponse.Text));
+                            }
+                        }
+                    }
+                    while (okToSendFlag2);
+                }
+            }
+            if (flag7)
+            {
+                if (this.Request.UseCookies && this.Request.CertificateVerifier != null)
+                {
+                    TlsClientProtocol tls = new TlsClientProtocol(this.client.GetStream(), new SecureRandom());
+                    IList<string> hosts = new List<string>(1)
+                    {
+                        this.Request.TargetUri.Host
+                    };
+                    tls.Connect(new LegacyTlsClient(this.Request.TargetUri, this.Request.CertificateVerifier, (IClientCredentialsProvider)null, hosts));
+                    this.stream = tls.Stream;
+                }
+                else
+                {
+                    SslStream tmpStream = new SslStream(this.client.GetStream(), false, new RemoteCertificateValidationCallback((sender, cert, chain, errors) => this.Request.ValidateCertificateDefault(cert, chain)));
+                    bool flag16 = !tmpStream.IsAuthenticated;
+                    if (flag16)
+                    {
+                        tmpStream.AuthenticateAsClient(this.Request.TargetUri.Host);
+                    }
+                    this.stream = tmpStream;
+                }
+            }
+            else
+            {
+                this.stream = this.client.GetStream();
+            }
+        }
+    }
+
+    private bool TryLoadFromCache()
+    {
+        bool flag = this.Request.DisableCache || !CacheConfig.GGCNDHAKBGL;
+        bool result;
+        if (flag)
+        {
+            result = false;
+        }
+        else
+        {
+            try
+            {
+                bool flag2 = CacheConfig.DJGNKPPAFIL(this.Request);
+                if (flag2)
+                {
+                    this.Request.Response = CacheConfig.CHPKPKHDDMN(this.Request);
+                    bool flag3 = this.Request.Response != null;
+                    if (flag3)
+                    {
+                        return true;
+                    }
+                }
+            }
+            catch
+            {
+                CacheConfig.BGNMBKBDPMA(this.Request.TargetUri, true);
+            }
+            result = false;
+        }
+        return result;
+    }
+
+    private void TryStoreInCache()
+    {
+        bool flag = !this.Request.UseStreaming && !this.Request.DisableCache && this.Request.Response != null && CacheConfig.GGCNDHAKBGL && CacheConfig.ODALAKADGLN(this.Request.TargetUri, this.Request.Method, this.Request.Response);
+        if (flag)
+        {
+            CacheConfig.NPDCCJOPNNH(this.Request.TargetUri, this.Request.Method, this.Request.Response);
+        }
+    }
+
+    private bool ReceiveResponse()
+    {
+        CacheEntry protocol = (this.Request.ProtocolVersion == default(CacheEntry)) ? ResponseFactory.GetProtocolKind(this.Request.TargetUri) : this.Request.ProtocolVersion;
+        this.Request.Response = ResponseFactory.CreateResponse(protocol, this.Request, this.stream, this.Request.UseStreaming, false);
+        bool flag = !this.Request.Response.ReadStatusLine(-1, true);
+        bool result;
+        if (flag)
+        {
+            this.Request.Response = null;
+            result = false;
+        }
+        else
+        {
+            bool flag2 = this.Request.Response.StatusCode == 304;
+            if (flag2)
+            {
+                int contentLength;
+                using (Stream cacheStream = CacheConfig.MFIOEEGGOHA(this.Request.TargetUri, out contentLength))
+                {
+                    bool flag3 = !this.Request.Response.HasHeader("content-length");
+                    if (flag3)
+                    {
+                        this.Request.Response.Headers.Add("content-length", new List<string>(1)
+                        {
+                            contentLength.ToString()
+                        });
+                    }
+                    this.Request.Response.Uncompressed = true;
+                    this.Request.Response.ReadContentLength(cacheStream, contentLength);
+                }
+            }
+            result = true;
+        }
+        return result;
+    }
+
+    private void Close()
+    {
+        this.CurrentUri = null;
+        if (this.client != null)
+        {
+            try
+            {
+                this.client.Close();
+            }
+            catch
+            {
+            }
+            finally
+            {
+                this.stream = null;
+                this.client = null;
+            }
+        }
+    }
+
+    public void Shutdown()
+    {
+        this.Close();
+    }
+
+    public void Abort()
+    {
+        this.Close();
+    }
+
+    public void Dispose()
+    {
+        this.Close();
+    }
+}

@@ -1,0 +1,161 @@
+using System.Collections.Generic;
+
+public sealed class JsonCodec2 : JsonServiceBase
+{
+    public IDictionary<string, object> ParseObjectStrict(string json)
+    {
+        var success = false;
+        var result = JsonParser.EBFEMHMLOOO(json, ref success) as IDictionary<string, object>;
+        return success ? result : null;
+    }
+    public string SerializeValue(object value)
+    {
+        return JsonParser.EGOJEBIOEIG(value);
+    }
+    public IDictionary<string, object> ParseMap(string json)
+    {
+        var success = true;
+        var result = JsonParser.MEPPGAPNENA(json, ref success) as IDictionary<string, object>;
+        return success ? result : null;
+    }
+    public IDictionary<string, object> ParseList(string json)
+    {
+        var success = true;
+        var result = JsonParser.KJPPPMAPBEM(json, ref success) as IDictionary<string, object>;
+        return success ? result : null;
+    }
+    public IDictionary<string, object> ParseMapStrict(string json)
+    {
+        var success = false;
+        var result = JsonParser.MEPPGAPNENA(json, ref success) as IDictionary<string, object>;
+        return success ? result : null;
+    }
+    public string SerializeKey(object value)
+    {
+        return JsonParser.AKCBJKFLHLI(value);
+    }
+    public string SerializeText(object value)
+    {
+        return JsonParser.BILFAENPLNN(value);
+    }
+    public IDictionary<string, object> ParseObjectLenient(string json)
+    {
+        var success = true;
+        var result = JsonParser.EBFEMHMLOOO(json, ref success) as IDictionary<string, object>;
+        return success ? result : null;
+    }
+    public string SerializeNumber(object value)
+    {
+        return JsonParser.NFDHCINOODG(value);
+    }
+    public string SerializeBoolean(object value)
+    {
+        return JsonParser.FCDAIFDMNBF(value);
+    }
+    public IDictionary<string, object> ParseMapLenient(string json)
+    {
+        var success = true;
+        var result = JsonParser.MEPPGAPNENA(json, ref success) as IDictionary<string, object>;
+        return success ? result : null;
+    }
+    public IDictionary<string, object> ParseMapRaw(string json)
+    {
+        var success = false;
+        var result = JsonParser.MEPPGAPNENA(json, ref success) as IDictionary<string, object>;
+        return success ? result : null;
+    }
+    public string SerializeDate(object value)
+    {
+        return JsonParser.AKCBJKFLHLI(value);
+    }
+    public string SerializeGuid(object value)
+    {
+        return JsonParser.PIFADBHMBLF(value);
+    }
+    public IDictionary<string, object> ParseListLenient(string json)
+    {
+        var success = true;
+        var result = JsonParser.KJPPPMAPBEM(json, ref success) as IDictionary<string, object>;
+        return success ? result : null;
+    }
+    public string SerializeEnum(object value)
+    {
+        return JsonParser.BILFAENPLNN(value);
+    }
+    public string SerializeBytes(object value)
+    {
+        return JsonParser.MGOLKMJOJCO(value);
+    }
+    public string SerializeNull(object value)
+    {
+        return JsonParser.EGOJEBIOEIG(value);
+    }
+    public IDictionary<string, object> ParseListChecked(string json)
+    {
+        var success = true;
+        var result = JsonParser.KJPPPMAPBEM(json, ref success) as IDictionary<string, object>;
+        return success ? result : null;
+    }
+    public string SerializeList(object value)
+    {
+        return JsonParser.NFDHCINOODG(value);
+    }
+    public IDictionary<string, object> ParseMapChecked(string json)
+    {
+        var success = true;
+        var result = JsonParser.MEPPGAPNENA(json, ref success) as IDictionary<string, object>;
+        return success ? result : null;
+    }
+    public string SerializeMap(object value)
+    {
+        return JsonParser.FCDAIFDMNBF(value);
+    }
+    public string SerializeDecimal(object value)
+    {
+        return JsonParser.AKCBJKFLHLI(value);
+    }
+    public string SerializeRaw(object value)
+    {
+        return JsonParser.PIFADBHMBLF(value);
+    }
+    public IDictionary<string, object> ParseObjectNested(string json)
+    {
+        var success = true;
+        var result = JsonParser.EBFEMHMLOOO(json, ref success) as IDictionary<string, object>;
+        return success ? result : null;
+    }
+    public string SerializeFloat(object value)
+    {
+        return JsonParser.BILFAENPLNN(value);
+    }
+    public IDictionary<string, object> ParseObjectFlagged(string json)
+    {
+        var success = false;
+        var result = JsonParser.EBFEMHMLOOO(json, ref success) as IDictionary<string, object>;
+        return success ? result : null;
+    }
+    public IDictionary<string, object> ParseObjectRaw(string json)
+    {
+        var success = true;
+        var result = JsonParser.EBFEMHMLOOO(json, ref success) as IDictionary<string, object>;
+        return success ? result : null;
+    }
+    public string SerializeInteger(object value)
+    {
+        return JsonParser.AKCBJKFLHLI(value);
+    }
+    public string SerializeTimestamp(object value)
+    {
+        return JsonParser.NFDHCINOODG(value);
+    }
+    public string SerializeDouble(object value)
+    {
+        return JsonParser.IEFHEFLOHCO(value);
+    }
+    public IDictionary<string, object> ParseMapUnchecked(string json)
+    {
+        var success = false;
+        var result = JsonParser.MEPPGAPNENA(json, ref success) as IDictionary<string, object>;
+        return success ? result : null;
+    }
+}

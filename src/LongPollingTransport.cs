@@ -1,0 +1,144 @@
+using System;
+
+public sealed class LongPollingTransport : ITransport, EngineBase {
+  TimeSpan pollDelay;
+  TimeSpan pollTimeout;
+  HTTPRequest pollRequest;
+  DateTime lastPoll;
+
+  public override void OnAbort() {
+    HttpManager.Cookies.LJAKLFAJAII(this);
+    if(pollRequest != null) {
+      pollRequest.Abort();
+      pollRequest = null;
+    }
+  }
+  protected override void OnStop() {
+    HttpManager.Cookies.LJAKLFAJAII(this);
+  }
+  protected override void OnStart() {
+    lastPoll = DateTime.UtcNow;
+    HttpManager.Cookies.CHDOJIMMAAB(this);
+  }
+  public override bool IsKeepAliveEnabled {
+    get {
+      return false;
+    }
+  }
+  public LongPollingTransport(ConnectionOptions connection) : base("longPolling", connection) {
+    lastPoll = DateTime.MinValue;
+    pollTimeout = connection.DFBJOOIBBLI.LJGGFGMIMPC + TimeSpan.FromSeconds(10);
+  }
+  public override void OpenConnection() {
+    HttpManager.ActiveLogger.NKKFJNCPCED("Transport - "+FMLOBMFDAIL, "Sending Open Request");
+    if(CCEGKAMHKHK != ConnectionState3.Reconnecting) {
+      CCEGKAMHKHK = ConnectionState3.Connecting;
+    }
+    ConnectionMode mode = CCEGKAMHKHK == ConnectionState3.Reconnecting?ConnectionMode.Reconnect:ConnectionMode.Connect;
+    HTTPRequest request = new HTTPRequest(ConnectionContext.GNOKLJJGDOH(mode, this), RequestFlags.Get, true, true, OnConnectFinished);
+    ConnectionContext.CDEOEOIBDAC(request, mode);
+    request.SubmitRequest();
+  }
+  void OnConnectFinished(HTTPRequest request, HttpResponse response) {
+    string reason = string.Empty;
+    switch (request.State) {
+      case RequestState.Finished:
+        if (response.IsSuccess) {
+          HttpManager.ActiveLogger.NKKFJNCPCED("Transport - "+FMLOBMFDAIL, "Connect - Request Finished Successfully! "+response.Text);
+          IIFDBINHNFE();
+          ConnectionResult message = IConnectionOwner.NNLEDCNPJDA(ConnectionContext.IELNOFALIPG, response.Text);
+          if (message != null) {
+            ConnectionContext.APLKOJNPOEE(message);
+            RetryHint hint = message as RetryHint;
+            if (hint != null) {
+              if (hint.HBICMCACLFB.HasValue) {
+                pollDelay = hint.HBICMCACLFB.Value;
+              }
+            }
+          }
+        } else {
+          reason = string.Format("Connect - Request Finished Successfully, but the server sent an error. Status Code: {0}-{1} Message: {2}", response.StatusCode, response.ReasonPhrase, response.Text);
+        }
+      break;
+      case RequestState.Error:
+        reason = "Connect - Request Finished with Error! "+
+(request.RequestException != null? request.RequestException.Message+"\n"+request.RequestException.StackTrace : "No Exception");
+      break;
+      case RequestState.Aborted:
+        reason = "Connect - Request Aborted!";
+      break;
+      case RequestState.ConnectionTimedOut:
+        reason = "Connect - Connection Timed Out!";
+      break;
+      case RequestState.TimedOut:
+        reason = "Connect - Processing the request Timed Out!";
+      break;
+    }
+    if (!string.IsNullOrEmpty(reason)) {
+      ConnectionContext.JNMEGFKLGAK(reason);
+    }
+  }
+
+  public override TransportType CurrentKind {
+    get {
+      return TransportType.LongPoll;
+    }
+  }
+  void EngineBase.LBCOOGPJBAN(TimeSpan elapsed) {
+    ConnectionState3 state = CCEGKAMHKHK;
+    switch(state) {
+      case ConnectionState3.Started:
+        if(pollRequest == null && DateTime.UtcNow >= lastPoll+pollDelay+ConnectionContext.DFBJOOIBBLI.KPPDEDFAFCB) {
+          Poll();
+        }
+      break;
+    }
+  }
+  void Poll() {
+    pollRequest = new HTTPRequest(ConnectionContext.GNOKLJJGDOH(ConnectionMode.Poll, this), RequestFlags.Get, true, true, OnPollFinished);
+    ConnectionContext.CDEOEOIBDAC(pollRequest, ConnectionMode.Poll);
+    pollRequest.Timeout = pollTimeout;
+    pollRequest.SubmitRequest();
+  }
+  void OnPollFinished(HTTPRequest request, HttpResponse response) {
+    if (request.State == RequestState.Aborted) {
+      HttpManager.ActiveLogger.LOIFMJFDCJN("Transport - "+FMLOBMFDAIL, "Poll - Request Aborted!");
+      return;
+    }
+    pollRequest = null;
+    string reason = string.Empty;
+    switch (request.State) {
+      case RequestState.Finished:
+        if (response.IsSuccess) {
+          HttpManager.ActiveLogger.NKKFJNCPCED("Transport - "+FMLOBMFDAIL, "Poll - Request Finished Successfully! "+response.Text);
+          ConnectionResult message = IConnectionOwner.NNLEDCNPJDA(ConnectionContext.IELNOFALIPG, response.Text);
+          if (message != null) {
+            ConnectionContext.APLKOJNPOEE(message);
+            RetryHint hint = message as RetryHint;
+            if (hint != null) {
+              if (hint.HBICMCACLFB.HasValue) {
+                pollDelay = hint.HBICMCACLFB.Value;
+              }
+            }
+            lastPoll = DateTime.UtcNow;
+          }
+        } else {
+          reason = string.Format("Poll - Request Finished Successfully, but the server sent an error. Status Code: {0}-{1} Message: {2}", response.StatusCode, response.ReasonPhrase, response.Text);
+        }
+      break;
+      case RequestState.Error:
+        reason = "Poll - Request Finished with Error! "+
+(request.RequestException != null? request.RequestException.Message+"\n"+request.RequestException.StackTrace : "No Exception");
+      break;
+      case RequestState.ConnectionTimedOut:
+        reason = "Poll - Connection Timed Out!";
+      break;
+      case RequestState.TimedOut:
+        reason = "Poll - Processing the request Timed Out!";
+      break;
+    }
+    if (!string.IsNullOrEmpty(reason)) {
+      ConnectionContext.JNMEGFKLGAK(reason);
+    }
+  }
+}

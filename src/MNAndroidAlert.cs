@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MNAndroidAlert : MonoBehaviour {
+
+	private string _title = string.Empty;
+
+	private string _message = string.Empty;
+
+	public Action<string> OnComplete = delegate(string obj) {};
+
+	private IEnumerable<string> _buttons;
+
+	public static MNAndroidAlert Create(string title, string message, IEnumerable<string> buttons) {
+		MNAndroidAlert dialog = new GameObject("AndroidPopUp").AddComponent<MNAndroidAlert>();
+		dialog._title = title;
+		dialog._message = message;
+		dialog._buttons = buttons;
+		return dialog;
+	}
+
+	public void onPopUpCallBack(string result) {
+		OnComplete(result);
+		Destroy(base.gameObject);
+	}
+
+	public void Show() {
+		StringBuilder messageBuilder = new StringBuilder();
+		IEnumerator<string> enumeratorButtons = _buttons.GetEnumerator();
+		if (enumeratorButtons.MoveNext()) {
+			messageBuilder.Append(enumeratorButtons.Current);
+		}
+		while (enumeratorButtons.MoveNext()) {
+			messageBuilder.Append("|");
+			messageBuilder.Append(enumeratorButtons.Current);
+		}
+		AndroidNativeDialogBridge.JOLCLKDCLIC(_title, _message, messageBuilder.ToString(), MNP_PlatformSettings.Instance.AndroidDialogTheme);
+	}
+}

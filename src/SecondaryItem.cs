@@ -1,0 +1,7 @@
+public sealed class SecondaryItem : ChannelBase
+{
+    public SecondaryItem(EventPayload payload)
+    : base(payload)
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class StringNode : ConfigNode {
+    public string StringValue;
+
+    public StringNode(string value) {
+        StringValue = value;
+    }
+}

@@ -1,0 +1,7 @@
+public sealed class TertiaryItem : ChannelBase
+{
+    public TertiaryItem(EventPayload payload)
+    : base(payload)
+    {
+    }
+}
