@@ -1,0 +1,42 @@
+using System;
+
+/// <summary>
+/// The game's log front: forwards to Unity's Debug. The scrambled names are the same calls under the names the
+/// callers use.
+/// </summary>
+public static class Logger
+{
+	public static void Log(object message, UnityEngine.Object context = null)
+	{
+		UnityEngine.Debug.Log(message, context);
+	}
+
+	public static void LogWarning(object message, UnityEngine.Object context = null)
+	{
+		UnityEngine.Debug.LogWarning(message, context);
+	}
+
+	public static void LogError(object message, UnityEngine.Object context = null)
+	{
+		UnityEngine.Debug.LogError(message, context);
+	}
+
+	public static void LogException(Exception exception, UnityEngine.Object context = null)
+	{
+		UnityEngine.Debug.LogException(exception, context);
+	}
+
+	public static void Warning(object message) => LogWarning(message);
+
+	public static void Error(object message) => LogError(message);
+
+	public static void LogUnitySocialMessage(string message) => Log(message);
+
+	public static void JNPMHLFMKNB(object message, UnityEngine.Object context = null) => Log(message, context);
+
+	public static void GBGJLHAHOIA(object message, UnityEngine.Object context = null) => LogWarning(message, context);
+
+	public static void FLMOEGKOMGE(object message, UnityEngine.Object context = null) => LogError(message, context);
+
+	public static void EFABJBGJPFF(Exception exception, UnityEngine.Object context = null) => LogException(exception, context);
+}

@@ -1,0 +1,100 @@
+// Stand-in for UnityEngine.Application and UnityEngine.Debug: settable paths and platform, OpenURL recorded and printed,
+// log output printed and raised through logMessageReceived (guarded against re-entry).
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public enum LogType { Error, Assert, Warning, Log, Exception }
+
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
+		LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, WSAPlayerX86 = 18, WSAPlayerX64 = 19, WSAPlayerARM = 20,
+		PS4 = 25, XboxOne = 27, tvOS = 31, Switch = 32
+	}
+
+	public static class Application
+	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		static bool dispatching;
+		static string dataFolder = Path.Combine(Path.GetTempPath(), "unity-player", "data");
+
+		public static event LogCallback logMessageReceived;
+
+		public static readonly List<string> OpenedUrls = new List<string>();
+
+		public static string persistentDataPath
+		{
+			get { Directory.CreateDirectory(dataFolder); return dataFolder; }
+			set { dataFolder = value; PlayerPrefs.Reload(); }
+		}
+		public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
+		public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
+		public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), "unity-player", "cache");
+		public static bool isEditor => false;
+		public static bool isPlaying => true;
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+		public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
+		public static int targetFrameRate { get; set; } = -1;
+		public static string version { get; set; } = "1.0";
+		public static string identifier { get; set; } = "com.example.game";
+		public static string productName { get; set; } = "Game";
+		public static bool QuitRequested { get; private set; }
+
+		public static void OpenURL(string url)
+		{
+			OpenedUrls.Add(url);
+			Console.WriteLine("OpenURL: " + url);
+		}
+
+		public static void Quit()
+		{
+			if (QuitRequested) return;
+			QuitRequested = true;
+			EngineHost.Broadcast("OnApplicationQuit", null);
+			PlayerPrefs.Save();
+		}
+
+		internal static void Reset()
+		{
+			QuitRequested = false;
+			OpenedUrls.Clear();
+			logMessageReceived = null;
+		}
+
+		internal static void Raise(string condition, string stackTrace, LogType type)
+		{
+			if (dispatching) return;
+			dispatching = true;
+			try { logMessageReceived?.Invoke(condition, stackTrace, type); }
+			finally { dispatching = false; }
+		}
+	}
+
+	public static class Debug
+	{
+		public static bool isDebugBuild { get; set; } = true;
+
+		public static void Log(object message) => Write(LogType.Log, message);
+		public static void Log(object message, Object context) => Write(LogType.Log, message);
+		public static void LogWarning(object message) => Write(LogType.Warning, message);
+		public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
+		public static void LogError(object message) => Write(LogType.Error, message);
+		public static void LogError(object message, Object context) => Write(LogType.Error, message);
+		public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
+		public static void LogException(Exception exception, Object context) => LogException(exception);
+		public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
+		public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
+		public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
+
+		static void Write(LogType type, object message, string stackTrace = null)
+		{
+			string text = message?.ToString() ?? "Null";
+			Console.WriteLine(type == LogType.Log ? text : type + ": " + text);
+			Application.Raise(text, stackTrace ?? "", type);
+		}
+	}
+}

@@ -1,0 +1,49 @@
+// Stand-in for the things a coroutine may yield: Coroutine, WaitForSeconds, WaitForSecondsRealtime,
+// CustomYieldInstruction and AsyncOperation.
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class YieldInstruction { }
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal Coroutine() { }
+		internal bool done;
+	}
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+
+	public abstract class CustomYieldInstruction : IEnumerator
+	{
+		public abstract bool keepWaiting { get; }
+		public object Current => null;
+		public bool MoveNext() => keepWaiting;
+		public void Reset() { }
+	}
+
+	public class WaitForSecondsRealtime : CustomYieldInstruction
+	{
+		readonly float until;
+		public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
+		public override bool keepWaiting => Time.realtimeSinceStartup < until;
+	}
+
+	public class AsyncOperation : YieldInstruction
+	{
+		public bool isDone { get; internal set; }
+		public virtual float progress => isDone ? 1f : 0f;
+		public bool allowSceneActivation { get; set; } = true;
+		public event Action<AsyncOperation> completed;
+		internal void Complete()
+		{
+			isDone = true;
+			completed?.Invoke(this);
+		}
+	}
+}

@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Tests share the engine's static state, so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Program.Tests
+{
+	/// <summary>Base of the tests: a fresh engine and a fresh data folder for each test.</summary>
+	public abstract class EngineTest : IDisposable
+	{
+		protected readonly string DataDir = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
+
+		protected EngineTest()
+		{
+			EngineHost.Reset();
+			Application.persistentDataPath = DataDir;
+		}
+
+		public virtual void Dispose()
+		{
+			EngineHost.Reset();
+			try { Directory.Delete(DataDir, true); } catch (IOException) { }
+		}
+
+		/// <summary>Runs the player in this process with the arguments and returns what it printed.</summary>
+		protected static string RunPlayer(params string[] args)
+		{
+			TextWriter stdout = Console.Out;
+			TextReader stdin = Console.In;
+			var output = new StringWriter();
+			Console.SetOut(output);
+			Console.SetIn(new StringReader(""));
+			try { Assert.Equal(0, Player.Main(args)); }
+			finally { Console.SetOut(stdout); Console.SetIn(stdin); }
+			return output.ToString();
+		}
+	}
+}
