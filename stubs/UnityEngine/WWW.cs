@@ -1,0 +1,9 @@
+// Stand-in for UnityEngine.WWW (partial: the download side lives beside it).
+namespace UnityEngine
+{
+	public partial class WWW
+	{
+		/// <summary>URL-escapes text: space becomes '+', other reserved characters %XX.</summary>
+		public static string EscapeURL(string s) => System.Net.WebUtility.UrlEncode(s);
+	}
+}
