@@ -105,4 +105,19 @@ public class CoroutineManager : MonoBehaviour {
 
 		StopCoroutine (coroutine);
 	}
+
+	public static CoroutineManager GetInstanceTimeout() { return Instance; }
+	public static CoroutineManager GetInstanceStream() { return Instance; }
+	public static CoroutineManager GetInstanceNewline() { return Instance; }
+	public static CoroutineManager GetInstanceState() { return Instance; }
+	public static CoroutineManager GetInstanceSpaced() { return Instance; }
+	public static CoroutineManager GetInstanceProduct() { return Instance; }
+	public static CoroutineManager GetInstanceFormat() { return Instance; }
+
+	public IEnumerator StartTrackedB(IEnumerator coroutine) { return StartRoutine (coroutine); }
+	public IEnumerator StartTrackedC(IEnumerator coroutine) { return StartRoutine (coroutine); }
+	public IEnumerator StartTrackedD(IEnumerator coroutine) { return StartRoutine (coroutine); }
+	public IEnumerator StartTrackedE(IEnumerator coroutine) { return StartRoutine (coroutine); }
+	public IEnumerator StartTrackedF(IEnumerator coroutine) { return StartRoutine (coroutine); }
+	public IEnumerator StartTrackedCoroutine(IEnumerator coroutine) { return StartRoutine (coroutine); }
 }

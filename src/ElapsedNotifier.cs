@@ -723,4 +723,8 @@ public sealed class ElapsedNotifier
 			}
 		}
 	}
+
+	public void CHDOJIMMAAB(EngineBase engine) => Subscribe(engine);
+
+	public void LJAKLFAJAII(EngineBase engine) => Unsubscribe(engine);
 }

@@ -232,7 +232,7 @@ public class FileHelper
 
         try
         {
-            fileStream = fileInfo.Open(FileMode.Open, (FileAccess)0, FileShare.None);
+            fileStream = fileInfo.Open(FileMode.Open, FileAccess.ReadWrite, FileShare.None);
         }
         catch (FileNotFoundException)
         {
@@ -282,7 +282,7 @@ public class FileHelper
 
         try
         {
-            fileStream = fileInfo.Open((FileMode)0, (FileAccess)0, FileShare.Read);
+            fileStream = fileInfo.Open(FileMode.Open, FileAccess.ReadWrite, FileShare.Read);
         }
         catch (FileNotFoundException)
         {
@@ -307,7 +307,7 @@ public class FileHelper
 
         try
         {
-            fileStream = fileInfo.Open(FileMode.Truncate, (FileAccess)0, FileShare.Read);
+            fileStream = fileInfo.Open(FileMode.Truncate, FileAccess.ReadWrite, FileShare.Read);
         }
         catch (FileNotFoundException)
         {
