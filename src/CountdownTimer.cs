@@ -107,9 +107,9 @@ using System.Timers;
 
     private void OnElapsed(object sender, ElapsedEventArgs e)
     {
-      repeating = false;
+      if (!repeating)
+        timer.Stop();
       onTimeout();
-      timer.Dispose();
     }
 
     public CountdownTimer(CountdownTimer.TimeoutCallback callback, float interval, bool startNow)

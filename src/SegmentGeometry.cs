@@ -16,7 +16,7 @@ public class SegmentGeometry {
     private static float Abs(float value) {
         return value < 0f ? -value : value;
     }
-    public static bool SegmentIntersectionCollinear(UnityEngine.Vector2 firstStart, UnityEngine.Vector2 firstEnd, UnityEngine.Vector2 secondStart, UnityEngine.Vector2 secondEnd, UnityEngine.Vector2 intersection) {
+    public static bool SegmentIntersectionCollinear(UnityEngine.Vector2 firstStart, UnityEngine.Vector2 firstEnd, UnityEngine.Vector2 secondStart, UnityEngine.Vector2 secondEnd, ref UnityEngine.Vector2 intersection) {
         if (firstStart.x == firstEnd.x && firstStart.y == firstEnd.y || secondStart.x == secondEnd.x && secondStart.y == secondEnd.y) {
             return false;
         }
@@ -108,7 +108,7 @@ public class SegmentGeometry {
         UnityEngine.Vector2 pointB2 = endB;
         float radiusSum = radiusA + radiusB;
         if (radiusSum == 0f) {
-            if (SegmentIntersectionCollinear(pointB1, pointB2, pointA1, pointA2, hitOnA)) {
+            if (SegmentIntersectionCollinear(pointB1, pointB2, pointA1, pointA2, ref hitOnA)) {
                 hitOnB = hitOnA;
                 return true;
             }

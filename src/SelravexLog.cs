@@ -44,7 +44,7 @@ public class SelravexLog : MonoBehaviour
 
 	private static void HandleProgressCallback(string logString, string output_0, LogType type)
 	{
-		if (!m_outputToUnityDebug)
+		if (!m_outputToUnityDebug || !m_enableLog)
 		{
 			return;
 		}

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -36,6 +38,51 @@ namespace Program.Tests.Utilities
 			Assert.False(LogMessageFilter.MatchesUrlPatternC("http://127.0.0.1:8000/"));
 			Assert.False(LogMessageFilter.MatchesUrlPatternC("https://api.gamestudio.example/p?a=1"));
 			Assert.False(LogMessageFilter.MatchesUrlPatternC("http://api.gamestudio.example/p"));
+		}
+
+		[Fact]
+		public void FileLogWritesFilteredAndCapturedLinesEverySecondAndStopsCleanly()
+		{
+			string dir = Path.Combine(DataDir, "logs");
+			SelravexLog.Init(dir, "t", true, false, true, SelravexLog.LogLevel.Warning);
+			SelravexLog.Log("dropped");
+			SelravexLog.Warning("hello");
+			Debug.LogError("captured");
+			string file = Path.Combine(dir, "t.nekkilog");
+			Assert.Equal("", File.ReadAllText(file));
+			EngineHost.Run(11, 0.1f);
+			Assert.Matches(new Regex(@"^\[Warning\] \[\d\d:\d\d:\d\d\] hello\n\[Error\] \[\d\d:\d\d:\d\d\] captured\n$"), File.ReadAllText(file));
+
+			SelravexLog.Stop();
+			var console = new StringWriter();
+			TextWriter stdout = Console.Out;
+			Console.SetOut(console);
+			try { Debug.Log("after stop"); }
+			finally { Console.SetOut(stdout); }
+			Assert.Equal("after stop" + Environment.NewLine, console.ToString());
+		}
+
+		[Fact]
+		public void SendMeLogOpensAMailtoUrlWithTheEscapedLog()
+		{
+			SendMeLog.Init("a@b.c");
+			Debug.Log("x y");
+			SendMeLog.Stop();
+			Debug.Log("not sent");
+			string url = Assert.Single(Application.OpenedUrls);
+			Assert.StartsWith("mailto:a@b.c?subject=Log%20from%20%5BPC%3Aplayer%3ADesktop%5D%200123", url);
+			Assert.EndsWith("&body=%5BLog%5D%20x%20y%0A", url);
+		}
+
+		[Fact]
+		public void LogControllerTracksTheLoggingFlag()
+		{
+			var controller = new LogController();
+			Assert.False(controller.IsLogging);
+			controller.IsLogging = true;
+			Assert.True(controller.IsLogging);
+			controller.IsLogging = false;
+			Assert.False(controller.IsLogging);
 		}
 	}
 }
