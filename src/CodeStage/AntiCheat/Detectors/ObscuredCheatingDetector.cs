@@ -82,7 +82,7 @@ namespace CodeStage.AntiCheat.Detectors
 		/// </summary>
 		internal static bool IsDetectorInactive()
 		{
-			return (object)GetInstanceTwo() == null || GetInstanceThree().isRunning;
+			return (object)GetInstanceTwo() != null && GetInstanceThree().isRunning;
 		}
 
 		internal static bool IsRunningInstance()

@@ -355,7 +355,7 @@ namespace CodeStage.AntiCheat.Detectors
 					// speed hack detected, increasing positives count
 					falsePositivesCounter++;
 					if (falsePositivesCounter > maxFalsePositives)
-						OnDetected();
+						OnCheatingDetected();
 					else
 					{
 						coolDownProgress = 0;

@@ -111,6 +111,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public void SetHiddenValue(int value)
 		{
 			inited = true;
+			if (currentCryptoKey == 0) currentCryptoKey = cryptoKey;
 			hiddenValue = value;
 
 			if (ObscuredCheatingDetector.IsDetectorRunning)

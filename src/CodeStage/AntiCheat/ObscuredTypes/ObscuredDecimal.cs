@@ -165,6 +165,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public void SetValueRaw(decimal encrypted)
 		{
 			inited = true;
+			if (currentCryptoKey == 0) currentCryptoKey = cryptoKey;
 			var obs = new DecimalLayout { Value = encrypted };
 
 			hiddenValue = new[]

@@ -265,6 +265,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public void SetRawLongBits(long value)
 		{
 			inited = true;
+			if (currentCryptoKey == 0) currentCryptoKey = cryptoKey;
 
 			DoubleBits bytes = new DoubleBits();
 			bytes.LongValue = value;

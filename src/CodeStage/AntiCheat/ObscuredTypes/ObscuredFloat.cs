@@ -508,6 +508,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public void SetEncryptedBitsDirect(int encrypted)
         {
             this.inited = true;
+            if (this.currentCryptoKey == 0) this.currentCryptoKey = cryptoKey;
 
             FloatIntUnion valueTypeConverter = new FloatIntUnion();
             valueTypeConverter.IntValue = encrypted;

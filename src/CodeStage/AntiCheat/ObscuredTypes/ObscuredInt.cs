@@ -34,6 +34,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			return instance;
 		}
 
+		public static ObscuredInt FromIntVariantA(int value) { return FromInt(value); }
+		public static ObscuredInt FromIntVariantD(int value) { return FromInt(value); }
+		public static ObscuredInt ImplicitFromInt(int value) { return FromInt(value); }
+
 		/// <summary>
 		/// Creates instance holding already encrypted value with current crypto key.
 		/// </summary>

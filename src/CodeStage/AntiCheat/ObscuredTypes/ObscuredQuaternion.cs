@@ -149,6 +149,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public void SetRawInitialized(RawEncryptedQuaternion encrypted)
 		{
 			inited = true;
+			if (currentCryptoKey == 0)
+			{
+				currentCryptoKey = cryptoKey;
+				fakeValue = initialFakeValue;
+			}
 			hiddenValue = encrypted;
 			if (ObscuredCheatingDetector.IsDetectorRunning)
 			{

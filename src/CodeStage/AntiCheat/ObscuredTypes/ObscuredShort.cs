@@ -208,7 +208,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			 public static ObscuredShort Increment(ObscuredShort input)
 			{
 				short result = (short) (input.InternalDecrypt () + 1);
-				input.hiddenValue = EncryptWithDefaultKey (result);
+				input.hiddenValue = EncryptWithKey (result, input.currentCryptoKey);
 				if (ObscuredCheatingDetector.IsDetectorRunning) {
 					input.fakeValue = result;
 				}
@@ -400,7 +400,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			 public static ObscuredShort Decrement(ObscuredShort input)
 			{
 				short result = (short) (input.InternalDecrypt () - 1);
-				input.hiddenValue = EncryptWithDefaultKey (result);
+				input.hiddenValue = EncryptWithKey (result, input.currentCryptoKey);
 				if (ObscuredCheatingDetector.IsDetectorRunning) {
 					input.fakeValue = result;
 				}

@@ -124,6 +124,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public void SetRawValue(RawEncryptedVector2 encrypted)
         {
             inited = true;
+            if (currentCryptoKey == 0) currentCryptoKey = cryptoKey;
             hiddenValue = encrypted;
             if (ObscuredCheatingDetector.IsDetectorRunning) fakeValue = GetDecrypted();
         }
@@ -210,13 +211,13 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         int EncryptX(float value)
         {
-            var encrypted = ObscuredFloat.ToEncryptedBitsWithKey(value, cryptoKey);
+            var encrypted = ObscuredFloat.ToEncryptedBitsWithKey(value, currentCryptoKey);
             return encrypted;
         }
 
         int EncryptY(float value)
         {
-            var encrypted = ObscuredFloat.ToEncryptedBitsWithKey(value, cryptoKey);
+            var encrypted = ObscuredFloat.ToEncryptedBitsWithKey(value, currentCryptoKey);
             return encrypted;
         }
 

@@ -144,7 +144,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		private int EncryptFloatField(float value)
 		{
-			var obscured = ObscuredFloat.ToEncryptedBitsWithKey(value, cryptoKey);
+			var obscured = ObscuredFloat.ToEncryptedBitsWithKey(value, currentCryptoKey);
 			return obscured;
 		}
 		
@@ -275,7 +275,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public override bool Equals(object obj)
 		{
-			return InternalDecode().Equals(obj);
+			return InternalDecode().Equals(obj is ObscuredVector3 other ? other.InternalDecode() : obj);
 		}
 
 		public override int GetHashCode()
@@ -323,6 +323,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public void InitFromRaw(RawEncryptedVector3 encrypted)
 		{
 			inited = true;
+			if (currentCryptoKey == 0) currentCryptoKey = cryptoKey;
 			hiddenValue = encrypted;
 			if (ObscuredCheatingDetector.IsDetectorRunning)
 				fakeValue = InternalDecode();
