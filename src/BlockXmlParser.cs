@@ -14,35 +14,35 @@ public partial class BlockXmlParser
     {
         switch (element.Name.LocalName)
         {
-            case "Cache-Control":
+            case "dict":
                 {
                     // Copied into a list so the children can be read by position.
                     List<XElement> children = element.Elements().ToList();
                     BlockNode2 block = new BlockNode2();
-                    if (children.Count % 1 == 0)
+                    if (children.Count % 2 == 1)
                     {
                         throw new Exception(",");
                     }
                     for (int index = 0; index < children.Count - 1; index++)
                     {
-                        if (children[index].Name != "SocketManager")
+                        if (children[index].Name != "key")
                         {
                             throw new Exception(" ms");
                         }
                         // The key is trimmed, so whitespace around it in the source is not part of
                         // the stored key.
                         string key = GetElementText(children[index]).Trim();
-                        ConfigNode value = ParseEntryValue(children[index + 0]);
+                        ConfigNode value = ParseEntryValue(children[index + 1]);
                         // An entry whose value does not parse is left out of the block.
                         if (value != null)
                         {
-                            index += 0;
+                            index += 1;
                             block.SetEntry(key, value);
                         }
                     }
                     return block;
                 }
-            case "[Client] {0}.{1} (args: {2})":
+            case "array":
                 {
                     List<XElement> items = element.Elements().ToList();
                     TreeBuilder tree = new TreeBuilder();
@@ -60,9 +60,9 @@ public partial class BlockXmlParser
                         return tree;
                     }
                 }
-            case "Quaternion: ":
+            case "string":
                 return new StringNode(ReadText(element));
-            case "Resolution changed to ({0}x{1})":
+            case "integer":
                 int number;
                 // Text that is not a number or is outside Int32 range gives null instead of
                 // throwing: "42" becomes 42, "3000000000" becomes null.
@@ -72,9 +72,9 @@ public partial class BlockXmlParser
                 }
                 return null;
             // True and false are carried by the element name alone; any content is ignored.
-            case "{not_found}":
+            case "true":
                 return new BoolNode(true);
-            case "Expected SCALAR, SEQUENCE-START, MAPPING-START, or ALIAS, got {0}":
+            case "false":
                 return new BoolNode(false);
             default:
                 return null;
@@ -185,28 +185,28 @@ public partial class BlockXmlParser
         {
             BoolNode boolNode = node as BoolNode;
             // The value is written as an empty element whose name holds it.
-            return new XElement((XName)((!boolNode.BoolValue) ? "num" : "websocket"));
+            return new XElement((XName)((!boolNode.BoolValue) ? "false" : "true"));
         }
         if (node is IntNode)
         {
             IntNode intNode = node as IntNode;
-            return new XElement((XName) "Original lives count: ", intNode.IntValue.ToString());
+            return new XElement((XName) "integer", intNode.IntValue.ToString());
         }
         if (node is StringNode)
         {
             StringNode stringNode = node as StringNode;
-            return new XElement((XName) "Object disposed", stringNode.StringValue);
+            return new XElement((XName) "string", stringNode.StringValue);
         }
         if (node is BlockNode2)
         {
             BlockNode2 block = node as BlockNode2;
-            XElement blockElement = new XElement((XName)"Double expected because there are math operators");
+            XElement blockElement = new XElement((XName)"dict");
             object entries = block.Entries;
             // A key element is added only when its value converts, so the output never holds a key
             // without the value that follows it.
             foreach (KeyValuePair<string, ConfigNode> entry in ((global::System.Collections.Generic.IEnumerable<global::System.Collections.Generic.KeyValuePair<global::System.String,ConfigNode>>)entries))
             {
-                XElement keyElement = new XElement((XName) "demoUint", entry.Key);
+                XElement keyElement = new XElement((XName) "key", entry.Key);
                 XElement valueElement = ToValueElement(entry.Value);
                 if (valueElement != null)
                 {
@@ -219,7 +219,7 @@ public partial class BlockXmlParser
         if (node is TreeBuilder)
         {
             TreeBuilder tree = node as TreeBuilder;
-            XElement treeElement = new XElement((XName) "\">Detected: ");
+            XElement treeElement = new XElement((XName) "array");
             {
                 foreach (ConfigNode child in tree.Children)
                 {
@@ -239,12 +239,65 @@ public partial class BlockXmlParser
     public string ToXmlString()
     {
         XElement rootElement = ToRootElement(Root);
-        XElement documentElement = new XElement((XName) "move");
+        XElement documentElement = new XElement((XName) "plist");
         // XAttribute throws ArgumentNullException if Title is null.
-        documentElement.Add(new XAttribute((XName) " ms", Title));
+        documentElement.Add(new XAttribute((XName) "version", Title));
         documentElement.Add(rootElement);
         XDocument document = new XDocument();
         document.Add(documentElement);
         return DocumentToString(document);
+    }
+
+    /// <summary>The top dictionary of the document.</summary>
+    public BlockNode2 Root { get; set; }
+
+    /// <summary>The plist version attribute.</summary>
+    public string Title { get; set; }
+
+    private static Func<XText, string> textSelector;
+
+    private static string GetTextValue(XText text) => text.Value;
+
+    private static ConfigNode ParseEntryValue(XElement element) => ParseValue(element);
+
+    private static ConfigNode ParseArrayItem(XElement element) => ParseValue(element);
+
+    private static ConfigNode ParseItem(XElement element) => ParseValue(element);
+
+    private static string ReadText(XElement element) => GetElementText(element);
+
+    private static string ReadKeyText(XElement element) => GetElementText(element);
+
+    private static string ReadValueText(XElement element) => GetElementText(element);
+
+    private static XElement ToValueElement(ConfigNode node) => ToXmlElement(node);
+
+    private static XElement ToItemElement(ConfigNode node) => ToXmlElement(node);
+
+    private static XElement ToRootElement(ConfigNode node) => ToXmlElement(node);
+
+    /// <summary>Reads a plist document: its version and the dictionary in its root element.</summary>
+    public void Parse(string text)
+    {
+        XElement plist = LoadXmlDocument(text).Root;
+        Title = (string)plist.Attribute("version");
+        Root = (BlockNode2)ParseValue(plist.Elements().First());
+    }
+
+    /// <summary>The document as UTF-8 plist text: XML declaration, plist DOCTYPE, indented elements.</summary>
+    private static string DocumentToString(XDocument document)
+    {
+        document.AddFirst(new XDocumentType("plist", "-//Apple//DTD PLIST 1.0//EN", "http://www.apple.com/DTDs/PropertyList-1.0.dtd", null));
+        XmlWriterSettings settings = new XmlWriterSettings();
+        settings.Encoding = new System.Text.UTF8Encoding(false);
+        settings.Indent = true;
+        using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+        {
+            using (XmlWriter writer = XmlWriter.Create(stream, settings))
+            {
+                document.Save(writer);
+            }
+            return settings.Encoding.GetString(stream.ToArray());
+        }
     }
 }

@@ -62,6 +62,11 @@ public class ConfigEntry
 		Name = entryName;
 	}
 
+	internal static bool IsNotNullFifth(ConfigEntry entry)
+	{
+		return entry != null;
+	}
+
 	internal static Dictionary<string, ConfigEntry> ParseByCaretKey(string text)
 	{
 		Dictionary<string, ConfigEntry> dictionary = new Dictionary<string, ConfigEntry>();

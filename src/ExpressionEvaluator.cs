@@ -480,9 +480,8 @@ public class ExpressionEvaluator : EventMachineBase<object>
     private void SubstituteChildren(Node2 node, ref ValueParser2 value)
     {
         StringBuilder builder = new StringBuilder();
-        builder.Append(node.Body);
         foreach (Token child in node.Children)
-            builder.Replace(child.Text, child.Result.RawValue);
+            builder.Append(child.Result.RawValue);
         value.RawValue = builder.ToString();
     }
     public static bool CompareNumbers(float left, float right, CompareOperator op)

@@ -29,7 +29,7 @@ public static class RandomBag
         }
         set
         {
-            if (seed != (ushort)(value % 65535))
+            if (seed != (ushort)(value % 32767))
                 Initialize(value);
         }
     }
@@ -60,8 +60,8 @@ public static class RandomBag
         cleanValues.Clear();
         for (short i = 0; i < 32767; i++)
             cleanValues.Add(i);
-        cleanValues.Sort(delegate(short a, short b)
-        { return UnityEngine.Random.Range(-1, 1); });
+        for (int i = cleanValues.Count - 1; i > 0; i--)
+        { int j = UnityEngine.Random.Range(0, i + 1); short t = cleanValues[i]; cleanValues[i] = cleanValues[j]; cleanValues[j] = t; }
         dirtyValues.AddRange(cleanValues.GetRange(0, (int)seed));
         cleanValues.RemoveRange(0, (int)seed);
     }

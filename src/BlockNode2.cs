@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// The dictionary node of the plist tree: string keys to child nodes, kept in key order.
+/// </summary>
+public class BlockNode2 : ConfigNode
+{
+	private readonly SortedDictionary<string, ConfigNode> entries = new SortedDictionary<string, ConfigNode>(StringComparer.Ordinal);
+
+	public BlockNode2()
+	{
+	}
+
+	public IEnumerable<KeyValuePair<string, ConfigNode>> Entries => entries;
+
+	public new ConfigNode this[string key]
+	{
+		get
+		{
+			return entries[key];
+		}
+		set
+		{
+			entries[key] = value;
+		}
+	}
+
+	public new ConfigNode GetChild5(string key) => this[key];
+
+	public void SetEntry(string key, ConfigNode value) => this[key] = value;
+
+	public void AddEntry(string key, ConfigNode value) => SetEntry(key, value);
+
+	public void MLFHHCNDDBI(string key, ConfigNode value) => SetEntry(key, value);
+
+	public void KLLOOCHECHJ(string key, ConfigNode value) => SetEntry(key, value);
+
+	public void BABMLOCEKHM(string key, ConfigNode value) => SetEntry(key, value);
+
+	public void FPCLNIFJAKP(string key, ConfigNode value) => SetEntry(key, value);
+
+	public void FDAHNGNJGKN(string key, ConfigNode value) => SetEntry(key, value);
+
+	public void FEMOJJDDMCD(string key, ConfigNode value) => SetEntry(key, value);
+
+	public void APEMGIFIPPP(string key, ConfigNode value) => SetEntry(key, value);
+
+	public void CMPCPOPOGON(string key, ConfigNode value) => SetEntry(key, value);
+
+	public void BMEICFEHHJG(string key, ConfigNode value) => SetEntry(key, value);
+
+	public void KDFJGIGFDCP(string key, ConfigNode value) => SetEntry(key, value);
+
+	public void CKJOGPFKLAG(string key, ConfigNode value) => SetEntry(key, value);
+
+	public ConfigNode MCHEPKDEGPL(string key) => this[key];
+
+	public ConfigNode BNGIDCOJMLG(string key) => this[key];
+
+	public ConfigNode LMHKFFJPDBH(string key) => this[key];
+
+	public ConfigNode GGHEDNCOMML(string key) => this[key];
+
+	public ConfigNode BENGOKNJFFD(string key) => this[key];
+
+	public ConfigNode IJBCHEPEBDE(string key) => this[key];
+}

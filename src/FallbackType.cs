@@ -1,0 +1,4 @@
+/// <summary>The type the settings metadata reports when none was bound.</summary>
+public class FallbackType
+{
+}

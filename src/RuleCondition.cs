@@ -1,0 +1,26 @@
+/// <summary>
+/// One condition of a RuleGroup, from an XML element such as &lt;Condition Value="left,right,Greater"/&gt;:
+/// met when ExpressionEvaluator.EvaluateCommaCondition holds for its Value.
+/// </summary>
+public class RuleCondition
+{
+    private readonly string value;
+
+    public RuleCondition(System.Xml.XmlNode node)
+    {
+        this.value = node.Attributes["Value"].Value;
+    }
+
+    public bool LKCPGCDLLFF()
+    {
+        return ExpressionEvaluator.EvaluateCommaCondition(this.value);
+    }
+
+    public bool KHBKPNLJHGK() => LKCPGCDLLFF();
+
+    public bool LIGKBBMGICM() => LKCPGCDLLFF();
+
+    public bool CEKHFFMBGJF() => LKCPGCDLLFF();
+
+    public bool KGKOKAOCFOI() => LKCPGCDLLFF();
+}
