@@ -2,6 +2,8 @@ using System.Collections.Generic;
 
 public sealed class JsonCodec2 : JsonServiceBase
 {
+    public IDictionary<string, object> Decode(string json) { return ParseMap(json); }
+    public string Encode(object value) { return SerializeValue(value); }
     public IDictionary<string, object> ParseObjectStrict(string json)
     {
         var success = false;

@@ -1,6 +1,10 @@
 using System.Collections.Generic;
 public sealed class JsonService : JsonServiceBase
 {
+	public IDictionary<string, object> Decode(string json) { return ReadJsonObject(json); }
+
+	public string Encode(object value) { return SerializeJsonValue(value); }
+
 	public IDictionary<string, object> ReadJsonObject(string json)
 	{
 		JsonStringSource source = new JsonStringSource(json);

@@ -3,6 +3,10 @@ using System.Collections.Generic;
 
 public sealed class ObjectListCodec : ICodec
 {
+    public List<object> Decode(string json) { return Deserialize1(json); }
+
+    public string Encode(List<object> list) { return Serialize1(list); }
+
     public List<object> Deserialize1(string json)
     {
         JsonStringSource source = new JsonStringSource(json);
