@@ -156,6 +156,19 @@ public class AsyncWebRequest
         Start(UnityWebRequest.Get(url));
     }
 
+    // Other names RequestFactory calls the same members by.
+    public void AddSucceededHandler(Action<AsyncWebRequest> handler) => Succeeded += handler;
+    public void AddSucceededHandlerAlt(Action<AsyncWebRequest> handler) => Succeeded += handler;
+    public void AddFailedHandler(Action<AsyncWebRequest> handler) => Failed += handler;
+    public void AddFailedHandlerAlt(Action<AsyncWebRequest> handler) => Failed += handler;
+    public void AddFailedHandlerTwo(Action<AsyncWebRequest> handler) => Failed += handler;
+    public void AddFailedHandlerThree(Action<AsyncWebRequest> handler) => Failed += handler;
+    public void AddProgressHandler(Action<AsyncWebRequest> handler) => Progressed += handler;
+    public void AddProgressHandlerAlt(Action<AsyncWebRequest> handler) => Progressed += handler;
+    public void SetUserDataAlt(object data) => SetUserData(data);
+    public void StartGetAlt(string url, bool checkCertificate) => StartGet(url, checkCertificate);
+    public void StartGetUncached(string url, bool checkCertificate) => StartGet(url, checkCertificate);
+
     public virtual void StartPost(string url, string postData, bool checkCertificate)
     {
         this.checkCertificate = checkCertificate;
@@ -223,6 +236,7 @@ public class AsyncWebRequest
         }
         else
         {
+            downloadHandler.Cancel(); // lets go of a file being written before the error path deletes it
             ReportRequestError();
         }
 

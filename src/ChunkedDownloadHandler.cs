@@ -38,6 +38,14 @@ public class ChunkedDownloadHandler : DownloadHandlerScript
 		isPaused = true;
 	}
 
+	/// <summary>Stops taking data: ReceiveData refuses what still comes.</summary>
+	public virtual void Cancel()
+	{
+		isPaused = true;
+	}
+
+	public void CompleteDownload4() => CompleteDownload();
+
 	public bool IsDone
 	{
 		get

@@ -215,6 +215,7 @@ namespace UnityEngine
 					Debug.LogException(e);
 					break;
 				}
+				if (r.handle.done) return; // stopped from inside itself
 				if (!moved)
 				{
 					r.stack.Pop();
