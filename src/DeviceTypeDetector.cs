@@ -31,7 +31,7 @@ public class DeviceTypeDetector
 			int j = 0;
 			while (j < 4)
 			{
-				result[j, i] = float.Parse(array[(int)num]);
+				result[j, i] = float.Parse(array[(int)num], CultureInfo.InvariantCulture);
 				num += 1;
 				j++;
 			}
@@ -47,7 +47,7 @@ public class DeviceTypeDetector
 		{
 			separator
 		});
-		Vector3 result = new Vector3(float.Parse(array[0]), float.Parse(array[1]), float.Parse(array[2]));
+		Vector3 result = new Vector3(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture), float.Parse(array[2], CultureInfo.InvariantCulture));
 		return result;
 	}
 
@@ -118,7 +118,7 @@ public class DeviceTypeDetector
 			int j = 0;
 			while (j < 4)
 			{
-				result[i, j] = float.Parse(array[(int)num]);
+				result[i, j] = float.Parse(array[(int)num], CultureInfo.InvariantCulture);
 				num += 1;
 				j++;
 			}
@@ -223,7 +223,7 @@ public class DeviceTypeDetector
 		{
 			separator
 		});
-		Vector2 result = new Vector2(float.Parse(array[0]), float.Parse(array[1]));
+		Vector2 result = new Vector2(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture));
 		return result;
 	}
 
@@ -251,7 +251,7 @@ public class DeviceTypeDetector
 		{
 			separator
 		});
-		Vector2 result = new Vector2(float.Parse(array[0]), float.Parse(array[1]));
+		Vector2 result = new Vector2(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture));
 		return result;
 	}
 
@@ -262,7 +262,7 @@ public class DeviceTypeDetector
 		{
 			separator
 		});
-		Vector4 result = new Vector4(float.Parse(array[0]), float.Parse(array[1]), float.Parse(array[2]), float.Parse(array[3]));
+		Vector4 result = new Vector4(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture), float.Parse(array[2], CultureInfo.InvariantCulture), float.Parse(array[3], CultureInfo.InvariantCulture));
 		return result;
 	}
 
@@ -328,6 +328,7 @@ public class DeviceTypeDetector
 		if (num < 800f)
 		{
 			DeviceTypeDetector.category = DeviceTypeDetector.DeviceCategory.PHONE;
+			return;
 		}
 		if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
 		{

@@ -30,20 +30,10 @@ public class SocialActionBridge : CommandBase {
 
 	public void InitSocialByText(string value) {
 
-		if (!_wrapper.Initialized) {
-			Logger.LogUnitySocialMessage("you must call Social.Init(..) method first");
-			return;
-		}
-
 		_wrapper.Init(value);
 	}
 
 	public void InitSocialByNumber(int value) {
-
-		if (!_wrapper.Initialized) {
-			Logger.LogUnitySocialMessage("you must call Social.Init(..) method first");
-			return;
-		}
 
 		_wrapper.Init(value.ToString());
 	}

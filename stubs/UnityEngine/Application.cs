@@ -34,8 +34,8 @@ namespace UnityEngine
 		public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
 		public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
 		public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), "unity-player", "cache");
-		public static bool isEditor => false;
-		public static bool isPlaying => true;
+		public static bool isEditor { get; set; }
+		public static bool isPlaying { get; set; } = true;
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
 		public static int targetFrameRate { get; set; } = -1;
@@ -61,6 +61,8 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			QuitRequested = false;
+			isEditor = false;
+			isPlaying = true;
 			OpenedUrls.Clear();
 			logMessageReceived = null;
 		}

@@ -20,6 +20,8 @@ namespace Selravex.Social {
 			EnsureInstance();
 			if (textures.ContainsKey(entry.Name)) {
 				callback.Invoke(entry.Name, textures[entry.Name]);
+			} else if (pending.ContainsKey(entry.Name)) {
+				pending[entry.Name].Callback += callback;
 			} else {
 				pending.Add(entry.Name, new PendingRequest {
 					Request = entry, Callback = callback

@@ -1,0 +1,3 @@
+/// <summary>The common type of the command bridges (SocialActionBridge).</summary>
+public interface CommandBase {
+}

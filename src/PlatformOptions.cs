@@ -1,0 +1,3 @@
+/// <summary>Options handed to a platform service (StubPlatformService).</summary>
+public class PlatformOptions {
+}

@@ -1,0 +1,3 @@
+/// <summary>Settings handed to a platform service (StubPlatformService).</summary>
+public class PlatformSettings {
+}
