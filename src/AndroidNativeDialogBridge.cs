@@ -29,6 +29,12 @@ AndroidNativeDialogBridge
 	}
 	
 	public static void 
+	JOLCLKDCLIC(string title, string message, string buttons, LogSeverity theme)
+	{
+		CallNative("ShowDialog", new object[] { title, message, buttons, (int)theme });
+	}
+	
+	public static void 
 	OpenAppRatingPage(string url)
 	{
 		CallNative("OpenAppRatingPage", new object[] { url });

@@ -23,6 +23,10 @@ public class MNAndroidAlert : MonoBehaviour {
 		return dialog;
 	}
 
+	public static MNAndroidAlert CreateDetectedAlert(string title, string message, IEnumerable<string> buttons) => Create(title, message, buttons);
+	public static MNAndroidAlert CreateInvalidIndexAlert(string title, string message, IEnumerable<string> buttons) => Create(title, message, buttons);
+	public static MNAndroidAlert CreateNotSupportedAlert(string title, string message, IEnumerable<string> buttons) => Create(title, message, buttons);
+
 	public void onPopUpCallBack(string result) {
 		OnComplete(result);
 		Destroy(base.gameObject);
@@ -40,4 +44,12 @@ public class MNAndroidAlert : MonoBehaviour {
 		}
 		AndroidNativeDialogBridge.JOLCLKDCLIC(_title, _message, messageBuilder.ToString(), MNP_PlatformSettings.Instance.AndroidDialogTheme);
 	}
+
+	public void ShowDictAlert() => Show();
+	public void ShowConnectErrorAlert() => Show();
+	public void ShowCertificateAlert() => Show();
+	public void ShowWhereAlert() => Show();
+	public void ShowPurchaseFailedAlert() => Show();
+	public void ShowByeAlert() => Show();
+	public void ShowUserRoleAlert() => Show();
 }

@@ -381,6 +381,7 @@ namespace UnityEngine
 			LevelLoadTime = 0f;
 			lastRealStep = -1;
 			Application.Reset();
+			NativeCalls.All.Clear();
 			SceneManagement.SceneManager.Reset();
 		}
 	}
