@@ -5,6 +5,11 @@ public sealed class ArrayResolverHandler : IArrayHandler
 {
     private static readonly GenericMethodInvoker invoker;
 
+    static ArrayResolverHandler()
+    {
+        invoker = new GenericMethodInvoker(() => AFLMEJOACNJ<object>(null, null, null));
+    }
+
     private static TItem[] AFLMEJOACNJ<TItem>(ValueReader reader, Type type, Func<ValueReader, Type, object> resolver)
     {
         List<TItem> items = new List<TItem>();

@@ -6,6 +6,11 @@ public sealed class DictionaryPopulator : IArrayHandler
 	private readonly ObjectCreator objectCreator;
 	private static readonly GenericMethodInvoker genericInvoker;
 
+	static DictionaryPopulator()
+	{
+		genericInvoker = new GenericMethodInvoker(() => PopulateDictionary<object, object>(null, null, null, null));
+	}
+
 	public DictionaryPopulator(ObjectCreator creator)
 	{
 		this.objectCreator = creator;
