@@ -109,6 +109,11 @@ internal sealed class EventTable
         table.Clear();
     }
 
+    public void ClearHandlers()
+    {
+        ClearListeners();
+    }
+
     private bool ShouldDecodePayload(string eventName)
     {
         List<Listener> listeners;

@@ -105,4 +105,45 @@ public class FormContent
     {
         AddPlainTextPart(fieldName, value, Encoding.UTF8);
     }
+
+    public List<EncodedMessage> NDOIMJKDHEJ { get { return Parts; } set { Parts = value; } }
+
+    protected bool BOCLMBMFBDI { get { return HasBody; } set { HasBody = value; } }
+
+    /// <summary>Sets the request's headers for this form (its Content-Type).</summary>
+    public virtual void LogContentTypeHeader(HTTPRequest request)
+    {
+        VisitMultipartContentType(request);
+    }
+
+    /// <summary>The encoded body of the form.</summary>
+    public virtual byte[] ReadBytes()
+    {
+        return SerializeMultipartFormData();
+    }
+
+    public virtual void VisitMultipartContentType(HTTPRequest request)
+    {
+    }
+
+    public virtual byte[] SerializeMultipartFormData()
+    {
+        return null;
+    }
+
+    public virtual void VisitBackObscuredTypes(HTTPRequest request)
+    {
+    }
+
+    public virtual void WritePart(HTTPRequest request)
+    {
+    }
+
+    public virtual void SerializeFooter(HTTPRequest request)
+    {
+    }
+
+    public virtual void ResolveBoundary(HTTPRequest request)
+    {
+    }
 }

@@ -267,6 +267,302 @@ public sealed class HTTPRequest : IEnumerator<HTTPRequest>
         }
     }
     
+    /// <summary>When set, a failed request is not sent again, and a bad status line throws (the same flag).</summary>
+    public bool DisableRetry { get; set; }
+
+    internal bool HHKKIFLMEIG { get { return DisableRetry; } set { DisableRetry = value; } }
+
+    internal bool ThrowOnError { get { return DisableRetry; } }
+
+    public Uri CurrentUri { get { return TargetUri; } }
+
+    public ConnectionConfig ProxySettings { get { return Proxy; } set { Proxy = value; } }
+
+    public void SetDisableCache(bool value)
+    {
+        DisableCache = value;
+    }
+
+    public void SetDisableCacheChecked(bool value)
+    {
+        DisableCache = value;
+    }
+
+    #region Headers and form
+
+    public void AddHeader(string name, string value)
+    {
+        if (Headers == null)
+            Headers = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
+
+        List<string> values;
+        if (!Headers.TryGetValue(name, out values))
+            Headers.Add(name, values = new List<string>(1));
+
+        values.Add(value);
+    }
+
+    public void SetHeader(string name, string value)
+    {
+        RemoveHeaderKey(name);
+        AddHeader(name, value);
+    }
+
+    public bool HasHeader(string name)
+    {
+        return Headers != null && Headers.ContainsKey(name);
+    }
+
+    public bool RemoveHeaderKey(string name)
+    {
+        return Headers != null && Headers.Remove(name);
+    }
+
+    public void AddField(string fieldName, string value)
+    {
+        if (formFields == null)
+            formFields = new FormContent();
+        formFields.AddPlainTextPart(fieldName, value);
+    }
+
+    public void AddBinaryData(string fieldName, byte[] content, string fileName, string mimeType)
+    {
+        if (formFields == null)
+            formFields = new FormContent();
+        formFields.AddFilePart(fieldName, content, fileName, mimeType);
+    }
+
+    /// <summary>Chooses how the form fields are sent: multipart when asked, or when they hold binary data or long values.</summary>
+    internal void EnsureUnityForm()
+    {
+        if (formFields == null || formFields.IsEmpty)
+            return;
+
+        bool multipart = FormUsage == FormUsage.Multipart || (FormUsage == FormUsage.Automatic && (formFields.IsSealed || formFields.IsLarge));
+        if (formImpl == null || (formImpl is PacketSerializer) != multipart)
+            formImpl = multipart ? (FormContent)new PacketSerializer() : new UrlEncodedFormContent();
+        formImpl.CloneFrom(formFields);
+    }
+
+    #endregion
+
+    #region Sending
+
+    /// <summary>True when the connection reaches the target through a CONNECT tunnel of the proxy.</summary>
+    private bool IsTunnelled
+    {
+        get { return HasProxy && (!Proxy.KeepAlive || (ResponseFactory.IsSecureScheme(TargetUri) && Proxy.AllowRedirect)); }
+    }
+
+    private string GetAuthorization(Notice credentials, Uri uri)
+    {
+        if (credentials.Kind == AuthenticationType.Basic)
+            return "Basic " + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(credentials.Title + ":" + credentials.Detail));
+
+        AuthenticationHandler handler = AuthenticationHandlerRegistry.DPOFFAGLJIL(uri);
+        return handler != null ? handler.DNBMNKIDBCO(this, credentials) : null;
+    }
+
+    /// <summary>Writes the whole request (request line, headers, body) to the stream.</summary>
+    internal void SendRequest(Stream stream)
+    {
+        bool absoluteForm = HasProxy && Proxy.UseCache && !IsTunnelled;
+        string target = absoluteForm ? TargetUri.GetLeftPart(UriPartial.Query) : TargetUri.GetComponents(UriComponents.PathAndQuery, UriFormat.UriEscaped);
+
+        if (!HasHeader("Host"))
+            SetHeader("Host", TargetUri.Authority);
+        if (!HasHeader("Accept-Encoding"))
+            SetHeader("Accept-Encoding", "gzip, identity");
+        if (!HasHeader("Connection"))
+            SetHeader("Connection", IsKeepAlive ? "Keep-Alive" : "Close");
+        if (!HasHeader("User-Agent"))
+            SetHeader("User-Agent", "UnityPlayer");
+
+        if (Authentication != null && !HasHeader("Authorization"))
+        {
+            string value = GetAuthorization(Authentication, TargetUri);
+            if (!string.IsNullOrEmpty(value))
+                SetHeader("Authorization", value);
+        }
+
+        if (HasProxy && !IsTunnelled && Proxy.Handler != null && !HasHeader("Proxy-Authorization"))
+        {
+            string value = GetAuthorization(Proxy.Handler, Proxy.Address);
+            if (!string.IsNullOrEmpty(value))
+                SetHeader("Proxy-Authorization", value);
+        }
+
+        if (UseCookieJar)
+        {
+            List<Cookie> jar = CookieJar.GetCookies(TargetUri);
+            List<Cookie> all = jar == null ? new List<Cookie>() : new List<Cookie>(jar);
+            if (cookies != null)
+                all.AddRange(cookies);
+            if (all.Count > 0)
+            {
+                System.Text.StringBuilder sb = new System.Text.StringBuilder();
+                for (int i = 0; i < all.Count; ++i)
+                {
+                    if (i > 0)
+                        sb.Append("; ");
+                    sb.Append(all[i].ToString());
+                    all[i].LastAccess = DateTime.UtcNow;
+                }
+                SetHeader("Cookie", sb.ToString());
+            }
+        }
+
+        byte[] body = RawBody;
+        if (body == null && UploadStream == null && formImpl != null)
+        {
+            formImpl.LogContentTypeHeader(this);
+            body = formImpl.ReadBytes();
+        }
+
+        long uploadLength = UploadStream != null ? UploadLength : -1;
+        if (body != null)
+            SetHeader("Content-Length", body.Length.ToString());
+        else if (UploadStream != null)
+        {
+            if (uploadLength == -1)
+                SetHeader("Transfer-Encoding", "chunked");
+            else
+                SetHeader("Content-Length", uploadLength.ToString());
+        }
+
+        using (MemoryStream head = new MemoryStream())
+        {
+            head.WriteLine(string.Format("{0} {1} HTTP/1.1", Method.ToString().ToUpper(), target));
+            foreach (KeyValuePair<string, List<string>> header in Headers)
+                foreach (string value in header.Value)
+                    head.WriteLine(header.Key + ": " + value);
+            head.WriteNewLine();
+            stream.Write(head.GetBuffer(), 0, (int)head.Length);
+        }
+
+        if (body != null)
+        {
+            TotalBytes = body.Length;
+            stream.Write(body, 0, body.Length);
+            BytesSent = body.Length;
+            HasSentData = true;
+        }
+        else if (UploadStream != null)
+        {
+            TotalBytes = uploadLength;
+            BytesSent = 0;
+            byte[] buffer = new byte[Math.Max(StreamFragmentSize, DefaultBufferSize)];
+            int count;
+            while ((count = UploadStream.Read(buffer, 0, buffer.Length)) > 0)
+            {
+                if (uploadLength == -1)
+                {
+                    byte[] size = TextExtensions.StringToAsciiBytes(count.ToString("X"));
+                    stream.Write(size, 0, size.Length);
+                    stream.Write(CrLf, 0, CrLf.Length);
+                }
+                stream.Write(buffer, 0, count);
+                if (uploadLength == -1)
+                    stream.Write(CrLf, 0, CrLf.Length);
+                stream.Flush();
+
+                BytesSent += count;
+                HasSentData = true;
+            }
+
+            if (uploadLength == -1)
+            {
+                byte[] end = TextExtensions.StringToAsciiBytes("0\r\n\r\n");
+                stream.Write(end, 0, end.Length);
+            }
+
+            if (DisposeUploadStream)
+            {
+                UploadStream.Dispose();
+                UploadStream = null;
+            }
+        }
+
+        stream.Flush();
+    }
+
+    /// <summary>Sends the request through HttpManager.</summary>
+    public HTTPRequest SubmitRequest()
+    {
+        return HttpManager.SendRequest(this);
+    }
+
+    public HTTPRequest Dispatch()
+    {
+        return HttpManager.SendRequest(this);
+    }
+
+    /// <summary>Aborts the request: a queued one ends at once, one in flight when its connection closes.</summary>
+    public void Abort()
+    {
+        lock (HttpManager.syncRoot)
+        {
+            if (State >= RequestState.Finished)
+                return;
+
+            HttpConnection connection = HttpManager.GetConnectionOfRequest(this);
+            if (connection == null)
+            {
+                HttpManager.RemoveQueuedRequest(this);
+                State = RequestState.Aborted;
+                InvokeCallback();
+            }
+            else
+            {
+                if (Response != null)
+                    Response.Abort();
+                connection.SetStateAndFinish(AbortReason.AbortRequested);
+            }
+        }
+    }
+
+    internal void InvokeCallback()
+    {
+        if (Callback != null)
+            Callback(this, Response);
+    }
+
+    internal void InvokeUpgradeCallback()
+    {
+        if (UpgradeCallback != null)
+            UpgradeCallback(this, Response);
+    }
+
+    internal void ForwardFinish()
+    {
+        if (UseStreaming && Response != null)
+            Response.Dispose();
+    }
+
+    #endregion
+
+    #region IEnumerator
+
+    public HTTPRequest Current { get { return this; } }
+
+    object IEnumerator.Current { get { return this; } }
+
+    public bool MoveNext()
+    {
+        return State < RequestState.Finished;
+    }
+
+    public void Reset()
+    {
+        throw new NotImplementedException();
+    }
+
+    public void Dispose()
+    {
+    }
+
+    #endregion
+
     #region Callbacks
 
     public event Func<HTTPRequest, X509Certificate, X509Chain, bool> CertificateValidator;
@@ -492,4 +788,9 @@ public sealed class HTTPRequest : IEnumerator<HTTPRequest>
     }
 
     public CGBLBHKIBFGPlaceholderGuard GetProxyGuard;
+}
+
+/// <summary>Type of the GetProxyGuard field; it holds nothing.</summary>
+public sealed class CGBLBHKIBFGPlaceholderGuard
+{
 }

@@ -173,7 +173,10 @@ internal sealed class HttpConnection : IDisposable
         Uri uri = null;
         try
         {
-            uri = new Uri(location);
+            // "/path" would read as a file URI on some platforms: only an absolute location is taken as it is
+            uri = new Uri(location, UriKind.RelativeOrAbsolute);
+            if (!uri.IsAbsoluteUri)
+                throw new UriFormatException();
         }
         catch (UriFormatException)
         {

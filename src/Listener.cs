@@ -61,4 +61,8 @@ private set {
 listeners = value;
 }
 }
+public bool IsOnce { get { return RemoveOnInvoke; } }
+public bool IsAsync { get { return Persistent; } }
+public List < Handler2 > Handlers { get { return Listeners; } }
+public void Invoke(Socket socket, Packet packet, params object[] args) { DispatchParams(socket, packet, args); }
 }

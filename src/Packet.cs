@@ -371,4 +371,12 @@ public sealed class Packet {
         Textual = 0,
         Binary = 1,
     }
+
+    internal void AddBinaryData(byte[] data, bool copyFull) { AddBinaryAttachment(data, copyFull); }
+
+    public bool IsComplete() { return HasAllAttachments; }
+
+    public PacketType GetSocketPacketType() { return PacketType; }
+
+    internal byte[] ToBinaryPacket() { return ToTextualPacket(); }
 }

@@ -154,4 +154,28 @@ internal sealed partial class PollingTransport : Transport
 	{
 		this.counter = protocol;
 	}
+
+	private void ProcessPacket2(Packet packet) { this.ProcessMessage(packet); }
+
+	private void ParsePayload(HttpResponse response) { this.ParsePollBody(response); }
+
+	private void OnRejoinRequestFinished(HTTPRequest request, HttpResponse response) { this.OnPollStateChanged(request, response); }
+
+	private void OnPollRequestStateChanged(HTTPRequest request, HttpResponse response) { this.OnPollStateChanged(request, response); }
+
+	private void OnWebSocketRequestStateChanged(HTTPRequest request, HttpResponse response) { this.OnPollStateChanged(request, response); }
+
+	TransportState Transport.State { get { return this.State2; } }
+
+	bool Transport.IsRequestInProgress { get { return this.IsPolling; } }
+
+	void Transport.Open() { this.ReopenPolling(); }
+
+	void Transport.Poll() { this.StartPolling2(); }
+
+	void Transport.Send(Packet packet) { this.SendSinglePacket(packet); }
+
+	void Transport.Send(List<Packet> packets) { this.SendPacketsPolling(packets); }
+
+	void Transport.Close() { this.Close2(); }
 }

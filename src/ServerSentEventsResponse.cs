@@ -4,6 +4,9 @@
 /// </summary>
 internal sealed class ServerSentEventsResponse : HttpResponse, IFrameDispatcher {
     public bool IsComplete { get; private set; }
+    public bool IsClosed => IsComplete;
+    public event System.Action<ServerSentEventsResponse, KeyValueItem> OnMessage { add { MessageReceived += value; } remove { MessageReceived -= value; } }
+    internal void StartReceive() => StartEventSourceReader();
     public System.Action<ServerSentEventsResponse, KeyValueItem> MessageReceived;
     public System.Action<ServerSentEventsResponse> OnClosed;
     private System.Threading.Thread receiverThread;

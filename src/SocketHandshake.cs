@@ -233,6 +233,18 @@ public sealed class SocketHandshake
             this.OnFailed = null;
         }
     }
+    public string KKCEBAEIEPB { get { return SessionId; } }
+
+    public string Sid { get { return SessionId; } }
+
+    public string GetSid() { return SessionId; }
+
+    public string GetSessionId() { return SessionId; }
+
+    public string GetId() { return SessionId; }
+
+    public int GetProtocolVersion() { return SocketManager.ProtocolVersion; }
+
 	public TimeSpan PingInterval
     {
         get

@@ -143,6 +143,8 @@ public sealed class SocketManager: EngineBase, IManagerHost {
 
 	public ICodec Parser { get; set; }
 
+	public ICodec Encoder { get { return Parser; } }
+
 	public Socket GetNamespace(string nsp) {
 		if (string.IsNullOrEmpty(nsp)) {
 			throw new ArgumentNullException("Namespace parameter is null or empty!");

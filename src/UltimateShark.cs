@@ -77,6 +77,8 @@ public class WebSocketFrame : FrameBase
 		}
 	}
 
+	public virtual FrameOpcode GetDefaultOpcode() => Opcode;
+
 	public WebSocketFrame(byte[] data, ulong offset, ulong length, bool isFinal)
 	{
 		Data = data;

@@ -86,9 +86,12 @@ namespace UnityEngine
 		public virtual int height { get; set; }
 	}
 
+	public enum TextureFormat { ARGB32 = 5 }
+
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 
 		public byte[] RawBytes { get; private set; }
 

@@ -1,0 +1,17 @@
+// Runs the stand-in servers alone: `dotnet run --project stubs/Servers`, until Enter.
+using System;
+
+namespace Servers
+{
+	public static class Program
+	{
+		public static void Main()
+		{
+			using TestServers servers = TestServers.Start();
+			Console.WriteLine("http:  " + servers.Http);
+			Console.WriteLine("https: " + servers.Https);
+			Console.WriteLine("proxy: " + servers.Proxy.Uri);
+			Console.ReadLine();
+		}
+	}
+}
