@@ -1,9 +1,24 @@
 using YamlDotNet.Core;
 
 /// <summary>
+/// An event that closes the level a start event opened.
+/// </summary>
+public abstract class EndEvent : ParsingEvent
+{
+	protected EndEvent(Mark start, Mark end) : base(start, end)
+	{
+	}
+
+	public override int Depth
+	{
+		get { return -1; }
+	}
+}
+
+/// <summary>
 /// The end of a sequence.
 /// </summary>
-public class FlushRecord : ParsingEvent
+public class FlushRecord : EndEvent
 {
 	public FlushRecord(Mark start, Mark end) : base(start, end)
 	{
@@ -11,11 +26,6 @@ public class FlushRecord : ParsingEvent
 
 	public FlushRecord() : this(Mark.Empty, Mark.Empty)
 	{
-	}
-
-	public override int Depth
-	{
-		get { return -1; }
 	}
 
 	internal override ParsingEventType NodeType
@@ -32,7 +42,7 @@ public class FlushRecord : ParsingEvent
 /// <summary>
 /// The end of a mapping.
 /// </summary>
-public class DictionaryEnd : ParsingEvent
+public class DictionaryEnd : EndEvent
 {
 	public DictionaryEnd(Mark start, Mark end) : base(start, end)
 	{
@@ -42,14 +52,29 @@ public class DictionaryEnd : ParsingEvent
 	{
 	}
 
-	public override int Depth
+	internal override ParsingEventType NodeType
 	{
-		get { return -1; }
+		get { return ParsingEventType.MappingEnd; }
+	}
+
+	public override void Accept(IParsingEventVisitor visitor)
+	{
+		visitor.Visit(this);
+	}
+}
+
+/// <summary>
+/// The end of the event stream.
+/// </summary>
+public class StreamEndEvent : EndEvent
+{
+	public StreamEndEvent(Mark start, Mark end) : base(start, end)
+	{
 	}
 
 	internal override ParsingEventType NodeType
 	{
-		get { return ParsingEventType.MappingEnd; }
+		get { return ParsingEventType.StreamEnd; }
 	}
 
 	public override void Accept(IParsingEventVisitor visitor)
@@ -75,31 +100,6 @@ public class StreamStartEvent : ParsingEvent
 	internal override ParsingEventType NodeType
 	{
 		get { return ParsingEventType.StreamStart; }
-	}
-
-	public override void Accept(IParsingEventVisitor visitor)
-	{
-		visitor.Visit(this);
-	}
-}
-
-/// <summary>
-/// The end of the event stream.
-/// </summary>
-public class StreamEndEvent : ParsingEvent
-{
-	public StreamEndEvent(Mark start, Mark end) : base(start, end)
-	{
-	}
-
-	public override int Depth
-	{
-		get { return -1; }
-	}
-
-	internal override ParsingEventType NodeType
-	{
-		get { return ParsingEventType.StreamEnd; }
 	}
 
 	public override void Accept(IParsingEventVisitor visitor)

@@ -65,27 +65,37 @@ public class MemberRecord : Node2
 }
 
 /// <summary>
-/// The start of a mapping.
+/// The start of a mapping or a sequence, with the style it is written in.
 /// </summary>
-public class DictionaryStart : Node2
+public abstract class CollectionStart<TStyle> : Node2
 {
-	public DictionaryStart(string anchor, string tag, bool isImplicit, MappingStyle style, Mark start, Mark end) : base(anchor, tag, start, end)
+	protected CollectionStart(string anchor, string tag, bool isImplicit, TStyle style, Mark start, Mark end) : base(anchor, tag, start, end)
 	{
 		IsImplicit = isImplicit;
 		Style = style;
 	}
 
-	public DictionaryStart(string anchor, string tag, bool isImplicit, MappingStyle style) : this(anchor, tag, isImplicit, style, Mark.Empty, Mark.Empty)
-	{
-	}
-
 	public bool IsImplicit { get; private set; }
 
-	public MappingStyle Style { get; private set; }
+	public TStyle Style { get; private set; }
 
 	public override int Depth
 	{
 		get { return 1; }
+	}
+}
+
+/// <summary>
+/// The start of a mapping.
+/// </summary>
+public class DictionaryStart : CollectionStart<MappingStyle>
+{
+	public DictionaryStart(string anchor, string tag, bool isImplicit, MappingStyle style, Mark start, Mark end) : base(anchor, tag, isImplicit, style, start, end)
+	{
+	}
+
+	public DictionaryStart(string anchor, string tag, bool isImplicit, MappingStyle style) : this(anchor, tag, isImplicit, style, Mark.Empty, Mark.Empty)
+	{
 	}
 
 	internal override ParsingEventType NodeType
@@ -102,25 +112,14 @@ public class DictionaryStart : Node2
 /// <summary>
 /// The start of a sequence.
 /// </summary>
-public class ListBeginMarker : Node2
+public class ListBeginMarker : CollectionStart<ItemData>
 {
-	public ListBeginMarker(string anchor, string tag, bool isImplicit, ItemData style, Mark start, Mark end) : base(anchor, tag, start, end)
+	public ListBeginMarker(string anchor, string tag, bool isImplicit, ItemData style, Mark start, Mark end) : base(anchor, tag, isImplicit, style, start, end)
 	{
-		IsImplicit = isImplicit;
-		Style = style;
 	}
 
 	public ListBeginMarker(string anchor, string tag, bool isImplicit, ItemData style) : this(anchor, tag, isImplicit, style, Mark.Empty, Mark.Empty)
 	{
-	}
-
-	public bool IsImplicit { get; private set; }
-
-	public ItemData Style { get; private set; }
-
-	public override int Depth
-	{
-		get { return 1; }
 	}
 
 	internal override ParsingEventType NodeType
