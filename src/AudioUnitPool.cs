@@ -52,6 +52,8 @@ internal class AudioUnitPool
         return null;
     }
 
+    internal static AudioUnit ReserveUnitForFade() => ClaimFlaggedUnit();
+
     internal static AudioUnit ClaimFlaggedUnit()
     {
         for (var i = 0; i < units.Count; i++)
@@ -262,6 +264,7 @@ internal class AudioUnitPool
 
     internal static void CreateUnitPoolGroup26(AudioManager audioManager)
     {
+        units.RemoveAll(unit => !unit);
         var gameObject = new GameObject("_pool (" + PoolSize + " max)");
         gameObject.transform.parent = audioManager.transform;
         for (var i = 0; i < PoolSize; i++)

@@ -89,6 +89,10 @@ public class VolumeSettings
 		}
 	}
 
+	public float GetMasterScaled4() => SoundsVolume;
+
+	public float GetMusicScaled4() => MusicVolume;
+
 	public float MasterVolume
 	{
 		get

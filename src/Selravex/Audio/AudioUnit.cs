@@ -229,6 +229,31 @@ namespace Selravex.Audio
 			this._group.ForgetUnit(this);
 		}
 
+		internal void SetMuteCheck(bool value) => this.Muted = value;
+		internal void SetMuted(bool value) => this.Muted = value;
+		internal void SetMuteFlag(bool value) => this.Muted = value;
+		internal void StopWithFade(bool hardStop) => this.Stop(hardStop);
+		internal void StopAndResetBus(bool hardStop) => this.Stop(hardStop);
+		internal void StopAndClear(bool hardStop) => this.Stop(hardStop);
+		internal void StopWithFadeOut(bool hardStop) => this.Stop(hardStop);
+		internal void PauseAndHold() => this.Pause();
+		internal void PauseAfterHold() => this.Pause();
+		internal void PauseHeld() => this.Pause();
+		internal void ResumeOnHold() => this.UnPause();
+		internal void ResumeFromHold() => this.UnPause();
+		internal void ResumeIfHeld() => this.UnPause();
+		internal void ResumeIfLooping() => this.UnPause();
+		internal void StartLoopingPlayback(AudioGroup group, AudioCue props, AudioClip clip) => this.StartPlaybackNoSpatial(group, props, clip);
+		internal void StartSpatialPlayback(AudioGroup group, AudioCue props, AudioClip clip) => this.StartPlaybackNoSpatial(group, props, clip);
+		internal bool IsSilentAndStopped() => this.IsInactive;
+		internal bool IsNotActive() => this.IsInactive;
+		internal bool IsSilentNotPlaying() => this.IsInactive;
+		internal bool IsNotPlayingOrHeld() => this.IsInactive;
+		internal bool IsStoppedNotHeld() => this.IsInactive;
+		internal bool IsReadyToStop() => this.IsInactive;
+		internal bool IsStillPlaying() => this.IsInactive;
+		internal bool IsPlayingOrNotHeld() => this.IsInactive;
+
 		private AudioSource _audioSource;
 
 		private AudioGroup _group;
