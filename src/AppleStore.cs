@@ -77,8 +77,8 @@ public class AppleStore : IStoreController
             return PurchaseProcessingResult.Complete;
         }
 
-        if (PurchaseManager.HasPendingPayment(receiptInfo.TransactionId, null)
-            || PurchaseManager.HasCompletedPayment(receiptInfo.TransactionId, null))
+        if (PurchaseManager.HasPendingPayment(receiptInfo.ProductId, receiptInfo.TransactionId)
+            || PurchaseManager.HasCompletedPayment(receiptInfo.ProductId, receiptInfo.TransactionId))
         {
             Debug.Log("Try to purchase already pending/purchased transaction!");
             PurchaseFailed(e.purchasedProduct, PurchaseFailureReason.ExistingPurchasePending);

@@ -80,7 +80,7 @@ public static class PurchaseManager
 
     public static void ProcessPendingPayments()
     {
-      for (int index = 0, count = PurchaseManager.PendingPayments.Count; index < count; ++index)
+      for (int index = PurchaseManager.PendingPayments.Count - 1; index >= 0; --index)
       {
         if (PurchaseManager.PendingPayments[index].IsVerified)
           DiagnosticsReporter.ConfirmPurchase(PurchaseManager.PendingPayments[index]);

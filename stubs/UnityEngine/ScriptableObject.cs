@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.ScriptableObject: a data object that is not on a GameObject.
+namespace UnityEngine
+{
+	public class ScriptableObject : Object
+	{
+	}
+}
