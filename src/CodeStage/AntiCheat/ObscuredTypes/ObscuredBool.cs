@@ -193,7 +193,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public void RandomizeKeyFull()
 		{
 			var tempValue = InternalDecrypt();
-			currentCryptoKey = (byte)UnityEngine.Random.Range(0, 255);
+			currentCryptoKey = (byte)UnityEngine.Random.Range(1, 255);
 			hiddenValue = EncryptBoolWithKey(tempValue, currentCryptoKey);
 		}
 		public static bool ToBoolAlt(ObscuredBool value)
