@@ -127,6 +127,73 @@ internal class BitWriter
 		bitCount = state.BitCount;
 	}
 
+	// The names SymbolEncoder calls, each standing for one member above.
+	internal void APBJGHJGDOF(int count, uint value) => PushBits16(count, value);
+	internal void FJAKEPFDNOM(int count, uint value) => PushBits16(count, value);
+	internal void FLIELMJLGOI(int count, uint value) => PushBits16(count, value);
+	internal void JHAEHPAACCE(int count, uint value) => PushBits16(count, value);
+	internal void MGPAHIGONFN(int count, uint value) => PushBits16(count, value);
+	internal void OJAAIMLAMLC(int count, uint value) => PushBits16(count, value);
+	internal void OPBPNLIJAMH(int count, uint value) => PushBits16(count, value);
+	internal void BFJCBAEPBCK() => FlushBitsEight();
+	internal void CPCCLIEHMDE() => FlushBitsEight();
+	internal void ELOAGHPAIIP() => FlushBitsEight();
+	internal void FLJJOCKHCPN() => FlushBitsEight();
+	internal void GAMPJCGFBON() => FlushBitsEight();
+	internal void GEDMGOBCCJJ() => FlushBitsEight();
+	internal void INIDEIOEJCJ() => FlushBitsEight();
+	internal void KOFPDNMJLPA() => FlushBitsEight();
+	internal void MDAPLNNIPPA() => FlushBitsEight();
+	internal void NABPIEGCFIC() => FlushBitsEight();
+	internal void NGGLEIEDOOG() => FlushBitsEight();
+	internal void POMELHAHLCI() => FlushBitsEight();
+	internal void CEKMAKKPEEG(ushort value) => WriteUInt16Le(value);
+	internal void CHAAKGJEOBM(ushort value) => WriteUInt16Le(value);
+	internal void FANHHNAGGPN(ushort value) => WriteUInt16Le(value);
+	internal void FKHELEILLLC(ushort value) => WriteUInt16Le(value);
+	internal void FOCINBNGJGL(ushort value) => WriteUInt16Le(value);
+	internal void GCBGBALMHIO(ushort value) => WriteUInt16Le(value);
+	internal void HIPGBOODJJM(ushort value) => WriteUInt16Le(value);
+	internal void JFEHOJLPEPF(ushort value) => WriteUInt16Le(value);
+	internal void ODNCMAJIHOB(ushort value) => WriteUInt16Le(value);
+	internal void DPJJEIAONCP(byte[] source, int offset, int count) => WriteBytesBitwiseTail(source, offset, count);
+	internal void EOHKCICALOD(byte[] source, int offset, int count) => WriteBytesBitwiseTail(source, offset, count);
+	internal void FBIKPNNMAIP(byte[] source, int offset, int count) => WriteBytesBitwiseTail(source, offset, count);
+	internal void FOJMIMIJCPI(byte[] source, int offset, int count) => WriteBytesBitwiseTail(source, offset, count);
+	internal void HJLOMHBDLGM(byte[] source, int offset, int count) => WriteBytesBitwiseTail(source, offset, count);
+	internal void HNLGNHGPIFG(byte[] source, int offset, int count) => WriteBytesBitwiseTail(source, offset, count);
+	internal void HPMIEBNEHEK(byte[] source, int offset, int count) => WriteBytesBitwiseTail(source, offset, count);
+	internal void JMIDCCBPMLH(byte[] source, int offset, int count) => WriteBytesBitwiseTail(source, offset, count);
+	internal void MLBLEBBKBID(byte[] source, int offset, int count) => WriteBytesBitwiseTail(source, offset, count);
+	internal void OIMMLJIJNGC(byte[] source, int offset, int count) => WriteBytesBitwiseTail(source, offset, count);
+	internal void ONONCEOKMKA(byte[] source, int offset, int count) => WriteBytesBitwiseTail(source, offset, count);
+	internal void PHICJNOINCM(byte[] source, int offset, int count) => WriteBytesBitwiseTail(source, offset, count);
+	internal int BBELFOMFDGE => Remaining;
+	internal int EGPLPLAFCGH() => Remaining;
+	internal int EIIKLMKFFLE() => Remaining;
+	internal int FKONAPECNOF() => Remaining;
+	internal int FNJDPFFBDLP() => Remaining;
+	internal int FPIMCDKPPCH() => Remaining;
+	internal int GAJBANLMIHL() => Remaining;
+	internal int GNMMHFGLHGE() => Remaining;
+	internal int HBMFKJLJKDD() => Remaining;
+	internal int JJJNOOFDDIJ() => Remaining;
+	internal int MCFKICKGJAG() => Remaining;
+	internal int MFJHCFFFPBB() => Remaining;
+	internal int PAMNJJAAJEC() => Remaining;
+	internal int AECCGLKNFLC() => EstimatedBytes;
+	internal int CCJBLDPBBNB() => EstimatedBytes;
+	internal int ECEPOAHIGJL() => EstimatedBytes;
+	internal int EHFANDCGPNL() => EstimatedBytes;
+	internal int FJLEEJMGAHB() => EstimatedBytes;
+	internal int GMNLLDKJGBA() => EstimatedBytes;
+	internal int HGHLEOMKKOD() => EstimatedBytes;
+	internal int IHJLBJBICFO() => EstimatedBytes;
+	internal int KEBHPLBEDLH() => EstimatedBytes;
+	internal int MEDGACLGMLO() => EstimatedBytes;
+	internal int OBFGKOENADC() => EstimatedBytes;
+	internal int OKPIAAOJPMC => EstimatedBytes;
+
 	internal struct BitWriterState
 	{
 		internal int BytePosition;

@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 {
+	// The number of position states that the length coder keeps models for.
+	private const uint StateCount = 16u;
+
 	private partial class SegmentGenerator
 	{
 		public void ResetState(uint branchCount)
@@ -86,5 +89,42 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 				tailNode.Encode(cursor, symbol - 8u);
 			}
 		}
+
+		// The names the rest of CipherEngine calls, each standing for one member above.
+		private ref WordState NCFCKPACIFA => ref primaryState;
+
+		private ref WordState HCAENJJNIBG => ref secondaryState;
+
+		private BlockNode[] EOIJOENFNLB => branchesA;
+
+		private BlockNode[] KMAJACBBBLC => branchesB;
+
+		private BlockNode FOIFBKECDKA => tailNode;
+
+		public void FillSegmentB(uint branch, uint count, uint[] output, uint offset) => FillSegmentN(branch, count, output, offset);
+
+		public void FillSegmentC(uint branch, uint count, uint[] output, uint offset) => FillSegmentN(branch, count, output, offset);
+
+		public void FillSegmentD(uint branch, uint count, uint[] output, uint offset) => FillSegmentN(branch, count, output, offset);
+
+		public void FillSegmentE(uint branch, uint count, uint[] output, uint offset) => FillSegmentN(branch, count, output, offset);
+
+		public void FillSegmentJ(uint branch, uint count, uint[] output, uint offset) => FillSegmentN(branch, count, output, offset);
+
+		public void FillSegmentM(uint branch, uint count, uint[] output, uint offset) => FillSegmentN(branch, count, output, offset);
+
+		public void SplitPathA(BitCursor cursor, uint symbol, uint branch) => SplitPathH(cursor, symbol, branch);
+
+		public void SplitPathB(BitCursor cursor, uint symbol, uint branch) => SplitPathH(cursor, symbol, branch);
+
+		public void SplitPathC(BitCursor cursor, uint symbol, uint branch) => SplitPathH(cursor, symbol, branch);
+
+		public void SplitPathD(BitCursor cursor, uint symbol, uint branch) => SplitPathH(cursor, symbol, branch);
+
+		public void SplitPathF(BitCursor cursor, uint symbol, uint branch) => SplitPathH(cursor, symbol, branch);
+
+		public void SplitPathG(BitCursor cursor, uint symbol, uint branch) => SplitPathH(cursor, symbol, branch);
+
+		public void LNGFBBGPCDN(BitCursor cursor, uint symbol, uint branch) => SplitPathH(cursor, symbol, branch);
 	}
 }

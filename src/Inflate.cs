@@ -158,7 +158,7 @@ internal sealed class Inflate
 					result = okResult;
 					Stream.AvailableBytesIn--;
 					Stream.TotalBytesIn++;
-					Accumulator = (uint)((Stream.InputBuffer[Stream.NextIn++] << 24) & 0xff000000UL);
+					Accumulator = (uint)((Stream.InputBuffer[Stream.NextIn++] << 24) & 0xff000000u);
 					mode = InflateMode.Dict3;
 
 					goto case InflateMode.Dict3;
@@ -170,7 +170,7 @@ internal sealed class Inflate
 					result = okResult;
 					Stream.AvailableBytesIn--;
 					Stream.TotalBytesIn++;
-					Accumulator += (uint)((Stream.InputBuffer[Stream.NextIn++] << 16) & 0xff0000UL);
+					Accumulator += (uint)((Stream.InputBuffer[Stream.NextIn++] << 16) & 0xff0000u);
 					mode = InflateMode.Dict2;
 
 					goto case InflateMode.Dict2;
@@ -182,7 +182,7 @@ internal sealed class Inflate
 					result = okResult;
 					Stream.AvailableBytesIn--;
 					Stream.TotalBytesIn++;
-					Accumulator += (uint)((Stream.InputBuffer[Stream.NextIn++] << 8) & 0xff00UL);
+					Accumulator += (uint)((Stream.InputBuffer[Stream.NextIn++] << 8) & 0xff00u);
 					mode = InflateMode.Dict1;
 
 					goto case InflateMode.Dict1;
@@ -242,7 +242,7 @@ internal sealed class Inflate
 					result = okResult;
 					Stream.AvailableBytesIn--;
 					Stream.TotalBytesIn++;
-					Accumulator = (uint)((Stream.InputBuffer[Stream.NextIn++] << 24) & 0xff000000UL);
+					Accumulator = (uint)((Stream.InputBuffer[Stream.NextIn++] << 24) & 0xff000000u);
 					mode = InflateMode.Check3;
 
 					goto case InflateMode.Check3;
@@ -254,7 +254,7 @@ internal sealed class Inflate
 
 					Stream.AvailableBytesIn--;
 					Stream.TotalBytesIn++;
-					Accumulator += (uint)((Stream.InputBuffer[Stream.NextIn++] << 16) & 0xff0000UL);
+					Accumulator += (uint)((Stream.InputBuffer[Stream.NextIn++] << 16) & 0xff0000u);
 					mode = InflateMode.Check2;
 
 					goto case InflateMode.Check2;
@@ -265,7 +265,7 @@ internal sealed class Inflate
 					result = okResult;
 					Stream.AvailableBytesIn--;
 					Stream.TotalBytesIn++;
-					Accumulator += (uint)((Stream.InputBuffer[Stream.NextIn++] << 8) & 0xff00UL);
+					Accumulator += (uint)((Stream.InputBuffer[Stream.NextIn++] << 8) & 0xff00u);
 					mode = InflateMode.Check1;
 
 					goto case InflateMode.Check1;

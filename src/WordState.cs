@@ -81,6 +81,23 @@ internal struct WordState
         }
     }
 
+    // The names CipherEngine calls, each standing for one member above.
+    public uint GetPrice0() => ReadQuarter();
+
+    public uint GetPrice1() => ReadComplement();
+
+    public void Encode(BitCursor cursor, uint symbol) => DecodeBitStandard(cursor, symbol);
+
+    public void Reset() => ResetToHalf();
+
+    public uint ReadTailMid() => ReadComplement();
+
+    public uint ReadTailSlow() => ReadComplement();
+
+    public uint ReadHalfHigh() => ReadQuarter();
+
+    public void ResetToMid() => ResetToHalf();
+
     public const int ProbabilityBits = 11;
 
     public const uint ProbabilityOne = 2048u;

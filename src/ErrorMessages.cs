@@ -1,0 +1,8 @@
+internal static class ErrorMessages
+{
+	/// <summary>The text of a deflate error message; it is passed through as it is.</summary>
+	public static string CNIEFHOOMAD(string message)
+	{
+		return message;
+	}
+}

@@ -1,0 +1,8 @@
+internal enum FlushMode
+{
+	None,
+	Partial,
+	Sync,
+	Full,
+	Finish
+}

@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Xunit;
+
+namespace Program.Tests.Compression
+{
+	public class LzmaLengthCoderTests
+	{
+		[Fact]
+		public void SegmentGeneratorEncodesLengthsThatTheDecoderBlocksReadBack()
+		{
+			// The length coder is private to CipherEngine, the LZMA encoder.
+			Type type = typeof(CipherEngine).GetNestedType("SegmentGenerator", BindingFlags.NonPublic);
+			object coder = Activator.CreateInstance(type, true);
+			void Call(string name, params object[] args) => type.GetMethod(name).Invoke(coder, args);
+			Call("ResetState", 16u);
+
+			// Prices at probability 1/2: 64 for each bit coded.
+			uint[] prices = new uint[272];
+			Call("FillSegmentN", 3u, 272u, prices, 0u);
+			Assert.Equal(4 * 64u, prices[7]);
+			Assert.Equal(5 * 64u, prices[8]);
+			Assert.Equal(10 * 64u, prices[271]);
+
+			var random = new Random(3);
+			var symbols = new (uint length, uint posState)[5000];
+			var packed = new MemoryStream();
+			var cursor = new BitCursor();
+			cursor.Init(packed);
+			for (int i = 0; i < symbols.Length; i++)
+			{
+				symbols[i] = ((uint)random.Next(272), (uint)random.Next(16));
+				Call("SplitPathH", cursor, symbols[i].length, symbols[i].posState);
+			}
+			cursor.FlushData();
+
+			var decoder = new RangeDecoder();
+			decoder.Init(new MemoryStream(packed.ToArray()));
+			BitProbability choice = default, choice2 = default;
+			choice.ResetProbabilityTo1024();
+			choice2.ResetProbabilityTo1024();
+			var low = new BitTree[16];
+			var mid = new BitTree[16];
+			for (int i = 0; i < 16; i++)
+			{
+				low[i] = new BitTree(3);
+				low[i].ResetKpknAll();
+				mid[i] = new BitTree(3);
+				mid[i].ResetKpknAll();
+			}
+			var high = new BitTree(8);
+			high.ResetKpknAll();
+			foreach (var (length, posState) in symbols)
+			{
+				uint decoded = choice.DecodeBitShift11(decoder) == 0 ? low[posState].DecodeTreeMeppSelf(decoder)
+					: choice2.DecodeBitShift11(decoder) == 0 ? 8 + mid[posState].DecodeTreeMeppSelf(decoder)
+					: 16 + high.DecodeTreeMeppSelf(decoder);
+				Assert.Equal(length, decoded);
+			}
+		}
+	}
+}
