@@ -192,6 +192,10 @@ public class BundleCacheManager
       bundle.Unload(false);
     }
     dependencyBundles.Clear();
+    foreach (string name in new List<string>(CacheFiles.Keys))
+    {
+      if (!CacheFiles[name]) CacheFiles.Remove(name);
+    }
   }
 
   public static void NoOpHookFive()

@@ -111,4 +111,14 @@ public class IResourceLocator {
     public static string GameDataResourcesPath {
         get { return GameDataDirectory + "/Resources"; }
     }
+
+    public static string CombinePath ( string folder , string file = "" ) {
+        return BuildSlashPath ( file == "" ? folder : folder + "/" + file );
+    }
+
+    public static string ResolvePath ( string path ) {
+        return path.StartsWith ( BasePath ) ? path : BuildSlashPath ( path );
+    }
+
+    public static int HNOHBGEDJIM ( string value , int offset ) { return IndexOfLastDot ( value , offset ); }
 }

@@ -12,6 +12,19 @@ public static class ResourcePaths
     static ResourcePaths()
     {
         paths = new System.Collections.Generic.Dictionary<string, string>();
+        UnityEngine.TextAsset document = UnityEngine.Resources.Load<UnityEngine.TextAsset>("ResourcePaths");
+        if (document != null)
+        {
+            YamlDocument = new Selravex.Yaml.YamlDocumentSelravex(document.text);
+            foreach (Selravex.Yaml.Node node in YamlDocument.root)
+            {
+                Selravex.Yaml.Scalar scalar = node as Selravex.Yaml.Scalar;
+                if (scalar != null)
+                {
+                    paths[node.key] = scalar.text;
+                }
+            }
+        }
     }
 
     public static Selravex.Yaml.YamlDocumentSelravex YamlDocument
@@ -102,7 +115,7 @@ public static class ResourcePaths
     {
         if (paths.ContainsKey(key))
         {
-            return paths[key].Replace("EXTERNAL_PATH", ExternalPath).Replace("CURRENT_RESOLUTION", CurrentResolution).Trim('/')
+            return paths[key].Replace("EXTERNAL_PATH", ExternalPath).Replace("CURRENT_RESOLUTION", CurrentResolution).TrimEnd('/')
                 .Trim('\\');
         }
         Logger.LogError(string.Format("path not found: {0}", key));

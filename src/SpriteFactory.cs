@@ -146,4 +146,14 @@ public class SpriteFactory
 
 	private static void Log(string message) {
 	}
+
+	public static Sprite FromTexture(Texture2D texture) { return CreateFullSprite(texture); }
+	public static Sprite FromTexture2(Texture2D texture) { return CreateFullSprite(texture); }
+	public static Sprite FromTexture3(Texture2D texture) { return CreateFullSprite(texture); }
+	public static Sprite FromTexture4(Texture2D texture) { return CreateFullSprite(texture); }
+	public static Sprite FromTexture5(Texture2D texture) { return CreateFullSprite(texture); }
+	public static Sprite FromAtlas(string atlasPath, string spriteName) { return GetSpriteFromAtlasByName(atlasPath, spriteName); }
+	public static Sprite FromAtlas3(string atlasPath, string spriteName) { return GetSpriteFromAtlasByName(atlasPath, spriteName); }
+	public static Sprite FromAtlas(string bundleName, string atlasPath, string spriteName) { return GetSpriteFromAtlasByPathAndName(atlasPath, bundleName, spriteName); }
+	public static Sprite FromAtlas2(string bundleName, string atlasPath, string spriteName) { return GetSpriteFromAtlasByPathAndName(atlasPath, bundleName, spriteName); }
 }

@@ -21,7 +21,7 @@ public static class Player
 			switch (args[i])
 			{
 				case "--seconds": seconds = double.Parse(args[++i], CultureInfo.InvariantCulture); break;
-				case "--proxy": Proxy = args[++i]; break;
+				case "--proxy": Proxy = EngineHost.Proxy = args[++i]; break;
 				case "--platform": Application.platform = Enum.Parse<RuntimePlatform>(args[++i], true); break;
 				case "--data": Application.persistentDataPath = args[++i]; break;
 				default:

@@ -59,6 +59,7 @@ namespace Servers
 			HttpEndpoints.Map(app, servers);
 			WebSocketEcho.Map(app);
 			EventStream.Map(app, servers);
+			Scenes.Map(app);
 			app.StartAsync().GetAwaiter().GetResult();
 
 			var addresses = app.Services.GetRequiredService<Microsoft.AspNetCore.Hosting.Server.IServer>().Features.Get<IServerAddressesFeature>().Addresses;

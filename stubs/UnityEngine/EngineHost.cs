@@ -38,6 +38,9 @@ namespace UnityEngine
 
 		internal static float LevelLoadTime;
 
+		/// <summary>The machine's proxy setting for WWW and UnityWebRequest (an http:// URL; null sends directly).</summary>
+		public static string Proxy { get; set; }
+
 		/// <summary>What OnGUI drew in the last frame, one line per control.</summary>
 		public static string GuiText { get; private set; } = "";
 
@@ -380,6 +383,7 @@ namespace UnityEngine
 			Time.frameCount = 0;
 			LevelLoadTime = 0f;
 			lastRealStep = -1;
+			Proxy = null;
 			Application.Reset();
 			NativeCalls.All.Clear();
 			SceneManagement.SceneManager.Reset();

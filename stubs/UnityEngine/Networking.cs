@@ -149,10 +149,18 @@ namespace UnityEngine.Networking
 	/// <summary>The HTTP client behind UnityWebRequest and WWW (not a Unity type).</summary>
 	internal static class WebFetch
 	{
-		static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseProxy = false, AutomaticDecompression = DecompressionMethods.All })
+		static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { Proxy = new HostProxy(), AutomaticDecompression = DecompressionMethods.All })
 		{
 			Timeout = Timeout.InfiniteTimeSpan
 		};
+
+		/// <summary>Sends through EngineHost.Proxy when it is set (loopback addresses too), else directly.</summary>
+		sealed class HostProxy : IWebProxy
+		{
+			public ICredentials Credentials { get; set; }
+			public Uri GetProxy(Uri destination) => new Uri(EngineHost.Proxy);
+			public bool IsBypassed(Uri host) => string.IsNullOrEmpty(EngineHost.Proxy);
+		}
 
 		internal sealed class Response : IDisposable
 		{

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Resources: assets are files in a folder (Resources.Root). Text and bytes load as TextAsset,
-// .png/.jpg as Texture2D, .prefab as a GameObject built from a text list of component type names (one per line).
+// .png/.jpg as Texture2D (or, asked for a Sprite, a sprite of the whole texture), .wav/.ogg/.mp3 as AudioClip,
+// .prefab as a GameObject built from a text list of component type names (one per line).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,10 +49,18 @@ namespace UnityEngine
 			}
 			else if (ext == ".prefab")
 				asset = Prefab(System.Text.Encoding.UTF8.GetString(bytes));
+			else if (ext == ".wav" || ext == ".ogg" || ext == ".mp3")
+				asset = new AudioClip();
 			else
 				asset = new TextAsset(bytes);
 			asset.name = Path.GetFileNameWithoutExtension(fileName);
 			asset.MarkAsAsset();
+			if (type == typeof(Sprite) && asset is Texture2D texture)
+			{
+				asset = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+				asset.name = texture.name;
+				asset.MarkAsAsset();
+			}
 			if (type.IsInstanceOfType(asset)) return asset;
 			return asset is GameObject go && typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : null;
 		}
