@@ -64,6 +64,9 @@ public static class DiagnosticsReporter
 			error = www.isDone ? www.error : "timed out";
 			if (string.IsNullOrEmpty(error))
 			{
+				// An earlier request may have settled it meanwhile.
+				if (!PurchaseManager.PendingPayments.Contains(payment))
+					yield break;
 				if ((string)JSON.Parse(www.text)["status"] == "0")
 					PurchaseManager.VerifyPayment(payment);
 				else
