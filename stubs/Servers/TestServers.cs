@@ -2,6 +2,7 @@
 // (self-signed certificate made at start), plus a small HTTP proxy. Each concern maps its routes in its own file.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
@@ -27,8 +28,8 @@ namespace Servers
 		/// <summary>Hits per path (and per path+query).</summary>
 		public readonly ConcurrentDictionary<string, int> Hits = new ConcurrentDictionary<string, int>();
 
-		/// <summary>Request headers seen, per path, last request wins.</summary>
-		public readonly ConcurrentDictionary<string, IHeaderDictionary> Headers = new ConcurrentDictionary<string, IHeaderDictionary>();
+		/// <summary>Request headers seen, per path (the last request's), by name in any case.</summary>
+		public readonly ConcurrentDictionary<string, Dictionary<string, string>> Headers = new ConcurrentDictionary<string, Dictionary<string, string>>();
 
 		/// <summary>Distinct TCP connections the HTTP endpoints accepted.</summary>
 		public readonly ConcurrentDictionary<string, bool> Connections = new ConcurrentDictionary<string, bool>();
@@ -51,7 +52,7 @@ namespace Servers
 			{
 				string path = context.Request.Path.Value;
 				servers.Hits.AddOrUpdate(path, 1, (_, n) => n + 1);
-				servers.Headers[path] = context.Request.Headers;
+				servers.Headers[path] = context.Request.Headers.ToDictionary(h => h.Key, h => h.Value.ToString(), StringComparer.OrdinalIgnoreCase);
 				servers.Connections[context.Connection.Id] = true;
 				await next();
 			});

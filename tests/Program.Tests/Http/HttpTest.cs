@@ -41,6 +41,9 @@ namespace Program.Tests.Http
 
 		static void ResetLibrary()
 		{
+			HttpManager.ShutdownConnections();
+			foreach (string list in new[] { "ActiveConnections", "FreeConnections", "RecycledConnections", "RequestQueue" })
+				((System.Collections.IList)typeof(HttpManager).GetField(list, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 			HttpManager.ProxySettings = null;
 			HttpManager.CertificateVerifier = null;
 			HttpManager.DebugEnabled = false;
