@@ -94,7 +94,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
 					byte[] contents = FileHelper.ReadBytesIfExists(data);
 					string contentType = current.Value.ContentType;
 					string fileName = current.Value.FileName;
-					wWWForm.AddBinaryData(key, contents, contentType, fileName);
+					wWWForm.AddBinaryData(key, contents, fileName, contentType);
 				}
 			}
 			stringBuilder.Append(signingKey);
@@ -125,6 +125,14 @@ public abstract partial class ServerProviderBase : MonoBehaviour
 		{
 			return JsonConvert.DeserializeObject<ApiResponse>(json);
 		}
+
+		public static ApiResponse ParseResponseOrNull(string json) => ParseResponse(json);
+		public static ApiResponse ParseResponseDto(string json) => ParseResponse(json);
+		public static ApiResponse ParseResponseFrom(string json) => ParseResponse(json);
+		public static ApiResponse ParseResponseText(string json) => ParseResponse(json);
+		public static ApiResponse ParseResponseSafe(string json) => ParseResponse(json);
+		public static ApiResponse ParseResponseRaw(string json) => ParseResponse(json);
+		public static ApiResponse ParseResponseBody(string json) => ParseResponse(json);
 
 		public ApiResponse()
 		{

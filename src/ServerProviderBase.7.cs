@@ -302,6 +302,8 @@ public abstract partial class ServerProviderBase : MonoBehaviour
         internal RequestForm Form;
         internal string Alias;
         internal string Data;
+        internal string Key { get => this.Alias; set => this.Alias = value; }
+        internal string Value { get => this.Data; set => this.Data = value; }
         internal WWW Request;
         internal Action<string> OnError;
         internal Action OnSuccess;

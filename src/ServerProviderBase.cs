@@ -68,10 +68,10 @@ public abstract partial class ServerProviderBase : MonoBehaviour
 
 	internal void Update()
 	{
-		if (this.pendingCoroutines.Count > 0)
+		if (this.pendingCoroutines.Count > 0 && ConfigEntry.IsNotNullFifth(AppSettings.CurrentUser))
 		{
-			// Held requests start in the order they were held. The list is then cleared so none
-			// starts twice; the user is not checked again here.
+			// Held requests start in the order they were held, once there is a current user. The
+			// list is then cleared so none starts twice.
 			for (int i = 0; i < this.pendingCoroutines.Count; i++)
 			{
 				base.StartCoroutine(this.pendingCoroutines[i]);

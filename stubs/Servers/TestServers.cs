@@ -61,6 +61,7 @@ namespace Servers
 			WebSocketEcho.Map(app);
 			EventStream.Map(app, servers);
 			Scenes.Map(app);
+			Gateway.Map(app);
 			app.StartAsync().GetAwaiter().GetResult();
 
 			var addresses = app.Services.GetRequiredService<Microsoft.AspNetCore.Hosting.Server.IServer>().Features.Get<IServerAddressesFeature>().Addresses;

@@ -1,0 +1,19 @@
+using Selravex.Social;
+
+/// <summary>
+/// The current social user under the names the gateway client reads; the holder is SocialWrapper.CurrentUser.
+/// </summary>
+public static class AppSettings
+{
+	public static ConfigEntry CurrentUser => SocialWrapper.CurrentUser;
+
+	public static ConfigEntry Current => CurrentUser;
+
+	public static ConfigEntry Instance => CurrentUser;
+
+	public static ConfigEntry IJMIEEGHONE => CurrentUser;
+
+	public static ConfigEntry EJHDFBDEOOB() => CurrentUser;
+
+	public static ConfigEntry NINGEHPFIOI() => CurrentUser;
+}
