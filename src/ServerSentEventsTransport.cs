@@ -27,7 +27,7 @@ public sealed class ServerSentEventsTransport : ITransport {
     /// <summary> Represents the type of the current instance. </summary> 
     /// <value>A value of <see cref="TransportType.ServerSentEvents"/></value>
     public override TransportType TransportType => TransportType.ServerSentEvents;
-    protected override void OnAbort()  {
+    public override void OnAbort()  {
     }
     /// <summary> Detaches the event handlers and closes the event source. </summary> 
     public override void ReleaseTransport()  {

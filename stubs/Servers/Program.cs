@@ -11,6 +11,7 @@ namespace Servers
 			Console.WriteLine("http:  " + servers.Http);
 			Console.WriteLine("https: " + servers.Https);
 			Console.WriteLine("proxy: " + servers.Proxy.Uri);
+			Console.WriteLine("signalr: " + new Uri(servers.Http, "signalr") + ", " + new Uri(servers.Http, "streaming-connection"));
 			Console.ReadLine();
 		}
 	}

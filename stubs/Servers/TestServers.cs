@@ -23,6 +23,7 @@ namespace Servers
 		public Uri Http { get; private set; }
 		public Uri Https { get; private set; }
 		public Proxy Proxy { get; private set; }
+		public SignalRServer SignalR { get; private set; }
 		public X509Certificate2 Certificate { get; private set; }
 
 		/// <summary>Hits per path (and per path+query).</summary>
@@ -62,6 +63,7 @@ namespace Servers
 			EventStream.Map(app, servers);
 			Scenes.Map(app);
 			Gateway.Map(app);
+			servers.SignalR = SignalRServer.Map(app);
 			app.StartAsync().GetAwaiter().GetResult();
 
 			var addresses = app.Services.GetRequiredService<Microsoft.AspNetCore.Hosting.Server.IServer>().Features.Get<IServerAddressesFeature>().Addresses;
