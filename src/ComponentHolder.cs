@@ -537,6 +537,8 @@ public sealed class ComponentHolder
         return componentType;
     }
 
+    public string LIINKOICGNJ => ObjectName;
+
     public string ObjectName
     {
         get

@@ -959,6 +959,7 @@ public class HttpResponse : IDisposable
     /// The data of the response in byte[] format
     /// </summary>
     public byte[] RawData { get { return this.rawData; } internal set { this.rawData = value; } }
+    public string Message => ReasonPhrase;
 
     /// <summary>
     /// Returns with all values of the given header, or null if it's not found.

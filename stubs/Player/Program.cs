@@ -1,6 +1,7 @@
 // The start: a stand-in for the Unity player. It makes one GameObject per named component type of Assembly-CSharp,
 // sets the named fields (the scene's serialized values) before Awake, and runs frames at about 60 a second until
-// `quit` on standard input or --seconds S. Standard input: `click LABEL`, `send OBJECT METHOD ARG`, `quit`.
+// `quit` on standard input or --seconds S. Standard input: `click LABEL`, `type N TEXT` (into the Nth text field),
+// `send OBJECT METHOD ARG`, `quit`. --proxy URL is the HTTP library's proxy (HttpManager.ProxySettings).
 using System;
 using System.Collections.Concurrent;
 using System.Globalization;
@@ -45,6 +46,9 @@ public static class Player
 			Console.Error.WriteLine("usage: Player [--seconds S] [--proxy URL] [--platform NAME] [--data DIR] Component [field=value ...] [Component ...]");
 			return 2;
 		}
+
+		if (Proxy != null)
+			HttpManager.ProxySettings = new ConnectionConfig(new Uri(Proxy), null, true);
 
 		foreach (var (type, fields) in scene)
 			EngineHost.AddComponent(new GameObject(type.Name), type, c => SetFields(c, fields));
@@ -91,6 +95,9 @@ public static class Player
 				return true;
 			case "click" when parts.Length > 1:
 				EngineHost.Click(parts[1]);
+				break;
+			case "type" when parts.Length > 1 && int.TryParse(parts[1].Split(' ')[0], out int field):
+				EngineHost.Type(field, parts[1].Split(' ', 2).ElementAtOrDefault(1) ?? "");
 				break;
 			case "send" when parts.Length > 1:
 				string[] send = parts[1].Split(' ', 3);

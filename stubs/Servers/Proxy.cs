@@ -1,6 +1,7 @@
 // A small HTTP proxy of the stand-in servers: absolute-form requests are forwarded in origin form, CONNECT opens a
-// tunnel. Loopback targets are reached as named; any other host is sent to the local HTTP or HTTPS endpoint, so that
-// URLs naming remote hosts reach the stand-ins. With RequiredAuthorization set, other requests get 407.
+// tunnel. Loopback targets are reached as named; any other host is sent to the local HTTPS endpoint (a tunnel to port
+// 443) or the local HTTP endpoint (anything else), so that URLs naming remote hosts reach the stand-ins. With
+// RequiredAuthorization set, other requests get 407.
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
@@ -68,7 +69,8 @@ namespace Servers
 					if (first[0] == "CONNECT")
 					{
 						string[] hostPort = first[1].Split(':');
-						await upstream.ConnectAsync(IPAddress.Loopback, Local(hostPort[0], int.Parse(hostPort[1]), servers.Https.Port));
+						int port = int.Parse(hostPort[1]);
+						await upstream.ConnectAsync(IPAddress.Loopback, Local(hostPort[0], port, port == 443 ? servers.Https.Port : servers.Http.Port));
 						await Write(down, "HTTP/1.1 200 Connection established\r\n\r\n");
 					}
 					else

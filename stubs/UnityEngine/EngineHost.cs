@@ -57,6 +57,9 @@ namespace UnityEngine
 		/// <summary>Presses the button, toggle or grid cell with this label the next time OnGUI draws it.</summary>
 		public static void Click(string label) => Recorder.Click(label);
 
+		/// <summary>Types the text into the Nth text field (from 1, in drawing order) the next time OnGUI draws it.</summary>
+		public static void Type(int field, string text) => Recorder.Type(field, text);
+
 		/// <summary>Adds a component with its serialized fields set by init before Awake, as a scene load does.</summary>
 		public static Component AddComponent(GameObject go, Type type, Action<Component> init)
 		{

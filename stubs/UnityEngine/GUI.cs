@@ -1,5 +1,6 @@
 // Stand-in for Unity's immediate-mode GUI: GUI and GUILayout record what OnGUI draws as text lines (EngineHost.GuiText);
-// Button, Toggle and SelectionGrid answer the clicks queued with EngineHost.Click(label).
+// Button, Toggle and SelectionGrid answer the clicks queued with EngineHost.Click(label); TextField takes the text typed
+// with EngineHost.Type(field, text).
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -68,6 +69,7 @@ namespace UnityEngine
 		}
 		public static string TextField(string text, params GUILayoutOption[] options)
 		{
+			text = Recorder.Field() ?? text;
 			Recorder.Add("[" + text + "]");
 			return text;
 		}
@@ -100,9 +102,19 @@ namespace UnityEngine
 	{
 		static readonly List<string> lines = new List<string>();
 		static readonly List<string> pending = new List<string>();
+		static readonly Dictionary<int, string> typed = new Dictionary<int, string>();
 		static List<string> row;
+		static int fields;
 
 		internal static void Click(string label) { lock (pending) pending.Add(label); }
+
+		internal static void Type(int field, string text) { lock (pending) typed[field] = text; }
+
+		/// <summary>The text typed into the next text field of this frame (numbered from 1), or null.</summary>
+		internal static string Field()
+		{
+			lock (pending) return typed.Remove(++fields, out string text) ? text : null;
+		}
 
 		internal static bool Take(string label)
 		{
@@ -136,6 +148,7 @@ namespace UnityEngine
 
 		internal static void BeginFrame()
 		{
+			fields = 0;
 			lines.Clear();
 			row = null;
 		}
@@ -150,7 +163,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			lock (pending) pending.Clear();
+			lock (pending) { pending.Clear(); typed.Clear(); }
 			lines.Clear();
 			row = null;
 		}

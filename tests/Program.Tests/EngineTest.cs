@@ -26,13 +26,16 @@ namespace Program.Tests
 		}
 
 		/// <summary>Runs the player in this process with the arguments and returns what it printed.</summary>
-		protected static string RunPlayer(params string[] args)
+		protected static string RunPlayer(params string[] args) => RunPlayer(new StringReader(""), args);
+
+		/// <summary>Runs the player in this process with this standard input and returns what it printed.</summary>
+		protected static string RunPlayer(TextReader input, params string[] args)
 		{
 			TextWriter stdout = Console.Out;
 			TextReader stdin = Console.In;
 			var output = new StringWriter();
 			Console.SetOut(output);
-			Console.SetIn(new StringReader(""));
+			Console.SetIn(input);
 			try { Assert.Equal(0, Player.Main(args)); }
 			finally { Console.SetOut(stdout); Console.SetIn(stdin); }
 			return output.ToString();
