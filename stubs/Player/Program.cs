@@ -1,7 +1,7 @@
 // The start: a stand-in for the Unity player. It makes one GameObject per named component type of Assembly-CSharp,
 // sets the named fields (the scene's serialized values) before Awake, and runs frames at about 60 a second until
 // `quit` on standard input or --seconds S. Standard input: `click LABEL`, `type N TEXT` (into the Nth text field),
-// `send OBJECT METHOD ARG`, `quit`. --proxy URL is the HTTP library's proxy (HttpManager.ProxySettings).
+// `send OBJECT METHOD ARG`, `quit`. --proxy URL: the proxy of the HTTP library (HttpManager.ProxySettings) and of WWW.
 using System;
 using System.Collections.Concurrent;
 using System.Globalization;
