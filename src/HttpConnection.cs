@@ -538,7 +538,7 @@ internal sealed class HttpConnection : IDisposable
                         }
                         bw.Write(HTTPRequest.CrLf);
                         bw.Flush();
-                        this.Request.FinalResponse = new HttpResponse(this.Request, this.stream, false, false);
+                        this.Request.FinalResponse = new CompressedStream(this.Request, this.stream, false, false);
                         bool flag15 = !this.Request.FinalResponse.ReadStatusLine(-1, true);
                         if (flag15)
                         {

@@ -136,7 +136,7 @@ public sealed class WebSocket2 {
         }
 
         if (UseCompression) {
-            connection.MBKEGILNMNG(Math.Min(ReceiveLimit, 100));
+            connection.MBKEGILNMNG(Math.Max(ReceiveLimit, 100));
         }
 
         connection.EPOIJAIAJKJ();

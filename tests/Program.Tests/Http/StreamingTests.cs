@@ -32,6 +32,7 @@ namespace Program.Tests.Http
 		public void WebSocketEchoesTextAndFragmentedBinaryAnswersPingsAndCloses()
 		{
 			var ws = new WebSocket2(new Uri("ws://127.0.0.1:" + Servers.Http.Port + "/ws"));
+			ws.UseCompression = true; // the client pings too, every ReceiveLimit ms
 			bool opened = false;
 			string text = null;
 			byte[] binary = null;
