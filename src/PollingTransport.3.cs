@@ -169,7 +169,14 @@ internal sealed partial class PollingTransport : Transport
 
 	bool Transport.IsRequestInProgress { get { return this.IsPolling; } }
 
-	void Transport.Open() { this.ReopenPolling(); }
+	// The packets that came with the handshake's answer are read first; they may open the transport already.
+	void Transport.Open()
+	{
+		this.State2 = TransportState.Opening;
+		this.ParsePollBody(this.counter.Engine.Response);
+		if (this.State2 == TransportState.Opening)
+			this.ReopenPolling();
+	}
 
 	void Transport.Poll() { this.StartPolling2(); }
 

@@ -504,7 +504,7 @@ internal sealed partial class PollingTransport : Transport {
     }
 
     // Parse the response and extract messages from response.
-    private void ParsePollBody(HttpResponse response) {
+    internal void ParsePollBody(HttpResponse response) {
         // Everything is ok...process messages
         try {
             // Empty or missing raw data is skipped silently, with no packets dispatched and no

@@ -223,7 +223,7 @@ internal sealed partial class PollingTransport : Transport {
                                !Context2.Options.QueryEmpty
                                    ? Context2.Options.GetQuery3()
                                    : string.Empty)),
-            RequestFlags.None,
+            RequestFlags.Get,
             new RequestCallback(OnPollRequestFinished)) {
             // Retries are disabled for the poll request.
             DisableCache = true,

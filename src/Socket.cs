@@ -142,7 +142,7 @@ public sealed class Socket : IEventEmitter
 						attachments = new List<byte[]>();
 					}
 
-					arguments.Add(string.Format("{{\"_placeholder\":true,\"num\":{0}}}", (placeholderCounter++).ToString()));
+					arguments.Add(new Dictionary<string, object> { { "_placeholder", true }, { "num", placeholderCounter++ } });
 					attachments.Add(binData);
 				}
 				else
@@ -336,10 +336,13 @@ public sealed class Socket : IEventEmitter
 
 			case PacketType.Error:
 				bool success = false;
-				Dictionary<string, object> errorData = JsonParser.Decode(packet.Json, ref success) as Dictionary<string, object>;
+				object errorJson = JsonParser.Decode(packet.Json, ref success);
+				Dictionary<string, object> errorData = errorJson as Dictionary<string, object>;
 				if (success)
 				{
-					ServiceError error = new ServiceError((ErrorCode)Convert.ToInt32(errorData["code"]), errorData["message"] as string);
+					// A namespace's refusal comes as a plain string (44/nsp,"Not authorized").
+					ServiceError error = errorData == null ? new ServiceError(ErrorCode.Custom, errorJson as string)
+						: new ServiceError((ErrorCode)Convert.ToInt32(errorData["code"]), errorData["message"] as string);
 
 					eventTable.EmitEvent(EnumNames.GetName(PacketType.Error), packet, new object[] { error });
 

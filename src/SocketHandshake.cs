@@ -29,6 +29,11 @@ public sealed class SocketHandshake
 
     private HTTPRequest HandshakeRequest;
 
+    /// <summary>
+    /// The handshake's answer: after the open packet it may hold more, such as the root namespace's connect ("97:0{...}2:40").
+    /// </summary>
+    internal HttpResponse Response { get; private set; }
+
     public SocketHandshake(SocketManager manager)
     {
         this.Context = manager;
@@ -105,6 +110,7 @@ public sealed class SocketHandshake
                         RaiseOnFailed("Parsing Handshake data failed: " + resp.Text);
                         return;
                     }
+                    this.Response = resp;
                     if (this.OnConnected != null)
                     {
                         this.OnConnected(this);

@@ -102,6 +102,8 @@ public sealed class SocketManager: EngineBase, IManagerHost {
 
 	private DateTime lastPongReceived = DateTime.MinValue;
 
+	private DateTime lastPingSent = DateTime.MinValue;
+
 	public SocketManager(Uri uri, ManagerOptions options)
 	{
 		Uri = uri;
@@ -235,9 +237,10 @@ public sealed class SocketManager: EngineBase, IManagerHost {
 			}
 			if (DateTime.UtcNow - lastHeartbeat > Engine.PingInterval) {
 				((IManagerHost)this).SendPacket(new Packet(EngineIoPacketType.Ping, PacketType.Unknown, "/", string.Empty, 0, 0));
-				lastHeartbeat = DateTime.UtcNow;
+				lastHeartbeat = lastPingSent = DateTime.UtcNow;
 			}
-			if (DateTime.UtcNow - lastPongReceived > Engine.PingTimeout) {
+			// Only a ping that went unanswered for PingTimeout ends the connection.
+			if (lastPingSent > lastPongReceived && DateTime.UtcNow - lastPingSent > Engine.PingTimeout) {
 				((IManagerHost)this).TryToReconnect();
 			}
 			break;

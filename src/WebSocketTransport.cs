@@ -65,6 +65,8 @@ internal sealed class WebSocketTransport : Transport
                 implementation.Send("5");
                 State = TransportState.Open;
                 ((IManagerHost)Manager).OnTransportConnected(this);
+                // The packets that came with the handshake's answer, the root namespace's connect among them.
+                new PollingTransport(Manager).ParsePollBody(Manager.Engine.Response);
             }
             return;
         }

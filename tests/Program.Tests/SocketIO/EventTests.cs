@@ -1,0 +1,58 @@
+using Xunit;
+
+namespace Program.Tests.SocketIO
+{
+	public class EventTests : SocketIOTest
+	{
+		/// <summary>Binary attachments travel as "b4" text over polling and as binary frames over WebSocket.</summary>
+		[Theory]
+		[InlineData("polling")]
+		[InlineData("polling,websocket")]
+		public void EchoWithBinaryAttachmentAndAck(string transports)
+		{
+			StartServer(transports);
+			Socket socket = Connect();
+			Packet echo = null;
+			object[] echoArgs = null, ack = null;
+			int once = 0;
+			socket.On("echo", (s, p, args) => { echo = p; echoArgs = args; });
+			socket.Once("echo", (s, p, args) => once++);
+
+			socket.Emit("echo", (s, p, args) => ack = args, "hi", new byte[] { 1, 2, 3 });
+			RunUntil(() => echo != null && ack != null);
+			Assert.Equal("hi", echoArgs[0]);
+			Assert.Equal(new byte[] { 1, 2, 3 }, Assert.Single(echo.Attachments));
+			Assert.Equal(new object[] { "got", 2.0 }, ack);
+
+			// Once has gone; after Off the handler hears nothing more.
+			echo = null;
+			ack = null;
+			socket.Emit("echo", (s, p, args) => ack = args, "again");
+			RunUntil(() => echo != null && ack != null);
+			socket.Off("echo");
+			echo = null;
+			ack = null;
+			socket.Emit("echo", (s, p, args) => ack = args, "off");
+			RunUntil(() => ack != null);
+			Assert.Null(echo);
+			Assert.Equal(1, once);
+		}
+
+		[Fact]
+		public void SecondNamespaceGetsItsOwnEvents()
+		{
+			StartServer();
+			Socket root = Connect();
+			Socket chat = Connect("/chat");
+			object[] welcome = null;
+			bool rootWelcome = false;
+			chat.On("welcome", (s, p, args) => welcome = args);
+			root.On("welcome", (s, p, args) => rootWelcome = true);
+			RunUntil(() => welcome != null);
+			Assert.Equal(new object[] { "chat", "/chat" }, welcome);
+			Assert.Contains("/chat connect", Seen);
+			Assert.True(chat.IsConnected);
+			Assert.False(rootWelcome);
+		}
+	}
+}
