@@ -959,6 +959,9 @@ public class HttpResponse : IDisposable
     /// The data of the response in byte[] format
     /// </summary>
     public byte[] RawData { get { return this.rawData; } internal set { this.rawData = value; } }
+    public byte[] Data => RawData;
+    public bool IsFromCache => Uncompressed;
+    public string DataAsText => Text;
     public string Message => ReasonPhrase;
 
     /// <summary>

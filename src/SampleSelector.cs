@@ -11,6 +11,9 @@ public sealed class SampleSelector : MonoBehaviour
     private readonly ComponentHolder[] samples =
     {
         new ComponentHolder(typeof(WebSocketSample), "WebSocket Echo", null, null),
+        new ComponentHolder(typeof(AuthenticationSample), "SignalR Authentication", null, null),
+        new ComponentHolder(typeof(SimpleStreamingSample), "SignalR Streaming", null, null),
+        new ComponentHolder(typeof(AssetBundleSample), "Asset Bundle", null, null),
         new ComponentHolder(typeof(CacheMaintenanceSample), "Cache Maintenance", null, null)
     };
 

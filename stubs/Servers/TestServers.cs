@@ -62,6 +62,7 @@ namespace Servers
 			WebSocketEcho.Map(app);
 			EventStream.Map(app, servers);
 			Scenes.Map(app);
+			SampleBundle.Map(app);
 			Gateway.Map(app);
 			servers.SignalR = SignalRServer.Map(app);
 			app.StartAsync().GetAwaiter().GetResult();

@@ -16,20 +16,20 @@ namespace Program.Tests.Samples
 	/// </summary>
 	public class SampleTests : HttpTest
 	{
-		/// <summary>Standard input that gives each line once the GUI shows its cue (quit when a cue does not come).</summary>
+		/// <summary>Standard input that gives each line once the GUI is ready for it (quit when it does not get ready).</summary>
 		sealed class GuiScript : TextReader
 		{
-			readonly Queue<(string cue, string line)> steps;
+			readonly Queue<(Func<string, bool> ready, string line)> steps;
 
-			public GuiScript((string cue, string line)[] steps) => this.steps = new Queue<(string, string)>(steps);
+			public GuiScript((Func<string, bool>, string)[] steps) => this.steps = new Queue<(Func<string, bool>, string)>(steps);
 
 			public override string ReadLine()
 			{
 				if (steps.Count == 0)
 					return null;
-				var (cue, line) = steps.Dequeue();
+				var (ready, line) = steps.Dequeue();
 				var watch = Stopwatch.StartNew();
-				while (!EngineHost.GuiText.Contains(cue))
+				while (!ready(EngineHost.GuiText))
 				{
 					if (watch.Elapsed.TotalSeconds > 20)
 						return "quit";
@@ -39,24 +39,72 @@ namespace Program.Tests.Samples
 			}
 		}
 
-		string Play(params (string cue, string line)[] script) =>
+		/// <summary>Ready when the GUI shows the text at least this many times.</summary>
+		static Func<string, bool> Shows(string text, int times = 1) => gui => gui.Split(text).Length > times;
+
+		static string LastFrame(string output) => output.Substring(output.LastIndexOf("--- GUI ---"));
+
+		string Play(params (Func<string, bool>, string)[] script) =>
 			RunPlayer(new GuiScript(script), "--proxy", Servers.Proxy.Uri.ToString(), "SampleSelector");
 
 		[Fact]
 		public void WebSocketSampleOpensSendsAndClosesAtTheTypedAddress()
 		{
 			string echo = "ws://127.0.0.1:" + Servers.Http.Port + "/ws";
-			string output = Play(("[WebSocket Echo]", "click WebSocket Echo"),
-				("[Open Web Socket]", "type 1 " + echo),
-				("[" + echo + "]", "click Open Web Socket"),
-				("[Send]", "click Send"),
-				("-Message received:", "click Close"),
-				("-WebSocket closed!", "quit"));
+			string output = Play((Shows("[WebSocket Echo]"), "click WebSocket Echo"),
+				(Shows("[Open Web Socket]"), "type 1 " + echo),
+				(Shows("[" + echo + "]"), "click Open Web Socket"),
+				(Shows("[Send]"), "click Send"),
+				(Shows("-Message received:"), "click Close"),
+				(Shows("-WebSocket closed!"), "quit"));
 
 			Assert.Contains("-WebSocket Open!", output);
 			Assert.Contains("-Message received: Hello World!", output);
 			Assert.Contains("-WebSocket closed! Code: 1000 Message: Bye!", output);
 			Assert.Contains("CONNECT 127.0.0.1:" + Servers.Http.Port, Servers.Proxy.Log);
+		}
+
+		[Fact]
+		public void AuthenticationSampleHubsJoinThenSeeTheUserAfterLogIn()
+		{
+			string output = Play((Shows("[SignalR Authentication]"), "click SignalR Authentication"),
+				(Shows("IsAuthenticated: False IsAdmin: False UserName: ", 3), "type 1 User"),
+				(Shows("[Log in]"), "type 2 Admin"),
+				(Shows("[Log in]"), "click Log in"),
+				(Shows("UserName: User", 7), "quit"));
+
+			Assert.Equal(7, LastFrame(output).Split("joined at").Length - 1);
+			Assert.Equal(7, LastFrame(output).Split("IsAuthenticated: True IsAdmin: True UserName: User").Length - 1);
+			Assert.Contains("CONNECT besthttpsignalr.azurewebsites.net:443", Servers.Proxy.Log);
+		}
+
+		[Fact]
+		public void StreamingSampleShowsStateChangesAndServerMessages()
+		{
+			string output = Play((Shows("[SignalR Streaming]"), "click SignalR Streaming"), (Shows("[Server Message]", 2), "quit"));
+
+			Assert.Contains("[State Change] Initial => Negotiating", output);
+			Assert.Contains("[State Change] Connecting => Connected", output);
+			Assert.Contains("[Server Message] Streaming message 2", output);
+			Assert.Contains(Servers.Proxy.Log, l => l.StartsWith("GET http://besthttpsignalr.azurewebsites.net/streaming-connection/negotiate"));
+		}
+
+		[Fact]
+		public void AssetBundleSampleDownloadsTheTextureThenLoadsItFromTheCacheOnTheNextRun()
+		{
+			(Func<string, bool>, string)[] download = { (Shows("[Asset Bundle]"), "click Asset Bundle"),
+				(Shows("[Start Download]"), "click Start Download"), (Shows("[image 9443182_orig"), "quit") };
+
+			Assert.Contains("Status: AssetBundle downloaded! Loaded from local cache: False", Play(download));
+			EngineHost.Reset();
+			ResetLibrary();
+			Application.persistentDataPath = DataDir;
+			string second = Play(download);
+
+			Assert.Contains("Status: AssetBundle downloaded! Loaded from local cache: True", second);
+			Assert.Contains("[image 9443182_orig 64x64]", second);
+			Assert.Equal(1, Servers.Hits["/Content/AssetBundle.html"]);
+			Assert.Contains("CONNECT besthttp.azurewebsites.net:443", Servers.Proxy.Log);
 		}
 
 		[Fact]
@@ -68,7 +116,7 @@ namespace Program.Tests.Samples
 			library[Url("/cached?old")].LastAccessUtc = DateTime.UtcNow.AddMinutes(-1);
 			ulong size = CacheConfig.GetCacheSize();
 
-			Play(("[Cache Maintenance]", "click Cache Maintenance"), ("[Maintenance]", "click Maintenance"), ("[Maintenance]", "quit"));
+			Play((Shows("[Cache Maintenance]"), "click Cache Maintenance"), (Shows("[Maintenance]"), "click Maintenance"), (Shows("[Maintenance]"), "quit"));
 
 			Assert.Equal(new[] { Url("/cached?new") }, library.Keys);
 			Assert.True(CacheConfig.GetCacheSize() < size);
