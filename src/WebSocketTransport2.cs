@@ -51,8 +51,8 @@ public sealed class WebSocketTransport2 : IConnectionOwner {
             this._webSocket.ErrorReceived = null;
             this._webSocket.Logged = null;
             this._webSocket.Close();
-            this._webSocket = null;
         }
+        this._webSocket = null;
     }
     protected override void OnTransportReset() {
     }

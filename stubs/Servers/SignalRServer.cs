@@ -36,10 +36,18 @@ namespace Servers
 			public string[] HubNames = new string[0];
 			public readonly Channel<string> Outbox = Channel.CreateUnbounded<string>();
 			public readonly CancellationTokenSource Aborted = new CancellationTokenSource();
+			public CancellationTokenSource Dropped = new CancellationTokenSource();
 			public int MessageId, Echoes;
 
 			public bool Authenticated => !string.IsNullOrEmpty(User);
 			public bool InRole(string role) => (Roles ?? "").Split(',').Any(r => r.Trim() == role);
+		}
+
+		/// <summary>Ends every client's transport (socket, event stream or poll) as a lost network would; the clients stay known.</summary>
+		public void DropTransports()
+		{
+			foreach (Client client in clients.Values)
+				Interlocked.Exchange(ref client.Dropped, new CancellationTokenSource()).Cancel();
 		}
 
 		public static SignalRServer Map(WebApplication app)
@@ -77,7 +85,7 @@ namespace Servers
 				c.Response.StatusCode = 400;
 				return;
 			}
-			using var cancel = CancellationTokenSource.CreateLinkedTokenSource(me.Aborted.Token, c.RequestAborted, stopping);
+			using var cancel = CancellationTokenSource.CreateLinkedTokenSource(me.Aborted.Token, me.Dropped.Token, c.RequestAborted, stopping);
 			string transport = query["transport"];
 			switch (action)
 			{

@@ -23,12 +23,23 @@ namespace Program.Tests.SignalR
 			}
 		}
 
-		ConnectionOptions Open(string path, params CallSite[] hubs)
+		ConnectionOptions connection;
+
+		/// <summary>Closes the connection and waits until its requests are done (a request thread outliving the test would save the cookie jar into the next one).</summary>
+		public override void Dispose()
 		{
-			var connection = new ConnectionOptions(Url(path), hubs);
+			IConnectionOwner transport = connection.Transport;
+			connection.Close();
+			EngineHost.RunUntil(() => (transport == null || transport.State == ConnectionState3.Closed) &&
+				HttpManager.GetStatistics(StatisticsFlags.Connections).ActiveConnections == 0, 10);
+			base.Dispose();
+		}
+
+		void Open(string path, params CallSite[] hubs)
+		{
+			connection = new ConnectionOptions(Url(path), hubs);
 			connection.Open();
 			Assert.True(EngineHost.RunUntil(() => connection.State == ConnectionState2.Connected, 20), "not connected");
-			return connection;
 		}
 
 		static string Field(object o, string name) => (string)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
@@ -41,14 +52,29 @@ namespace Program.Tests.SignalR
 		{
 			Servers.SignalR.Transports.RemoveWhere(t => t != accepted);
 			var echo = new EchoHub();
-			ConnectionOptions connection = Open("/signalr", echo);
+			Open("/signalr", echo);
 			Assert.Equal(expected, connection.Transport.TransportType);
 
 			echo.Echo("hello");
 			Assert.True(EngineHost.RunUntil(() => Field(echo, "typedCallbackText") != "" && Field(echo, "invokedText") != "", 10));
 			Assert.Equal("hello #1 triggered!", Field(echo, "typedCallbackText"));
 			Assert.Equal("TypedDemoHub.Echo(string message) invoked!", Field(echo, "invokedText"));
-			connection.Close();
+		}
+
+		[Fact]
+		public void DroppedWebSocketReconnectsAndCallsGoOn()
+		{
+			var echo = new EchoHub();
+			Open("/signalr", echo);
+			var states = new List<ConnectionState2>();
+			connection.OnStateChanged += (c, from, to) => states.Add(to);
+			Servers.SignalR.DropTransports();
+			Assert.True(EngineHost.RunUntil(() => connection.State == ConnectionState2.Connected && states.Count == 2, 10), string.Join(",", states));
+			Assert.Equal(new[] { ConnectionState2.Reconnecting, ConnectionState2.Connected }, states);
+			Assert.Equal(TransportType.WebSocket, connection.Transport.TransportType);
+
+			echo.Echo("again");
+			Assert.True(EngineHost.RunUntil(() => Field(echo, "typedCallbackText") == "again #1 triggered!", 10));
 		}
 
 		[Fact]
@@ -56,7 +82,7 @@ namespace Program.Tests.SignalR
 		{
 			Servers.SignalR.Transports.RemoveWhere(t => t != "longPolling");
 			var hub = new CallSite("typeddemohub");
-			ConnectionOptions connection = Open("/signalr", hub);
+			Open("/signalr", hub);
 			string error = null, result = null;
 			var progress = new List<double>();
 
@@ -66,7 +92,6 @@ namespace Program.Tests.SignalR
 			Assert.Equal("fail: The job failed.", error);
 			Assert.Equal("done", result);
 			Assert.Equal(new double[] { 50, 100 }, progress);
-			connection.Close();
 		}
 
 		[Fact]
@@ -76,7 +101,7 @@ namespace Program.Tests.SignalR
 			Application.logMessageReceived += (text, stack, type) => log.Add(text);
 			string[] names = { "noauthhub", "invokeauthhub", "authhub", "inheritauthhub", "incomingauthhub", "adminauthhub", "userandroleauthhub" };
 			CallSite[] rooms = names.Select(n => (CallSite)new RoomClient(n, n + " messages")).ToArray();
-			var connection = new ConnectionOptions(Url("/signalr"), rooms) { AuthenticationProvider = new AuthenticatedUser("User", "Admin") };
+			connection = new ConnectionOptions(Url("/signalr"), rooms) { AuthenticationProvider = new AuthenticatedUser("User", "Admin") };
 			connection.OnConnected += c => { foreach (RoomClient room in c.Hubs) room.SubscribeInvokedFromClient(); };
 			new GameObject("rooms").AddComponent<RoomsView>().Hubs = rooms;
 			connection.Open();
@@ -84,13 +109,12 @@ namespace Program.Tests.SignalR
 			Assert.True(EngineHost.RunUntil(() => names.All(n => log.Contains(n + " invokedFromClient success!")), 20), string.Join("\n", log));
 			Assert.True(EngineHost.RunUntil(() => EngineHost.GuiText.Split("invoked hub method at").Length == 8, 10), EngineHost.GuiText);
 			Assert.Equal(7, EngineHost.GuiText.Split("IsAuthenticated: True IsAdmin: True UserName: User").Length - 1);
-			connection.Close();
 		}
 
 		[Fact]
 		public void PersistentConnectionMessagesStateChangesAndClose()
 		{
-			var connection = new ConnectionOptions(Url("/streaming-connection"));
+			connection = new ConnectionOptions(Url("/streaming-connection"));
 			var states = new List<string>();
 			var messages = new List<object>();
 			connection.OnStateChanged += (c, from, to) => states.Add(from + " => " + to);
