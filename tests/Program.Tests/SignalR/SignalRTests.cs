@@ -62,6 +62,17 @@ namespace Program.Tests.SignalR
 		}
 
 		[Fact]
+		public void FailedNegotiationEndsClosedWithTheError()
+		{
+			connection = new ConnectionOptions(Url("/no-signalr"));
+			string error = null;
+			connection.OnError += (c, e) => error = e;
+			connection.Open();
+			Assert.True(EngineHost.RunUntil(() => connection.State == ConnectionState2.Closed, 10));
+			Assert.Contains("Negotiate - Request Finished Successfully, but the server sent an error. Status Code: 404", error);
+		}
+
+		[Fact]
 		public void DroppedWebSocketReconnectsAndCallsGoOn()
 		{
 			var echo = new EchoHub();
