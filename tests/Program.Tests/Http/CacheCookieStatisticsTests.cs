@@ -45,7 +45,9 @@ namespace Program.Tests.Http
 		{
 			Get("/setcookie");
 			Assert.Equal("a=1", Get("/cookie").Text);
-			Assert.True(File.Exists(Path.Combine(DataDir, "Cookies", "Library")));
+			// the connection's worker saves the jar just after the callback has been queued
+			Assert.True(EngineHost.RunUntil(() => File.Exists(Path.Combine(DataDir, "Cookies", "Library")), 5));
+			System.Threading.Thread.Sleep(300);
 
 			ResetCookieJar();
 			Cookie loaded = Assert.Single(CookieJar.AllCookies());
