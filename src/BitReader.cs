@@ -37,11 +37,6 @@ internal class BitReader
 		return count;
 	}
 
-	public bool NeedsInput()
-	{
-		return start == end;
-	}
-
 	/// <summary>The bits in the bit buffer.</summary>
 	public int EKOMIEFAEAJ
 	{

@@ -14,11 +14,8 @@ public static class DiagnosticsReporter
 	/// </summary>
 	public static ValidatorSettings Validator = new ValidatorSettings { Url = "https://127.0.0.1/verifyReceipt" };
 
-	public static IStoreConfigurer Configurer { get; private set; }
-
 	public static void Initialize(IStoreConfigurer configurer)
 	{
-		Configurer = configurer;
 	}
 
 	public static void ReportPurchase(PurchaseReceiptInfo receiptInfo)

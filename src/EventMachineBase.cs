@@ -15,25 +15,13 @@ public class EventMachineBase<T>
 		listeners[eventType].Add(listener);
 	}
 
-	public void RemoveEventListener(int eventType, Action<T> listener)
-	{
-		if (listeners.ContainsKey(eventType))
-		{
-			listeners[eventType].Remove(listener);
-		}
-	}
-
 	public void CallEvent(int eventType, T data)
 	{
 		if (listeners.ContainsKey(eventType))
 		{
-			List<Action<T>> snapshot = new List<Action<T>>(listeners[eventType]);
-			for (int i = 0; i < snapshot.Count; i++)
+			foreach (Action<T> listener in listeners[eventType].ToArray())
 			{
-				if (listeners[eventType].Contains(snapshot[i]))
-				{
-					snapshot[i](data);
-				}
+				listener(data);
 			}
 		}
 	}

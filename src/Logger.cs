@@ -1,8 +1,9 @@
+global using GameLog = global::Logger;
 using System;
 
 /// <summary>
-/// The game's log front: forwards to Unity's Debug. The scrambled names are the same calls under the names the
-/// callers use.
+/// The game's log front (also named GameLog): forwards to Unity's Debug. The scrambled names are the same calls
+/// under the names the callers use.
 /// </summary>
 public static class Logger
 {
@@ -24,6 +25,11 @@ public static class Logger
 	public static void LogException(Exception exception, UnityEngine.Object context = null)
 	{
 		UnityEngine.Debug.LogException(exception, context);
+	}
+
+	public static void LogErrorFormat(string format, params object[] args)
+	{
+		UnityEngine.Debug.LogErrorFormat(format, args);
 	}
 
 	public static void Warning(object message) => LogWarning(message);

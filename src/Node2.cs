@@ -10,10 +10,6 @@ public abstract class Node2 : ParsingEvent
 
 	protected Node2(string anchor, string tag, Mark start, Mark end) : base(start, end)
 	{
-		if (anchor != null && !AnchorPattern.IsMatch(anchor))
-		{
-			throw new YamlException(start, end, "Anchor value must contain alphanumerical characters only.");
-		}
 		Anchor = anchor;
 		Tag = tag;
 	}

@@ -1,8 +1,7 @@
 using System;
 
 /// <summary>
-/// The project's hidden strings stay hidden: there is no key here, and a block is handed on undecoded, as an opaque
-/// token.
+/// Hands an encrypted block on as an opaque token (its Base64 text); it holds no key and decrypts nothing.
 /// </summary>
 public static class RsaBlockDecoder
 {
