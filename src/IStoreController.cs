@@ -18,13 +18,10 @@ public abstract class IStoreController : IStoreListener
 	public UnityEvent<string> onRefreshReceiptSuccess = new UnityEvent<string>();
 	public UnityEvent onRefreshReceiptFailed = new UnityEvent();
 
-	protected readonly Dictionary<string, object> Config;
-
 	private UnityEngine.Purchasing.IStoreController controller;
 
 	protected IStoreController(Dictionary<string, object> config)
 	{
-		Config = config;
 	}
 
 	protected IExtensionProvider ExtensionProvider { get; private set; }

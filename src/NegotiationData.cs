@@ -4,11 +4,7 @@ using System.Collections.Generic;
 /// <summary>The answer of a SignalR server to the negotiate request.</summary>
 public sealed class NegotiationData
 {
-	public string Url { get; private set; }
-
 	public string ConnectionToken { get; private set; }
-
-	public string ConnectionId { get; private set; }
 
 	/// <summary>No message for this long means the connection is lost; null when the server sends no keep-alives.</summary>
 	public TimeSpan? KeepAliveTimeout { get; private set; }
@@ -21,8 +17,6 @@ public sealed class NegotiationData
 
 	public string ProtocolVersion { get; private set; }
 
-	public TimeSpan TransportConnectTimeout { get; private set; }
-
 	public TimeSpan LongPollDelay { get; private set; }
 
 	public TimeSpan LJGGFGMIMPC => ConnectionTimeout;
@@ -33,15 +27,12 @@ public sealed class NegotiationData
 	{
 		return new NegotiationData
 		{
-			Url = json["Url"] as string,
 			ConnectionToken = json["ConnectionToken"] as string,
-			ConnectionId = json["ConnectionId"] as string,
 			KeepAliveTimeout = json.TryGetValue("KeepAliveTimeout", out object keepAlive) && keepAlive != null ? Seconds(keepAlive) : (TimeSpan?)null,
 			DisconnectTimeout = Seconds(json["DisconnectTimeout"]),
 			ConnectionTimeout = Seconds(json["ConnectionTimeout"]),
 			TryWebSockets = json.TryGetValue("TryWebSockets", out object tryWebSockets) && (bool)tryWebSockets,
 			ProtocolVersion = json["ProtocolVersion"] as string,
-			TransportConnectTimeout = json.TryGetValue("TransportConnectTimeout", out object connectTimeout) ? Seconds(connectTimeout) : TimeSpan.Zero,
 			LongPollDelay = json.TryGetValue("LongPollDelay", out object delay) ? Seconds(delay) : TimeSpan.Zero
 		};
 	}

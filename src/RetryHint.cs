@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// The SignalR server's message frame {"C":id,"M":[...],"S":1,"G":groups,"T":1,"L":ms}: its items are hub method
+/// The SignalR server's message frame {"C":id,"M":[...],"G":groups,"T":1,"L":ms}: its items are hub method
 /// calls (ConfigDocument), hub call progress (ProgressPacket) or a persistent connection's data (ValueHolder).
 /// </summary>
 public sealed class RetryHint : ConnectionResult
@@ -10,9 +10,6 @@ public sealed class RetryHint : ConnectionResult
 	public string MessageId { get; private set; }
 
 	public string GroupsToken { get; private set; }
-
-	/// <summary>S: the first frame of a new connection.</summary>
-	public bool IsInitialization { get; private set; }
 
 	/// <summary>T: the server asks the client to reconnect.</summary>
 	public bool ShouldReconnect { get; private set; }
@@ -32,7 +29,6 @@ public sealed class RetryHint : ConnectionResult
 			MessageId = value.ToString();
 		if (json.TryGetValue("G", out value))
 			GroupsToken = value.ToString();
-		IsInitialization = json.TryGetValue("S", out value) && value.ToString() == "1";
 		ShouldReconnect = json.TryGetValue("T", out value) && value.ToString() == "1";
 		if (json.TryGetValue("L", out value))
 			HBICMCACLFB = TimeSpan.FromMilliseconds(Convert.ToDouble(value));
