@@ -5,7 +5,7 @@ namespace Program.Tests.AntiCheat
 	public class AppVersionTest
 	{
 		[Fact]
-		public void ParsesComparesAndFormats()
+		public void AppVersionParsesComparesAndFormats_ServiceEndpointBaseUrlEndsWithSlash()
 		{
 			var v = new AppVersion("1.2.3");
 			Assert.Equal("1.2.3", v.ToString());
@@ -16,13 +16,9 @@ namespace Program.Tests.AntiCheat
 			Assert.True(v.IsEqualToFirstThree(new AppVersion(1, 2, 3)) && !v.Equals(new AppVersion(1, 2, 3)));
 			Assert.True(AppVersion.IsLessThanString(v, "1.10") && AppVersion.IsGreaterStrict(new AppVersion("2"), v));
 			Assert.True(AppVersion.IsAtLeastString(v, "1.2.3") && !AppVersion.IsAtLeastString(v, "1.2.4"));
-		}
 
-		[Fact]
-		public void ServiceEndpointBaseUrlEndsWithSlash()
-		{
 			Assert.Equal("http://127.0.0.1/api/", new ServiceEndpoint("http://127.0.0.1/api", 30, 3).BaseUrl);
-			Assert.Equal("http://127.0.0.1/api/", new ServiceEndpoint("http://127.0.0.1/api/", 30, 3).GetBaseUrl());
+			Assert.Equal("http://127.0.0.1/api/", new ServiceEndpoint("http://127.0.0.1/api/", 30, 3).BaseUrl);
 		}
 	}
 }

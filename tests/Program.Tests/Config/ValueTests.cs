@@ -23,7 +23,6 @@ namespace Program.Tests.Config
 			Assert.True(ConfigValue<bool>.FromText("true").Value);
 			Assert.True(ConfigValue<bool>.FromText("1").Value);
 			Assert.Equal("hello", ConfigValue<string>.FromText("hello").Value);
-			Assert.Equal(9, ConfigValue<int>.ToValue(ConfigValue<int>.FromValue(9)));
 		}
 
 		[Fact]

@@ -61,16 +61,12 @@ namespace Program.Tests.Gateway
 		}
 
 		[Fact]
-		public void TimeSyncGivesTheServersTime()
+		public void TimeSyncGivesTheServersTimeAndWipeRemovesTheUsersData()
 		{
 			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			long time = long.Parse(Call((ok, err) => client.TimeSync(t => ok(t.ToString()), err)));
 			Assert.InRange(time, now - 5, now + 5);
-		}
 
-		[Fact]
-		public void WipeRemovesTheUsersData()
-		{
 			Assert.Equal("", Call((ok, err) => client.SaveData("slot", "x", () => ok(""), err)));
 			Assert.Equal("", Call((ok, err) => client.WipeUser(() => ok(""), err)));
 			Assert.Equal("", Call((ok, err) => client.LoadData("slot", ok, err)));

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -45,12 +46,15 @@ namespace Program.Tests.Http
 		{
 			Get("/setcookie");
 			Assert.Equal("a=1", Get("/cookie").Text);
-			// the connection's worker saves the jar just after the callback has been queued
+			// The connection's worker saves the jar, under the jar's lock, just after the callback has been queued:
+			// the jar is set back and loaded again under that lock, so never in the middle of a save.
 			Assert.True(EngineHost.RunUntil(() => File.Exists(Path.Combine(DataDir, "Cookies", "Library")), 5));
-			System.Threading.Thread.Sleep(300);
-
-			ResetCookieJar();
-			Cookie loaded = Assert.Single(CookieJar.AllCookies());
+			Cookie loaded;
+			lock (typeof(CookieJar).GetField("syncRoot", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
+			{
+				ResetCookieJar();
+				loaded = Assert.Single(CookieJar.AllCookies());
+			}
 			Assert.Equal("a=1", loaded.ToString());
 			Assert.Equal("127.0.0.1", loaded.Domain);
 		}

@@ -82,12 +82,13 @@ namespace Program.Tests.Utilities
 			var oneShot = new CountdownTimer(() => Interlocked.Increment(ref once), 20f, true);
 			var repeating = new CountdownTimer(() => Interlocked.Increment(ref repeated), 20f, false);
 			repeating.StartRepeating(20f);
-			Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref repeated) >= 3, 3000));
-			Assert.Equal(1, Volatile.Read(ref once));
+			Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref repeated) >= 3 && Volatile.Read(ref once) == 1, 3000));
 			oneShot.Restart(20f);
 			Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref once) == 2, 3000));
+			int before = Volatile.Read(ref repeated);
 			repeating.RestartOnce(20f);
-			Thread.Sleep(60);
+			Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref repeated) > before, 3000));
+			Thread.Sleep(100);
 			int settled = Volatile.Read(ref repeated);
 			Thread.Sleep(100);
 			Assert.Equal(settled, Volatile.Read(ref repeated));
