@@ -15,6 +15,7 @@ public static class Player
 	public static int Main(string[] args)
 	{
 		double seconds = double.PositiveInfinity;
+		string proxy = null;
 		Assembly game = Assembly.Load("Assembly-CSharp");
 		var scene = new System.Collections.Generic.List<(Type type, System.Collections.Generic.List<string> fields)>();
 		for (int i = 0; i < args.Length; i++)
@@ -22,7 +23,7 @@ public static class Player
 			switch (args[i])
 			{
 				case "--seconds": seconds = double.Parse(args[++i], CultureInfo.InvariantCulture); break;
-				case "--proxy": Proxy = EngineHost.Proxy = args[++i]; break;
+				case "--proxy": proxy = EngineHost.Proxy = args[++i]; break;
 				case "--platform": Application.platform = Enum.Parse<RuntimePlatform>(args[++i], true); break;
 				case "--data": Application.persistentDataPath = args[++i]; break;
 				default:
@@ -47,8 +48,8 @@ public static class Player
 			return 2;
 		}
 
-		if (Proxy != null)
-			HttpManager.ProxySettings = new ConnectionConfig(new Uri(Proxy), null, true);
+		if (proxy != null)
+			HttpManager.ProxySettings = new ConnectionConfig(new Uri(proxy), null, true);
 
 		foreach (var (type, fields) in scene)
 			EngineHost.AddComponent(new GameObject(type.Name), type, c => SetFields(c, fields));
@@ -82,9 +83,6 @@ public static class Player
 		}
 		return 0;
 	}
-
-	/// <summary>The --proxy URL, for the HTTP code's proxy setting.</summary>
-	public static string Proxy;
 
 	static bool Command(string line)
 	{

@@ -24,7 +24,7 @@ namespace Servers
 		public readonly HashSet<string> Transports = new HashSet<string> { "webSockets", "serverSentEvents", "longPolling" };
 
 		/// <summary>Time between two keep-alive messages and between two streamed messages.</summary>
-		public TimeSpan KeepAlive = TimeSpan.FromSeconds(10), StreamInterval = TimeSpan.FromMilliseconds(200);
+		static readonly TimeSpan KeepAlive = TimeSpan.FromSeconds(10), StreamInterval = TimeSpan.FromMilliseconds(200);
 
 		readonly ConcurrentDictionary<string, Client> clients = new ConcurrentDictionary<string, Client>();
 		CancellationToken stopping;

@@ -24,7 +24,6 @@ namespace Servers
 		public Uri Https { get; private set; }
 		public Proxy Proxy { get; private set; }
 		public SignalRServer SignalR { get; private set; }
-		public X509Certificate2 Certificate { get; private set; }
 
 		/// <summary>Hits per path (and per path+query).</summary>
 		public readonly ConcurrentDictionary<string, int> Hits = new ConcurrentDictionary<string, int>();
@@ -47,7 +46,7 @@ namespace Servers
 				k.Listen(IPAddress.Loopback, 0);
 				k.Listen(IPAddress.Loopback, 0, o => o.UseHttps(certificate));
 			});
-			var servers = new TestServers(builder.Build()) { Certificate = certificate };
+			var servers = new TestServers(builder.Build());
 			WebApplication app = servers.app;
 			app.Use(async (context, next) =>
 			{

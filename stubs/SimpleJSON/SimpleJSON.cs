@@ -29,13 +29,8 @@ namespace SimpleJSON
 
 		public virtual string Value { get; set; }
 
-		public virtual int Count => 0;
-
 		/// <summary>The member under the key, or null when there is none.</summary>
 		public virtual JSONNode this[string aKey] { get => null; set { } }
-
-		/// <summary>The element at the index, or null when there is none.</summary>
-		public virtual JSONNode this[int aIndex] => null;
 
 		/// <summary>Whether the key holds a value that is not null.</summary>
 		public bool HasValue(string aKey) => this[aKey] is not null;
@@ -76,9 +71,10 @@ namespace SimpleJSON
 
 		public JSONArray() : base("") { }
 
-		public override int Count => items.Count;
+		public int Count => items.Count;
 
-		public override JSONNode this[int aIndex] => aIndex >= 0 && aIndex < items.Count ? items[aIndex] : null;
+		/// <summary>The element at the index, or null when there is none.</summary>
+		public JSONNode this[int aIndex] => aIndex >= 0 && aIndex < items.Count ? items[aIndex] : null;
 
 		public void Add(JSONNode aItem) => items.Add(aItem);
 	}
@@ -88,8 +84,6 @@ namespace SimpleJSON
 		readonly Dictionary<string, JSONNode> members = new Dictionary<string, JSONNode>();
 
 		public JSONClass() : base("") { }
-
-		public override int Count => members.Count;
 
 		public override JSONNode this[string aKey]
 		{

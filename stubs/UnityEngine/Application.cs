@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Application and UnityEngine.Debug: settable paths and platform, OpenURL recorded and printed,
-// log output printed and raised through logMessageReceived (guarded against re-entry).
+// log output printed and raised through logMessageReceived (on the main loop's thread only, guarded against re-entry).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,9 +10,7 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXDashboardPlayer = 4, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-		LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, WSAPlayerX86 = 18, WSAPlayerX64 = 19, WSAPlayerARM = 20,
-		PS4 = 25, XboxOne = 27, tvOS = 31, Switch = 32
+		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXDashboardPlayer = 4, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
 	}
 
 	public static class Application
@@ -32,16 +30,11 @@ namespace UnityEngine
 			set { dataFolder = value; PlayerPrefs.Reload(); }
 		}
 		public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
-		public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
-		public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), "unity-player", "cache");
 		public static bool isEditor { get; set; }
 		public static bool isPlaying { get; set; } = true;
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
 		public static int targetFrameRate { get; set; } = -1;
-		public static string version { get; set; } = "1.0";
-		public static string identifier { get; set; } = "com.example.game";
-		public static string productName { get; set; } = "Game";
 		public static bool QuitRequested { get; private set; }
 
 		public static void OpenURL(string url)
@@ -63,13 +56,14 @@ namespace UnityEngine
 			QuitRequested = false;
 			isEditor = false;
 			isPlaying = true;
+			platform = RuntimePlatform.LinuxPlayer;
 			OpenedUrls.Clear();
 			logMessageReceived = null;
 		}
 
 		internal static void Raise(string condition, string stackTrace, LogType type)
 		{
-			if (dispatching) return;
+			if (dispatching || !EngineHost.IsMainThread) return;
 			dispatching = true;
 			try { logMessageReceived?.Invoke(condition, stackTrace, type); }
 			finally { dispatching = false; }
@@ -89,7 +83,6 @@ namespace UnityEngine
 		public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
 		public static void LogException(Exception exception, Object context) => LogException(exception);
 		public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
-		public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
 		public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
 
 		static void Write(LogType type, object message, string stackTrace = null)

@@ -16,6 +16,5 @@ namespace UnityEngine
 		public static string deviceUniqueIdentifier { get; set; } = "0123456789abcdef0123456789abcdef";
 		public static string deviceName { get; set; } = "player";
 		public static string deviceModel { get; set; } = "PC";
-		public static string operatingSystem { get; set; } = System.Runtime.InteropServices.RuntimeInformation.OSDescription;
 	}
 }

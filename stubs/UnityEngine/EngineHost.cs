@@ -36,8 +36,6 @@ namespace UnityEngine
 		static double lastRealStep = -1;
 		static int mainThreadId = Thread.CurrentThread.ManagedThreadId;
 
-		internal static float LevelLoadTime;
-
 		/// <summary>The machine's proxy setting for WWW and UnityWebRequest (an http:// URL; null sends directly).</summary>
 		public static string Proxy { get; set; }
 
@@ -45,8 +43,7 @@ namespace UnityEngine
 		public static string GuiText { get; private set; } = "";
 
 		public static GameObject[] AllGameObjects => objects.Where(o => !o.destroyed).ToArray();
-		internal static GameObject[] SceneObjects => AllGameObjects;
-		public static bool IsMainThread => Thread.CurrentThread.ManagedThreadId == mainThreadId;
+		internal static bool IsMainThread => Thread.CurrentThread.ManagedThreadId == mainThreadId;
 
 		internal static void Register(GameObject go) => objects.Add(go);
 		internal static void Unregister(GameObject go) => objects.Remove(go);
@@ -123,30 +120,18 @@ namespace UnityEngine
 			if (arg != null)
 				foreach (MethodInfo m in candidates)
 					if (m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)) return m;
-			return candidates.FirstOrDefault(m => m.GetParameters().Length == 0) ?? candidates.FirstOrDefault(m => arg == null || m.GetParameters()[0].ParameterType == typeof(string));
+			return candidates.FirstOrDefault(m => m.GetParameters().Length == 0) ?? (arg == null ? candidates.FirstOrDefault() : null);
 		}
 
-		/// <summary>Calls a message method of any access level; returns what it returned.</summary>
-		internal static object Call(Component c, string name, object arg)
-		{
-			MethodInfo m = Pick(Methods(c.GetType(), name), arg);
-			if (m == null) return null;
-			object[] args = m.GetParameters().Length == 0 ? null : new[] { arg is string s && m.GetParameters()[0].ParameterType != typeof(string) ? Convert.ChangeType(s, m.GetParameters()[0].ParameterType) : arg };
-			try
-			{
-				return m.Invoke(c, args);
-			}
-			catch (TargetInvocationException e)
-			{
-				Debug.LogException(e.InnerException ?? e);
-				return null;
-			}
-		}
-
+		/// <summary>Calls a message method of any access level (a returned IEnumerator runs as a coroutine); false when there is none.</summary>
 		internal static bool Invoke(Component c, string name, object arg)
 		{
-			if (Pick(Methods(c.GetType(), name), arg) == null) return false;
-			if (Call(c, name, arg) is IEnumerator routine && c is MonoBehaviour mb) StartCoroutine(mb, routine);
+			MethodInfo m = Pick(Methods(c.GetType(), name), arg);
+			if (m == null) return false;
+			object result = null;
+			try { result = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }); }
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+			if (result is IEnumerator routine && c is MonoBehaviour mb) StartCoroutine(mb, routine);
 			return true;
 		}
 
@@ -156,9 +141,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>Sends a message to every script on an active object (OnApplicationPause, OnApplicationQuit...).</summary>
-		public static void Broadcast(string name, object arg)
+		internal static void Broadcast(string name, object arg)
 		{
-			foreach (GameObject go in SceneObjects)
+			foreach (GameObject go in AllGameObjects)
 				if (go.activeInHierarchy)
 					foreach (Component c in go.Components.ToArray())
 						if (!c.destroyed && c is Behaviour b && b.enabled) Send(c, name, arg);
@@ -302,7 +287,7 @@ namespace UnityEngine
 		// ---- the loop ----
 
 		static IEnumerable<Behaviour> Running() =>
-			SceneObjects.Where(go => go.activeInHierarchy)
+			AllGameObjects.Where(go => go.activeInHierarchy)
 				.SelectMany(go => go.Components.ToArray())
 				.OfType<Behaviour>()
 				.Where(b => b.enabled && !b.destroyed && awoken.Contains(b))
@@ -384,9 +369,9 @@ namespace UnityEngine
 			Time.time = 0f;
 			Time.deltaTime = 0f;
 			Time.frameCount = 0;
-			LevelLoadTime = 0f;
 			lastRealStep = -1;
 			Proxy = null;
+			mainThreadId = Thread.CurrentThread.ManagedThreadId;
 			Application.Reset();
 			NativeCalls.All.Clear();
 			SceneManagement.SceneManager.Reset();

@@ -1,5 +1,5 @@
 // Stand-in for Unity's immediate-mode GUI: GUI and GUILayout record what OnGUI draws as text lines (EngineHost.GuiText);
-// Button, Toggle and SelectionGrid answer the clicks queued with EngineHost.Click(label); TextField takes the text typed
+// Button and SelectionGrid answer the clicks queued with EngineHost.Click(label); TextField takes the text typed
 // with EngineHost.Type(field, text).
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,24 +8,18 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { MiddleCenter, MiddleRight }
 
 	public class GUIStyle
 	{
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { alignment = other.alignment; fontSize = other.fontSize; wordWrap = other.wordWrap; richText = other.richText; }
+		public GUIStyle(GUIStyle other) { alignment = other.alignment; }
 		public TextAnchor alignment { get; set; }
-		public int fontSize { get; set; }
-		public bool wordWrap { get; set; }
-		public bool richText { get; set; }
 	}
 
 	public sealed class GUISkin
 	{
 		public GUIStyle label { get; set; } = new GUIStyle();
-		public GUIStyle box { get; set; } = new GUIStyle();
-		public GUIStyle button { get; set; } = new GUIStyle();
-		public GUIStyle textField { get; set; } = new GUIStyle();
 	}
 
 	public sealed class GUILayoutOption
@@ -38,8 +32,6 @@ namespace UnityEngine
 		public static GUISkin skin { get; set; } = new GUISkin();
 		public static void Box(Rect position, string text) => Recorder.Add(text.Length > 0 ? "[box] " + text : null);
 		public static void Label(Rect position, string text) => Recorder.Add(text);
-		public static void Label(Rect position, string text, GUIStyle style) => Recorder.Add(text);
-		public static bool Button(Rect position, string text) => Recorder.Button(text);
 	}
 
 	public static class GUILayout
@@ -47,26 +39,16 @@ namespace UnityEngine
 		static readonly GUILayoutOption option = new GUILayoutOption();
 
 		public static GUILayoutOption Width(float width) => option;
-		public static GUILayoutOption Height(float height) => option;
 		public static GUILayoutOption MinWidth(float minWidth) => option;
 		public static GUILayoutOption MinHeight(float minHeight) => option;
 		public static GUILayoutOption MaxWidth(float maxWidth) => option;
 		public static GUILayoutOption MaxHeight(float maxHeight) => option;
-		public static GUILayoutOption ExpandWidth(bool expand) => option;
 
 		public static void Label(string text, params GUILayoutOption[] options) => Recorder.Add(text);
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) => Recorder.Add(text);
-		public static void Box(string text, params GUILayoutOption[] options) => Recorder.Add("[box] " + text);
 		public static void Box(Texture image, params GUILayoutOption[] options) =>
 			Recorder.Add(image == null ? "[image]" : "[image " + image.name + " " + image.width + "x" + image.height + "]");
 		public static bool Button(string text, params GUILayoutOption[] options) => Recorder.Button(text);
-		public static bool Toggle(bool value, string text, params GUILayoutOption[] options)
-		{
-			bool clicked = Recorder.Take(text);
-			if (clicked) value = !value;
-			Recorder.Add((value ? "[x] " : "[ ] ") + text);
-			return value;
-		}
 		public static string TextField(string text, params GUILayoutOption[] options)
 		{
 			text = Recorder.Field() ?? text;

@@ -5,8 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> Components = new List<Component>();
@@ -27,10 +25,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get; }
-		public GameObject gameObject => this;
-		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
-		public bool activeSelf => active;
 		public bool activeInHierarchy => active && !destroyed && !isAsset && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
 		public void SetActive(bool value)
@@ -46,8 +40,6 @@ namespace UnityEngine
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public Component GetComponent(Type type) => Components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
 		public T[] GetComponents<T>() => Components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
-		public Component[] GetComponents(Type type) => Components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
-		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 		public T[] GetComponentsInChildren<T>()
 		{
 			var list = new List<T>(GetComponents<T>());
@@ -59,7 +51,7 @@ namespace UnityEngine
 		public static GameObject Find(string name)
 		{
 			string[] path = name.TrimStart('/').Split('/');
-			foreach (GameObject go in EngineHost.SceneObjects)
+			foreach (GameObject go in EngineHost.AllGameObjects)
 			{
 				if (go.name != path[0] || !go.activeInHierarchy || go.transform.parent is not null) continue;
 				Transform t = go.transform;
@@ -67,19 +59,16 @@ namespace UnityEngine
 					t = t.Find(path[i]);
 				if (t is not null) return t.gameObject;
 			}
-			return EngineHost.SceneObjects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
+			return EngineHost.AllGameObjects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
 		}
 
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		public void SendMessage(string methodName, object value)
 		{
 			bool received = false;
 			foreach (Component c in Components.ToArray())
 				if (!c.destroyed && c is MonoBehaviour)
 					received |= EngineHost.Invoke(c, methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver)
+			if (!received)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 

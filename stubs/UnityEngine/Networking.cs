@@ -88,7 +88,7 @@ namespace UnityEngine.Networking
 					downloadHandler?.CompleteContent();
 					if (response.Code >= 400) error = "HTTP/1.1 " + response.Code + " " + response.Reason;
 					isDone = true;
-					operation.Complete();
+					operation.isDone = true;
 				});
 			}
 			catch (Exception e)
@@ -104,7 +104,7 @@ namespace UnityEngine.Networking
 			isError = true;
 			error = failure;
 			isDone = true;
-			operation?.Complete();
+			if (operation != null) operation.isDone = true;
 		}
 	}
 
@@ -142,7 +142,6 @@ namespace UnityEngine.Networking
 	public class DownloadHandlerScript : DownloadHandler
 	{
 		internal readonly int bufferSize;
-		public DownloadHandlerScript() : this(new byte[65536]) { }
 		public DownloadHandlerScript(byte[] preallocatedBuffer) { bufferSize = preallocatedBuffer.Length; }
 	}
 

@@ -1,12 +1,11 @@
 // Stand-in for UnityEngine.Object: names, instance ids, fake null for destroyed objects, Destroy at the end of the frame.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+	public enum HideFlags { HideInHierarchy = 1, HideInInspector = 2 }
 
 	public class Object
 	{
@@ -62,19 +61,8 @@ namespace UnityEngine
 		}
 
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			var found = new List<Object>();
-			foreach (GameObject go in EngineHost.SceneObjects)
-			{
-				if (type.IsInstanceOfType(go)) found.Add(go);
-				if (go.activeInHierarchy)
-					found.AddRange(go.Components.Where(type.IsInstanceOfType));
-			}
-			return found.ToArray();
-		}
+		public static Object FindObjectOfType(Type type) =>
+			EngineHost.AllGameObjects.Where(go => go.activeInHierarchy).SelectMany(go => go.Components).FirstOrDefault(type.IsInstanceOfType);
 
 		static bool IsNull(Object o) => o is null || o.destroyed;
 

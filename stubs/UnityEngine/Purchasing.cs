@@ -12,7 +12,7 @@ using System.Text;
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
+	public enum ProductType { Consumable, NonConsumable }
 
 	public enum PurchaseProcessingResult { Complete, Pending }
 

@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		public static string Root { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
-		public static Object Load(string path) => Load(path, typeof(Object));
 		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 		public static Object Load(string path, Type systemTypeInstance)
 		{
@@ -81,8 +80,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly byte[] data;
-		public TextAsset() : this("") { }
-		public TextAsset(string text) : this(System.Text.Encoding.UTF8.GetBytes(text)) { }
 		internal TextAsset(byte[] bytes) { data = bytes; }
 		public byte[] bytes => data;
 		public string text => System.Text.Encoding.UTF8.GetString(data);
@@ -102,12 +99,9 @@ namespace UnityEngine
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 
-		public byte[] RawBytes { get; private set; }
-
-		// Reads the size from a PNG or JPEG header; the pixels are kept as they are (no decoding, no rendering).
+		// Reads the size from a PNG or JPEG header (no decoding, no rendering).
 		public bool LoadImage(byte[] data)
 		{
-			RawBytes = data;
 			if (data.Length >= 24 && data[0] == 0x89 && data[1] == (byte)'P')
 			{
 				width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];

@@ -5,49 +5,21 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 
-	public struct Scene
-	{
-		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
-		public bool isLoaded => true;
-	}
+	public struct Scene { }
 
 	public static class SceneManager
 	{
-		static Scene active = new Scene { name = "Main", buildIndex = 0 };
-
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-		public static Scene GetActiveScene() => active;
-
-		public static void LoadScene(int sceneBuildIndex) => Load(new Scene { name = "Scene" + sceneBuildIndex, buildIndex = sceneBuildIndex }, LoadSceneMode.Single);
-		public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-		public static void LoadScene(string sceneName, LoadSceneMode mode) => Load(new Scene { name = sceneName, buildIndex = -1 }, mode);
-
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+		public static void LoadScene(int sceneBuildIndex)
 		{
-			LoadScene(sceneName, mode);
-			return new AsyncOperation { isDone = true };
+			foreach (GameObject go in EngineHost.AllGameObjects.Where(g => !g.transform.root.gameObject.dontDestroyOnLoad).ToArray())
+				Object.DestroyImmediate(go);
+			sceneLoaded?.Invoke(new Scene(), LoadSceneMode.Single);
 		}
 
-		static void Load(Scene scene, LoadSceneMode mode)
-		{
-			if (mode == LoadSceneMode.Single)
-			{
-				foreach (GameObject go in EngineHost.SceneObjects.Where(g => !g.transform.root.gameObject.dontDestroyOnLoad).ToArray())
-					Object.DestroyImmediate(go);
-				active = scene;
-				EngineHost.LevelLoadTime = Time.time;
-			}
-			sceneLoaded?.Invoke(scene, mode);
-		}
-
-		internal static void Reset()
-		{
-			sceneLoaded = null;
-			active = new Scene { name = "Main", buildIndex = 0 };
-		}
+		internal static void Reset() => sceneLoaded = null;
 	}
 }

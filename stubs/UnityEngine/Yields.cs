@@ -1,19 +1,16 @@
 // Stand-in for the things a coroutine may yield: Coroutine, WaitForSeconds, WaitForSecondsRealtime,
 // CustomYieldInstruction and AsyncOperation.
-using System;
 using System.Collections;
 
 namespace UnityEngine
 {
-	public class YieldInstruction { }
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal Coroutine() { }
 		internal bool done;
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -34,16 +31,8 @@ namespace UnityEngine
 		public override bool keepWaiting => Time.realtimeSinceStartup < until;
 	}
 
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
 		public bool isDone { get; internal set; }
-		public virtual float progress => isDone ? 1f : 0f;
-		public bool allowSceneActivation { get; set; } = true;
-		public event Action<AsyncOperation> completed;
-		internal void Complete()
-		{
-			isDone = true;
-			completed?.Invoke(this);
-		}
 	}
 }
