@@ -286,7 +286,7 @@ namespace UnityEngine
 
 		// ---- the loop ----
 
-		static IEnumerable<Behaviour> Running() =>
+		static Behaviour[] Running() =>
 			AllGameObjects.Where(go => go.activeInHierarchy)
 				.SelectMany(go => go.Components.ToArray())
 				.OfType<Behaviour>()
@@ -310,7 +310,7 @@ namespace UnityEngine
 				catch (Exception e) { Debug.LogException(e); }
 			}
 
-			Behaviour[] running = Running().ToArray();
+			Behaviour[] running = Running();
 			foreach (Behaviour b in running)
 				if (!b.destroyed && started.Add(b)) Send(b, "Start", null);
 			foreach (Behaviour b in running)
