@@ -1,9 +1,11 @@
 namespace Selravex.Social {
 	using System.Collections.Generic;
+	using System.Linq;
 
 	/// <summary>
 	/// The social session: the current social user (a ConfigEntry "uid|photo|first last") and the calls that
-	/// SocialActionBridge forwards. No social network is reached from here; the wrapper keeps the session's state.
+	/// SocialActionBridge forwards. Init signs the user in through the network's sign-in (SocialSignIn); the wrapper
+	/// keeps the session's state.
 	/// </summary>
 	public class SocialWrapper {
 		public static ConfigEntry CurrentUser { get; set; }
@@ -35,6 +37,7 @@ namespace Selravex.Social {
 			AppId = appId;
 			Enabled = true;
 			Initialized = true;
+			CurrentUser = ConfigEntry.ParseByCaretKey(SocialSignIn.SignIn(appId)).Values.FirstOrDefault();
 		}
 
 		public void SetEnabled(bool enabled) {

@@ -13,18 +13,21 @@ namespace Program.Tests.Gateway
 	{
 		readonly TestServers servers = TestServers.Start();
 		readonly GatewayServerProvider client;
-		readonly ConfigEntry ann = new ConfigEntry("u1|http://127.0.0.1/p.png|Ann Lee");
+		readonly SocialActionBridge social = new SocialActionBridge();
 
 		public GatewayTests()
 		{
 			client = new GameObject("_server").AddComponent<GatewayServerProvider>();
 			client.baseUrl = servers.Http.ToString().TrimEnd('/');
-			SocialWrapper.CurrentUser = ann;
+			Environment.SetEnvironmentVariable("SOCIAL_USER", "u1|http://127.0.0.1/p.png|Ann Lee");
+			social.AssignWrapperOne(new SocialWrapper());
+			social.InitSocialByText("51");
 		}
 
 		public override void Dispose()
 		{
-			SocialWrapper.CurrentUser = null;
+			social.ReleaseSocial();
+			Environment.SetEnvironmentVariable("SOCIAL_USER", null);
 			servers.Dispose();
 			base.Dispose();
 		}
@@ -41,12 +44,12 @@ namespace Program.Tests.Gateway
 		[Fact]
 		public void JoinWaitsForAUserThenTellsNewFromKnown()
 		{
-			SocialWrapper.CurrentUser = null;
+			social.ReleaseSocial();
 			string got = null;
 			client.Join(isNew => got = isNew.ToString(), e => got = "error: " + e);
 			EngineHost.Run(5);
 			Assert.Null(got);
-			SocialWrapper.CurrentUser = ann;
+			social.InitSocialByText("51");
 			Assert.True(EngineHost.RunUntil(() => got != null, 10));
 			Assert.Equal("True", got);
 			Assert.Equal("False", Call((ok, err) => ServerProviderBase.Instance.Join(isNew => ok(isNew.ToString()), err)));

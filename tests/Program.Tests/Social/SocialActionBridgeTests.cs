@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Selravex.Social;
 using UnityEngine;
@@ -7,8 +8,8 @@ namespace Program.Tests.Social
 {
 	public class SocialActionBridgeTests : EngineTest
 	{
-		// Before Init every call only logs the "must call Social.Init" message; Init goes through, then each call
-		// reaches the wrapper.
+		// Before Init every call only logs the "must call Social.Init" message; Init signs in the user that SOCIAL_USER
+		// names (nobody without it), then each call reaches the wrapper and Release signs out.
 		[Fact]
 		public void ForwardsToTheWrapperOnceInitialized()
 		{
@@ -22,6 +23,11 @@ namespace Program.Tests.Social
 			Assert.Empty(wrapper.Outgoing);
 
 			bridge.InitSocialByNumber(51);
+			Assert.Null(SocialWrapper.CurrentUser);
+			Environment.SetEnvironmentVariable("SOCIAL_USER", "7|http://127.0.0.1/p.png|Ann Lee");
+			bridge.InitSocialByNumber(51);
+			Environment.SetEnvironmentVariable("SOCIAL_USER", null);
+			Assert.Equal(("7", "http://127.0.0.1/p.png", "Ann", "Lee"), (SocialWrapper.CurrentUser.Uid, SocialWrapper.CurrentUser.Photo, SocialWrapper.CurrentUser.FirstName, SocialWrapper.CurrentUser.LastName));
 			Assert.True(wrapper.Initialized);
 			Assert.Equal("51", wrapper.AppId);
 			bridge.SendSingleItem("x");
@@ -31,7 +37,6 @@ namespace Program.Tests.Social
 			Assert.Empty(wrapper.Outgoing);
 			bridge.LeaveSocial();
 			Assert.False(wrapper.Enabled);
-			SocialWrapper.CurrentUser = new ConfigEntry("7|http://127.0.0.1/p.png|Ann Lee");
 			bridge.ReleaseSocial();
 			Assert.Null(SocialWrapper.CurrentUser);
 			bridge.FinalizeKernel();
