@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -69,11 +70,20 @@ public class AudioManager : MonoBehaviour
 		}
 	}
 
+	private readonly List<Selravex.Audio.AudioUnit> heldByApplication = new List<Selravex.Audio.AudioUnit>();
+
+	/// <summary>The application pause holds the units still playing (not those the game paused); its resume lets go of those alone.</summary>
 	private void OnApplicationPause(bool paused)
 	{
-		foreach (AudioGroup group in this.groups)
+		if (paused)
 		{
-			group.PauseOrResumeAll(paused);
+			this.heldByApplication.AddRange(this.GetComponentsInChildren<Selravex.Audio.AudioUnit>().Where(unit => !unit.IsHeld && !unit.IsInactive));
+			this.heldByApplication.ForEach(unit => unit.Pause());
+		}
+		else
+		{
+			this.heldByApplication.ForEach(unit => unit.UnPause());
+			this.heldByApplication.Clear();
 		}
 	}
 }

@@ -28,6 +28,8 @@ namespace Program.Tests.AntiCheat
 		{
 			int hits = 0;
 			ObscuredCheatingDetector.StartDetection(() => hits++);
+			ObscuredCheatingDetector.Instance.enabled = false; // paused, then resumed by OnEnable
+			ObscuredCheatingDetector.Instance.enabled = true;
 			object boxed = ObscuredInt.FromInt(5);
 			typeof(ObscuredInt).GetField("hiddenValue", Hidden).SetValue(boxed, 12345);
 			var tampered = (ObscuredInt)boxed;

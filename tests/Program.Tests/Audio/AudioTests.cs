@@ -110,10 +110,13 @@ namespace Program.Tests.Audio
 			Assert.True(theme.isPlaying);
 			audio.Pause(Sounds, false);
 			Assert.True(click.isPlaying && beep.isPlaying);
+			audio.Pause(Music, true); // what the game paused stays paused when the application resumes
+			audio.Pause(Sounds, "click", true);
 			EngineHost.Pause(true);
 			Assert.False(click.isPlaying || beep.isPlaying || theme.isPlaying);
 			EngineHost.Pause(false);
-			Assert.True(click.isPlaying && beep.isPlaying && theme.isPlaying);
+			Assert.True(beep.isPlaying);
+			Assert.False(click.isPlaying || theme.isPlaying);
 		}
 
 		[Fact]

@@ -40,6 +40,9 @@ namespace CodeStage.AntiCheat.Detectors
 		private static int referencesCount;
 		private static ObscuredCheatingDetector instance;
 
+		// This detector's name for the started state; the base's autoDispose field stays the inspector setting.
+		private new bool autoDispose { get { return started; } set { started = value; } }
+
 		private ObscuredCheatingDetector()
 		{
 		}
