@@ -225,7 +225,7 @@ public sealed class Packet {
             builder.Append(Namespace);
             needComma = true;
         }
-        if (AckId != 0) {
+        if (AckId != 0 || PacketType == PacketType.Ack || PacketType == PacketType.BinaryAck) {
             if (needComma) {
                 builder.Append(",");
                 needComma = false;

@@ -233,7 +233,8 @@ public sealed class Socket : IEventEmitter
 			throw new ArgumentException("Encoding the arguments to JSON failed!");
 		}
 
-		Packet packet = new Packet(EngineIoPacketType.Message, originalPacket.PacketType == PacketType.Event ? PacketType.Ack : PacketType.BinaryAck, NamespaceName, payload, 0, originalPacket.AckId);
+		// The answer has no attachments, so it is a plain Ack for a binary event too (a BinaryAck needs one or more).
+		Packet packet = new Packet(EngineIoPacketType.Message, PacketType.Ack, NamespaceName, payload, 0, originalPacket.AckId);
 
 		((IManagerHost)Manager).SendPacket(packet);
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xunit;
 
 namespace Program.Tests.SocketIO
@@ -36,6 +37,21 @@ namespace Program.Tests.SocketIO
 			RunUntil(() => ack != null);
 			Assert.Null(echo);
 			Assert.Equal(1, once);
+		}
+
+		/// <summary>The server's acks, numbered from 0 and one for a binary event, get the answers; the connection stays up.</summary>
+		[Fact]
+		public void AnswersTheServersAcks()
+		{
+			StartServer();
+			Socket socket = Connect();
+			var answers = new List<object>();
+			socket.On("question", (s, p, args) => s.EmitAck(p, p.AckId));
+			socket.On("answer", (s, p, args) => answers.Add(args[0]));
+			socket.Emit("ask");
+			RunUntil(() => answers.Count == 3);
+			Assert.Equal(new object[] { 0.0, 1.0, 2.0 }, answers);
+			Assert.Equal(new[] { "/ connect" }, Seen);
 		}
 
 		[Fact]
