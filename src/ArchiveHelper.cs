@@ -34,7 +34,7 @@ public static class ArchiveHelper
 			input.ReadExactly(header, 0, header.Length);
 			byte[] properties = new byte[5];
 			Array.Copy(header, properties, 5);
-			using (LzmaStream lzma = new LzmaStream(properties, input, input.Length - header.Length, BitConverter.ToInt64(header, 5)))
+			using (LzmaStream lzma = new LzmaStream(properties, input, -1, BitConverter.ToInt64(header, 5)))
 			using (FileStream output = File.Create(targetPath))
 			{
 				lzma.CopyTo(output);

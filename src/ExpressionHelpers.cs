@@ -107,7 +107,8 @@ public static class ExpressionHelpers
 
 		public object EvaluateValue() => Evaluate();
 
-		public object GetValueOrDefault() => Evaluate();
+		/// <summary>The value as invariant text (what ConfigValue parses), or the text itself when it is not valid.</summary>
+		public object GetValueOrDefault() => Convert.ToString(Evaluate(), CultureInfo.InvariantCulture);
 
 		public object LHDLLGIJDOC() => Evaluate();
 

@@ -18,6 +18,13 @@ namespace Program.Tests.Compression
 			Assert.Equal("alloha ha ha", xz.StandardOutput.ReadToEnd());
 			xz.WaitForExit();
 			Assert.Equal(0, xz.ExitCode);
+			// An empty file comes back empty.
+			string empty = Path.Combine(DataDir, "empty.txt"), packed = Path.Combine(DataDir, "empty.zip");
+			File.WriteAllBytes(empty, new byte[0]);
+			ArchiveHelper.CompressFile(packed, empty, ArchiveHelper.CompressionType.LZMA);
+			File.Delete(empty);
+			ArchiveHelper.DecompressFile(packed, empty, ArchiveHelper.CompressionType.LZMA);
+			Assert.Empty(File.ReadAllBytes(empty));
 		}
 	}
 }

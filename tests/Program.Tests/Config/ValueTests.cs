@@ -23,6 +23,17 @@ namespace Program.Tests.Config
 			Assert.True(ConfigValue<bool>.FromText("true").Value);
 			Assert.True(ConfigValue<bool>.FromText("1").Value);
 			Assert.Equal("hello", ConfigValue<string>.FromText("hello").Value);
+			// Config text and the value's parse are invariant on a comma-decimal machine too.
+			CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+			try
+			{
+				Assert.Equal(0.25f, ConfigValue<float>.FromText("1/4").Value);
+				Assert.Equal(0.5f, ConfigValue<float>.FromText("0.5").Value);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+			}
 		}
 
 		[Fact]
