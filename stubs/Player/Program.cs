@@ -14,7 +14,7 @@ public static class Player
 {
 	public static int Main(string[] args)
 	{
-		double seconds = double.PositiveInfinity;
+		float seconds = float.PositiveInfinity;
 		string proxy = null;
 		Assembly game = Assembly.Load("Assembly-CSharp");
 		var scene = new System.Collections.Generic.List<(Type type, System.Collections.Generic.List<string> fields)>();
@@ -22,7 +22,7 @@ public static class Player
 		{
 			switch (args[i])
 			{
-				case "--seconds": seconds = double.Parse(args[++i], CultureInfo.InvariantCulture); break;
+				case "--seconds": seconds = float.Parse(args[++i], CultureInfo.InvariantCulture); break;
 				case "--proxy": proxy = EngineHost.Proxy = args[++i]; break;
 				case "--platform": Application.platform = Enum.Parse<RuntimePlatform>(args[++i], true); break;
 				case "--data": Application.persistentDataPath = args[++i]; break;
@@ -57,21 +57,20 @@ public static class Player
 		var input = new ConcurrentQueue<string>();
 		new Thread(() => { string line; while ((line = Console.In.ReadLine()) != null) input.Enqueue(line); }) { IsBackground = true }.Start();
 
-		var clock = System.Diagnostics.Stopwatch.StartNew();
 		string shownGui = "";
 		bool quit = false;
-		while (!quit && !Application.QuitRequested && clock.Elapsed.TotalSeconds < seconds)
+		EngineHost.RunUntil(() =>
 		{
-			while (input.TryDequeue(out string line))
-				quit |= Command(line.Trim());
-			EngineHost.Step();
 			if (EngineHost.GuiText != shownGui)
 			{
 				shownGui = EngineHost.GuiText;
 				Console.Write("--- GUI ---\n" + shownGui + "-----------\n");
 			}
-			Thread.Sleep(16);
-		}
+			if (quit) return true; // one frame after quit, so that the lines read with it take effect
+			while (input.TryDequeue(out string line))
+				quit |= Command(line.Trim());
+			return false;
+		}, seconds);
 		Application.Quit();
 
 		foreach (GameObject go in EngineHost.AllGameObjects)
