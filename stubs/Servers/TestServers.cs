@@ -25,7 +25,7 @@ namespace Servers
 		public Proxy Proxy { get; private set; }
 		public SignalRServer SignalR { get; private set; }
 
-		/// <summary>Hits per path (and per path+query).</summary>
+		/// <summary>Hits per path.</summary>
 		public readonly ConcurrentDictionary<string, int> Hits = new ConcurrentDictionary<string, int>();
 
 		/// <summary>Request headers seen, per path (the last request's), by name in any case.</summary>
