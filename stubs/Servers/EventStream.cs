@@ -10,7 +10,7 @@ namespace Servers
 {
 	public static class EventStream
 	{
-		public static void Map(WebApplication app, TestServers servers)
+		public static void Map(WebApplication app)
 		{
 			app.MapGet("/events", async (HttpContext c) =>
 			{

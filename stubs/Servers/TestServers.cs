@@ -59,7 +59,7 @@ namespace Servers
 			app.UseWebSockets();
 			HttpEndpoints.Map(app, servers);
 			WebSocketEcho.Map(app);
-			EventStream.Map(app, servers);
+			EventStream.Map(app);
 			Scenes.Map(app);
 			SampleBundle.Map(app);
 			Gateway.Map(app);
