@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -23,6 +25,16 @@ namespace Program.Tests
 		{
 			EngineHost.Reset();
 			try { Directory.Delete(DataDir, true); } catch (IOException) { }
+		}
+
+		/// <summary>A 127.0.0.1 port that nothing listens on just now.</summary>
+		internal static int FreePort()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
 		}
 
 		/// <summary>Runs the player in this process with the arguments and returns what it printed.</summary>

@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using Servers;
 using Xunit;
@@ -66,11 +64,7 @@ namespace Program.Tests.Http
 			var slow = new HTTPRequest(Url("/slow")) { Timeout = TimeSpan.FromSeconds(1) };
 			Assert.Equal(RequestState.TimedOut, Run(slow).State);
 
-			var listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			HTTPRequest refused = Run(new HTTPRequest(new Uri("http://127.0.0.1:" + port + "/")));
+			HTTPRequest refused = Run(new HTTPRequest(new Uri("http://127.0.0.1:" + FreePort() + "/")));
 			Assert.Equal(RequestState.Error, refused.State);
 			Assert.NotNull(refused.RequestException);
 		}

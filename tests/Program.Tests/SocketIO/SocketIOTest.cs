@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using Program.Tests.Http;
 using UnityEngine;
 using Xunit;
@@ -29,15 +27,6 @@ namespace Program.Tests.SocketIO
 				if (Directory.Exists(Path.Combine(dir, "stubs", "socketio-server")))
 					return Path.Combine(dir, "stubs", "socketio-server");
 			throw new DirectoryNotFoundException("stubs/socketio-server");
-		}
-
-		static int FreePort()
-		{
-			var listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			return port;
 		}
 
 		/// <summary>Starts the server ("polling" alone offers no upgrade) and waits until it listens.</summary>

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 
@@ -15,10 +14,7 @@ namespace Program.Tests.WebRequests
 
 		public LocalHttpServer(Func<HttpListenerContext, Task> handle)
 		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-			probe.Stop();
+			Url = "http://127.0.0.1:" + EngineTest.FreePort() + "/";
 			listener.Prefixes.Add(Url);
 			listener.Start();
 			Task.Run(async () =>
