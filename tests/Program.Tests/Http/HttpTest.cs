@@ -39,7 +39,7 @@ namespace Program.Tests.Http
 			SetStatic(typeof(CookieJar), "Cookies", new System.Collections.Generic.List<Cookie>());
 		}
 
-		protected static void ResetLibrary()
+		internal static void ResetLibrary()
 		{
 			HttpManager.ShutdownConnections();
 			foreach (string list in new[] { "ActiveConnections", "FreeConnections", "RecycledConnections", "RequestQueue" })

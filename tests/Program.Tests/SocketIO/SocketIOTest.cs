@@ -11,8 +11,9 @@ namespace Program.Tests.SocketIO
 	/// <summary>
 	/// Base of the Socket.IO tests: the real socket.io 2.x server (stubs/socketio-server, node) on a free 127.0.0.1
 	/// port, started as a child process and ended by its process id; a manager on it; the events each socket saw.
+	/// The HTTP library's static state is set back as for the HTTP tests (the stand-in servers are not needed).
 	/// </summary>
-	public abstract class SocketIOTest : HttpTest
+	public abstract class SocketIOTest : EngineTest
 	{
 		static readonly string ServerDir = FindServerDir();
 
@@ -20,6 +21,8 @@ namespace Program.Tests.SocketIO
 		protected readonly List<string> Seen = new List<string>();
 		protected SocketManager Manager;
 		Process server;
+
+		protected SocketIOTest() => HttpTest.ResetLibrary();
 
 		static string FindServerDir()
 		{
@@ -68,6 +71,7 @@ namespace Program.Tests.SocketIO
 			Manager?.Close();
 			if (server != null)
 				StopServer();
+			HttpTest.ResetLibrary();
 			base.Dispose();
 		}
 	}
