@@ -8,7 +8,7 @@ namespace Program.Tests.Purchases
 {
 	public class LedgerTests : EngineTest
 	{
-		sealed class Persister : IStatePersister
+		internal sealed class Persister : IStatePersister
 		{
 			public int Saves;
 			public void onIAPCompleted(bool changed) => Saves++;

@@ -11,13 +11,7 @@ namespace Program.Tests.Purchases
 {
 	public class StoreTests : EngineTest
 	{
-		sealed class Persister : IStatePersister
-		{
-			public int Saves;
-			public void onIAPCompleted(bool changed) => Saves++;
-		}
-
-		readonly Persister persister = new Persister();
+		readonly LedgerTests.Persister persister = new LedgerTests.Persister();
 		readonly List<string> logs = new List<string>();
 
 		public StoreTests()
