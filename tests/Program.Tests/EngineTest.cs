@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -26,6 +27,10 @@ namespace Program.Tests
 			EngineHost.Reset();
 			try { Directory.Delete(DataDir, true); } catch (IOException) { }
 		}
+
+		/// <summary>Sets a non-public static field (the code's statics outlive the engine's reset).</summary>
+		protected static void SetStatic(Type type, string field, object value) =>
+			type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
 
 		/// <summary>A 127.0.0.1 port that nothing listens on just now.</summary>
 		internal static int FreePort()

@@ -23,7 +23,7 @@ namespace Program.Tests.Assets
 		{
 			EngineHost.Reset();
 			foreach (string name in new[] { "instance", "initialized", "<CachePath>k__BackingField" })
-				typeof(SceneLoader).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, name == "initialized" ? false : null);
+				SetStatic(typeof(SceneLoader), name, name == "initialized" ? false : null);
 			foreach (string name in new[] { "loadedBundles", "loadedConfigs" })
 				((System.Collections.IDictionary)typeof(SceneLoader).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 			Application.dataPath = data;

@@ -28,9 +28,6 @@ namespace Program.Tests.Http
 			base.Dispose();
 		}
 
-		static void SetStatic(Type type, string field, object value) =>
-			type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
-
 		internal static void ResetCookieJar()
 		{
 			SetStatic(typeof(CookieJar), "loaded", false);

@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Category = DeviceTypeDetector.DeviceCategory;
@@ -10,7 +9,7 @@ namespace Program.Tests.Social
 	{
 		static Category Detect(DeviceType type, int width, int height, float dpi)
 		{
-			typeof(DeviceTypeDetector).GetField("category", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Category.NONE);
+			SetStatic(typeof(DeviceTypeDetector), "category", Category.NONE);
 			SystemInfo.deviceType = type;
 			(Screen.width, Screen.height, Screen.dpi) = (width, height, dpi);
 			return DeviceTypeDetector.GetCategoryJ();
