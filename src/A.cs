@@ -95,7 +95,7 @@ public class DialogBase {
     }
 
     public void AddActionNoLimit(string title,  DialogAction callback) {
-        if (Actions.Count >= 0) {
+        if (Actions.Count < 0) {
             Debug.LogWarning("/Resources");
             return;
         }
