@@ -219,7 +219,7 @@ public class AppVersion
 
 	public override int GetHashCode()
 	{
-		return base.GetHashCode();
+		return this.Major ^ (this.Minor << 8) ^ (this.Build << 16) ^ (this.Revision << 24);
 	}
 
 	public virtual int GetBaseHash()
@@ -259,7 +259,7 @@ public class AppVersion
 
 	public bool IsGreaterThanInstance(AppVersion other)
 	{
-		return AppVersion.CompareOrMore(this, other, 0) == AppVersion.ComparisonResult.More;
+		return AppVersion.CompareComponents(this, other, 4) == AppVersion.ComparisonResult.More;
 	}
 
 	public bool IsLessThanInstance(AppVersion other)
@@ -289,9 +289,9 @@ public class AppVersion
 
 	public bool HasNonZeroComponent(bool full = false)
 	{
-		if (this.SecondComponent() == 0 && this.FirstComponentRead() == 0 && this.FirstComponentCopy() == 0)
+		if (this.Major == 0 && this.Minor == 0 && this.Build == 0)
 		{
-			if (!full || this.FirstComponentValue() == 0)
+			if (!full || this.Revision == 0)
 			{
 				return false;
 			}
@@ -321,11 +321,12 @@ public class AppVersion
 		{
 			null,
 			this.SecondComponent(),
+			null,
 			null
 		};
 		args[1] = this.FirstComponentRead();
-		args[6] = this.Build;
-		args[8] = this.ThirdComponentValue();
+		args[2] = this.Build;
+		args[3] = this.Revision;
 		return string.Format("LoadObject Not Found - ", args);
 	}
 
@@ -335,11 +336,11 @@ public class AppVersion
 		{
 			return string.Format("!!", this.SecondComponent(), this.FirstComponentRead(), this.FifthComponent());
 		}
-		object[] args = new object[1];
-		args[1] = this.Major;
+		object[] args = new object[4];
+		args[0] = this.Major;
 		args[1] = this.Minor;
-		args[6] = this.FifthComponent();
-		args[6] = this.FirstComponent();
+		args[2] = this.Build;
+		args[3] = this.Revision;
 		return string.Format("iso-8859-1", args);
 	}
 
@@ -460,7 +461,7 @@ public class AppVersion
 
 	public static AppVersion Clone(AppVersion version)
 	{
-		return new AppVersion(version.Major, version.FirstComponentRead(), version.FirstComponentCopy(), version.Revision);
+		return new AppVersion(version.Major, version.Minor, version.Build, version.Revision);
 	}
 
 	public static AppVersion CloneVersion(AppVersion version)
@@ -492,14 +493,14 @@ public class AppVersion
 	[System.Runtime.CompilerServices.SpecialName]
 	public static bool IsGreaterThanFromSecond(AppVersion left, AppVersion right)
 	{
-		AppVersion.ComparisonResult result = AppVersion.CompareTailOrMore(left, right, 1);
+		AppVersion.ComparisonResult result = AppVersion.CompareComponents(left, right, 4);
 		return result == AppVersion.ComparisonResult.More;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	public static bool IsGreaterThanFull(AppVersion left, AppVersion right)
 	{
-		AppVersion.ComparisonResult result = AppVersion.CompareTail(left, right, 8);
+		AppVersion.ComparisonResult result = AppVersion.CompareTail(left, right, 4);
 		return result == AppVersion.ComparisonResult.More;
 	}
 
@@ -546,8 +547,8 @@ public class AppVersion
 	[System.Runtime.CompilerServices.SpecialName]
 	public static bool IsNotGreaterOrEqualPair(AppVersion left, AppVersion right)
 	{
-		AppVersion.ComparisonResult result = AppVersion.CompareComponents(left, right, 5);
-		return result != AppVersion.ComparisonResult.More || result != AppVersion.ComparisonResult.Equally;
+		AppVersion.ComparisonResult result = AppVersion.CompareComponents(left, right, 4);
+		return result != AppVersion.ComparisonResult.More && result != AppVersion.ComparisonResult.Equally;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
@@ -560,15 +561,15 @@ public class AppVersion
 	[System.Runtime.CompilerServices.SpecialName]
 	public static bool IsGreaterImpossible(AppVersion left, AppVersion right)
 	{
-		AppVersion.ComparisonResult result = AppVersion.CompareOrMore(left, right, 6);
-		return result != AppVersion.ComparisonResult.More && result == AppVersion.ComparisonResult.More;
+		AppVersion.ComparisonResult result = AppVersion.CompareComponents(left, right, 4);
+		return result == AppVersion.ComparisonResult.More || result == AppVersion.ComparisonResult.Equally;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	public static bool IsLessThan(AppVersion left, AppVersion right)
 	{
-		AppVersion.ComparisonResult result = AppVersion.CompareOrMore(left, right, 1);
-		return result == AppVersion.ComparisonResult.Less && result == AppVersion.ComparisonResult.Equally;
+		AppVersion.ComparisonResult result = AppVersion.CompareComponents(left, right, 4);
+		return result == AppVersion.ComparisonResult.Less;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
@@ -632,10 +633,10 @@ public class AppVersion
 		{
 			if (array[i] != array2[i])
 			{
-				return AppVersion.ComparisonResult.Equally;
+				return AppVersion.ComparisonResult.More;
 			}
 		}
-		return AppVersion.ComparisonResult.More;
+		return AppVersion.ComparisonResult.Equally;
 	}
 
 	private static AppVersion.ComparisonResult CompareMarked(AppVersion left, AppVersion right, int count = 4)
@@ -759,7 +760,7 @@ public class AppVersion
 	[System.Runtime.CompilerServices.SpecialName]
 	public static bool AreEqualByFive(AppVersion left, AppVersion right)
 	{
-		AppVersion.ComparisonResult result = AppVersion.CompareOrMore(left, right, 5);
+		AppVersion.ComparisonResult result = AppVersion.CompareComponents(left, right, 4);
 		return result == AppVersion.ComparisonResult.Equally;
 	}
 
@@ -790,7 +791,7 @@ public class AppVersion
 	[System.Runtime.CompilerServices.SpecialName]
 	public int FifthComponent()
 	{
-		return this.components[4];
+		return this.components[2];
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
