@@ -160,7 +160,7 @@ class AudioGroup
 		this.Muted = true;
 		foreach (Selravex.Audio.AudioUnit unit in this.units.Values)
 		{
-			unit.SetMuteFlag(false);
+			unit.SetMuteFlag(true);
 		}
 	}
 	internal void Play(AudioCue cue)
