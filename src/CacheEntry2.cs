@@ -378,7 +378,6 @@ internal class CacheEntry2 : IComparable<CacheEntry2>
     /// </summary>
     private void Reset()
     {
-        CacheKey = 0;
         ContentLength = -1;
         ETag = string.Empty;
         Expires = DateTime.FromBinary(0);
