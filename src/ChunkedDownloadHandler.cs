@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.Networking;
+using System.Collections.Generic;
 
 public class ChunkedDownloadHandler : DownloadHandlerScript
 {
@@ -15,6 +16,10 @@ public class ChunkedDownloadHandler : DownloadHandlerScript
 
 	private bool isPaused;
 
+	private bool isCancelled;
+
+	private readonly List<byte[]> pendingData = new List<byte[]>();
+
 	public string Url
 	{
 		get
@@ -26,6 +31,12 @@ public class ChunkedDownloadHandler : DownloadHandlerScript
 	public virtual void Resume()
 	{
 		isPaused = false;
+		foreach (byte[] chunk in pendingData)
+		{
+			OnDataWritten(chunk, bytesReceived, chunk.Length);
+			bytesReceived += chunk.Length;
+		}
+		pendingData.Clear();
 	}
 
 	public virtual void CompleteDownload()
@@ -41,7 +52,7 @@ public class ChunkedDownloadHandler : DownloadHandlerScript
 	/// <summary>Stops taking data: ReceiveData refuses what still comes.</summary>
 	public virtual void Cancel()
 	{
-		isPaused = true;
+		isCancelled = true;
 	}
 
 	public void CompleteDownload4() => CompleteDownload();
@@ -64,9 +75,16 @@ public class ChunkedDownloadHandler : DownloadHandlerScript
 
 	protected override bool ReceiveData(byte[] data, int dataLength)
 	{
-		if (isPaused || data == null || data.Length < 1)
+		if (isCancelled || data == null || data.Length < 1)
 		{
 			return false;
+		}
+		if (isPaused)
+		{
+			byte[] copy = new byte[dataLength];
+			System.Array.Copy(data, copy, dataLength);
+			pendingData.Add(copy);
+			return true;
 		}
 		OnDataWritten(data, bytesReceived, dataLength);
 		bytesReceived += dataLength;
@@ -99,6 +117,7 @@ public class ChunkedDownloadHandler : DownloadHandlerScript
 
 	protected override void CompleteContent()
 	{
+		Resume();
 		expectedLength = bytesReceived;
 		isDone = true;
 		OnCompleted2();
