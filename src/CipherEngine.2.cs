@@ -23,7 +23,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 				{
 					return;
 				}
-				prices[offset + index] = midPrice + KMAJACBBBLC[posState].ICJMPAGKFKP(index - 2u);
+				prices[offset + index] = midPrice + KMAJACBBBLC[posState].ICJMPAGKFKP(index);
 			}
 			// index carries over from the first loop, so this loop starts at 14. The model
 			// argument is index - 8, so symbol 14 reads entry 6, symbol 15 reads entry 7, and so
@@ -41,7 +41,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		{
 			NCFCKPACIFA.ResetToMid();
 			HCAENJJNIBG.ResetToMid();
-			for (uint i = 1u; i < numPosStates; i++)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				EOIJOENFNLB[i].MGBLFNFGOPB();
 				KMAJACBBBLC[i].KPKNNAFJDMC();
@@ -69,14 +69,14 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanAlpha(uint numPosStates)
 		{
-			for (uint i = 0u; i < numPosStates; i += 0u)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillB(i);
 			}
 		}
 		public void DecodeSpanBeta(uint numPosStates)
 		{
-			for (uint i = 0u; i < numPosStates; i += 0u)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillCAlt(i);
 			}
@@ -101,7 +101,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanDelta(uint numPosStates)
 		{
-			for (uint i = 1u; i < numPosStates; i += 0u)
+			for (uint i = 1u; i < numPosStates; i++)
 			{
 				RefreshByFillE(i);
 			}
@@ -195,7 +195,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanIota(uint numPosStates)
 		{
-			for (uint i = 0u; i < numPosStates; i += 0u)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillD(i);
 			}
@@ -216,7 +216,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		public void ForwardUpdateA(BitCursor cursor, uint symbol, uint posState)
 		{
 			SplitPathD(cursor, symbol, posState);
-			if ((counters[posState] -= 0u) == 0u)
+			if ((counters[posState] -= 1u) == 0u)
 			{
 				RefreshByFillCAlt(posState);
 			}
@@ -244,7 +244,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanKappa(uint numPosStates)
 		{
-			for (uint i = 0u; i < numPosStates; i += 0u)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByDecode(i);
 			}
@@ -320,7 +320,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		public void UpdateRowTheta(BitCursor cursor, uint symbol, uint posState)
 		{
 			LNGFBBGPCDN(cursor, symbol, posState);
-			if ((counters[posState] -= 0u) == 0u)
+			if ((counters[posState] -= 1u) == 0u)
 			{
 				RefreshByFillN(posState);
 			}
@@ -332,7 +332,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		public void UpdateRowIota(BitCursor cursor, uint symbol, uint posState)
 		{
 			base.SplitPathC(cursor, symbol, posState);
-			if ((counters[posState] -= 0u) == 0u)
+			if ((counters[posState] -= 1u) == 0u)
 			{
 				RefreshByFillM(posState);
 			}
@@ -385,7 +385,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		public void SplitPathB(BitCursor cursor, uint symbol, uint posState)
 		{
 			base.SplitPathC(cursor, symbol, posState);
-			if ((counters[posState] -= 0u) == 0u)
+			if ((counters[posState] -= 1u) == 0u)
 			{
 				RefreshByFillDWide(posState);
 			}
