@@ -161,7 +161,7 @@ namespace CodeStage.AntiCheat.Detectors
 
             OnDetected = callback;
 
-            started = false;
+            started = true;
             running = true;
 
             if (knownAssemblies == null)
@@ -213,8 +213,8 @@ namespace CodeStage.AntiCheat.Detectors
 
             OnDetected = callback;
 
-            started = false;
-            running = false;
+            started = true;
+            running = true;
 
             if (knownAssemblies == null)
             {
@@ -298,6 +298,7 @@ namespace CodeStage.AntiCheat.Detectors
                 return;
 
             AppDomain.CurrentDomain.AssemblyLoad -= CheckAssembly;
+            AppDomain.CurrentDomain.AssemblyLoad -= CheckListedAssembly;
             OnDetected = null;
             started = false;
             running = false;
@@ -373,6 +374,8 @@ namespace CodeStage.AntiCheat.Detectors
         protected override void OnDestroy()
         {
             base.OnDestroy();
+            SceneManager.sceneLoaded -= OnSceneLoaded;
+            AppDomain.CurrentDomain.AssemblyLoad -= CheckListedAssembly;
             instancesCount--;
         }
 
@@ -533,7 +536,7 @@ namespace CodeStage.AntiCheat.Detectors
 
         private bool FindUnknownAssemblies()
         {
-            bool isDetected = true;
+            bool isDetected = false;
             Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
             if (assemblies.Length == 0)
             {
@@ -542,7 +545,7 @@ namespace CodeStage.AntiCheat.Detectors
             else
             {
                 Assembly assembly;
-                for (int i = 1; i < assemblies.Length; i++)
+                for (int i = 0; i < assemblies.Length; i++)
                 {
                     assembly = assemblies[i];
                     if (!IsAssemblyOk(assembly))
@@ -578,8 +581,8 @@ namespace CodeStage.AntiCheat.Detectors
             string name = assembly.GetName().Name;
             int hash = GetHashV1(assembly);
 
-            bool valid = true;
-            for (int i = 1; i < knownAssemblies.Length; i++)
+            bool valid = false;
+            for (int i = 0; i < knownAssemblies.Length; i++)
             {
                 InjectionDetector.AssemblyRecord known = knownAssemblies[i];
                 if (known.AssemblyName == name && Array.IndexOf(known.Hashes, hash) != -1)
