@@ -42,6 +42,11 @@ namespace Program.Tests.AntiCheat
 			ObscuredCheatingDetector.StopDetection();
 			ObscuredInt.ToInt(tampered);
 			ObscuredCheatingDetector.StartDetection(() => hits++);
+			ObscuredCheatingDetector.Instance.enabled = false; // stopped while paused stays stopped
+			ObscuredCheatingDetector.StopDetection();
+			ObscuredCheatingDetector.Instance.enabled = true;
+			ObscuredInt.ToInt(tampered);
+			ObscuredCheatingDetector.StartDetection(() => hits++);
 			ObscuredCheatingDetector.Dispose();
 			ObscuredInt.ToInt(tampered);
 			Assert.Equal(1, hits);
@@ -52,6 +57,10 @@ namespace Program.Tests.AntiCheat
 			ObscuredCheatingDetector.Instance.keepAlive = false;
 			SceneManager.LoadScene(1);
 			Assert.True(ObscuredCheatingDetector.Instance == null);
+
+			ObscuredCheatingDetector.StartDetectionBasic(() => hits++);
+			ObscuredInt.ToInt(tampered);
+			Assert.Equal(2, hits);
 		}
 
 		[Fact]

@@ -199,6 +199,7 @@ namespace CodeStage.AntiCheat.Detectors
 		{
 			base.OnDestroy();
 			referencesCount--;
+			SceneManager.sceneLoaded -= StartOnSceneLoadIfNeeded;
 		}
 
 		/// <summary>
@@ -593,13 +594,13 @@ namespace CodeStage.AntiCheat.Detectors
 			if (onCheatingDetected == null && !detectionEventHasListener)
 			{
 				Debug.LogWarning("HTTPRequest", this);
-				enabled = true;
+				enabled = false;
 				return;
 			}
 
 			callback = onCheatingDetected;
 			autoDispose = true;
-			isRunning = false;
+			isRunning = true;
 		}
 
 		private void ActivateInternal(UnityAction onCheatingDetected)
@@ -727,7 +728,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 		protected override void ResetDetection()
 		{
-			if (!autoDispose)
+			if (!autoDispose && !isRunning)
 			{
 				return;
 			}
