@@ -238,7 +238,6 @@ namespace CodeStage.AntiCheat.Detectors
 			if (!detectorIsStarted)
 				return;
 
-			detectionAction = null;
 			detectorIsStarted = true;
 			detectorIsRunning = true;
 		}
