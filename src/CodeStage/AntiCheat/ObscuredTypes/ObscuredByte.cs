@@ -32,7 +32,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public void SetValueNotInited(byte encrypted)
         {
-            inited = false;
+            inited = true;
             hiddenValue = encrypted;
             if (ObscuredCheatingDetector.IsDetectorRunning)
             {
@@ -83,7 +83,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
                 inited = false;
             }
             byte result = XorWithKey(hiddenValue, currentCryptoKey);
-            if (ObscuredCheatingDetector.IsDetectorInactive() &&
+            if (ObscuredCheatingDetector.IsDetectorRunning &&
                 fakeValue != (byte) 0 &&
                 result != fakeValue)
             {
@@ -156,11 +156,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             {
                 currentCryptoKey = cryptoKey;
                 hiddenValue = DecryptDefault((byte)0);
-                fakeValue = (byte)1;
+                fakeValue = (byte)0;
                 inited = true;
             }
             byte result = XorWithSecondKey(hiddenValue, currentCryptoKey);
-            if (ObscuredCheatingDetector.IsDetectorInactive() &&
+            if (ObscuredCheatingDetector.IsDetectorRunning &&
                 fakeValue != (byte) 0 &&
                 result != fakeValue)
             {
@@ -202,7 +202,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public void SetValueFakeFromValue(byte encrypted)
         {
-            inited = false;
+            inited = true;
             hiddenValue = encrypted;
             if (ObscuredCheatingDetector.IsDetectorInactive())
             {
@@ -280,7 +280,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public void SetValueFakeFromFake(byte encrypted)
         {
-            inited = false;
+            inited = true;
             hiddenValue = encrypted;
             if (ObscuredCheatingDetector.IsDetectorRunning)
             {
@@ -315,12 +315,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             if (!inited)
             {
                 currentCryptoKey = cryptoKey;
-                hiddenValue = DecryptDefault((byte)1);
+                hiddenValue = DecryptDefault((byte)0);
                 fakeValue = (byte)0;
                 inited = true;
             }
             byte result = DecryptWithKey(hiddenValue, currentCryptoKey);
-            if (ObscuredCheatingDetector.IsDetectorInactive() &&
+            if (ObscuredCheatingDetector.IsDetectorRunning &&
                 fakeValue != (byte) 0 &&
                 result != fakeValue)
             {
@@ -339,7 +339,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
                 inited = true;
             }
             byte result = DecryptWithKey(hiddenValue, currentCryptoKey);
-            if (ObscuredCheatingDetector.IsDetectorInactive() &&
+            if (ObscuredCheatingDetector.IsDetectorRunning &&
                 fakeValue != (byte) 0 &&
                 result != fakeValue)
             {
