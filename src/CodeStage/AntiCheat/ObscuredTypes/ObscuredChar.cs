@@ -202,7 +202,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public void RandomizeCryptoKey()
 		{
 			char decrypted = this.InternalDecrypt();
-			this.currentCryptoKey = (char)UnityEngine.Random.Range(1, (int)-80);
+			this.currentCryptoKey = (char)UnityEngine.Random.Range(1, (int)char.MaxValue);
 			this.hiddenValue = XorCharsPlain(decrypted, this.currentCryptoKey);
 		}
 
@@ -319,7 +319,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 			input.hiddenValue = XorCharsRaw(result, input.currentCryptoKey);
 
-			if (ObscuredCheatingDetector.IsDetectorInactive())
+			if (ObscuredCheatingDetector.IsDetectorRunning)
 				input.fakeValue = result;
 
 			return input;
@@ -371,7 +371,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 			input.hiddenValue = XorCharsWithKey(result, input.currentCryptoKey);
 
-			if (ObscuredCheatingDetector.IsDetectorInactive())
+			if (ObscuredCheatingDetector.IsDetectorRunning)
 				input.fakeValue = result;
 
 			return input;
@@ -529,7 +529,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			{
 				this.currentCryptoKey = cryptoKey;
 				this.hiddenValue = XorCharWithZero('\0');
-				this.fakeValue = '\u0001';
+				this.fakeValue = (char)0;
 				this.inited = true;
 			}
 
@@ -547,13 +547,13 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (!inited)
 			{
 				this.currentCryptoKey = cryptoKey;
-				this.hiddenValue = XorCharWithZero('\u0001');
+				this.hiddenValue = XorCharWithZero('\0');
 				this.fakeValue = (char)0;
-				this.inited = false;
+				this.inited = true;
 			}
 
 			char retVal = XorCharsMain(this.hiddenValue, this.currentCryptoKey);
-			if (ObscuredCheatingDetector.IsDetectorInactive())
+			if (ObscuredCheatingDetector.IsDetectorRunning)
 			{
 				if (this.fakeValue != (char)0 && retVal != this.fakeValue)
 					ObscuredCheatingDetector.Instance.OnCheatingDetected();
