@@ -265,6 +265,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public void SetRawLongBits(long value)
 		{
 			inited = true;
+			currentCryptoKey = cryptoKey;
 			if (currentCryptoKey == 0) currentCryptoKey = cryptoKey;
 
 			DoubleBits bytes = new DoubleBits();
