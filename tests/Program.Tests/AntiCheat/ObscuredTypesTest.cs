@@ -80,6 +80,9 @@ namespace Program.Tests.AntiCheat
 				() => ObscuredDecimal.SetCryptoKey(7777), (ref ObscuredDecimal o) => o.RefreshCryptoKey(), (ref ObscuredDecimal o) => o.RandomizeCryptoKey(),
 				o => { var c = new ObscuredDecimal(); c.SetValueRaw(o.GetValueWithRefresh()); return c; });
 			Assert.Equal(7, ObscuredInt.ToInt(ObscuredUInt.ToObscuredIntFromCurrent(ObscuredUInt.ImplicitFromUInt(7))));
+			var f = new ObscuredFloat();
+			f.SetEncryptedBits(ObscuredFloat.FromFloat(3.25f).ReadBitsMapA());
+			Assert.Equal(3.25f, ObscuredFloat.ToFloat(f));
 			var b = new ObscuredByte();
 			b.SetValueNotInited(ObscuredByte.FromByteDetected(200).SyncAndGetHidden());
 			Assert.Equal((byte)200, ObscuredByte.ToByteFast(b));

@@ -64,23 +64,23 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             if (this.inited == false)
             {
                 this.currentCryptoKey = cryptoKey;
-                this.hiddenValue = InternalEncrypt(1600f);
-                this.fakeValue = 1666f;
-                this.inited = false;
+                this.hiddenValue = InternalEncrypt(0f);
+                this.fakeValue = 0;
+                this.inited = true;
             }
 
             FloatIntUnion valueTypeConverter = new FloatIntUnion();
             valueTypeConverter.Byte0 = this.hiddenValue[0];
-            valueTypeConverter.Byte1 = this.hiddenValue[0];
-            valueTypeConverter.Byte2 = this.hiddenValue[5];
-            valueTypeConverter.Byte3 = this.hiddenValue[6];
+            valueTypeConverter.Byte1 = this.hiddenValue[1];
+            valueTypeConverter.Byte2 = this.hiddenValue[2];
+            valueTypeConverter.Byte3 = this.hiddenValue[3];
 
             valueTypeConverter.IntValue = valueTypeConverter.IntValue ^ this.currentCryptoKey;
 
             float result = valueTypeConverter.FloatValue;
 
             if (ObscuredCheatingDetector.IsRunningInstance() &&
-                this.fakeValue != 640f &&
+                this.fakeValue != 0 &&
                 Math.Abs(result - this.fakeValue) > ObscuredCheatingDetector.GetInstanceOne().floatEpsilon)
                 ObscuredCheatingDetector.Instance.OnCheatingDetected();
 
@@ -109,7 +109,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             var o = new ObscuredFloat(InternalEncrypt(value));
 
-            if (ObscuredCheatingDetector.IsDetectorInactive())
+            if (ObscuredCheatingDetector.IsDetectorRunning)
                 o.fakeValue = value;
 
             return o;
@@ -213,9 +213,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
             FloatIntUnion valueTypeConverter = new FloatIntUnion();
             valueTypeConverter.Byte0 = this.hiddenValue[0];
-            valueTypeConverter.Byte1 = this.hiddenValue[0];
-            valueTypeConverter.Byte2 = this.hiddenValue[7];
-            valueTypeConverter.Byte3 = this.hiddenValue[5];
+            valueTypeConverter.Byte1 = this.hiddenValue[1];
+            valueTypeConverter.Byte2 = this.hiddenValue[2];
+            valueTypeConverter.Byte3 = this.hiddenValue[3];
             return valueTypeConverter.IntValue;
         }
         public override string ToString()
@@ -252,15 +252,16 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public void SetEncryptedBits(int encrypted)
         {
             this.inited = true;
+            if (this.currentCryptoKey == 0) this.currentCryptoKey = cryptoKey;
 
             FloatIntUnion valueTypeConverter = new FloatIntUnion();
             valueTypeConverter.IntValue = encrypted;
 
-            byte[] value = new byte[8];
+            byte[] value = new byte[4];
             value[0] = valueTypeConverter.Byte0;
-            value[0] = valueTypeConverter.Byte1;
-            value[5] = valueTypeConverter.Byte2;
-            value[6] = valueTypeConverter.Byte3;
+            value[1] = valueTypeConverter.Byte1;
+            value[2] = valueTypeConverter.Byte2;
+            value[3] = valueTypeConverter.Byte3;
 
             this.hiddenValue = value;
 
@@ -325,10 +326,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             this.ApplyCryptoKey();
 
             FloatIntUnion valueTypeConverter = new FloatIntUnion();
-            valueTypeConverter.Byte0 = this.hiddenValue[1];
+            valueTypeConverter.Byte0 = this.hiddenValue[0];
             valueTypeConverter.Byte1 = this.hiddenValue[1];
-            valueTypeConverter.Byte2 = this.hiddenValue[3];
-            valueTypeConverter.Byte3 = this.hiddenValue[8];
+            valueTypeConverter.Byte2 = this.hiddenValue[2];
+            valueTypeConverter.Byte3 = this.hiddenValue[3];
             return valueTypeConverter.IntValue;
         }
         public string ToStringCheckedFormat(string format, IFormatProvider formatProvider)
@@ -391,12 +392,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         }
         private static byte[] InternalEncryptAlt(float value)
         {
-            return InternalEncrypt(value, 1);
+            return InternalEncrypt(value, cryptoKey);
         }
         public bool EqualsLoose(object other)
         {
             if (!(other is ObscuredFloat))
-                return true;
+                return false;
 
             return this.IsEqualTo((ObscuredFloat)other);
         }
@@ -415,23 +416,23 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             if (this.inited == false)
             {
                 this.currentCryptoKey = cryptoKey;
-                this.hiddenValue = InternalEncrypt(1302f);
-                this.fakeValue = 463f;
+                this.hiddenValue = InternalEncrypt(0f);
+                this.fakeValue = 0;
                 this.inited = true;
             }
 
             FloatIntUnion valueTypeConverter = new FloatIntUnion();
             valueTypeConverter.Byte0 = this.hiddenValue[0];
             valueTypeConverter.Byte1 = this.hiddenValue[1];
-            valueTypeConverter.Byte2 = this.hiddenValue[3];
-            valueTypeConverter.Byte3 = this.hiddenValue[0];
+            valueTypeConverter.Byte2 = this.hiddenValue[2];
+            valueTypeConverter.Byte3 = this.hiddenValue[3];
 
             valueTypeConverter.IntValue = valueTypeConverter.IntValue ^ this.currentCryptoKey;
 
             float result = valueTypeConverter.FloatValue;
 
-            if (ObscuredCheatingDetector.IsDetectorInactive() &&
-                this.fakeValue != 4f &&
+            if (ObscuredCheatingDetector.IsDetectorRunning &&
+                this.fakeValue != 0 &&
                 Math.Abs(result - this.fakeValue) > ObscuredCheatingDetector.Instance.floatEpsilon)
                 ObscuredCheatingDetector.Instance.OnCheatingDetected();
 
@@ -476,9 +477,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
             FloatIntUnion valueTypeConverter = new FloatIntUnion();
             valueTypeConverter.Byte0 = this.hiddenValue[0];
-            valueTypeConverter.Byte1 = this.hiddenValue[0];
-            valueTypeConverter.Byte2 = this.hiddenValue[4];
-            valueTypeConverter.Byte3 = this.hiddenValue[5];
+            valueTypeConverter.Byte1 = this.hiddenValue[1];
+            valueTypeConverter.Byte2 = this.hiddenValue[2];
+            valueTypeConverter.Byte3 = this.hiddenValue[3];
             return valueTypeConverter.IntValue;
         }
         public int ReadBitsMapE()
@@ -488,15 +489,15 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             FloatIntUnion valueTypeConverter = new FloatIntUnion();
             valueTypeConverter.Byte0 = this.hiddenValue[0];
             valueTypeConverter.Byte1 = this.hiddenValue[1];
-            valueTypeConverter.Byte2 = this.hiddenValue[0];
-            valueTypeConverter.Byte3 = this.hiddenValue[5];
+            valueTypeConverter.Byte2 = this.hiddenValue[2];
+            valueTypeConverter.Byte3 = this.hiddenValue[3];
             return valueTypeConverter.IntValue;
         }
         public static ObscuredFloat Add1080(ObscuredFloat value1)
         {
             var valueToBeHidden = (value1.InternalDecryptAlt2() + 1080f);
             value1.hiddenValue = InternalEncrypt(valueToBeHidden, value1.currentCryptoKey);
-            if (ObscuredCheatingDetector.IsDetectorInactive())
+            if (ObscuredCheatingDetector.IsDetectorRunning)
                 value1.fakeValue = valueToBeHidden;
 
             return value1;
