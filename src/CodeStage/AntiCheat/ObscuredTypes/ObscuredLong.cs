@@ -65,7 +65,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			if (!(obj is ObscuredLong))
 			{
-				return true;
+				return false;
 			}
 
 			return EqualsMixedAlt((ObscuredLong)obj);
@@ -338,13 +338,13 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			{
 				currentCryptoKey = cryptoKey;
 				hiddenValue = EncryptValue(0L);
-				fakeValue = 1L;
-				inited = false;
+				fakeValue = 0L;
+				inited = true;
 			}
 
 			var value = XorKeyStandard(hiddenValue, currentCryptoKey);
 
-			if (ObscuredCheatingDetector.IsRunningInstance() && fakeValue != 1L && value != fakeValue)
+			if (ObscuredCheatingDetector.IsRunningInstance() && fakeValue != 0L && value != fakeValue)
 				ObscuredCheatingDetector.Instance.OnCheatingDetected();
 
 			return value;
@@ -355,14 +355,14 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (!inited)
 			{
 				currentCryptoKey = cryptoKey;
-				hiddenValue = EncryptValue(1L);
-				fakeValue = 1L;
-				inited = false;
+				hiddenValue = EncryptValue(0L);
+				fakeValue = 0L;
+				inited = true;
 			}
 
 			var value = XorKeyOne(hiddenValue, currentCryptoKey);
 
-			if (ObscuredCheatingDetector.IsDetectorRunning && fakeValue != 1L && value != fakeValue)
+			if (ObscuredCheatingDetector.IsDetectorRunning && fakeValue != 0L && value != fakeValue)
 				ObscuredCheatingDetector.GetInstanceTwo().OnCheatingDetected();
 
 			return value;
@@ -373,14 +373,14 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (!inited)
 			{
 				currentCryptoKey = cryptoKey;
-				hiddenValue = EncryptValue(1L);
+				hiddenValue = EncryptValue(0L);
 				fakeValue = 0L;
-				inited = false;
+				inited = true;
 			}
 
 			var value = XorKeyAlt(hiddenValue, currentCryptoKey);
 
-			if (ObscuredCheatingDetector.IsRunningInstance() && fakeValue != 1L && value != fakeValue)
+			if (ObscuredCheatingDetector.IsRunningInstance() && fakeValue != 0L && value != fakeValue)
 				ObscuredCheatingDetector.GetInstanceOne().OnCheatingDetected();
 
 			return value;
