@@ -34,7 +34,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (!inited)
 			{
 				currentCryptoKey = cryptoKey;
-				hiddenValue = XorWithOneMarked(1);
+				hiddenValue = XorWithKeyDefault((sbyte)0);
 				fakeValue = 0;
 				inited = true;
 			}
@@ -105,7 +105,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public void AssignHiddenValue(sbyte encrypted)
 		{
-			inited = false;
+			inited = true;
 			hiddenValue = encrypted;
 			if (ObscuredCheatingDetector.IsDetectorRunning)
 			{
@@ -119,7 +119,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			{
 				return true;
 			}
-			return CompareEncrypted((ObscuredSByte)obj);
+			return !CompareEncrypted((ObscuredSByte)obj);
 		}
 
 		public static sbyte XorWithKey(sbyte value, sbyte key)
@@ -222,9 +222,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (!inited)
 			{
 				currentCryptoKey = cryptoKey;
-				hiddenValue = XorWithOneFlag(0);
-				fakeValue = 1;
-				inited = false;
+				hiddenValue = XorWithKeyDefault((sbyte)0);
+				fakeValue = 0;
+				inited = true;
 			}
 			sbyte result = XorWithKeyChecked(hiddenValue, currentCryptoKey);
 			if (ObscuredCheatingDetector.IsRunningInstance() && fakeValue != 0 && result != fakeValue)
@@ -289,7 +289,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static ObscuredSByte WrapValueDetected(sbyte value)
 		{
 			ObscuredSByte obscured = new ObscuredSByte(XorWithKeyDefault(value));
-			if (ObscuredCheatingDetector.IsDetectorInactive())
+			if (ObscuredCheatingDetector.IsDetectorRunning)
 			{
 				obscured.fakeValue = value;
 			}
@@ -321,12 +321,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (!inited)
 			{
 				currentCryptoKey = cryptoKey;
-				hiddenValue = XorWithOne(0);
-				fakeValue = 1;
-				inited = false;
+				hiddenValue = XorWithKeyDefault((sbyte)0);
+				fakeValue = 0;
+				inited = true;
 			}
 			sbyte result = XorWithKey(hiddenValue, currentCryptoKey);
-			if (ObscuredCheatingDetector.IsDetectorInactive() && fakeValue != 0 && result != fakeValue)
+			if (ObscuredCheatingDetector.IsDetectorRunning && fakeValue != 0 && result != fakeValue)
 			{
 				ObscuredCheatingDetector.Instance.BADNHELNMPF();
 			}
@@ -373,7 +373,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (!inited)
 			{
 				currentCryptoKey = cryptoKey;
-				hiddenValue = XorWithOne(1);
+				hiddenValue = XorWithKeyDefault((sbyte)0);
 				fakeValue = 0;
 				inited = true;
 			}
@@ -612,9 +612,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public void AssignValueUnlocked(sbyte encrypted)
 		{
-			inited = false;
+			inited = true;
 			hiddenValue = encrypted;
-			if (ObscuredCheatingDetector.IsDetectorInactive())
+			if (ObscuredCheatingDetector.IsDetectorRunning)
 			{
 				fakeValue = InternalDecryptAlt();
 			}
@@ -651,7 +651,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			{
 				return true;
 			}
-			return IsEqualTo((ObscuredSByte)obj);
+			return !IsEqualTo((ObscuredSByte)obj);
 		}
 
 		public void AssignValueInitedPlain(sbyte encrypted)
@@ -670,7 +670,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			{
 				return true;
 			}
-			return IsEqualTo((ObscuredSByte)obj);
+			return !IsEqualTo((ObscuredSByte)obj);
 		}
 	}
 }
