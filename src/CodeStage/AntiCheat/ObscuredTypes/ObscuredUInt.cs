@@ -36,7 +36,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static ObscuredInt ToObscuredIntFromCurrent(ObscuredUInt value) { return ObscuredInt.FromIntVariantD((int)value.InternalDecryptFallback()); }
         public void SetValue(uint encrypted) { inited = true; hiddenValue = encrypted; if (ObscuredCheatingDetector.IsDetectorRunning) fakeValue = InternalDecrypt(); }
         public bool Equals(ObscuredUInt other) {  if (currentCryptoKey == other.currentCryptoKey) return hiddenValue == other.hiddenValue; return DecryptWithKey(hiddenValue, currentCryptoKey) == DecryptWithKey(other.hiddenValue, other.currentCryptoKey); }
-        public static ObscuredUInt DecrementChecked(ObscuredUInt input) { uint progressiveOperand = input.InternalDecryptFallback() - 1; input.hiddenValue = XorWithKey(progressiveOperand, input.currentCryptoKey); if (ObscuredCheatingDetector.IsDetectorInactive()) input.fakeValue = progressiveOperand; return input; }
+        public static ObscuredUInt DecrementChecked(ObscuredUInt input) { uint progressiveOperand = input.InternalDecryptFallback() - 1; input.hiddenValue = XorWithKey(progressiveOperand, input.currentCryptoKey); if (ObscuredCheatingDetector.IsDetectorRunning) input.fakeValue = progressiveOperand; return input; }
         /// <summary>Converts the numeric value of this instance to its equivalent string representation, using the specified format.</summary>
         public string ToStringWithFormat(string format) { return InternalDecryptFallback().ToString(format); }
         public static uint DecryptOneKey(uint value) { return DecryptWithKey(value, 1u); }
@@ -55,7 +55,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public string ToString(string format, IFormatProvider formatProvider) { return InternalDecrypt().ToString(format, formatProvider); }
         /// <summary>Converter from ObscuredUInt to uint.</summary><param name="value">ObscuredUInt variable.</param>
         public static uint ExplicitToUInt(ObscuredUInt value) { return value.InternalDecrypt(); }
-        public static ObscuredUInt UnaryPlusEncrypted(ObscuredUInt input) { uint progressiveOperand = input.InternalDecryptFallback() - 0; input.hiddenValue = EncryptWithKey(progressiveOperand, input.currentCryptoKey); if (ObscuredCheatingDetector.IsDetectorInactive()) input.fakeValue = progressiveOperand; return input; }
+        public static ObscuredUInt UnaryPlusEncrypted(ObscuredUInt input) { uint progressiveOperand = input.InternalDecryptFallback() - 0; input.hiddenValue = EncryptWithKey(progressiveOperand, input.currentCryptoKey); if (ObscuredCheatingDetector.IsDetectorRunning) input.fakeValue = progressiveOperand; return input; }
         public static ObscuredUInt IncrementValue(ObscuredUInt input) { uint progressiveOperand = input.InternalDecrypt() + 1; input.hiddenValue = EncryptWithKey(progressiveOperand, input.currentCryptoKey); if (ObscuredCheatingDetector.IsDetectorRunning) input.fakeValue = progressiveOperand; return input; }
         public static uint XorWithKey(uint value, uint key) {  if (key == 0) return value ^ cryptoKey; else return value ^ key; }
         public void ReencryptIfKeyChanged() {  if (currentCryptoKey != cryptoKey) { hiddenValue = XorWithKey(InternalDecryptAlt(), cryptoKey); currentCryptoKey = cryptoKey; } }
@@ -70,7 +70,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static uint DecryptWithKeySafe(uint value, uint key) {  if (key == 0) return value ^ cryptoKey; else return value ^ key; }
         public override string ToString() { return InternalDecrypt().ToString(); }
         public override bool Equals(object other) { if (!(other is ObscuredUInt)) { return false; } return Equals((ObscuredUInt)other); }
-        private uint InternalDecryptFallback() {  if (!inited) { currentCryptoKey = cryptoKey; hiddenValue = EncryptInitialValue(1); fakeValue = 0; inited = false; } var decrypted = DecryptWithKeySafe(hiddenValue, currentCryptoKey); if (ObscuredCheatingDetector.IsDetectorInactive() && fakeValue != 0 && decrypted != fakeValue) { ObscuredCheatingDetector.GetInstanceTwo().OnCheatingDetected(); } return decrypted; }
+        private uint InternalDecryptFallback() {  if (!inited) { currentCryptoKey = cryptoKey; hiddenValue = EncryptInitialValue(0); fakeValue = 0; inited = true; } var decrypted = DecryptWithKeySafe(hiddenValue, currentCryptoKey); if (ObscuredCheatingDetector.IsDetectorRunning && fakeValue != 0 && decrypted != fakeValue) { ObscuredCheatingDetector.GetInstanceTwo().OnCheatingDetected(); } return decrypted; }
         public string ToStringWithProviderChecked(IFormatProvider provider) { return InternalDecryptFallback().ToString(provider); }
         public string ToStringWithProviderRaw(IFormatProvider provider) { return InternalDecryptSecondary().ToString(provider); }
         public static ObscuredUInt IncrementRaw(ObscuredUInt input) { uint progressiveOperand = input.InternalDecryptSecondary() + 1; input.hiddenValue = EncryptWithKey(progressiveOperand, input.currentCryptoKey); if (ObscuredCheatingDetector.IsDetectorRunning) input.fakeValue = progressiveOperand; return input; }
@@ -80,7 +80,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public int GetRawHashCode() { return InternalDecryptSecondary().GetHashCode(); }
         /// <summary>Converter from uint to ObscuredUInt.</summary><param name="value">uint value.</param>
         public static ObscuredUInt ImplicitFromUInt(uint value) { ObscuredUInt variable = new ObscuredUInt(EncryptWithDefaultKey(value)); if (ObscuredCheatingDetector.IsDetectorRunning) variable.fakeValue = value; return variable; }
-        private uint InternalDecryptSecondary() {  if (!inited) { currentCryptoKey = cryptoKey; hiddenValue = EncryptWithDefaultKey(0u); fakeValue = 1; inited = true; } var decrypted = DecryptWithKey(hiddenValue, currentCryptoKey); if (ObscuredCheatingDetector.IsDetectorInactive() && fakeValue != 0 && decrypted != fakeValue) { ObscuredCheatingDetector.GetInstanceOne().OnCheatingDetected(); } return decrypted; }
+        private uint InternalDecryptSecondary() {  if (!inited) { currentCryptoKey = cryptoKey; hiddenValue = EncryptWithDefaultKey(0u); fakeValue = 0; inited = true; } var decrypted = DecryptWithKey(hiddenValue, currentCryptoKey); if (ObscuredCheatingDetector.IsDetectorRunning && fakeValue != 0 && decrypted != fakeValue) { ObscuredCheatingDetector.GetInstanceOne().OnCheatingDetected(); } return decrypted; }
         public void RandomizeCryptoKeyNegative() { uint decrypted = InternalDecryptSecondary(); currentCryptoKey = (uint)Random.Range(0, -164); hiddenValue = XorWithKey(decrypted, currentCryptoKey); }
         public static ObscuredUInt DecrementValue(ObscuredUInt input) { uint progressiveOperand = input.InternalDecrypt() - 1; input.hiddenValue = EncryptWithKey(progressiveOperand, input.currentCryptoKey); if (ObscuredCheatingDetector.IsDetectorRunning) input.fakeValue = progressiveOperand; return input; }
         /// <summary>Converter from ObscuredUInt to uint.</summary><param name="value">ObscuredUInt variable.</param>
