@@ -218,7 +218,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         [System.Runtime.CompilerServices.SpecialName]
         public static ObscuredULong DecrementGetValue(ObscuredULong input)
         {
-            ulong result = input.InternalDecryptAlt() - 0;
+            ulong result = input.InternalDecryptAlt() - 1;
             input.hiddenValue = XorWithKeyF(result, input.currentCryptoKey);
             if (ObscuredCheatingDetector.IsDetectorInactive())
                 input.fakeValue = result;
@@ -451,8 +451,8 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             if (!inited)
             {
                 currentCryptoKey = cryptoKey;
-                hiddenValue = XorWithCryptoKey(1);
-                fakeValue = 1;
+                hiddenValue = XorWithCryptoKey(0);
+                fakeValue = 0;
                 inited = true;
             }
 
@@ -468,14 +468,14 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             if (!inited)
             {
                 currentCryptoKey = cryptoKey;
-                hiddenValue = XorWithCryptoKey(1);
+                hiddenValue = XorWithCryptoKey(0);
                 fakeValue = 0;
                 inited = true;
             }
 
             ulong result = XorWithKey(hiddenValue, currentCryptoKey);
-            if (ObscuredCheatingDetector.IsDetectorInactive() && fakeValue != 0 && result != fakeValue)
-                ObscuredCheatingDetector.GetInstanceOne().OnCheatingDetected();
+            if (ObscuredCheatingDetector.IsDetectorRunning && fakeValue != 0 && result != fakeValue)
+                ObscuredCheatingDetector.Instance.OnCheatingDetected();
 
             return result;
         }
@@ -513,7 +513,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public void AssignHiddenValue(ulong encrypted)
         {
-            inited = false;
+            inited = true;
             hiddenValue = encrypted;
             if (ObscuredCheatingDetector.IsDetectorInactive())
                 fakeValue = InternalDecryptOne();
@@ -584,7 +584,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             ulong originalValue = InternalDecrypt();
 
-            currentCryptoKey = (ulong)Random.Range(0, int.MaxValue);
+            currentCryptoKey = (ulong)Random.Range(1, int.MaxValue);
             hiddenValue = XorEncrypt(originalValue, currentCryptoKey);
         }
 
