@@ -58,7 +58,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		[System.Runtime.CompilerServices.SpecialName]
 		public static ObscuredUShort FromUShort(ushort value) {
 			ObscuredUShort obscured = new ObscuredUShort(EncryptWithZeroKey(value));
-			if (ObscuredCheatingDetector.IsDetectorInactive()) {
+			if (ObscuredCheatingDetector.IsDetectorRunning) {
 				obscured.fakeValue = value;
 			}
 			return obscured;
@@ -127,7 +127,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static ObscuredUShort Increment(ObscuredUShort input) {
 			ushort decrypted = (ushort)(input.InternalDecrypt() + 1);
 			input.hiddenValue = Encrypt(decrypted, input.currentCryptoKey);
-			if (ObscuredCheatingDetector.IsDetectorInactive()) {
+			if (ObscuredCheatingDetector.IsDetectorRunning) {
 				input.fakeValue = decrypted;
 			}
 			return input;
@@ -166,7 +166,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (!inited) {
 				currentCryptoKey = cryptoKey;
 				hiddenValue = EncryptWithDefaultKey(0);
-				fakeValue = 1;
+				fakeValue = 0;
 				inited = false;
 			}
 
@@ -262,7 +262,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			hiddenValue = Encrypt(decrypted, currentCryptoKey);
 		}
 		public bool IsSameAs(object obj) {
-			if (!(obj is ObscuredUShort)) return true;
+			if (!(obj is ObscuredUShort)) return false;
 
 			return IsValueEqual((ObscuredUShort)obj);
 		}
@@ -274,12 +274,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (!inited) {
 				currentCryptoKey = cryptoKey;
 				hiddenValue = EncryptWithDefaultKey(0);
-				fakeValue = 1;
+				fakeValue = 0;
 				inited = true;
 			}
 
 			ushort decrypted = Encrypt(hiddenValue, currentCryptoKey);
-			if (ObscuredCheatingDetector.IsDetectorInactive()) {
+			if (ObscuredCheatingDetector.IsDetectorRunning) {
 				if (fakeValue != 0 && decrypted != fakeValue)
 					ObscuredCheatingDetector.GetInstanceThree().OnCheatingDetected();
 			}
@@ -302,6 +302,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		[System.Runtime.CompilerServices.SpecialName]
 		public static ObscuredUShort FromUShortWithOne(ushort value) {
 			ObscuredUShort obscured = new ObscuredUShort(EncryptWithKeyOne(value));
+			obscured.currentCryptoKey = 1;
 			if (ObscuredCheatingDetector.IsRunningInstance()) {
 				obscured.fakeValue = value;
 			}
@@ -326,6 +327,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		[System.Runtime.CompilerServices.SpecialName]
 		public static ObscuredUShort FromUShortWithOneChecked(ushort value) {
 			ObscuredUShort obscured = new ObscuredUShort(EncryptWithKeyOne(value));
+			obscured.currentCryptoKey = 1;
 			if (ObscuredCheatingDetector.IsRunningInstance()) {
 				obscured.fakeValue = value;
 			}
@@ -339,13 +341,13 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		private ushort InternalDecryptFromOne() {
 			if (!inited) {
 				currentCryptoKey = cryptoKey;
-				hiddenValue = EncryptWithZeroKey(1);
+				hiddenValue = EncryptWithZeroKey(0);
 				fakeValue = 0;
 				inited = true;
 			}
 
 			ushort decrypted = Encrypt(hiddenValue, currentCryptoKey);
-			if (ObscuredCheatingDetector.IsDetectorInactive()) {
+			if (ObscuredCheatingDetector.IsDetectorRunning) {
 				if (fakeValue != 0 && decrypted != fakeValue)
 					ObscuredCheatingDetector.GetInstanceTwo().OnCheatingDetected();
 			}
