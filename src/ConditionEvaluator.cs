@@ -169,7 +169,7 @@ public abstract class ConditionEvaluator
         for (int index = 0; index < text.Length; index++)
         {
             int code = text[index];
-            if (code < 43 || code > 57)
+            if (code < 43 || code > 57 || code == 44 || code == 47)
             {
                 return ConditionVariableType.QUEST_CONDITION_VARIABLE_STRING;
             }
@@ -417,7 +417,7 @@ public abstract class ConditionEvaluator
 
         public string SecondArgument()
         {
-            return (Children.Count > 0) ? Children[1].Value : string.Empty;
+            return (Children.Count > 1) ? Children[1].Value : string.Empty;
         }
 
         public string InitialArgument()
@@ -437,17 +437,17 @@ public abstract class ConditionEvaluator
 
         public string TrailingArgument()
         {
-            return (Children.Count > 0) ? Children[1].Value : string.Empty;
+            return (Children.Count > 1) ? Children[1].Value : string.Empty;
         }
 
         public string ClosingArgument()
         {
-            return (Children.Count > 0) ? Children[1].Value : string.Empty;
+            return (Children.Count > 1) ? Children[1].Value : string.Empty;
         }
 
         public string FinalArgument()
         {
-            return (Children.Count > 0) ? Children[1].Value : string.Empty;
+            return (Children.Count > 1) ? Children[1].Value : string.Empty;
         }
 
         public string PrimaryOfPair()
@@ -467,7 +467,7 @@ public abstract class ConditionEvaluator
 
         public string SecondValue()
         {
-            return (Children.Count > 0) ? Children[1].Value : string.Empty;
+            return (Children.Count > 1) ? Children[1].Value : string.Empty;
         }
 
         public string OpeningArgument()
@@ -487,12 +487,12 @@ public abstract class ConditionEvaluator
 
         public string TrailingValue()
         {
-            return (Children.Count > 0) ? Children[1].Value : string.Empty;
+            return (Children.Count > 1) ? Children[1].Value : string.Empty;
         }
 
         public string ClosingValue()
         {
-            return (Children.Count > 0) ? Children[1].Value : string.Empty;
+            return (Children.Count > 1) ? Children[1].Value : string.Empty;
         }
 
         public string OpeningOfPair()
@@ -507,12 +507,12 @@ public abstract class ConditionEvaluator
 
         public string FinalValue()
         {
-            return (Children.Count > 0) ? Children[1].Value : string.Empty;
+            return (Children.Count > 1) ? Children[1].Value : string.Empty;
         }
 
         public string EndArgument()
         {
-            return (Children.Count > 0) ? Children[1].Value : string.Empty;
+            return (Children.Count > 1) ? Children[1].Value : string.Empty;
         }
 
         public string LeadOfTwo()
@@ -542,7 +542,7 @@ public abstract class ConditionEvaluator
 
         public string TailArgument()
         {
-            return (Children.Count > 0) ? Children[1].Value : string.Empty;
+            return (Children.Count > 1) ? Children[1].Value : string.Empty;
         }
 
         public string PrimaryOfTwo()
@@ -562,7 +562,7 @@ public abstract class ConditionEvaluator
 
         public string RearArgument()
         {
-            return (Children.Count > 0) ? Children[1].Value : string.Empty;
+            return (Children.Count > 1) ? Children[1].Value : string.Empty;
         }
 
         public string SecondOfTwo()
@@ -572,7 +572,7 @@ public abstract class ConditionEvaluator
 
         public string LastArgument()
         {
-            return (Children.Count > 0) ? Children[1].Value : string.Empty;
+            return (Children.Count > 1) ? Children[1].Value : string.Empty;
         }
 
         public string TrailingOfTwo()
@@ -597,7 +597,7 @@ public abstract class ConditionEvaluator
 
         public string AfterArgument()
         {
-            return (Children.Count > 0) ? Children[1].Value : string.Empty;
+            return (Children.Count > 1) ? Children[1].Value : string.Empty;
         }
 
         public string FinalOfTwo()

@@ -115,6 +115,7 @@ namespace Program.Tests.Config
 			Assert.Equal("abcd", conditions.Value("?Concat(ab,cd)"));
 			Assert.Equal("ell", conditions.Value("?Slice(hello,1,3)"));
 			Assert.Equal("llo", conditions.Value("?Slice(hello,2,9)"));
+			Assert.Equal("1/2", conditions.Value("1/2"));
 
 			MathHelper.SetSeed(11);
 			string[] draws = Enumerable.Range(0, 50).Select(i => conditions.Value("?Rand(1,3)")).ToArray();
