@@ -185,7 +185,7 @@ public static class CookieJar
 					{
 						Cookie oldest = Cookies[0];
 						Cookies.RemoveAt(0);
-						size -= oldest.GuessSize();
+						size -= oldest.IsSession ? 0u : oldest.GuessSize();
 					}
 				}
 			}
@@ -330,7 +330,7 @@ public static class CookieJar
 		lock (syncRoot)
 		{
 			LoadCookies();
-			return Cookies;
+			return new List<Cookie>(Cookies);
 		}
 	}
 
@@ -394,7 +394,7 @@ public static class CookieJar
 			while (i < Cookies.Count)
 			{
 				Cookie cookie = Cookies[i];
-				if (!cookie.Name.Equals(name, StringComparison.OrdinalIgnoreCase) || uri.Host.IndexOf(cookie.Domain) == -1)
+				if (!cookie.Name.Equals(name, StringComparison.OrdinalIgnoreCase) || !IsDomainMatch(uri.Host, cookie.Domain))
 				{
 					i++;
 				}
