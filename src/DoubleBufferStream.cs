@@ -132,7 +132,7 @@ public sealed class DoubleBufferStream : Stream
                 else
                 {
                     HttpManager.ActiveLogger.NKKFJNCPCED("UploadStream", string.Format("{0} - Read - End Of Stream", this.Name));
-                    return -1;
+                    return 0;
                 }
             }
             else
@@ -140,7 +140,7 @@ public sealed class DoubleBufferStream : Stream
                 return this.readBuffer.Read(buffer, offset, count);
             }
         }
-        if (this.IsReadBufferEmpty)
+        while (this.IsReadBufferEmpty && !this.noMoreData)
         {
             this.ARE.WaitOne();
             lock (this.locker)
