@@ -67,7 +67,7 @@ public class EmulatorStore : IStoreController
 		PurchaseContext context = new PurchaseContext();
 		context.ProductId = productId;
 		context.Owner = this;
-		Debug.LogFormat( "{", new object[]
+		Debug.LogFormat( "{{", new object[]
 		{
 			context.ProductId
 		} );
