@@ -32,7 +32,7 @@ public class FileUri : Uri
 
 	public FileUri([JetBrains.Annotations.NotNull] string uriString) : base(uriString)
 	{
-		baseName = Path.GetFileNameWithoutExtension(uriString);
+		baseName = Path.GetFileNameWithoutExtension(LocalPath);
 		fileName = Path.GetFileName(LocalPath);
 		extension = Path.GetExtension(LocalPath);
 	}
