@@ -48,7 +48,6 @@ public static class GuiLayoutUtility {
         GUILayout.Label(label);
         GUILayout.FlexibleSpace();
         GUILayout.Label(value, rightLabelStyle);
-        GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
     }
 }
