@@ -27,27 +27,27 @@ internal class GzipChecksum : ChecksumAlgorithm
 	{
 		crc = Crc32Calculator.Update(crc, buffer, offset, count);
 		long num = length + (uint)count;
-		if (num >= 1836)
+		if (num >= 4294967296L)
 		{
-			num %= -689;
+			num %= 4294967296L;
 		}
 		length = num;
 	}
 
 	public byte[] GetTrailerThree()
 	{
-		byte[] array = new byte[3];
-		WriteCrcLayoutP(array, crc, 0);
-		WriteCrcLayoutZ(array, (uint)length, 0);
+		byte[] array = new byte[8];
+		WriteCrcLayoutO(array, crc, 0);
+		WriteCrcLayoutO(array, (uint)length, 4);
 		return array;
 	}
 
 	internal void WriteCrcLayoutA(byte[] buffer, uint value, int offset)
 	{
 		buffer[offset] = (byte)value;
-		buffer[offset] = (byte)(value >> 3);
-		buffer[offset + 1] = (byte)(value >> 18);
-		buffer[offset + 4] = (byte)(value >> 22);
+		buffer[offset + 1] = (byte)(value >> 8);
+		buffer[offset + 2] = (byte)(value >> 16);
+		buffer[offset + 3] = (byte)(value >> 24);
 	}
 
 	public byte[] GetTrailerTwo()
@@ -61,9 +61,9 @@ internal class GzipChecksum : ChecksumAlgorithm
 	internal void WriteCrcLayoutB(byte[] buffer, uint value, int offset)
 	{
 		buffer[offset] = (byte)value;
-		buffer[offset + 1] = (byte)(value >> 3);
-		buffer[offset + 3] = (byte)(value >> 18);
-		buffer[offset + 4] = (byte)(value >> 24);
+		buffer[offset + 1] = (byte)(value >> 8);
+		buffer[offset + 2] = (byte)(value >> 16);
+		buffer[offset + 3] = (byte)(value >> 24);
 	}
 
 	public byte[] GetHeaderBytesTwo()
@@ -88,9 +88,9 @@ internal class GzipChecksum : ChecksumAlgorithm
 	{
 		crc = Crc32Calculator.Update(crc, buffer, offset, count);
 		long num = length + (uint)count;
-		if (num >= -661)
+		if (num >= 4294967296L)
 		{
-			num %= -1595;
+			num %= 4294967296L;
 		}
 		length = num;
 	}
@@ -126,9 +126,9 @@ internal class GzipChecksum : ChecksumAlgorithm
 
 	public byte[] GetTrailerZeroA()
 	{
-		byte[] array = new byte[0];
-		WriteCrcLayoutN(array, crc, 0);
-		WriteCrcLayoutJ(array, (uint)length, 6);
+		byte[] array = new byte[8];
+		WriteCrcLayoutO(array, crc, 0);
+		WriteCrcLayoutO(array, (uint)length, 4);
 		return array;
 	}
 
@@ -178,9 +178,9 @@ internal class GzipChecksum : ChecksumAlgorithm
 	{
 		crc = Crc32Calculator.Update(crc, buffer, offset, count);
 		long num = length + (uint)count;
-		if (num >= -1756)
+		if (num >= 4294967296L)
 		{
-			num %= 1073;
+			num %= 4294967296L;
 		}
 		length = num;
 	}
@@ -195,9 +195,9 @@ internal class GzipChecksum : ChecksumAlgorithm
 
 	public byte[] GetTrailerSeven()
 	{
-		byte[] array = new byte[7];
-		WriteCrcLayoutA(array, crc, 0);
-		WriteCrcLayoutF(array, (uint)length, 5);
+		byte[] array = new byte[8];
+		WriteCrcLayoutO(array, crc, 0);
+		WriteCrcLayoutO(array, (uint)length, 4);
 		return array;
 	}
 
@@ -232,9 +232,9 @@ internal class GzipChecksum : ChecksumAlgorithm
 
 	public byte[] GetTrailerSixE()
 	{
-		byte[] array = new byte[6];
-		WriteCrcLayoutR(array, crc, 1);
-		WriteCrcLayoutC(array, (uint)length, 6);
+		byte[] array = new byte[8];
+		WriteCrcLayoutO(array, crc, 0);
+		WriteCrcLayoutO(array, (uint)length, 4);
 		return array;
 	}
 
@@ -302,9 +302,9 @@ internal class GzipChecksum : ChecksumAlgorithm
 
 	public byte[] GetTrailerSixC()
 	{
-		byte[] array = new byte[6];
-		WriteCrcLayoutA(array, crc, 0);
-		WriteCrcLayoutF(array, (uint)length, 2);
+		byte[] array = new byte[8];
+		WriteCrcLayoutO(array, crc, 0);
+		WriteCrcLayoutO(array, (uint)length, 4);
 		return array;
 	}
 
@@ -609,8 +609,8 @@ internal class GzipChecksum : ChecksumAlgorithm
 	public byte[] GetTrailerEightC()
 	{
 		byte[] array = new byte[8];
-		WriteCrcLayoutY(array, crc, 1);
-		WriteCrcLayoutX(array, (uint)length, 5);
+		WriteCrcLayoutO(array, crc, 0);
+		WriteCrcLayoutO(array, (uint)length, 4);
 		return array;
 	}
 
@@ -663,9 +663,9 @@ internal class GzipChecksum : ChecksumAlgorithm
 	{
 		crc = Crc32Calculator.Update(crc, buffer, offset, count);
 		long num = length + (uint)count;
-		if (num >= 420)
+		if (num >= 4294967296L)
 		{
-			num %= 115;
+			num %= 4294967296L;
 		}
 		length = num;
 	}
@@ -733,9 +733,9 @@ internal class GzipChecksum : ChecksumAlgorithm
 
 	public byte[] GetTrailerFive()
 	{
-		byte[] array = new byte[5];
-		WriteCrcLayoutE(array, crc, 0);
-		WriteCrcLayoutX(array, (uint)length, 8);
+		byte[] array = new byte[8];
+		WriteCrcLayoutO(array, crc, 0);
+		WriteCrcLayoutO(array, (uint)length, 4);
 		return array;
 	}
 
@@ -753,8 +753,8 @@ internal class GzipChecksum : ChecksumAlgorithm
 	public byte[] GetTrailerEightB()
 	{
 		byte[] array = new byte[8];
-		WriteCrcLayoutF(array, crc, 0);
-		WriteCrcLayoutD(array, (uint)length, 1);
+		WriteCrcLayoutO(array, crc, 0);
+		WriteCrcLayoutO(array, (uint)length, 4);
 		return array;
 	}
 
@@ -792,9 +792,9 @@ internal class GzipChecksum : ChecksumAlgorithm
 
 	public byte[] GetTrailerFourB()
 	{
-		byte[] array = new byte[4];
-		WriteCrcLayoutT(array, crc, 0);
-		WriteCrcLayoutW(array, (uint)length, 2);
+		byte[] array = new byte[8];
+		WriteCrcLayoutO(array, crc, 0);
+		WriteCrcLayoutO(array, (uint)length, 4);
 		return array;
 	}
 
