@@ -143,6 +143,10 @@ public class HttpResponse : IDisposable
                             buffer[i] = (byte)readed; 
                             readByte ++;
                         }
+
+                        // nothing available yet: wait for more data or the end of the stream
+                        if (readByte == 0)
+                            readByte = stream.Read(buffer, count, buffer.Length - count);
                     }
                     else
                         readByte = stream.Read(buffer, count, buffer.Length - count);

@@ -37,6 +37,21 @@ namespace Program.Tests.Http
 			Assert.Equal(expanded, Get("/deflate").Text);
 
 			Assert.Single(Servers.Connections);
+
+			// A body without a length runs until the server closes, even where its next bytes come late.
+			var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			listener.Start();
+			System.Threading.Tasks.Task.Run(async () =>
+			{
+				using var client = await listener.AcceptTcpClientAsync();
+				var stream = client.GetStream();
+				await stream.ReadAsync(new byte[4096]);
+				await stream.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nConnection: close\r\n\r\nfirst,"));
+				await System.Threading.Tasks.Task.Delay(300);
+				await stream.WriteAsync(Encoding.ASCII.GetBytes("second"));
+			});
+			Assert.Equal("first,second", Run(new HTTPRequest(new Uri("http://127.0.0.1:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port + "/"))).Response.Text);
+			listener.Stop();
 		}
 
 		[Fact]
