@@ -42,7 +42,11 @@ public class IResourceLocator {
             } else {
                 // In the editor dataPath ends in "/Assets", so "/proj/Assets" becomes "/proj/",
                 // then "/proj", then "/proj/gamedata".
-                string a = UnityEngine.Application.dataPath.Replace ( "Assets" , string.Empty ).TrimEnd ( '/' );
+                string a = UnityEngine.Application.dataPath;
+                if ( a.EndsWith ( "Assets" , System.StringComparison.Ordinal ) ) {
+                    a = a.Substring ( 0 , a.Length - "Assets".Length );
+                }
+                a = a.TrimEnd ( '/' );
                 return a + "/gamedata";
             }
         }

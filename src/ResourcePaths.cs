@@ -55,7 +55,7 @@ public static class ResourcePaths
             {
                 return UnityEngine.Application.persistentDataPath + "/" + ResourcesFolder;
             }
-            return UnityEngine.Application.dataPath.Replace("Assets", string.Empty).TrimEnd('/') + '/' + ResourcesFolder;
+            return System.Text.RegularExpressions.Regex.Replace(UnityEngine.Application.dataPath, "Assets$", string.Empty).TrimEnd('/') + '/' + ResourcesFolder;
         }
     }
 
@@ -67,7 +67,7 @@ public static class ResourcePaths
             {
                 return UnityEngine.Application.persistentDataPath + '/' + BundlesFolder;
             }
-            return UnityEngine.Application.dataPath.Replace("Assets", string.Empty).TrimEnd('/') + '/' + BundlesFolder;
+            return System.Text.RegularExpressions.Regex.Replace(UnityEngine.Application.dataPath, "Assets$", string.Empty).TrimEnd('/') + '/' + BundlesFolder;
         }
     }
 
