@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 
 public class LogMessageFilter
 {
-    private const string AllowedUrlPattern = "^https://([^\\/]+\\.|)gamestudio\\.example(:[0-9]*)*(\\/([a-zA-Z0-9\\-\\.\\?\\,\\'\\/\\\\\\+&amp;%\\$#_]*)?|)$";
+    private const string AllowedUrlPattern = "^https://([^\\/\\?#]+\\.|)gamestudio\\.example(:[0-9]*)*(\\/([a-zA-Z0-9\\-\\.\\?\\,\\'\\/\\\\\\+&amp;%\\$#_]*)?|)$";
 
     public static bool LacksInternalAlias(string message)
     {

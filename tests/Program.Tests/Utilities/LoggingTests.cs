@@ -38,6 +38,7 @@ namespace Program.Tests.Utilities
 			Assert.False(LogMessageFilter.MatchesUrlPatternC("http://127.0.0.1:8000/"));
 			Assert.False(LogMessageFilter.MatchesUrlPatternC("https://api.gamestudio.example/p?a=1"));
 			Assert.False(LogMessageFilter.MatchesUrlPatternC("http://api.gamestudio.example/p"));
+			Assert.False(LogMessageFilter.MatchesUrlPatternC("https://other.example?from=www.gamestudio.example"));
 		}
 
 		[Fact]
