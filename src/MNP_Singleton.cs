@@ -38,7 +38,7 @@ public abstract class MNP_Singleton<T> : MonoBehaviour where T : MonoBehaviour
 	{
 		get
 		{
-			return !IsMissing;
+			return IsMissing;
 		}
 	}
 
