@@ -35,6 +35,7 @@ public sealed class MergeKeyParser : IEventParser
 						IEnumerable<ParsingEvent> mappingEvents = this.GetMappingEvents(anchorAlias.Anchor);
 						this.events.RemoveRange(i, 2);
 						this.events.InsertRange(i, mappingEvents);
+						i += mappingEvents.Count();
 					}
 					else
 					{
@@ -56,7 +57,9 @@ public sealed class MergeKeyParser : IEventParser
 									// FlushRecord. With aliases at i + 2 and i + 3 and the end at
 									// i + 4, that is 5 events.
 									this.events.RemoveRange(i, j - i + 1);
-									this.events.InsertRange(i, mergedEvents.SelectMany((IEnumerable<ParsingEvent> e) => e));
+									List<ParsingEvent> inserted = mergedEvents.SelectMany((IEnumerable<ParsingEvent> e) => e).ToList();
+									this.events.InsertRange(i, inserted);
+									i += inserted.Count;
 									merged = true;
 									break;
 								}

@@ -47,6 +47,8 @@ namespace Program.Tests.YamlJson
 			Assert.Equal("{ base {b x 1 y 2 } d { x 1 y 2 z 3 } }", merged);
 			merged = Describe(new MergeKeyParser(Parse("a: &a {x: 1}\nb: &b {y: 2}\nc: {<<: [*a, *b], z: 3}\n")));
 			Assert.EndsWith("c { x 1 y 2 z 3 } }", merged);
+			merged = Describe(new MergeKeyParser(Parse("a: &a {x: 1}\nb: &b {<<: *a, y: 2}\nc: {<<: *b}\n")));
+			Assert.EndsWith("c { x 1 y 2 } }", merged);
 			var error = Assert.Throws<SemanticErrorException>(() => Describe(new MergeKeyParser(Parse("d: {<<: {x: 1}}\n"))));
 			Assert.Equal("Unrecognized merge key pattern", error.Message);
 		}
