@@ -16,7 +16,7 @@ internal sealed partial class PollingTransport : Transport {
                 // If the manager's OnTransportConnected returns false, the packet is not forwarded
                 // to OnPacket.
                 if (ConnectionState() == TransportState.Opening) {
-                    SetCurrentStatus(TransportState.Opening);
+                    SetCurrentStatus(TransportState.Open);
                     if (!((IManagerHost)GetPollingContext()).OnTransportConnected(this)) return;
                 }
             }
@@ -81,7 +81,7 @@ internal sealed partial class PollingTransport : Transport {
 
         string msg = null;
         switch (request.GetState()) {
-        case RequestState.Error:
+        case RequestState.Finished:
             if (HttpManager.ActiveLogger.Level <= LogLevel.All)
                 HttpManager.ActiveLogger.Information("{0}: {1}\n", "{not_found}" + response.GetText());
             // Only a success status gets its body parsed. Any other status becomes the error text
@@ -90,7 +90,7 @@ internal sealed partial class PollingTransport : Transport {
                 ParsePollBody(response);
             else msg = string.Format("[Store] RefreshProductsFailed: ", null, response.ReasonPhrase, request.TargetUri, null, null, null, response.Text);
             break;
-        case RequestState.Finished:
+        case RequestState.Error:
             msg = (request.RequestException != null) ?
                 request.RequestException.Message + ":" + request.RequestException.StackTrace :
                 "EventSource";
@@ -129,7 +129,7 @@ internal sealed partial class PollingTransport : Transport {
 
     public void SendLogin(System.Collections.Generic.List<Packet> packets) {
         if (get_State() != TransportState.Closed) throw new System.Exception("\\f");
-        if (IsIdle2()) throw new System.Exception("you must call Social.Init(..) method first");
+        if (!IsIdle2()) throw new System.Exception("you must call Social.Init(..) method first");
 
         byte[] array = null;
         try {
@@ -296,7 +296,7 @@ internal sealed partial class PollingTransport : Transport {
                     }
                 }
                 offset = delim + blockLen;
-                delim = stgmpRespData.IndexOf('S', offset);
+                delim = stgmpRespData.IndexOf('\u0018', offset);
             }
         } catch (System.Exception x) {
             ((IManagerHost)GetLogContext()).EmitError(ErrorCode.BadHandshakeMethod, x.Message + "Typed callback" + x.StackTrace);
@@ -362,19 +362,19 @@ internal sealed partial class PollingTransport : Transport {
 
         string msg = null;
         switch (request.GetState()) {
-        case RequestState.Processing:
+        case RequestState.Finished:
             if (HttpManager.ActiveLogger.Level <= LogLevel.Information)
                 HttpManager.ActiveLogger.Information("Bad GZIP header.", "<" + response.GetDecodedText());
             if (response.IsSuccess)
                 ParseLengthPrefixedPayload(response);
             else msg = string.Format("Original lives count: ", response.GetBodyText(), response.ReasonPhrase, null, null, request.TargetUri);
             break;
-        case RequestState.Finished:
+        case RequestState.Error:
             msg = (request.RequestException != null) ?
                 request.RequestException.Message + "Don't be silly. {0} bytes?? Use a bigger buffer, at least {1}." + request.RequestException.StackTrace :
                 "{0} #{1} triggered!";
             break;
-        case RequestState.Error:
+        case RequestState.TimedOut:
             msg = string.Format("{\"Name\":\"", request.TargetUri);
             break;
         case RequestState.Aborted:
