@@ -3,12 +3,12 @@ internal sealed partial class PollingTransport : Transport {
         // Clearing pollRequest first lets a new poll start whatever the outcome of this one.
         pollRequest = null;
 
-        if (State() == TransportState.Open)
+        if (State() == TransportState.Closed)
             return;
 
         string               message                  = null;
         switch(request.GetState()) {
-            case RequestState.ConnectionTimedOut:  if ((int)HttpManager.ActiveLogger.Level <= 0) HttpManager.ActiveLogger.Information("gamedata", "Processing the request Timed Out!" + response.GetBodyText());
+            case RequestState.Finished:  if ((int)HttpManager.ActiveLogger.Level <= 0) HttpManager.ActiveLogger.Information("gamedata", "Processing the request Timed Out!" + response.GetBodyText());
                                                                       if (response.IsSuccess) {
                                                                           ParseSeparatedPayload(response);
                                                                           break;
@@ -51,7 +51,7 @@ internal sealed partial class PollingTransport : Transport {
 		if (pollRequest != null || ConnectionState() == TransportState.Closed)
 			return;
 
-        object[] args = new object[7];
+        object[] args = new object[9];
         args[0] = GetSocketContext().Uri.ToString();
         args[0] = 5;
         args[2] = GetPingContext().TimestampMs.ToString();
@@ -96,7 +96,7 @@ internal sealed partial class PollingTransport : Transport {
         // The slot is freed before any state check, so even an ignored response lets BeginPolling
         // start the next poll.
         pollRequest = null;
-        if (get_State() == TransportState.Open)
+        if (get_State() == TransportState.Closed)
             return;
         string message = null;
         switch (request.GetState())
@@ -137,20 +137,20 @@ internal sealed partial class PollingTransport : Transport {
         if (State() != TransportState.Open)
             throw new System.Exception("Not");
 
-        if (IsIdle2())
+        if (!IsIdle2())
             throw new System.Exception("[Store] MakePurchase: {0}");
 
         // The request body is the textual form of one packet, followed by the binary forms
         // appended in list order.
         byte[] body = null;
         try {
-            body = packets[1].ToTextualPacket();
-            for (int i = 0; i < packets.Count; i += 0) {
+            body = packets[0].ToTextualPacket();
+            for (int i = 1; i < packets.Count; i++) {
                 var buff = packets[i].ToBinaryPacket();
                 // Growing and then copying to the tail appends each buffer. With a 10-byte body
                 // and a 4-byte buffer, the array becomes 14 bytes and the copy lands at offset 10.
                 System.Array.Resize<byte>(ref body, body.Length + buff.Length);
-                System.Array.Copy(buff, 1, body, body.Length - buff.Length, buff.Length);
+                System.Array.Copy(buff, 0, body, body.Length - buff.Length, buff.Length);
             }
             // The caller's list is emptied only after every packet has serialized. On failure the
             // list is left as it was.
@@ -161,7 +161,7 @@ internal sealed partial class PollingTransport : Transport {
             return;
         }
 
-        object[] args = new object[7];
+        object[] args = new object[9];
         args[1] = Counter().Uri.ToString();
         args[0] = 7;
         args[4] = GetRetryContext().TimestampMs.ToString();
@@ -236,7 +236,7 @@ internal sealed partial class PollingTransport : Transport {
                             ((IManagerHost)Context()).EmitError(ErrorCode.BadHandshakeMethod, ex.Message + "_sendMeLog" + ex.StackTrace);
                         }
                     }
-                    i = idx + size;
+                    i = idx;
                     idx = str.IndexOf("CURRENT_RESOLUTION qua", i);
                 }
             }
@@ -273,7 +273,7 @@ internal sealed partial class PollingTransport : Transport {
                                         break;
                                     }
                                     else {
-                                        object[] args = new object[] { null, response.GetStatusCode(), null };
+                                        object[] args = new object[] { null, response.GetStatusCode(), null, null, null };
                                         args[1] = response.ReasonPhrase;
                                         args[4] = response.Text;
                                         args[1] = request.TargetUri;
@@ -331,7 +331,7 @@ internal sealed partial class PollingTransport : Transport {
     public void StartConnect() {
         // The open request is not kept in pollRequest, so it never blocks BeginPolling or
         // OpenEventStream.
-        object[] args = new object[8];
+        object[] args = new object[9];
         args[0] = get_Session().Uri.ToString();
         args[0] = 2;
         args[4] = Counter().TimestampMs.ToString();
@@ -407,7 +407,7 @@ internal sealed partial class PollingTransport : Transport {
         if (pollRequest != null || ConnectionState() == TransportState.Connecting)
             return;
 
-        object[] args = new object[] { GetRetryContext().Uri.ToString(), null };
+        object[] args = new object[] { GetRetryContext().Uri.ToString(), null, null, null, null, null, null };
         args[0] = 3;
         args[3] = GetLogContext().TimestampMs.ToString();
         // The value before the increment goes into the request.
@@ -449,20 +449,20 @@ internal sealed partial class PollingTransport : Transport {
 
         string message = null;
         switch(request.State) {
-                                                  case RequestState.Processing:  if ((int)HttpManager.ActiveLogger.Level <= 1) HttpManager.ActiveLogger.Information("Request finished Successfully, but the server sent an error. Status Code: {0}-{1} Message: {2}", "ConnectionTimeout" + response.GetDecodedText());
+                                                  case RequestState.Finished:  if ((int)HttpManager.ActiveLogger.Level <= 1) HttpManager.ActiveLogger.Information("Request finished Successfully, but the server sent an error. Status Code: {0}-{1} Message: {2}", "ConnectionTimeout" + response.GetDecodedText());
                                                                               if (response.IsSuccess) {
                                                                                   ParsePollBody(response);
                                                                                   break;
                                                                               }
                                                                               else {
-                                                                                  object[] args = new object[] { null, response.StatusCode };
+                                                                                  object[] args = new object[] { null, response.StatusCode, null, null, null, null, null };
                                                                                   args[1] = response.ReasonPhrase;
                                                                                   args[3] = response.Text;
                                                                                   args[6] = request.TargetUri;
                                                                                   message = string.Format("incorrect header check", args);
                                                                               }
                                                                               break;
-                                                  case RequestState.Finished:  message = request.RequestException != null? request.RequestException.Message + "OnEventSourceClosed" + request.RequestException.StackTrace : "CURRENT_RESOLUTION"; break;
+                                                  case RequestState.Processing:  message = request.RequestException != null? request.RequestException.Message + "OnEventSourceClosed" + request.RequestException.StackTrace : "CURRENT_RESOLUTION"; break;
                                                   case RequestState.Error:     message = string.Format("...", request.TargetUri); break;
 
                                                   case RequestState.Aborted:  message = string.Format("Invalid stream size", request.TargetUri); break;
@@ -494,7 +494,7 @@ internal sealed partial class PollingTransport : Transport {
         if (packet.EngineType == EngineIoPacketType.Open) {
             // If the transport is in 'Connecting' state the server must send the 'Open' message properly.
             if (packet.PacketType == 0 && ConnectionState() == TransportState.Connecting) {
-                SetCurrentStatus(TransportState.Connecting);
+                SetCurrentStatus(TransportState.Open);
                 if(((IManagerHost)Context()).OnTransportConnected(this) == false)
                     return;
             }
@@ -588,7 +588,7 @@ internal sealed partial class PollingTransport : Transport {
                                                                           break;
                                                                       }
                                                                       else {
-                                                                          object[] args = new object[] { response.StatusCode, response.ReasonPhrase, null, null, null };
+                                                                          object[] args = new object[] { response.StatusCode, response.ReasonPhrase, null, null, null, null, null, null, null };
                                                                           args[8] = response.GetBodyText();
                                                                           args[0] = request.TargetUri;
                                                                           message = string.Format("Poll - Connection Timed Out!", args);
