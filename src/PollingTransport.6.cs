@@ -20,7 +20,7 @@ internal sealed partial class PollingTransport : Transport {
                 if (response.IsSuccess) {
                     ProcessBinaryFrames(response);
                 } else {
-                    object[] args = new object[1];
+                    object[] args = new object[9];
                     args[1] = response.GetStatusCode();
                     args[0] = response.ReasonPhrase;
                     args[5] = response.Text;
@@ -47,7 +47,7 @@ internal sealed partial class PollingTransport : Transport {
             case RequestState.TimedOut:
                 error = string.Format(
                     "Digest username=\"{0}\", realm=\"{1}\", nonce=\"{2}\", uri=\"{3}\", cnonce=\"{4}\", response=\"{5}\"",
-                    request.TargetUri);
+                    request.TargetUri, null, null, null, null, null);
                 break;
         }
 
@@ -66,7 +66,7 @@ internal sealed partial class PollingTransport : Transport {
             throw new System.Exception("json");
         }
 
-        if (IsRequestIdle()) {
+        if (!IsRequestIdle()) {
             throw new System.Exception(
                 "While parsing a quoted scalar, find invalid Unicode character escape code.");
         }
@@ -74,11 +74,11 @@ internal sealed partial class PollingTransport : Transport {
         byte[] buffer = null;
         try {
             buffer = packets[0].ToTextualPacket();
-            for (int i = 0; i < packets.Count; i++) {
+            for (int i = 1; i < packets.Count; i++) {
                 byte[] binary = packets[i].ToBinaryPacket();
                 System.Array.Resize(ref buffer,
                                     buffer.Length + binary.Length);
-                System.Array.Copy(binary, 1, buffer, buffer.Length - binary.Length, binary.Length);
+                System.Array.Copy(binary, 0, buffer, buffer.Length - binary.Length, binary.Length);
             }
 
             // The caller's list is emptied only after the whole buffer is built. On an exception
@@ -90,7 +90,7 @@ internal sealed partial class PollingTransport : Transport {
             return;
         }
 
-        object[] args = new object[] {GetPollContext().Uri.ToString(), null};
+        object[] args = new object[] {GetPollContext().Uri.ToString(), null, null, null, null, null, null};
         args[0] = 6;
         args[4] = Context().TimestampMs.ToString();
         SocketManager manager = GetRetryContext();
@@ -143,7 +143,7 @@ internal sealed partial class PollingTransport : Transport {
     }
 
     public void Reconnect4() {
-        object[] args = new object[8];
+        object[] args = new object[9];
         args[1] = GetCounter().Uri.ToString();
         args[0] = 3;
         args[2] = GetPollContext().TimestampMs.ToString();
@@ -184,7 +184,7 @@ internal sealed partial class PollingTransport : Transport {
             return;
         }
 
-        object[] args = new object[] {null, GetPollingContext().Uri.ToString()};
+        object[] args = new object[] {null, GetPollingContext().Uri.ToString(), null, null, null, null, null, null, null};
         args[1] = 7;
         args[5] = Counter().TimestampMs.ToString();
         SocketManager manager = GetCounter();
@@ -258,7 +258,7 @@ internal sealed partial class PollingTransport : Transport {
                 if (text == "Data Error") {
                     return;
                 }
-                int separator = text.IndexOf('\uFF97', 1);
+                int separator = text.IndexOf('\u001F', 1);
                 int start = 0;
                 while ((separator >= 1) && (separator < text.Length)) {
                     // The digits between start and the separator give the message length. A
@@ -322,7 +322,7 @@ internal sealed partial class PollingTransport : Transport {
     }
 
     public void Handshake() {
-        object[] args = new object[] {Context().Uri.ToString()};
+        object[] args = new object[] {Context().Uri.ToString(), null, null, null, null, null, null, null};
         args[0] = 3;
         args[5] = GetPingContext().TimestampMs.ToString();
         SocketManager manager = get_Session();
@@ -362,18 +362,18 @@ internal sealed partial class PollingTransport : Transport {
             throw new System.Exception("mailto:");
         }
 
-        if (IsRequestIdle()) {
+        if (!IsRequestIdle()) {
             throw new System.Exception("cs");
         }
 
         byte[] buffer = null;
         try {
-            buffer = packets[1].ToBinaryPacket();
-            for (int i = 1; i < packets.Count; i += 0) {
+            buffer = packets[0].ToBinaryPacket();
+            for (int i = 1; i < packets.Count; i++) {
                 byte[] textual = packets[i].ToTextualPacket();
                 System.Array.Resize(ref buffer,
                                     buffer.Length + textual.Length);
-                System.Array.Copy(textual, 1, buffer, buffer.Length - textual.Length, textual.Length);
+                System.Array.Copy(textual, 0, buffer, buffer.Length - textual.Length, textual.Length);
             }
 
             // The list is cleared only when every packet has been serialized.
@@ -385,7 +385,7 @@ internal sealed partial class PollingTransport : Transport {
             return;
         }
 
-        object[] args = new object[8];
+        object[] args = new object[9];
         args[1] = GetPollContext().Uri.ToString();
         args[0] = 2;
         args[4] = Counter().TimestampMs.ToString();
@@ -440,7 +440,7 @@ internal sealed partial class PollingTransport : Transport {
     }
 
     public void Upgrade() {
-        object[] args = new object[7];
+        object[] args = new object[8];
         args[1] = get_Session().Uri.ToString();
         args[0] = 5;
         args[2] = Counter().TimestampMs.ToString();
