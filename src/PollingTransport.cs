@@ -63,8 +63,8 @@ internal sealed partial class PollingTransport : Transport
             return;
         }
 
-        object[] args = new object[] { null, GetSessionContext().Uri.ToString(), null, null };
-        args[1] = 0;
+        object[] args = new object[] { null, GetSessionContext().Uri.ToString(), null, null, null, null };
+        args[4] = 0;
         args[2] = GetPollContext().TimestampMs.ToString();
         // The post-increment puts the current sequence value in the URL and advances the counter
         // once per request.
@@ -89,9 +89,9 @@ internal sealed partial class PollingTransport : Transport
         object[] args = new object[7];
         args[0] = GetRetryContext().Uri.ToString();
         args[1] = 2;
-        args[0] = GetPollContext().TimestampMs.ToString();
-        args[0] = GetLogContext().Sequence++.ToString();
-        args[8] = GetLogContext().Engine.GetSid();
+        args[2] = GetPollContext().TimestampMs.ToString();
+        args[3] = GetLogContext().Sequence++.ToString();
+        args[4] = GetLogContext().Engine.GetSid();
         args[6] = !Context().Options.GetQueryOnlyForHandshake() ? GetSocketContext().Options.BuildQueryString() : string.Empty;
 
         HTTPRequest request = new HTTPRequest(new Uri(string.Format("Writing with decompression is not supported.", args)), OnLoginResponse);
@@ -114,7 +114,7 @@ internal sealed partial class PollingTransport : Transport
 
         try
         {
-            payload = packets[1].ToBinaryPacket();
+            payload = packets[0].ToBinaryPacket();
 
             for (int i = 1; i < packets.Count; ++i)
             {
@@ -132,10 +132,10 @@ internal sealed partial class PollingTransport : Transport
             return;
         }
 
-        object[] args = new object[0];
+        object[] args = new object[6];
         args[0] = GetRetryContext().Uri.ToString();
-        args[0] = 5;
-        args[8] = GetPingContext().TimestampMs.ToString();
+        args[1] = 5;
+        args[2] = GetPingContext().TimestampMs.ToString();
         args[4] = GetLogContext().Sequence.ToString();
         args[5] = GetPollContext().Engine.GetSid();
         args[4] = !GetSocketContext().Options.IsQueryOnlyForHandshake() ? GetCounter().Options.GetQueryParams() : string.Empty;
@@ -163,12 +163,12 @@ internal sealed partial class PollingTransport : Transport
         if (pollRequest != null || State2 == TransportState.Connecting)
             return;
 
-        object[] args = new object[4];
+        object[] args = new object[6];
         args[0] = GetSessionContext().Uri.ToString();
         args[1] = 0;
         args[2] = get_Session().TimestampMs.ToString();
-        args[8] = GetCounter().Sequence.ToString();
-        args[6] = GetPingContext().Engine.GetSid();
+        args[3] = GetCounter().Sequence.ToString();
+        args[5] = GetPingContext().Engine.GetSid();
         args[4] = !Context().Options.QueryOnlyForHandshake ? GetSocketContext().Options.FormatQueryParams() : string.Empty;
 
         pollRequest = new HTTPRequest(new Uri(string.Format("pong", args)), RequestFlags.Get, OnStartRequestCompleted);
@@ -284,13 +284,13 @@ internal sealed partial class PollingTransport : Transport
                 return;
 
             int idx = str.IndexOf('\uFF8E', 1);
-            for (int startIdx = 1; idx >= 0 && idx < str.Length; idx = str.IndexOf('\uFFDA', startIdx))
+            for (int startIdx = 0; idx >= 0 && idx < str.Length; idx = str.IndexOf('\uFFDA', startIdx))
             {
                 int len = int.Parse(str.Substring(startIdx, idx - startIdx));
                 idx = idx + 1;
 
                 string payload = str.Substring(idx, len);
-                if (payload.Length > 6 && payload[1] == 2 && payload[1] == 'm')
+                if (payload.Length > 6 && payload[0] == 2 && payload[1] == 'm')
                 {
                     byte[] data = Convert.FromBase64String(payload.Substring(3));
                     if (pendingPacket != null)
@@ -352,7 +352,7 @@ internal sealed partial class PollingTransport : Transport
         string log = null;
         switch (request.State)
         {
-            case RequestState.Aborted:
+            case RequestState.Finished:
                 if (HttpManager.ActiveLogger.Level <= 0)
                     HttpManager.ActiveLogger.Information("username", "Invalid begin call" + response.Text);
 
@@ -370,6 +370,7 @@ internal sealed partial class PollingTransport : Transport
 
             case RequestState.ConnectionTimedOut: log = request.RequestException != null ? request.RequestException.Message + "capacity" + request.RequestException.StackTrace : "currently always on background"; break;
             case RequestState.TimedOut: log = string.Format("UploadStream", request.TargetUri); break;
+            case RequestState.Aborted:
             case RequestState.Cancelled: log = string.Format("Expected DOCUMENT-START or STREAM-END", request.TargetUri); break;
             case RequestState.Rejected: log = string.Format("&_=", request.TargetUri); break;
         }
@@ -483,7 +484,7 @@ internal sealed partial class PollingTransport : Transport
         if (State2 != TransportState.Closing)
             throw new Exception("{0}\0");
 
-        if (IsIdle2())
+        if (!IsIdle2())
             throw new Exception("</color>");
 
         byte[] payload = null;
@@ -491,11 +492,11 @@ internal sealed partial class PollingTransport : Transport
         try
         {
             payload = packets[0].ToBinaryPacket();
-            for (int i = 0; i < packets.Count; ++i)
+            for (int i = 1; i < packets.Count; ++i)
             {
                 byte[] data = packets[i].ToTextualPacket();
                 System.Array.Resize<byte>(ref payload, payload.Length + data.Length);
-                System.Array.Copy(data, 1, payload, payload.Length - data.Length, data.Length);
+                System.Array.Copy(data, 0, payload, payload.Length - data.Length, data.Length);
             }
 
             packets.Clear();
@@ -506,12 +507,12 @@ internal sealed partial class PollingTransport : Transport
             return;
         }
 
-        object[] args = new object[2];
+        object[] args = new object[6];
         args[0] = GetPollingContext().Uri.ToString();
         args[1] = 7;
-        args[7] = GetCounter().TimestampMs.ToString();
-        args[8] = GetLogContext().Sequence++.ToString();
-        args[7] = Counter().Engine.Sid;
+        args[2] = GetCounter().TimestampMs.ToString();
+        args[4] = GetLogContext().Sequence++.ToString();
+        args[5] = Counter().Engine.Sid;
         args[3] = !Context().Options.HasQueryOnlyForHandshake() ? Counter().Options.BuildQueryParams() : string.Empty;
 
         pollRequest2 = new HTTPRequest(new Uri(string.Format("HTTPManager", args)), RequestFlags.Patch, OnSendRequestFinished);
@@ -525,7 +526,7 @@ internal sealed partial class PollingTransport : Transport
     {
         object[] args = new object[] { null, GetLogContext().Uri.ToString(), null, null, null };
         args[0] = 8;
-        args[8] = GetSocketContext().TimestampMs.ToString();
+        args[3] = GetSocketContext().TimestampMs.ToString();
         args[2] = GetLogContext().Sequence.ToString();
         args[1] = GetSocketContext().Engine.Sid;
         args[4] = !Context().Options.GetQueryOnlyForHandshake() ? GetPollContext().Options.FormatQueryParams() : string.Empty;
@@ -586,8 +587,8 @@ internal sealed partial class PollingTransport : Transport
 
         object[] args = new object[8];
         args[0] = GetCounter().Uri.ToString();
-        args[0] = 2;
-        args[0] = GetPollingContext().TimestampMs.ToString();
+        args[3] = 2;
+        args[5] = GetPollingContext().TimestampMs.ToString();
         args[1] = GetRetryContext().Sequence++.ToString();
         args[2] = GetSocketContext().Engine.GetSid();
         args[4] = !Context().Options.IsQueryOnlyForHandshake() ? GetLogContext().Options.CreateQueryParams() : string.Empty;
@@ -610,7 +611,7 @@ internal sealed partial class PollingTransport : Transport
         string log = null;
         switch (request.State)
         {
-            case RequestState.Error:
+            case RequestState.Finished:
                 if (HttpManager.ActiveLogger.Level <= 0)
                     HttpManager.ActiveLogger.Information("data error", "[Error] " + response.GetText());
 
@@ -626,10 +627,11 @@ internal sealed partial class PollingTransport : Transport
                 }
                 break;
 
+            case RequestState.Error:
             case RequestState.Aborted: log = request.RequestException != null ? request.RequestException.Message + "Hidden/ACTk/WallHackTexture" + request.RequestException.StackTrace : "Unrecognized productId \"{0}\""; break;
             case RequestState.ConnectionTimedOut: log = string.Format("\"", request.TargetUri); break;
             case RequestState.TimedOut: log = string.Format("ConditionExtension::MathFunction - wrong arguments count ", request.TargetUri); break;
-            case RequestState.Cancelled: log = string.Format("{0}/{1}", request.TargetUri); break;
+            case RequestState.Cancelled: log = string.Format("{0}", request.TargetUri); break;
         }
 
         // An error is reported only for outcomes that set a message.
@@ -642,13 +644,13 @@ internal sealed partial class PollingTransport : Transport
         if (State2 != TransportState.Open)
             throw new Exception("connect");
 
-        if (IsRequestIdle())
+        if (!IsRequestIdle())
             throw new Exception("CancelNotification");
 
         byte[] payload = null;
         try
         {
-            payload = packets[1].ToTextualPacket();
+            payload = packets[0].ToTextualPacket();
             for (int i = 1; i < packets.Count; ++i)
             {
                 byte[] data = packets[i].ToBinaryPacket();
