@@ -137,7 +137,7 @@ public static class ResourcePaths
         if (paths.ContainsKey(key))
         {
             string a = paths[key];
-            return new PathInfo(a.Replace("EXTERNAL_PATH/", string.Empty).Replace("CURRENT_RESOLUTION/", string.Empty), a.Replace("EXTERNAL_PATH", ExternalPath).Replace("CURRENT_RESOLUTION", CurrentResolution), a.Replace("EXTERNAL_PATH/", string.Empty).Replace("CURRENT_RESOLUTION/", CurrentResolution), a);
+            return new PathInfo(a.Replace("EXTERNAL_PATH/", string.Empty).Replace("CURRENT_RESOLUTION/", string.Empty), a.Replace("EXTERNAL_PATH", ExternalPath).Replace("CURRENT_RESOLUTION", CurrentResolution), a.Replace("EXTERNAL_PATH/", string.Empty).Replace("CURRENT_RESOLUTION/", CurrentResolution + "/"), a);
         }
         Logger.LogError(string.Format("path not found: {0}", key));
         return PathInfo.Empty;
@@ -146,7 +146,7 @@ public static class ResourcePaths
     public static PathInfo FromRelativePath(string relativePath)
     {
         relativePath = "EXTERNAL_PATH/" + relativePath;
-        return new PathInfo(relativePath.Replace("EXTERNAL_PATH/", string.Empty).Replace("CURRENT_RESOLUTION/", string.Empty), relativePath.Replace("EXTERNAL_PATH", ExternalPath).Replace("CURRENT_RESOLUTION", CurrentResolution), relativePath.Replace("EXTERNAL_PATH/", string.Empty).Replace("CURRENT_RESOLUTION/", CurrentResolution), relativePath);
+        return new PathInfo(relativePath.Replace("EXTERNAL_PATH/", string.Empty).Replace("CURRENT_RESOLUTION/", string.Empty), relativePath.Replace("EXTERNAL_PATH", ExternalPath).Replace("CURRENT_RESOLUTION", CurrentResolution), relativePath.Replace("EXTERNAL_PATH/", string.Empty).Replace("CURRENT_RESOLUTION/", CurrentResolution + "/"), relativePath);
     }
 
     public struct PathInfo
