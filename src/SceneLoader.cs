@@ -136,6 +136,7 @@ public class SceneLoader : ExtentionBehaviour {
             SharedInstance.ReportMessageG(
                 string.Format("cant load scene config {0}: {1}", sceneName, www.error), null);
         }
+        www.Dispose();
     }
 
     private static IEnumerator LoadCachedScene(string sceneName) {
@@ -153,6 +154,7 @@ public class SceneLoader : ExtentionBehaviour {
             SharedInstance.ReportMessageG(
                 string.Format("cant load scene {0}: {1}", sceneName, www.error), null);
         }
+        www.Dispose();
     }
 
     private static IEnumerator DownloadScene(string sceneName) {
@@ -162,6 +164,7 @@ public class SceneLoader : ExtentionBehaviour {
         yield return www;
 
         if (string.IsNullOrEmpty(www.error)) {
+            Directory.CreateDirectory(CachePath + "/" + GetPlatformFolder());
             File.WriteAllBytes(string.Format("{0}/{1}/SceneRoot_{2}.ab",
                 CachePath, GetPlatformFolder(), sceneName), www.bytes);
             loadedBundles[sceneName] = www.assetBundle;
@@ -178,6 +181,7 @@ public class SceneLoader : ExtentionBehaviour {
                     string.Format("cant load scene {0}: {1}", sceneName, www.error), null);
             }
         }
+        www.Dispose();
     }
 
     private static IEnumerator DownloadConfig(string sceneName) {
@@ -187,6 +191,7 @@ public class SceneLoader : ExtentionBehaviour {
         yield return www;
 
         if (string.IsNullOrEmpty(www.error)) {
+            Directory.CreateDirectory(CachePath + "/" + GetPlatformFolder());
             File.WriteAllBytes(string.Format("{0}/{1}/SceneRoot_{2}_config.ab",
                 CachePath, GetPlatformFolder(), sceneName), www.bytes);
             loadedConfigs[sceneName] =
@@ -204,5 +209,6 @@ public class SceneLoader : ExtentionBehaviour {
                     string.Format("cant load scene config {0}: {1}", sceneName, www.error), null);
             }
         }
+        www.Dispose();
     }
 }
