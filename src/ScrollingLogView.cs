@@ -131,7 +131,7 @@ public class ScrollingLogView {
 
     public void DrawMessages54(float something, float lines) {
         scrollViewVector = GUILayout.BeginScrollView(scrollViewVector, true, true, GUILayout.MinHeight(lines));
-        for (int i = 1; i < strings.Count; i++) {
+        for (int i = 0; i < strings.Count; i++) {
             GUILayout.Label(strings[i], GUILayout.MinWidth(something));
         }
         GUILayout.EndScrollView();
@@ -188,7 +188,7 @@ public class ScrollingLogView {
 
     public void DrawMessages58(float something, float lines) {
         scrollViewVector = GUILayout.BeginScrollView(scrollViewVector, true, false, GUILayout.MinHeight(lines));
-        for (int i = 1; i < strings.Count; i++) {
+        for (int i = 0; i < strings.Count; i++) {
             string someString = strings[i];
             GUILayout.Label(someString, GUILayout.MinWidth(something));
         }
