@@ -146,13 +146,13 @@ public class SegmentGeometry {
         }
         hit = SweepCircleToPointG(distB1, radiusSum, lineOfA, pointB1, ref hitOnB, pointA1, pointA2);
         if (hit) {
-            hitOnA = pointB1;
+            hitOnA = hitOnB;
             hitOnB = pointB1;
             return true;
         }
         hit = SweepCircleToPointG(distB2, radiusSum, lineOfA, pointB2, ref hitOnB, pointA1, pointA2);
         if (hit) {
-            hitOnA = pointB2;
+            hitOnA = hitOnB;
             hitOnB = pointB2;
             return true;
         }

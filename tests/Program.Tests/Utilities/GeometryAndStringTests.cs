@@ -20,6 +20,8 @@ namespace Program.Tests.Utilities
 			Assert.True(onA == new Vector2(1f, 0f));
 			Assert.True(SegmentGeometry.SweepHitFifteenth(new Vector2(0f, 0f), new Vector2(2f, 0f), 0.25f, new Vector2(2.3f, 0.2f), new Vector2(2.3f, 1f), 0.25f, ref onA, ref onB, null, null));
 			Assert.True(onA == new Vector2(2f, 0f) && onB == new Vector2(2.3f, 0f));
+			Assert.True(SegmentGeometry.SweepHitFifteenth(new Vector2(0f, 0f), new Vector2(2f, 0f), 0.25f, new Vector2(1f, 0.3f), new Vector2(1f, 2f), 0.25f, ref onA, ref onB, null, null));
+			Assert.True(onA == new Vector2(1f, 0f) && onB == new Vector2(1f, 0.3f));
 			Assert.False(SegmentGeometry.SweepHitFifteenth(new Vector2(0f, 0f), new Vector2(2f, 0f), 0.25f, new Vector2(0f, 1f), new Vector2(2f, 1f), 0.25f, ref onA, ref onB, null, null));
 
 			Assert.Equal(Mathf.PI / 2f, SegmentGeometry.UnitAngle(new Vector2(1f, 0f), new Vector2(0f, 3f)), 5);
