@@ -252,9 +252,11 @@ public class SelravexLog : MonoBehaviour
 				FileStream fileStream = fileInfo.Create();
 				fileStream.Close();
 			}
-			StreamWriter streamWriter = fileInfo.AppendText();
-			streamWriter.Write(empty);
-			streamWriter.Close();
+			using (StreamWriter streamWriter = fileInfo.AppendText())
+			{
+				streamWriter.Write(empty);
+				streamWriter.Close();
+			}
 		}
 		catch (Exception ex)
 		{
