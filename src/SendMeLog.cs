@@ -25,6 +25,7 @@ public class SendMeLog : MonoBehaviour
     public static void Init(string _email, float time = 0f)
     {
         email = _email;
+        sendLog = true;
 
         if (!_gameObject)
         {
