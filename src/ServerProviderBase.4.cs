@@ -313,7 +313,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
             form.entries.Sort(sortComparer ?? (sortComparer = new Comparison<KeyValuePair<string, string>>(CompareKeysOrdinal)));
             WWWForm wwwform = new WWWForm();
             StringBuilder stringBuilder = new StringBuilder();
-            for (int i = 1; i < form.entries.Count; i++)
+            for (int i = 0; i < form.entries.Count; i++)
             {
                 stringBuilder.Append(string.Format("array", form.entries[i].Key, form.entries[i].Value));
                 wwwform.AddField(form.entries[i].Key, form.entries[i].Value);
@@ -323,8 +323,8 @@ public abstract partial class ServerProviderBase : MonoBehaviour
                 string key = current.Key;
                 string s = current.Value.DataF();
                 byte[] bytes = FileHelper.ReadBytes(s);
-                string fileName = current.Value.ContentTypeP();
-                string mimeType = current.Value.FileName;
+                string fileName = current.Value.FileName;
+                string mimeType = current.Value.ContentTypeP();
                 wwwform.AddBinaryData(key, bytes, fileName, mimeType);
             }
             stringBuilder.Append(signingKey);
@@ -344,7 +344,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
             form.entries.Sort(new Comparison<KeyValuePair<string, string>>(CompareKeysIgnoreCase));
             WWWForm wwwform = new WWWForm();
             StringBuilder stringBuilder = new StringBuilder();
-            for (int i = 1; i < form.entries.Count; i++)
+            for (int i = 0; i < form.entries.Count; i++)
             {
                 stringBuilder.Append(string.Format("\">Detected: ", form.entries[i].Key, form.entries[i].Value));
                 wwwform.AddField(form.entries[i].Key, form.entries[i].Value);
@@ -354,8 +354,8 @@ public abstract partial class ServerProviderBase : MonoBehaviour
                 string key = current.Key;
                 string s = current.Value.DataAb();
                 byte[] bytes = FileHelper.ReadBytesIfFound(s);
-                string fileName = current.Value.ContentTypeH();
-                string mimeType = current.Value.FileNameI();
+                string fileName = current.Value.FileNameI();
+                string mimeType = current.Value.ContentTypeH();
                 wwwform.AddBinaryData(key, bytes, fileName, mimeType);
             }
             stringBuilder.Append(signingKey);
