@@ -12,7 +12,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour {
         form.AddField( "photo", AppSettings.Current.Photo );
         form.AddField( "fname", AppSettings.Current.FirstName );
         form.AddField( "lname", AppSettings.Current.LastName );
-        var www = new WWW( string.Format( "{0}/join.php", GetBaseUrl() ), RequestForm.BuildSignedForm( form ) );
+        using( var www = new WWW( string.Format( "{0}/join.php", GetBaseUrl() ), RequestForm.BuildSignedForm( form ) ) ) {
         // Suspends until the request finishes, so this must run as a coroutine.
         yield return www;
 
@@ -20,17 +20,25 @@ public abstract partial class ServerProviderBase : MonoBehaviour {
             onError( www.error );
         } else {
             // Parse exceptions also go to onError, so every run ends in exactly one callback.
+            string error = null;
+            bool result = false;
             try {
                 ApiResponse obj = ApiResponse.ParseResponseOrNull( www.text );
                 if( string.IsNullOrEmpty( obj.ErrorMessage ) ) {
                     // Only the exact result "new" reports true; any other value reports false.
-                    onResult( obj.Result.Equals( "new" ) );
+                    result = obj.Result.Equals( "new" );
                 } else {
-                    onError( obj.ErrorMessage ?? String.Empty );
+                    error = obj.ErrorMessage ?? String.Empty;
                 }
             } catch( Exception e ) {
-                onError( e.Message );
+                error = e.Message;
             }
+            if( error != null ) {
+                onError( error );
+            } else {
+                onResult( result );
+            }
+        }
         }
     }
 }

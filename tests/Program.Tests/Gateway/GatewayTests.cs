@@ -53,6 +53,13 @@ namespace Program.Tests.Gateway
 			Assert.True(EngineHost.RunUntil(() => got != null, 10));
 			Assert.Equal("True", got);
 			Assert.Equal("False", Call((ok, err) => ServerProviderBase.Instance.Join(isNew => ok(isNew.ToString()), err)));
+
+			bool reported = false;
+			string error = null;
+			client.Join(isNew => { reported = true; throw new InvalidOperationException("handler failed"); }, e => error = e);
+			Assert.True(EngineHost.RunUntil(() => reported, 10));
+			EngineHost.Run(2);
+			Assert.Null(error);
 		}
 
 		[Fact]
