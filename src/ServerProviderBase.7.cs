@@ -70,7 +70,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
                     this.Current8 = this.Request;
                     if (!this.Cancelled)
                     {
-                        this.State = 0;
+                        this.State = 1;
                     }
                     return true;
                 case 1u:
@@ -109,7 +109,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
                     this.State = -1;
                     break;
             }
-            return true;
+            return false;
         }
 
         public void Rewind2()
