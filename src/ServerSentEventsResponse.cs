@@ -201,7 +201,9 @@ internal sealed class ServerSentEventsResponse : HttpResponse, IFrameDispatcher 
         }
     }
     void IFrameDispatcher.HandleEvents() {
+        bool isComplete;
         lock (frameLock) {
+            isComplete = IsComplete;
             if (completedMessages.Count > 0) {
                 if (MessageReceived != null) {
                     for (int i = 0; i < completedMessages.Count; i++) {
@@ -218,7 +220,7 @@ internal sealed class ServerSentEventsResponse : HttpResponse, IFrameDispatcher 
                 completedMessages.Clear();
             }
         }
-        if (IsComplete) {
+        if (isComplete) {
             completedMessages.Clear();
             if (OnClosed != null) {
                 try {
