@@ -37,7 +37,7 @@ public class SpriteFactory
 				atlases.Add(atlasPath, sprites);
 				// Keyed by the first sprite's texture name, because disposal looks atlases up by
 				// texture name.
-				atlasPathsByTexture.Add(sprites[0].texture.name, atlasPath);
+				atlasPathsByTexture[sprites[0].texture.name] = atlasPath;
 				Log("LoadAtlas " + atlasPath);
 			}
 			// A null or empty result is not cached, so the next call tries loading again.

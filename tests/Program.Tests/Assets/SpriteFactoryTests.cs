@@ -12,6 +12,15 @@ namespace Program.Tests.Assets
 		{
 			Assert.Equal("no_image", SpriteFactory.GetSpriteFromAtlasByName("ui", "no_image").name);
 			Assert.Same(AssetLoader.NoImageSprite, SpriteFactory.GetSpriteFromAtlasByName("ui", "nope"));
+			BundleCacheManager.InitializeUnloadAndLoad(AssetLoader.LoadJson<BundleConfig>("BundleConfig"));
+			try
+			{
+				Assert.NotSame(AssetLoader.NoImageSprite, SpriteFactory.GetSpriteFromAtlasByPathAndName("ui/no_image", "ui", "no_image"));
+			}
+			finally
+			{
+				BundleCacheManager.InitializeUnloadAndLoad(new BundleConfig());
+			}
 
 			var texture = new Texture2D(4, 3) { name = "t" };
 			Sprite full = SpriteFactory.CreateFullSprite(texture);
