@@ -55,7 +55,7 @@ public static class TextExtensions
         param = param.ToLower();
         for (int i = 0; i < parts.Length; i++)
         {
-            if (parts[i].Contains(param))
+            if (parts[i].Split('=')[0].Trim() == param)
             {
                 return parts[i].Split(new char[] { '=' }, System.StringSplitOptions.RemoveEmptyEntries);
             }
@@ -103,8 +103,10 @@ public static class TextExtensions
         }
         try
         {
-                System.DateTime.TryParse(str, out defaultValue);
-                return defaultValue.ToUniversalTime();
+                System.DateTime parsed;
+                if (System.DateTime.TryParse(str, out parsed))
+                    return parsed.ToUniversalTime();
+                return defaultValue;
         }
         catch
         {
@@ -178,7 +180,7 @@ public static class TextExtensions
         }
 
         //  parsowanie wartości
-        if (str[pos] == '"')
+        if (pos < str.Length && str[pos] == '"')
         {
             str.ReadToken(ref pos, '"', false);
             value = str.ReadToken(ref pos, '"');
