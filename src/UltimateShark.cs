@@ -36,7 +36,7 @@ public class WebSocketFrame : FrameBase
 		{
 			memoryStream.WriteByte((byte)(0x80u | (uint)Length));
 		}
-		else if (Length < 65535)
+		else if (Length <= 65535)
 		{
 			memoryStream.WriteByte(254);
 			byte[] array = BitConverter.GetBytes((ushort)Length);
