@@ -43,7 +43,7 @@ public sealed class WebSocketTransport2 : IConnectionOwner {
         }
     }
     public override void OnTransportStopped() {
-        if ((this._webSocket != null) && this._webSocket.IsOpen) {
+        if (this._webSocket != null) {
             // Handlers are detached before Close so the closing socket raises no further callbacks
             // here.
             this._webSocket.Opened = null;
