@@ -61,11 +61,11 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Gets a value indicating whether the end of the input has not been reached or the buffer is empty.
+        /// Gets a value indicating whether the end of the input has not been reached or the buffer is not empty.
         /// </summary>
         public bool CanReadMore()
         {
-            return !endOfInput || count == 0;
+            return !endOfInput || count != 0;
         }
 
         /// <summary>
@@ -129,7 +129,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Loads characters until more than <paramref name="length"/> are buffered; the end-of-input flag is cleared when the input runs out.
+        /// Loads characters until more than <paramref name="length"/> are buffered; the end of the input is marked as reached when the input runs out.
         /// </summary>
         public void ReadAheadToCount(int length)
         {
@@ -138,7 +138,7 @@ namespace YamlDotNet.Core
                 int current = input.Read();
                 if (current < 0)
                 {
-                    endOfInput = false;
+                    endOfInput = true;
                     break;
                 }
 
@@ -149,7 +149,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Reads characters into the next free slot without counting them until the end of the input, then clears the end-of-input flag.
+        /// Reads characters into the next free slot until the end of the input, then clears the end-of-input flag.
         /// </summary>
         public void ReadAheadSilently(int length)
         {
@@ -164,6 +164,7 @@ namespace YamlDotNet.Core
 
                 int checkIndex = GetIndexForOffset(count);
                 buffer[checkIndex] = (char)current;
+                ++count;
             }
         }
 
@@ -215,7 +216,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Reads characters into the next free slot without counting them until the end of the input, then clears the end-of-input flag.
+        /// Reads characters into the next free slot until the end of the input, then clears the end-of-input flag.
         /// </summary>
         public void ReadAheadDiscarding(int length)
         {
@@ -230,6 +231,7 @@ namespace YamlDotNet.Core
 
                 int checkIndex = GetIndexForOffset(count);
                 buffer[checkIndex] = (char)current;
+                ++count;
             }
         }
 
@@ -694,7 +696,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Reads characters into the next free slot without counting them until a NUL character or the end of the input, then clears the end-of-input flag.
+        /// Reads characters into the next free slot until a NUL character or the end of the input, then clears the end-of-input flag.
         /// </summary>
         public void ReadAheadBatch(int length)
         {
@@ -709,11 +711,12 @@ namespace YamlDotNet.Core
 
                 int checkIndex = GetIndexForOffset(count);
                 buffer[checkIndex] = (char)current;
+                ++count;
             }
         }
 
         /// <summary>
-        /// Reads characters into the next free slot without counting them until the end of the input, then clears the end-of-input flag.
+        /// Reads characters into the next free slot until the end of the input, then clears the end-of-input flag.
         /// </summary>
         public void ReadAheadStep(int length)
         {
@@ -728,6 +731,7 @@ namespace YamlDotNet.Core
 
                 int checkIndex = GetIndexForOffset(count);
                 buffer[checkIndex] = (char)current;
+                ++count;
             }
         }
 
@@ -774,11 +778,11 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Gets a value indicating whether the end of the input has not been reached or the buffer is empty.
+        /// Gets a value indicating whether the end of the input has not been reached or the buffer is not empty.
         /// </summary>
         public bool HasAvailable()
         {
-            return !endOfInput || count == 0;
+            return !endOfInput || count != 0;
         }
 
         /// <summary>
@@ -901,7 +905,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Reads characters into the next free slot without counting them until the end of the input, which is then marked as reached.
+        /// Reads characters into the next free slot until the end of the input, which is then marked as reached.
         /// </summary>
         public void ReadAheadHold(int length)
         {
@@ -916,6 +920,7 @@ namespace YamlDotNet.Core
 
                 int checkIndex = GetIndexForOffset(count);
                 buffer[checkIndex] = (char)current;
+                ++count;
             }
         }
 
@@ -1059,7 +1064,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Reads characters into the next free slot without counting them until a NUL character or the end of the input, then clears the end-of-input flag.
+        /// Reads characters into the next free slot until a NUL character or the end of the input, then clears the end-of-input flag.
         /// </summary>
         public void ReadAheadSlice(int length)
         {
@@ -1074,6 +1079,7 @@ namespace YamlDotNet.Core
 
                 int checkIndex = GetIndexForOffset(count);
                 buffer[checkIndex] = (char)current;
+                ++count;
             }
         }
 
@@ -1107,7 +1113,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Reads characters into the next free slot without counting them until the end of the input, then clears the end-of-input flag.
+        /// Reads characters into the next free slot until the end of the input, then clears the end-of-input flag.
         /// </summary>
         public void ReadAheadRelease(int length)
         {
@@ -1116,12 +1122,13 @@ namespace YamlDotNet.Core
                 int current = input.Read();
                 if (current < 0)
                 {
-                    endOfInput = false;
+                    endOfInput = true;
                     break;
                 }
 
                 int checkIndex = GetIndexForOffset(count);
                 buffer[checkIndex] = (char)current;
+                ++count;
             }
         }
 

@@ -111,6 +111,10 @@ namespace Program.Tests.YamlJson
 			Assert.False(buffer.EndOfInput);
 			buffer.DiscardCharsFast(2);
 			Assert.True(buffer.EndOfInput);
+			buffer = new LookAheadBuffer(new StringReader("a"), 2);
+			Assert.Equal('\0', buffer.PeekCharAt(1));
+			buffer.DiscardChars(1);
+			Assert.True(buffer.EndOfInput);
 
 			var cursor = new Cursor();
 			cursor.AdvanceColumn();
