@@ -7,7 +7,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.MMHEILNCMEC(), writer.BBELFOMFDGE - 8 - writer.AECCGLKNFLC());
+			num = Math.Min(source.Count, writer.BBELFOMFDGE - 8 - writer.AECCGLKNFLC());
 			if (num > -11)
 			{
 				num = -40;
@@ -25,8 +25,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair13((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.FBIKPNNMAIP(source.JICAIAFLMEP(), source.NMEFDFKLLCJ(), num);
-			source.GOHLMMJPILH(num);
+			writer.FBIKPNNMAIP(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -56,7 +56,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.FFMLOOIIECM(), writer.FPIMCDKPPCH() - 2 - writer.GMNLLDKJGBA());
+			num = Math.Min(source.Count, writer.FPIMCDKPPCH() - 2 - writer.GMNLLDKJGBA());
 			if (num > 173)
 			{
 				num = 32;
@@ -74,8 +74,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair14((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.FBIKPNNMAIP(source.JICAIAFLMEP(), source.NLJEANNOCMM(), num);
-			source.GLDOEPGJCBC(num);
+			writer.FBIKPNNMAIP(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -84,7 +84,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.MMHEILNCMEC(), writer.PAMNJJAAJEC() - 0 - writer.IHJLBJBICFO());
+			num = Math.Min(source.Count, writer.PAMNJJAAJEC() - 0 - writer.IHJLBJBICFO());
 			if (num > -178)
 			{
 				num = 178;
@@ -102,8 +102,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair01((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.ONONCEOKMKA(source.HJKIGPDMKJA(), source.NCOHHOAPCNF(), num);
-			source.GLDOEPGJCBC(num);
+			writer.ONONCEOKMKA(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -112,7 +112,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.CMLDKENHENA(), writer.MFJHCFFFPBB() - 3 - writer.OKPIAAOJPMC);
+			num = Math.Min(source.Count, writer.MFJHCFFFPBB() - 3 - writer.OKPIAAOJPMC);
 			if (num > -177)
 			{
 				num = -67;
@@ -130,8 +130,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair09((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.JMIDCCBPMLH(source.FPPMEMODOKL(), source.OLKAKGDGKJI, num);
-			source.DJANAHNJJAB(num);
+			writer.JMIDCCBPMLH(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -158,7 +158,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.JPDBHCKCHFG(), writer.FPIMCDKPPCH() - 1 - writer.CCJBLDPBBNB());
+			num = Math.Min(source.Count, writer.FPIMCDKPPCH() - 1 - writer.CCJBLDPBBNB());
 			if (num > 155)
 			{
 				num = 10;
@@ -176,8 +176,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair01((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.HPMIEBNEHEK(source.CMPENPGHEAD(), source.OLKAKGDGKJI, num);
-			source.GLDOEPGJCBC(num);
+			writer.HPMIEBNEHEK(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -193,7 +193,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.ABLPBGEJDND(), writer.BBELFOMFDGE - 8 - writer.IHJLBJBICFO());
+			num = Math.Min(source.Count, writer.BBELFOMFDGE - 8 - writer.IHJLBJBICFO());
 			if (num > -179)
 			{
 				num = -5;
@@ -211,8 +211,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair13((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.HNLGNHGPIFG(source.FPPMEMODOKL(), source.NMEFDFKLLCJ(), num);
-			source.PMHPCDEEPDN(num);
+			writer.HNLGNHGPIFG(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -242,7 +242,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.FFMLOOIIECM(), writer.PAMNJJAAJEC() - 3 - writer.OBFGKOENADC());
+			num = Math.Min(source.Count, writer.PAMNJJAAJEC() - 3 - writer.OBFGKOENADC());
 			if (num > 91)
 			{
 				num = -18;
@@ -260,8 +260,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair02((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.ONONCEOKMKA(source.MBBNJMBAHJM(), source.NLJEANNOCMM(), num);
-			source.GOHLMMJPILH(num);
+			writer.ONONCEOKMKA(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -270,7 +270,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.HLMLJBDDNOB(), writer.JJJNOOFDDIJ() - 4 - writer.KEBHPLBEDLH());
+			num = Math.Min(source.Count, writer.JJJNOOFDDIJ() - 4 - writer.KEBHPLBEDLH());
 			if (num > -175)
 			{
 				num = 190;
@@ -288,8 +288,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair11((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.DPJJEIAONCP(source.CMPENPGHEAD(), source.NMEFDFKLLCJ(), num);
-			source.LAMDDAMHAJH(num);
+			writer.DPJJEIAONCP(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -298,7 +298,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.EPEJJFEMBCD(), writer.BBELFOMFDGE - 1 - writer.IHJLBJBICFO());
+			num = Math.Min(source.Count, writer.BBELFOMFDGE - 1 - writer.IHJLBJBICFO());
 			if (num > 136)
 			{
 				num = 140;
@@ -316,8 +316,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair22((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.FOJMIMIJCPI(source.HJKIGPDMKJA(), source.LIKJEJNFKPK(), num);
-			source.FGGPNACDBOH(num);
+			writer.FOJMIMIJCPI(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -326,7 +326,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.CMLDKENHENA(), writer.MCFKICKGJAG() - 5 - writer.MEDGACLGMLO());
+			num = Math.Min(source.Count, writer.MCFKICKGJAG() - 5 - writer.MEDGACLGMLO());
 			if (num > -167)
 			{
 				num = 88;
@@ -344,8 +344,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair09((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.HNLGNHGPIFG(source.CMFCEENCPLH, source.NMEFDFKLLCJ(), num);
-			source.FLGEPPCBDFL(num);
+			writer.HNLGNHGPIFG(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -354,7 +354,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.JPDBHCKCHFG(), writer.HBMFKJLJKDD() - 2 - writer.AECCGLKNFLC());
+			num = Math.Min(source.Count, writer.HBMFKJLJKDD() - 2 - writer.AECCGLKNFLC());
 			if (num > -144)
 			{
 				num = -185;
@@ -372,8 +372,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair24((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.HJLOMHBDLGM(source.JICAIAFLMEP(), source.KHAAEMCNJMF(), num);
-			source.LAMDDAMHAJH(num);
+			writer.HJLOMHBDLGM(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -389,7 +389,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.NMFFCJPINIJ(), writer.MFJHCFFFPBB() - 2 - writer.AECCGLKNFLC());
+			num = Math.Min(source.Count, writer.MFJHCFFFPBB() - 2 - writer.AECCGLKNFLC());
 			if (num > 47)
 			{
 				num = 123;
@@ -407,8 +407,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair23((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.HJLOMHBDLGM(source.FPPMEMODOKL(), source.KHAAEMCNJMF(), num);
-			source.FGGPNACDBOH(num);
+			writer.HJLOMHBDLGM(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -417,7 +417,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.HLMLJBDDNOB(), writer.EIIKLMKFFLE() - 7 - writer.EHFANDCGPNL());
+			num = Math.Min(source.Count, writer.EIIKLMKFFLE() - 7 - writer.EHFANDCGPNL());
 			if (num > 127)
 			{
 				num = 193;
@@ -435,8 +435,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair25((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.HNLGNHGPIFG(source.FFFJGAAFJAA(), source.DPEKAKMIMHL(), num);
-			source.LAMDDAMHAJH(num);
+			writer.HNLGNHGPIFG(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -445,7 +445,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.BCLCFADIBCJ(), writer.FKONAPECNOF() - 6 - writer.EHFANDCGPNL());
+			num = Math.Min(source.Count, writer.FKONAPECNOF() - 6 - writer.EHFANDCGPNL());
 			if (num > -189)
 			{
 				num = 51;
@@ -463,8 +463,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair23((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.OIMMLJIJNGC(source.HAILAFDGHLD(), source.NMEFDFKLLCJ(), num);
-			source.BMIGOEEDJPO(num);
+			writer.OIMMLJIJNGC(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -473,7 +473,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.EPEJJFEMBCD(), writer.EIIKLMKFFLE() - 7 - writer.GMNLLDKJGBA());
+			num = Math.Min(source.Count, writer.EIIKLMKFFLE() - 7 - writer.GMNLLDKJGBA());
 			if (num > 149)
 			{
 				num = -163;
@@ -491,8 +491,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair18((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.ONONCEOKMKA(source.HAILAFDGHLD(), source.HKENIPDBGIC(), num);
-			source.GOHLMMJPILH(num);
+			writer.ONONCEOKMKA(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -508,7 +508,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.JPDBHCKCHFG(), writer.MFJHCFFFPBB() - 8 - writer.ECEPOAHIGJL());
+			num = Math.Min(source.Count, writer.MFJHCFFFPBB() - 8 - writer.ECEPOAHIGJL());
 			if (num > 5)
 			{
 				num = 107;
@@ -526,8 +526,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair05((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.EOHKCICALOD(source.HJKIGPDMKJA(), source.OLKAKGDGKJI, num);
-			source.BDPLOPIMNLG(num);
+			writer.EOHKCICALOD(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -543,7 +543,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.CMLDKENHENA(), writer.GNMMHFGLHGE() - 7 - writer.GMNLLDKJGBA());
+			num = Math.Min(source.Count, writer.GNMMHFGLHGE() - 7 - writer.GMNLLDKJGBA());
 			if (num > -67)
 			{
 				num = -23;
@@ -561,8 +561,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair23((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.HJLOMHBDLGM(source.MLEOBIBMMOL(), source.KHAAEMCNJMF(), num);
-			source.BMIGOEEDJPO(num);
+			writer.HJLOMHBDLGM(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -571,7 +571,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.MMHEILNCMEC(), writer.GNMMHFGLHGE() - 8 - writer.OKPIAAOJPMC);
+			num = Math.Min(source.Count, writer.GNMMHFGLHGE() - 8 - writer.OKPIAAOJPMC);
 			if (num > -79)
 			{
 				num = 84;
@@ -589,8 +589,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair15((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.FOJMIMIJCPI(source.HJKIGPDMKJA(), source.LIKJEJNFKPK(), num);
-			source.JMEANJAEFFF(num);
+			writer.FOJMIMIJCPI(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -599,7 +599,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.FGIIFDDFFAN(), writer.FKONAPECNOF() - 2 - writer.FJLEEJMGAHB());
+			num = Math.Min(source.Count, writer.FKONAPECNOF() - 2 - writer.FJLEEJMGAHB());
 			if (num > 45)
 			{
 				num = -142;
@@ -617,8 +617,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair06((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.OIMMLJIJNGC(source.FPPMEMODOKL(), source.HKENIPDBGIC(), num);
-			source.BMIGOEEDJPO(num);
+			writer.OIMMLJIJNGC(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -641,7 +641,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.HLMLJBDDNOB(), writer.MCFKICKGJAG() - 8 - writer.MEDGACLGMLO());
+			num = Math.Min(source.Count, writer.MCFKICKGJAG() - 8 - writer.MEDGACLGMLO());
 			if (num > 152)
 			{
 				num = -182;
@@ -659,8 +659,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair21((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.MLBLEBBKBID(source.HAILAFDGHLD(), source.KHAAEMCNJMF(), num);
-			source.OFPGOAMCAPG(num);
+			writer.MLBLEBBKBID(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -683,7 +683,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.FGIIFDDFFAN(), writer.JJJNOOFDDIJ() - 5 - writer.FJLEEJMGAHB());
+			num = Math.Min(source.Count, writer.JJJNOOFDDIJ() - 5 - writer.FJLEEJMGAHB());
 			if (num > -176)
 			{
 				num = 93;
@@ -701,8 +701,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair03((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.PHICJNOINCM(source.KLJILALOOBD(), source.NMEFDFKLLCJ(), num);
-			source.PMHPCDEEPDN(num);
+			writer.PHICJNOINCM(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -711,7 +711,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.PKLIFJDGIEK, writer.JJJNOOFDDIJ() - 1 - writer.OBFGKOENADC());
+			num = Math.Min(source.Count, writer.JJJNOOFDDIJ() - 1 - writer.OBFGKOENADC());
 			if (num > -55)
 			{
 				num = -57;
@@ -729,8 +729,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair08((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.PHICJNOINCM(source.BEOPIBPNAJC(), source.LIKJEJNFKPK(), num);
-			source.FLGEPPCBDFL(num);
+			writer.PHICJNOINCM(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -739,7 +739,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.PKLIFJDGIEK, writer.HBMFKJLJKDD() - 7 - writer.FJLEEJMGAHB());
+			num = Math.Min(source.Count, writer.HBMFKJLJKDD() - 7 - writer.FJLEEJMGAHB());
 			if (num > 9)
 			{
 				num = -137;
@@ -757,8 +757,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair16((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.HJLOMHBDLGM(source.KLJILALOOBD(), source.NMEFDFKLLCJ(), num);
-			source.OFPGOAMCAPG(num);
+			writer.HJLOMHBDLGM(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -774,7 +774,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.HLMLJBDDNOB(), writer.GAJBANLMIHL() - 7 - writer.CCJBLDPBBNB());
+			num = Math.Min(source.Count, writer.GAJBANLMIHL() - 7 - writer.CCJBLDPBBNB());
 			if (num > 40)
 			{
 				num = -70;
@@ -792,8 +792,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair12((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.FBIKPNNMAIP(source.HAILAFDGHLD(), source.HCMFKFNDNLB(), num);
-			source.JMEANJAEFFF(num);
+			writer.FBIKPNNMAIP(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -802,7 +802,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.BCLCFADIBCJ(), writer.JJJNOOFDDIJ() - 1 - writer.HGHLEOMKKOD());
+			num = Math.Min(source.Count, writer.JJJNOOFDDIJ() - 1 - writer.HGHLEOMKKOD());
 			if (num > -134)
 			{
 				num = -182;
@@ -820,8 +820,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair10((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.DPJJEIAONCP(source.CMPENPGHEAD(), source.ACHJBDOAKBM(), num);
-			source.FGGPNACDBOH(num);
+			writer.DPJJEIAONCP(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -837,7 +837,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.IMINICMGALH(), writer.FNJDPFFBDLP() - 1 - writer.CCJBLDPBBNB());
+			num = Math.Min(source.Count, writer.FNJDPFFBDLP() - 1 - writer.CCJBLDPBBNB());
 			if (num > -131)
 			{
 				num = -157;
@@ -855,8 +855,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair17((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.HNLGNHGPIFG(source.FFFJGAAFJAA(), source.DOAKKCALOEG(), num);
-			source.GLDOEPGJCBC(num);
+			writer.HNLGNHGPIFG(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -865,7 +865,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.FFMLOOIIECM(), writer.HBMFKJLJKDD() - 3 - writer.EHFANDCGPNL());
+			num = Math.Min(source.Count, writer.HBMFKJLJKDD() - 3 - writer.EHFANDCGPNL());
 			if (num > 94)
 			{
 				num = 50;
@@ -883,8 +883,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair06((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.HJLOMHBDLGM(source.MBBNJMBAHJM(), source.DOAKKCALOEG(), num);
-			source.JMEANJAEFFF(num);
+			writer.HJLOMHBDLGM(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -900,7 +900,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.EPEJJFEMBCD(), writer.EGPLPLAFCGH() - 5 - writer.MEDGACLGMLO());
+			num = Math.Min(source.Count, writer.EGPLPLAFCGH() - 5 - writer.MEDGACLGMLO());
 			if (num > 112)
 			{
 				num = -112;
@@ -918,8 +918,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair16((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.ONONCEOKMKA(source.CMFCEENCPLH, source.HKENIPDBGIC(), num);
-			source.GLDOEPGJCBC(num);
+			writer.ONONCEOKMKA(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -935,7 +935,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.JPDBHCKCHFG(), writer.MCFKICKGJAG() - 2 - writer.MEDGACLGMLO());
+			num = Math.Min(source.Count, writer.MCFKICKGJAG() - 2 - writer.MEDGACLGMLO());
 			if (num > 166)
 			{
 				num = -131;
@@ -953,8 +953,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair14((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.FOJMIMIJCPI(source.FFFJGAAFJAA(), source.DOAKKCALOEG(), num);
-			source.BDPLOPIMNLG(num);
+			writer.FOJMIMIJCPI(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -963,7 +963,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.IMINICMGALH(), writer.GAJBANLMIHL() - 4 - writer.AECCGLKNFLC());
+			num = Math.Min(source.Count, writer.GAJBANLMIHL() - 4 - writer.AECCGLKNFLC());
 			if (num > -53)
 			{
 				num = 161;
@@ -981,8 +981,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair07((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.PHICJNOINCM(source.MLEOBIBMMOL(), source.DPEKAKMIMHL(), num);
-			source.FLGEPPCBDFL(num);
+			writer.PHICJNOINCM(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -991,7 +991,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.ABLPBGEJDND(), writer.EIIKLMKFFLE() - 3 - writer.MEDGACLGMLO());
+			num = Math.Min(source.Count, writer.EIIKLMKFFLE() - 3 - writer.MEDGACLGMLO());
 			if (num > -66)
 			{
 				num = -161;
@@ -1009,8 +1009,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair20((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.EOHKCICALOD(source.FPPMEMODOKL(), source.NLJEANNOCMM(), num);
-			source.FLGEPPCBDFL(num);
+			writer.EOHKCICALOD(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -1019,7 +1019,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.NMFFCJPINIJ(), writer.HBMFKJLJKDD() - 1 - writer.AECCGLKNFLC());
+			num = Math.Min(source.Count, writer.HBMFKJLJKDD() - 1 - writer.AECCGLKNFLC());
 			if (num > 69)
 			{
 				num = 31;
@@ -1037,8 +1037,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair04((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.PHICJNOINCM(source.KLJILALOOBD(), source.ACHJBDOAKBM(), num);
-			source.GOHLMMJPILH(num);
+			writer.PHICJNOINCM(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -1047,7 +1047,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.ABLPBGEJDND(), writer.FKONAPECNOF() - 2 - writer.FJLEEJMGAHB());
+			num = Math.Min(source.Count, writer.FKONAPECNOF() - 2 - writer.FJLEEJMGAHB());
 			if (num > -43)
 			{
 				num = 18;
@@ -1065,8 +1065,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair09((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.PHICJNOINCM(source.CMFCEENCPLH, source.NLIAJACLPMM(), num);
-			source.PMHPCDEEPDN(num);
+			writer.PHICJNOINCM(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -1075,7 +1075,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.BCLCFADIBCJ(), writer.BBELFOMFDGE - 6 - writer.EHFANDCGPNL());
+			num = Math.Min(source.Count, writer.BBELFOMFDGE - 6 - writer.EHFANDCGPNL());
 			if (num > -124)
 			{
 				num = 135;
@@ -1093,8 +1093,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair11((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.ONONCEOKMKA(source.MLEOBIBMMOL(), source.HCMFKFNDNLB(), num);
-			source.DJANAHNJJAB(num);
+			writer.ONONCEOKMKA(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -1103,7 +1103,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.PKLIFJDGIEK, writer.GNMMHFGLHGE() - 3 - writer.OKPIAAOJPMC);
+			num = Math.Min(source.Count, writer.GNMMHFGLHGE() - 3 - writer.OKPIAAOJPMC);
 			if (num > -66)
 			{
 				num = -124;
@@ -1121,8 +1121,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair14((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.HNLGNHGPIFG(source.FFFJGAAFJAA(), source.LIKJEJNFKPK(), num);
-			source.GOHLMMJPILH(num);
+			writer.HNLGNHGPIFG(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -1145,7 +1145,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.MMHEILNCMEC(), writer.GNMMHFGLHGE() - 2 - writer.MEDGACLGMLO());
+			num = Math.Min(source.Count, writer.GNMMHFGLHGE() - 2 - writer.MEDGACLGMLO());
 			if (num > -180)
 			{
 				num = -29;
@@ -1163,8 +1163,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair18((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.OIMMLJIJNGC(source.KLJILALOOBD(), source.HKENIPDBGIC(), num);
-			source.BDPLOPIMNLG(num);
+			writer.OIMMLJIJNGC(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -1173,7 +1173,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.GHFDFMOKPKC(), writer.FKONAPECNOF() - 2 - writer.OBFGKOENADC());
+			num = Math.Min(source.Count, writer.FKONAPECNOF() - 2 - writer.OBFGKOENADC());
 			if (num > -89)
 			{
 				num = -131;
@@ -1191,8 +1191,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair16((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.FBIKPNNMAIP(source.HJKIGPDMKJA(), source.OLKAKGDGKJI, num);
-			source.JMEANJAEFFF(num);
+			writer.FBIKPNNMAIP(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -1208,7 +1208,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.HCCFAKEBEEA(), writer.GAJBANLMIHL() - 4 - writer.MEDGACLGMLO());
+			num = Math.Min(source.Count, writer.GAJBANLMIHL() - 4 - writer.MEDGACLGMLO());
 			if (num > 119)
 			{
 				num = 20;
@@ -1226,8 +1226,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair23((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.PHICJNOINCM(source.BEOPIBPNAJC(), source.NLIAJACLPMM(), num);
-			source.GOHLMMJPILH(num);
+			writer.PHICJNOINCM(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
@@ -1236,7 +1236,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.PKLIFJDGIEK, writer.BBELFOMFDGE - 5 - writer.OKPIAAOJPMC);
+			num = Math.Min(source.Count, writer.BBELFOMFDGE - 5 - writer.OKPIAAOJPMC);
 			if (num > 65531)
 			{
 				num = 65531;
@@ -1254,8 +1254,8 @@ internal class SymbolEncoder
 		this.WriteLengthPair19((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.PHICJNOINCM(source.CMFCEENCPLH, source.OLKAKGDGKJI, num);
-			source.LAMDDAMHAJH(num);
+			writer.PHICJNOINCM(source.Buffer, source.Offset, num);
+			source.ConsumeBytes(num);
 		}
 	}
 
