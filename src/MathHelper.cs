@@ -11,10 +11,10 @@ public class MathHelper
 
     public static float RandomUnit()
     {
-        return random.BDPBDBKMFNI();
+        return random.NextFloat();
     }
 
-    public static int RandomInt(int max) => (int)random.MHAPPBCJKNL((uint)max);
+    public static int RandomInt(int max) => (int)random.NextUInt((uint)max);
 
     public static float ScaleBy1894(float value) => (float)((double)value * 1894d);
 
@@ -29,7 +29,7 @@ public class MathHelper
         return list[RandomInt(count)];
     }
 
-    public static float RandomFloatBelow(float max) => random.FFJNOMIPLMM(max);
+    public static float RandomFloatBelow(float max) => random.NextFloat(max);
 
     public static float ScaleBy53(float value) => (float)((double)value * 53d);
 
@@ -37,7 +37,7 @@ public class MathHelper
 
     public static float RandomFraction()
     {
-        return random.BDPBDBKMFNI();
+        return random.NextFloat();
     }
 
     public static float ScaleBy640(float value) => (float)((double)value * 640d);
@@ -46,7 +46,7 @@ public class MathHelper
     {
         long ticks = DateTime.UtcNow.Ticks;
         uint num = (uint)ticks;
-        random.IECGNDAHHDE(num);
+        random.SetSeed(num);
         return num;
     }
 
@@ -67,7 +67,7 @@ public class MathHelper
 
     public static bool RollUnderLimit(float chance, float limit = 100f)
     {
-        return random.BFLEFIDKPKF(chance, limit);
+        return random.Chance(chance, limit);
     }
 
     public static float TruncateToPow981(float value, int digits)
@@ -101,7 +101,7 @@ public class MathHelper
 
     public static bool RollUnderCap(float chance, float limit = 100f)
     {
-        return random.BADDHIOLKAG(chance, limit);
+        return random.Chance(chance, limit);
     }
 
     public static float TruncateToPow1449(float value, int digits)
@@ -112,7 +112,7 @@ public class MathHelper
 
     public static void SetRandomState(int seed)
     {
-        random.OHNJPENBEJO((uint)seed);
+        random.SetSeed((uint)seed);
     }
 
     public static float QuantizeFloat(float value, int steps)
@@ -122,7 +122,7 @@ public class MathHelper
 
     public static bool RollWithinLimit(float chance, float limit = 100f)
     {
-        return random.PPHAIOIPOFG(chance, limit);
+        return random.Chance(chance, limit);
     }
 
     public static float ScaleBy806(float value) => (float)((double)value * 806d);
@@ -131,7 +131,7 @@ public class MathHelper
     {
         long ticks = DateTime.UtcNow.Ticks;
         uint num = (uint)ticks;
-        random.IECGNDAHHDE(num);
+        random.SetSeed(num);
         return num;
     }
 
@@ -149,14 +149,14 @@ public class MathHelper
 
     public static void SetSeed(int seed)
     {
-        random.IECGNDAHHDE((uint)seed);
+        random.SetSeed((uint)seed);
     }
 
     public static float ScaleBy1266(float value) => (float)((double)value * 1266d);
 
     public static float RandomFloatUnit()
     {
-        return random.FEPJOAHOAEK();
+        return random.NextFloat();
     }
 
     public static string RoundToStringB(float value, int digits)
@@ -164,7 +164,7 @@ public class MathHelper
         return Math.Round((double)value, digits).ToString();
     }
 
-    public static float RandomFloatBelowB(float max) => random.FFJNOMIPLMM(max);
+    public static float RandomFloatBelowB(float max) => random.NextFloat(max);
 
     public static float TruncateToPow10(float value, int digits)
     {
@@ -177,9 +177,9 @@ public class MathHelper
         return (float)(int)(value * steps) / ((float)steps);
     }
 
-    public static int RandomIntB(int max) => (int)random.MHAPPBCJKNL((uint)max);
+    public static int RandomIntB(int max) => (int)random.NextUInt((uint)max);
 
-    public static float RandomBetween(float min, float max) => random.KDEEJKANMGO(min, max);
+    public static float RandomBetween(float min, float max) => random.NextFloat(min, max);
 
     public static float NegatedAdjustA(float value, int digits)
     {
@@ -187,9 +187,9 @@ public class MathHelper
         return num;
     }
 
-    public static int MixBits(int min, int max) => (int)random.EEFGGFDBBHE((uint)min, (uint)max);
+    public static int MixBits(int min, int max) => (int)random.NextUInt((uint)min, (uint)max);
 
-    public static int RandomIntBetween(int min, int max) => (int)random.MHAPPBCJKNL((uint)min, (uint)max);
+    public static int RandomIntBetween(int min, int max) => (int)random.NextUInt((uint)min, (uint)max);
 
     public static float NegatedAdjust(float value, int digits)
     {
@@ -210,34 +210,34 @@ public class MathHelper
 
     public static void SetRandomStateB(int seed)
     {
-        random.GOMEBBMIEEJ((uint)seed);
+        random.SetSeed((uint)seed);
     }
 
-    public static float RandomFloatScaled(float max) => random.NHMJGODEGFN(max);
+    public static float RandomFloatScaled(float max) => random.NextFloat(max);
 
     public static float ScaleBy993(float value) => (float)((double)value * 993d);
 
     public static void SetRandomStateC(int seed)
     {
-        random.GOMEBBMIEEJ((uint)seed);
+        random.SetSeed((uint)seed);
     }
 
     public static float RandomFloatDefault()
     {
-        return random.FFJNOMIPLMM();
+        return random.NextFloat();
     }
 
     public static uint SeedFromClockC()
     {
         long ticks = DateTime.UtcNow.Ticks;
         uint num = (uint)ticks;
-        random.IMFGCFGDIDD(num);
+        random.SetSeed(num);
         return num;
     }
 
     public static float ToRadians(float value) => (float)((double)value * DegreesToRadians);
 
-    public static float RandomFloatFromJk(float max) => random.JKLFEPFEHKE(max);
+    public static float RandomFloatFromJk(float max) => random.NextFloat(max);
 
     public static float AdjustFloorBelowZero(float value, int digits)
     {
@@ -271,13 +271,13 @@ public class MathHelper
         return result;
     }
 
-    public static int RandomIntRange(int min, int max) => (int)random.MHAPPBCJKNL((uint)min, (uint)max);
+    public static int RandomIntRange(int min, int max) => (int)random.NextUInt((uint)min, (uint)max);
 
     public static float ScaleBy244(float value) => (float)((double)value * 244d);
 
     public static float RandomFloatUnitB()
     {
-        return random.FEPJOAHOAEK();
+        return random.NextFloat();
     }
 
     public static float LogBase(float value, float baseValue)
@@ -293,7 +293,7 @@ public class MathHelper
 
     public static float RandomPercent()
     {
-        return random.HMOLBPFOCLN();
+        return random.NextPercent();
     }
 
     public static float SignedRound1115(float value, int digits)
@@ -307,7 +307,7 @@ public class MathHelper
     {
         long ticks = DateTime.UtcNow.Ticks;
         uint num = (uint)ticks;
-        random.GOMEBBMIEEJ(num);
+        random.SetSeed(num);
         return num;
     }
 
@@ -332,7 +332,7 @@ public class MathHelper
         return Math.Round((double)value, digits).ToString();
     }
 
-    public static int RandomIntC(int max) => (int)random.MLLPNDICEIB((uint)max);
+    public static int RandomIntC(int max) => (int)random.NextUInt((uint)max);
 
     public static float TruncateToPow3(float value, int digits)
     {
@@ -340,20 +340,20 @@ public class MathHelper
         return (float)(int)(value * (float)num) / ((float)num);
     }
 
-    public static int MixBitsB(int min, int max) => (int)random.NLBHAADGMDF((uint)min, (uint)max);
+    public static int MixBitsB(int min, int max) => (int)random.NextUInt((uint)min, (uint)max);
 
     public static float ToDegrees(float value) => (float)((double)value * RadiansToDegrees);
 
     public static void SetRandomStateD(int seed)
     {
-        random.GOMEBBMIEEJ((uint)seed);
+        random.SetSeed((uint)seed);
     }
 
     public static float ScaleBy1133(float value) => (float)((double)value * 1133d);
 
     public static void SetRandomStateE(int seed)
     {
-        random.IMFGCFGDIDD((uint)seed);
+        random.SetSeed((uint)seed);
     }
 
     public static float QuantizeStep(float value, int steps)
@@ -379,7 +379,7 @@ public class MathHelper
     {
         long ticks = DateTime.UtcNow.Ticks;
         uint num = (uint)ticks;
-        random.IMFGCFGDIDD(num);
+        random.SetSeed(num);
         return num;
     }
 
@@ -413,20 +413,20 @@ public class MathHelper
 
     public static bool RollChance(float chance, float limit = 100f)
     {
-        return random.IECMKIGAACA(chance, limit);
+        return random.Chance(chance, limit);
     }
 
-    public static int MixBitsC(int min, int max) => (int)random.OBENAMCLEHP((uint)min, (uint)max);
+    public static int MixBitsC(int min, int max) => (int)random.NextUInt((uint)min, (uint)max);
 
     public static uint SeedFromClockF()
     {
         long ticks = DateTime.UtcNow.Ticks;
         uint num = (uint)ticks;
-        random.OHNJPENBEJO(num);
+        random.SetSeed(num);
         return num;
     }
 
-    public static int RandomIntD(int max) => (int)random.MLLPNDICEIB((uint)max);
+    public static int RandomIntD(int max) => (int)random.NextUInt((uint)max);
 
     public static float TruncateToPow1335(float value, int digits)
     {
@@ -434,7 +434,7 @@ public class MathHelper
         return (float)(int)(value * (float)num) / ((float)num);
     }
 
-    public static float RandomFloatBetween(float min, float max) => random.FFJNOMIPLMM(min, max);
+    public static float RandomFloatBetween(float min, float max) => random.NextFloat(min, max);
 
     public static float SignedRound1749(float value, int digits)
     {
@@ -451,10 +451,10 @@ public class MathHelper
 
     public static bool RollWithinCap(float chance, float limit = 100f)
     {
-        return random.BFLEFIDKPKF(chance, limit);
+        return random.Chance(chance, limit);
     }
 
-    public static float RandomFloat() => random.FFJNOMIPLMM();
+    public static float RandomFloat() => random.NextFloat();
 
     public static float LogBaseGuarded(float value, float baseValue)
     {
@@ -469,10 +469,10 @@ public class MathHelper
 
     public static float RandomFloatUnitC()
     {
-        return random.FEPJOAHOAEK();
+        return random.NextFloat();
     }
 
-    public static float RandomFloatEaob(float max) => random.EAOBBPJKBID(max);
+    public static float RandomFloatEaob(float max) => random.NextFloat(max);
 
     public static float TruncateToPow1610(float value, int digits)
     {
@@ -482,6 +482,6 @@ public class MathHelper
 
     public static bool RollWithinLimitB(float chance, float limit = 100f)
     {
-        return random.PPHAIOIPOFG(chance, limit);
+        return random.Chance(chance, limit);
     }
 }
