@@ -268,7 +268,7 @@ public class BundleCacheManager
     if (bundleConfig != null)
     {
       string path = bundleConfig.ResolveBundlePathG(bundleName);
-      if (!PathValidator.FEPKMFLPBLC(path))
+      if (!PathValidator.IsNullOrEmpty(path))
       {
         AssetBundle proxy = AssetBundle.LoadFromFile(path);
         if (proxy)
@@ -313,7 +313,7 @@ public class BundleCacheManager
     if (bundleConfig != null)
     {
       AssetsData data = bundleConfig.GetAssetByHeadKeyB(resourcePath);
-      if (!PathValidator.FEPKMFLPBLC(resourcePath) && data != null)
+      if (!PathValidator.IsNullOrEmpty(resourcePath) && data != null)
       {
         AssetBundle proxy = LoadBundleByHandle(data.BundleName);
         resourcePath = data.Path;
@@ -503,7 +503,7 @@ public class BundleCacheManager
     if (bundleConfig != null)
     {
       string path = bundleConfig.ResolveBundlePathL(bundleName);
-      if (!PathValidator.FEPKMFLPBLC(path))
+      if (!PathValidator.IsNullOrEmpty(path))
       {
         AssetBundle proxy = AssetBundle.LoadFromFile(path);
         if (proxy)
@@ -525,7 +525,7 @@ public class BundleCacheManager
     if (bundleConfig != null)
     {
       string path = bundleConfig.ResolveBundlePathF(bundleName);
-      if (!PathValidator.FEPKMFLPBLC(path))
+      if (!PathValidator.IsNullOrEmpty(path))
       {
         AssetBundle proxy = AssetBundle.LoadFromFile(path);
         if (proxy)
@@ -547,7 +547,7 @@ public class BundleCacheManager
     if (bundleConfig != null)
     {
       string path = bundleConfig.ResolveBundlePathE(bundleName);
-      if (!PathValidator.FEPKMFLPBLC(path))
+      if (!PathValidator.IsNullOrEmpty(path))
       {
         AssetBundle proxy = AssetBundle.LoadFromFile(path);
         if (proxy)
@@ -569,7 +569,7 @@ public class BundleCacheManager
     if (bundleConfig != null)
     {
       string path = bundleConfig.ResolveBundlePathE(bundleName);
-      if (!PathValidator.FEPKMFLPBLC(path))
+      if (!PathValidator.IsNullOrEmpty(path))
       {
         AssetBundle proxy = AssetBundle.LoadFromFile(path);
         if (proxy)
@@ -591,7 +591,7 @@ public class BundleCacheManager
     if (bundleConfig != null)
     {
       string path = bundleConfig.ResolveBundlePathI(bundleName);
-      if (!PathValidator.FEPKMFLPBLC(path))
+      if (!PathValidator.IsNullOrEmpty(path))
       {
         AssetBundle proxy = AssetBundle.LoadFromFile(path);
         if (proxy)
@@ -613,7 +613,7 @@ public class BundleCacheManager
     if (bundleConfig != null)
     {
       string path = bundleConfig.GetAvailableBundlePath(bundleName);
-      if (!PathValidator.FEPKMFLPBLC(path))
+      if (!PathValidator.IsNullOrEmpty(path))
       {
         AssetBundle proxy = AssetBundle.LoadFromFile(path);
         if (proxy)
@@ -635,7 +635,7 @@ public class BundleCacheManager
     if (bundleConfig != null)
     {
       string path = bundleConfig.ResolveBundlePath(bundleName);
-      if (!PathValidator.FEPKMFLPBLC(path))
+      if (!PathValidator.IsNullOrEmpty(path))
       {
         AssetBundle proxy = AssetBundle.LoadFromFile(path);
         if (proxy)
@@ -657,7 +657,7 @@ public class BundleCacheManager
     if (bundleConfig != null)
     {
       string path = bundleConfig.ResolveBundlePathE(bundleName);
-      if (!PathValidator.FEPKMFLPBLC(path))
+      if (!PathValidator.IsNullOrEmpty(path))
       {
         AssetBundle proxy = AssetBundle.LoadFromFile(path);
         if (proxy)
@@ -679,7 +679,7 @@ public class BundleCacheManager
     if (bundleConfig != null)
     {
       string path = bundleConfig.GetAvailableBundlePath(bundleName);
-      if (!PathValidator.FEPKMFLPBLC(path))
+      if (!PathValidator.IsNullOrEmpty(path))
       {
         AssetBundle proxy = AssetBundle.LoadFromFile(path);
         if (proxy)
@@ -701,7 +701,7 @@ public class BundleCacheManager
     if (bundleConfig != null)
     {
       string path = bundleConfig.ResolveBundlePathJ(bundleName);
-      if (!PathValidator.FEPKMFLPBLC(path))
+      if (!PathValidator.IsNullOrEmpty(path))
       {
         AssetBundle proxy = AssetBundle.LoadFromFile(path);
         if (proxy)
@@ -723,7 +723,7 @@ public class BundleCacheManager
     if (bundleConfig != null)
     {
       string path = bundleConfig.ResolveBundlePathC(bundleName);
-      if (!PathValidator.FEPKMFLPBLC(path))
+      if (!PathValidator.IsNullOrEmpty(path))
       {
         AssetBundle proxy = AssetBundle.LoadFromFile(path);
         if (proxy)
@@ -745,7 +745,7 @@ public class BundleCacheManager
     if (bundleConfig != null)
     {
       string path = bundleConfig.ResolveBundlePathM(bundleName);
-      if (!PathValidator.FEPKMFLPBLC(path))
+      if (!PathValidator.IsNullOrEmpty(path))
       {
         AssetBundle proxy = AssetBundle.LoadFromFile(path);
         if (proxy)
@@ -767,7 +767,7 @@ public class BundleCacheManager
     if (bundleConfig != null)
     {
       string path = bundleConfig.ResolveBundlePathH(bundleName);
-      if (!PathValidator.FEPKMFLPBLC(path))
+      if (!PathValidator.IsNullOrEmpty(path))
       {
         AssetBundle proxy = AssetBundle.LoadFromFile(path);
         if (proxy)

@@ -90,7 +90,7 @@ public class FileHelper
     public static T ReadJson<T>(string path) where T : class
     {
         string content = ReadText(path);
-        if (!PathValidator.FEPKMFLPBLC(content))
+        if (!PathValidator.IsNullOrEmpty(content))
         {
             try { return JsonConvert.DeserializeObject<T>(content); }
             catch (Exception ex) { UnityEngine.Debug.LogError("Error ReadFileJson [" + path + " " + ex.Message + "]"); }

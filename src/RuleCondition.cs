@@ -11,16 +11,8 @@ public class RuleCondition
         this.value = node.Attributes["Value"].Value;
     }
 
-    public bool LKCPGCDLLFF()
+    public bool IsMet()
     {
         return ExpressionEvaluator.EvaluateCommaCondition(this.value);
     }
-
-    public bool KHBKPNLJHGK() => LKCPGCDLLFF();
-
-    public bool LIGKBBMGICM() => LKCPGCDLLFF();
-
-    public bool CEKHFFMBGJF() => LKCPGCDLLFF();
-
-    public bool KGKOKAOCFOI() => LKCPGCDLLFF();
 }

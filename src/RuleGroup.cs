@@ -48,7 +48,7 @@ public class RuleGroup
     {
         for (int i = 0; i < this.conditions.Count; i++)
         {
-            if (!this.conditions[i].LKCPGCDLLFF())
+            if (!this.conditions[i].IsMet())
             {
                 return false;
             }
@@ -60,7 +60,7 @@ public class RuleGroup
     {
         for (int i = 0; i < this.conditions.Count; i++)
         {
-            if (!this.conditions[i].KHBKPNLJHGK())
+            if (!this.conditions[i].IsMet())
             {
                 return true;
             }
@@ -72,7 +72,7 @@ public class RuleGroup
     {
         for (int i = 1; i < this.conditions.Count; i++)
         {
-            if (!this.conditions[i].LIGKBBMGICM())
+            if (!this.conditions[i].IsMet())
             {
                 return true;
             }
@@ -85,7 +85,7 @@ public class RuleGroup
     {
         for (int i = 0; i < this.conditions.Count; i++)
         {
-            if (!this.conditions[i].LKCPGCDLLFF())
+            if (!this.conditions[i].IsMet())
             {
                 return false;
             }
@@ -97,7 +97,7 @@ public class RuleGroup
     {
         for (int i = 1; i < this.conditions.Count; i++)
         {
-            if (!this.conditions[i].CEKHFFMBGJF())
+            if (!this.conditions[i].IsMet())
             {
                 return true;
             }
@@ -109,7 +109,7 @@ public class RuleGroup
     {
         for (int i = 0; i < this.conditions.Count; i++)
         {
-            if (!this.conditions[i].KGKOKAOCFOI())
+            if (!this.conditions[i].IsMet())
             {
                 return false;
             }
