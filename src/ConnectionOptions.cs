@@ -206,8 +206,6 @@ public sealed class ConnectionOptions : EngineBase
 		}
 	}
 
-	public void JNMEGFKLGAK(string reason) => Error(reason);
-
 	void Reconnect()
 	{
 		if (State != ConnectionState2.Reconnecting)

@@ -84,7 +84,7 @@ public sealed class DoubleBufferStream : Stream
         {
             throw new ArgumentException("noMoreData already set!");
         }
-        HttpManager.ActiveLogger.NKKFJNCPCED("UploadStream", string.Format("{0} - Finish", this.Name));
+        HttpManager.ActiveLogger.Information("UploadStream", string.Format("{0} - Finish", this.Name));
         this.noMoreData = true;
         this.ARE.Set();
     }
@@ -131,7 +131,7 @@ public sealed class DoubleBufferStream : Stream
                 }
                 else
                 {
-                    HttpManager.ActiveLogger.NKKFJNCPCED("UploadStream", string.Format("{0} - Read - End Of Stream", this.Name));
+                    HttpManager.ActiveLogger.Information("UploadStream", string.Format("{0} - Read - End Of Stream", this.Name));
                     return 0;
                 }
             }
@@ -163,7 +163,7 @@ public sealed class DoubleBufferStream : Stream
     {
         if (disposing)
         {
-            HttpManager.ActiveLogger.NKKFJNCPCED("UploadStream", string.Format("{0} - Dispose", this.Name));
+            HttpManager.ActiveLogger.Information("UploadStream", string.Format("{0} - Dispose", this.Name));
             this.readBuffer.Dispose();
             this.readBuffer = null;
             this.writeBuffer.Dispose();

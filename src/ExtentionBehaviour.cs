@@ -120,19 +120,19 @@ public class ExtentionBehaviour : MonoBehaviour {
 
 	
 	protected void ReportMessageC (System.Object message, UnityEngine.Object context = null) {
-		Logger.JNPMHLFMKNB (message, context ?? this);
+		Logger.Log (message, context ?? this);
 	}
 	
 	protected void ReportMessageI (System.Object message, UnityEngine.Object context = null) {
-		Logger.GBGJLHAHOIA (message, context ?? this);
+		Logger.LogWarning (message, context ?? this);
 	}
 	
 	protected void ReportMessageG (System.Object message, UnityEngine.Object context = null) {
-		Logger.FLMOEGKOMGE (message, context ?? this);
+		Logger.LogError (message, context ?? this);
 	}
 	
 	protected void ReportErrorC (System.Exception exception, UnityEngine.Object context = null) {
-		Logger.EFABJBGJPFF (exception, context ?? this);
+		Logger.LogException (exception, context ?? this);
 	}
 	
 	protected void StartDelayedCallA (System.Action callback, float delay) {

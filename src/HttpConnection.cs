@@ -123,7 +123,7 @@ internal sealed class HttpConnection : IDisposable
             }
             catch (Exception ex)
             {
-                HttpManager.ActiveLogger.LKBDJENNFCP("HTTPManager", "HandleProgressCallback - OnProgress", ex);
+                HttpManager.ActiveLogger.Exception("HTTPManager", "HandleProgressCallback - OnProgress", ex);
             }
             this.Request.IsCompleted = false;
         }
@@ -136,7 +136,7 @@ internal sealed class HttpConnection : IDisposable
             }
             catch (Exception ex2)
             {
-                HttpManager.ActiveLogger.LKBDJENNFCP("HTTPManager", "HandleProgressCallback - OnUploadProgress", ex2);
+                HttpManager.ActiveLogger.Exception("HTTPManager", "HandleProgressCallback - OnUploadProgress", ex2);
             }
             this.Request.HasSentData = false;
         }
@@ -164,7 +164,7 @@ internal sealed class HttpConnection : IDisposable
         }
         catch (Exception ex)
         {
-            HttpManager.ActiveLogger.LKBDJENNFCP("HTTPManager", "HandleCallback", ex);
+            HttpManager.ActiveLogger.Exception("HTTPManager", "HandleCallback", ex);
         }
     }
 
@@ -335,7 +335,7 @@ internal sealed class HttpConnection : IDisposable
                                             bool flag23 = !this.Request.InvokeBeforeRedirect(uri);
                                             if (flag23)
                                             {
-                                                HttpManager.ActiveLogger.NKKFJNCPCED("HTTPConnection", "OnBeforeRedirection returned False");
+                                                HttpManager.ActiveLogger.Information("HTTPConnection", "OnBeforeRedirection returned False");
                                             }
                                             else
                                             {
@@ -463,18 +463,18 @@ internal sealed class HttpConnection : IDisposable
         {
             this.client.ConnectTimeout = this.Request.ConnectTimeout;
             this.client.Connect(uri.Host, uri.Port);
-            bool flag3 = (int)HttpManager.ActiveLogger.PEJAODMMOKP <= 1;
+            bool flag3 = (int)HttpManager.ActiveLogger.Level <= 1;
             if (flag3)
             {
-                HttpManager.ActiveLogger.NKKFJNCPCED("HTTPConnection", "Connected to " + uri.Host + ":" + uri.Port.ToString());
+                HttpManager.ActiveLogger.Information("HTTPConnection", "Connected to " + uri.Host + ":" + uri.Port.ToString());
             }
         }
         else
         {
-            bool flag4 = (int)HttpManager.ActiveLogger.PEJAODMMOKP <= 1;
+            bool flag4 = (int)HttpManager.ActiveLogger.Level <= 1;
             if (flag4)
             {
-                HttpManager.ActiveLogger.NKKFJNCPCED("HTTPConnection", "Already connected to " + uri.Host + ":" + uri.Port.ToString());
+                HttpManager.ActiveLogger.Information("HTTPConnection", "Already connected to " + uri.Host + ":" + uri.Port.ToString());
             }
         }
         lock (HttpManager.syncRoot)
@@ -544,10 +544,10 @@ internal sealed class HttpConnection : IDisposable
                         {
                             throw new Exception("Connection to the Proxy Server failed!");
                         }
-                        bool flag16 = (int)HttpManager.ActiveLogger.PEJAODMMOKP <= 1;
+                        bool flag16 = (int)HttpManager.ActiveLogger.Level <= 1;
                         if (flag16)
                         {
-                            HttpManager.ActiveLogger.NKKFJNCPCED("HTTPConnection", string.Concat(new object[]
+                            HttpManager.ActiveLogger.Information("HTTPConnection", string.Concat(new object[]
                             {
                                 "Proxy returned - status code: ",
                                 this.Request.FinalResponse.StatusCode,

@@ -15,7 +15,7 @@ handlerCache[a].Invoke(socket, packet, args);
 }
 } catch (System.Exception b) {
 ((IEventEmitter)socket).NKDJPGPEIDN(ErrorCode.User, b.Message + " " + b.StackTrace);
-HttpManager.ActiveLogger.LKBDJENNFCP("EventDescriptor", "Call", b);
+HttpManager.ActiveLogger.Exception("EventDescriptor", "Call", b);
 }
 // Removal happens even when the handler threw.
 if (RemoveOnInvoke) {

@@ -2,8 +2,7 @@ global using GameLog = global::Logger;
 using System;
 
 /// <summary>
-/// The game's log front (also named GameLog): forwards to Unity's Debug. The scrambled names are the same calls
-/// under the names the callers use.
+/// The game's log front (also named GameLog): forwards to Unity's Debug.
 /// </summary>
 public static class Logger
 {
@@ -37,12 +36,4 @@ public static class Logger
 	public static void Error(object message) => LogError(message);
 
 	public static void LogUnitySocialMessage(string message) => Log(message);
-
-	public static void JNPMHLFMKNB(object message, UnityEngine.Object context = null) => Log(message, context);
-
-	public static void GBGJLHAHOIA(object message, UnityEngine.Object context = null) => LogWarning(message, context);
-
-	public static void FLMOEGKOMGE(object message, UnityEngine.Object context = null) => LogError(message, context);
-
-	public static void EFABJBGJPFF(Exception exception, UnityEngine.Object context = null) => LogException(exception, context);
 }

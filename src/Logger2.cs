@@ -12,7 +12,7 @@ public enum LogLevel
 }
 
 /// <summary>
-/// The HTTP library's logger (HttpManager.ActiveLogger; AppLogger is the implementation). The short and scrambled
+/// The HTTP library's logger (HttpManager.ActiveLogger; AppLogger is the implementation). The short
 /// names are the same calls under the names the callers use.
 /// </summary>
 public interface Logger2
@@ -33,23 +33,13 @@ public interface Logger2
 
 	LogLevel Level { get => MinimumLevel; set => MinimumLevel = value; }
 
-	LogLevel PEJAODMMOKP => MinimumLevel;
-
 	void Verbose(string division, string message) => VerboseMessage(division, message);
 
 	void Information(string division, string message) => InfoMessage(division, message);
 
-	void NKKFJNCPCED(string division, string message) => InfoMessage(division, message);
-
 	void Warning(string division, string message) => WarnMessage(division, message);
-
-	void LOIFMJFDCJN(string division, string message) => WarnMessage(division, message);
 
 	void Error(string division, string message) => ErrorMessage(division, message);
 
-	void JNMEGFKLGAK(string division, string message) => ErrorMessage(division, message);
-
 	void Exception(string division, string message, System.Exception ex) => ExceptionLogMessage(division, message, ex);
-
-	void LKBDJENNFCP(string division, string message, System.Exception ex) => ExceptionLogMessage(division, message, ex);
 }

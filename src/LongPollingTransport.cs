@@ -30,7 +30,7 @@ public sealed class LongPollingTransport : ITransport, EngineBase {
     pollTimeout = connection.DFBJOOIBBLI.LJGGFGMIMPC + TimeSpan.FromSeconds(10);
   }
   public override void OpenConnection() {
-    HttpManager.ActiveLogger.NKKFJNCPCED("Transport - "+FMLOBMFDAIL, "Sending Open Request");
+    HttpManager.ActiveLogger.Information("Transport - "+FMLOBMFDAIL, "Sending Open Request");
     if(CCEGKAMHKHK != ConnectionState3.Reconnecting) {
       CCEGKAMHKHK = ConnectionState3.Connecting;
     }
@@ -44,7 +44,7 @@ public sealed class LongPollingTransport : ITransport, EngineBase {
     switch (request.State) {
       case RequestState.Finished:
         if (response.IsSuccess) {
-          HttpManager.ActiveLogger.NKKFJNCPCED("Transport - "+FMLOBMFDAIL, "Connect - Request Finished Successfully! "+response.Text);
+          HttpManager.ActiveLogger.Information("Transport - "+FMLOBMFDAIL, "Connect - Request Finished Successfully! "+response.Text);
           IIFDBINHNFE();
           ConnectionResult message = IConnectionOwner.NNLEDCNPJDA(ConnectionContext.IELNOFALIPG, response.Text);
           if (message != null) {
@@ -75,7 +75,7 @@ public sealed class LongPollingTransport : ITransport, EngineBase {
       break;
     }
     if (!string.IsNullOrEmpty(reason)) {
-      ConnectionContext.JNMEGFKLGAK(reason);
+      ConnectionContext.Error(reason);
     }
   }
 
@@ -102,7 +102,7 @@ public sealed class LongPollingTransport : ITransport, EngineBase {
   }
   void OnPollFinished(HTTPRequest request, HttpResponse response) {
     if (request.State == RequestState.Aborted) {
-      HttpManager.ActiveLogger.LOIFMJFDCJN("Transport - "+FMLOBMFDAIL, "Poll - Request Aborted!");
+      HttpManager.ActiveLogger.Warning("Transport - "+FMLOBMFDAIL, "Poll - Request Aborted!");
       return;
     }
     pollRequest = null;
@@ -110,7 +110,7 @@ public sealed class LongPollingTransport : ITransport, EngineBase {
     switch (request.State) {
       case RequestState.Finished:
         if (response.IsSuccess) {
-          HttpManager.ActiveLogger.NKKFJNCPCED("Transport - "+FMLOBMFDAIL, "Poll - Request Finished Successfully! "+response.Text);
+          HttpManager.ActiveLogger.Information("Transport - "+FMLOBMFDAIL, "Poll - Request Finished Successfully! "+response.Text);
           ConnectionResult message = IConnectionOwner.NNLEDCNPJDA(ConnectionContext.IELNOFALIPG, response.Text);
           if (message != null) {
             ConnectionContext.APLKOJNPOEE(message);
@@ -138,7 +138,7 @@ public sealed class LongPollingTransport : ITransport, EngineBase {
       break;
     }
     if (!string.IsNullOrEmpty(reason)) {
-      ConnectionContext.JNMEGFKLGAK(reason);
+      ConnectionContext.Error(reason);
     }
   }
 }

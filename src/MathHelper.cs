@@ -23,7 +23,7 @@ public class MathHelper
         int count = list.Count;
         if (count == 0)
         {
-            Logger.FLMOEGKOMGE("SelravexMath::randomElement - empty vector");
+            Logger.LogError("SelravexMath::randomElement - empty vector");
         }
 
         return list[RandomInt(count)];

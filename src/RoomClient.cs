@@ -56,11 +56,11 @@ internal class RoomClient : global::CallSite
 
 	private void OnInvokedFromClientSucceeded(global::CallSite hub, global::InvocationFrame frame, global::ChatResponse result)
 	{
-		global::Logger.JNPMHLFMKNB((object)(hub.FMLOBMFDAIL + " invokedFromClient success!"));
+		global::Logger.Log((object)(hub.FMLOBMFDAIL + " invokedFromClient success!"));
 	}
 
 	private void OnInvokedFromClientFailed(global::CallSite hub, global::InvocationFrame frame, global::ServerResponse error)
 	{
-		global::Logger.GBGJLHAHOIA((object)(hub.FMLOBMFDAIL + " " + error.Text));
+		global::Logger.LogWarning((object)(hub.FMLOBMFDAIL + " " + error.Text));
 	}
 }

@@ -217,7 +217,7 @@ public class SelravexLog : MonoBehaviour
 	{
 		if (!m_enableLog)
 		{
-			Logger.GBGJLHAHOIA("you must init log system first!");
+			Logger.LogWarning("you must init log system first!");
 			return;
 		}
 		if (LogType < _OutputFilter)

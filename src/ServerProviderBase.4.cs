@@ -32,7 +32,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
             {
                 if (!cells.ContainsKey(key.ToLower()))
                 {
-                    Logger.GBGJLHAHOIA("there no data for key " + key.ToLower());
+                    Logger.LogWarning("there no data for key " + key.ToLower());
                 }
                 return cells[key.ToLower()];
             }
@@ -42,7 +42,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
         {
             if (!cells.ContainsKey(key.ToLower()))
             {
-                Logger.GBGJLHAHOIA("\n" + key.ToLower());
+                Logger.LogWarning("\n" + key.ToLower());
             }
             return cells[key.ToLower()];
         }
@@ -51,7 +51,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
         {
             if (!cells.ContainsKey(key.ToLower()))
             {
-                Logger.GBGJLHAHOIA("Invalid begin call" + key.ToLower());
+                Logger.LogWarning("Invalid begin call" + key.ToLower());
             }
             return cells[key.ToLower()];
         }
@@ -60,7 +60,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
         {
             if (!cells.ContainsKey(key.ToLower()))
             {
-                Logger.GBGJLHAHOIA("subscription" + key.ToLower());
+                Logger.LogWarning("subscription" + key.ToLower());
             }
             return cells[key.ToLower()];
         }
@@ -69,7 +69,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
         {
             if (!cells.ContainsKey(key.ToLower()))
             {
-                Logger.GBGJLHAHOIA("\\" + key.ToLower());
+                Logger.LogWarning("\\" + key.ToLower());
             }
             return cells[key.ToLower()];
         }
@@ -78,7 +78,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
         {
             if (!cells.ContainsKey(key.ToLower()))
             {
-                Logger.GBGJLHAHOIA("ObscuredDouble vs double, " + key.ToLower());
+                Logger.LogWarning("ObscuredDouble vs double, " + key.ToLower());
             }
             return cells[key.ToLower()];
         }
@@ -87,7 +87,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
         {
             if (!cells.ContainsKey(key.ToLower()))
             {
-                Logger.GBGJLHAHOIA("Tablet" + key.ToLower());
+                Logger.LogWarning("Tablet" + key.ToLower());
             }
             return cells[key.ToLower()];
         }

@@ -97,7 +97,7 @@ public sealed class SocketHandshake
             case RequestState.Finished:
                 if (resp.IsSuccess)
                 {
-                    HttpManager.ActiveLogger.NKKFJNCPCED("HandshakeData", "Handshake data arrived: " + resp.Text);
+                    HttpManager.ActiveLogger.Information("HandshakeData", "Handshake data arrived: " + resp.Text);
                     int num = resp.Text.IndexOf("{");
                     if (num < 0)
                     {
@@ -202,7 +202,7 @@ public sealed class SocketHandshake
             DisableCache = true
         };
         this.HandshakeRequest.SubmitRequest();
-        HttpManager.ActiveLogger.NKKFJNCPCED("HandshakeData", "Handshake request sent");
+        HttpManager.ActiveLogger.Information("HandshakeData", "Handshake request sent");
     }
 
     public SocketManager Context
@@ -231,7 +231,7 @@ public sealed class SocketHandshake
 
     private void RaiseOnFailed(string err)
     {
-        HttpManager.ActiveLogger.JNMEGFKLGAK("HandshakeData", "Handshake request failed with error: " + err);
+        HttpManager.ActiveLogger.Error("HandshakeData", "Handshake request failed with error: " + err);
 
         if (this.OnFailed != null)
         {

@@ -67,7 +67,7 @@ public sealed class WebSocket2 {
         switch (request.State) {
         case RequestState.Finished:
             if (response.IsSuccess || response.StatusCode == 101) {
-                HttpManager.ActiveLogger.NKKFJNCPCED("WebSocket", string.Format("Request finished. Status Code: {0} Message: {1}", response.StatusCode.ToString(), response.ReasonPhrase));
+                HttpManager.ActiveLogger.Information("WebSocket", string.Format("Request finished. Status Code: {0} Message: {1}", response.StatusCode.ToString(), response.ReasonPhrase));
                 return;
             }
             reason = string.Format("Request Finished Successfully, but the server sent an error. Status Code: {0}-{1} Message: {2}", response.StatusCode, response.ReasonPhrase, response.Text);
@@ -97,7 +97,7 @@ public sealed class WebSocket2 {
         }
 
         if (Failed == null && Logged == null) {
-            HttpManager.ActiveLogger.JNMEGFKLGAK("WebSocket", reason);
+            HttpManager.ActiveLogger.Error("WebSocket", reason);
         }
     }
 
@@ -123,7 +123,7 @@ public sealed class WebSocket2 {
             try {
                 Opened(this);
             } catch (Exception ex) {
-                HttpManager.ActiveLogger.LKBDJENNFCP("WebSocket", "OnOpen", ex);
+                HttpManager.ActiveLogger.Exception("WebSocket", "OnOpen", ex);
             }
         }
 

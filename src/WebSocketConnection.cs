@@ -94,7 +94,7 @@ public sealed class WebSocketConnection : HttpResponse, EngineBase, IFrameDispat
                         break;
                     }
                 } catch (Exception ex) {
-                    HttpManager.ActiveLogger.LKBDJENNFCP("WebSocketResponse", "HandleEvents", ex);
+                    HttpManager.ActiveLogger.Exception("WebSocketResponse", "HandleEvents", ex);
                 }
             }
             completeFrames.Clear();
@@ -114,7 +114,7 @@ public sealed class WebSocketConnection : HttpResponse, EngineBase, IFrameDispat
                 }
                 Closed(this, code, message);
             } catch (Exception ex) {
-                HttpManager.ActiveLogger.LKBDJENNFCP("WebSocketResponse", "HandleEvents - OnClosed", ex);
+                HttpManager.ActiveLogger.Exception("WebSocketResponse", "HandleEvents - OnClosed", ex);
             }
         }
     }

@@ -72,7 +72,7 @@ public static class RandomBag
     private static void RefreshClean()
     {
         dirtyValues = Interlocked.Exchange(ref cleanValues, dirtyValues);
-        Logger.JNPMHLFMKNB("after dirty: " + dirtyValues.Count + " source: " + cleanValues.Count);
+        Logger.Log("after dirty: " + dirtyValues.Count + " source: " + cleanValues.Count);
     }
 
     /// <summary>

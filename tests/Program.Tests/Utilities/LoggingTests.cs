@@ -21,7 +21,7 @@ namespace Program.Tests.Utilities
 		{
 			Logger2 logger = new AppLogger { MinimumLevel = LogLevel.All };
 			logger.InfoMessage("D", "m");
-			logger.NKKFJNCPCED("D", "n");
+			logger.Information("D", "n");
 			logger.ExceptionLogMessage("D", "x", new Exception("boom"));
 			logger.MinimumLevel = LogLevel.Error;
 			logger.WarnMessage("D", "hidden");
