@@ -1,6 +1,6 @@
 public sealed class ChannelSession : ConnectionResult
 {
-    void ConnectionResult.NNLEDCNPJDA(object payload)
+    void ConnectionResult.Parse(object payload)
     {
     }
     MessageKind ConnectionResult.Kind => MessageKind.KeepAlive;

@@ -28,7 +28,7 @@ public sealed class ConfigDocument : ConnectionResult
 		}
 	}
 
-	void ConnectionResult.NNLEDCNPJDA(object data)
+	void ConnectionResult.Parse(object data)
 	{
 		IDictionary<string, object> json = data as IDictionary<string, object>;
 		this.Host = json["H"].ToString();

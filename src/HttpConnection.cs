@@ -508,11 +508,11 @@ internal sealed class HttpConnection : IDisposable
                         bool flag11 = this.HasProxyConfig && this.Proxy.Handler != null;
                         if (flag11)
                         {
-                            switch (this.Proxy.Handler.NNFGNOKHKCG)
+                            switch (this.Proxy.Handler.Kind)
                             {
                                 case AuthenticationType.Basic:
                                     {
-                                        string value = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(this.Proxy.Handler.FPGCGIHAAJE + ":" + this.Proxy.Handler.JJCCMMBBOFA));
+                                        string value = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(this.Proxy.Handler.Title + ":" + this.Proxy.Handler.Detail));
                                         bw.Write(TextExtensions.StringToAsciiBytes(string.Format("Proxy-Authorization: {0}", value)));
                                         bw.Write(HTTPRequest.CrLf);
                                         break;

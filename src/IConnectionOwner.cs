@@ -157,8 +157,6 @@ public abstract class IConnectionOwner
 
 	public static ConnectionResult ParseMessage(JsonServiceBase encoder, string json) => Parse(encoder, json);
 
-	public static ConnectionResult NNLEDCNPJDA(JsonServiceBase encoder, string json) => Parse(encoder, json);
-
 	/// <summary>Why a request of the protocol failed, or null when the server answered it.</summary>
 	internal static string ErrorOf(string what, HTTPRequest request, HttpResponse response)
 	{

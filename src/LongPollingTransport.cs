@@ -27,7 +27,7 @@ public sealed class LongPollingTransport : ITransport, EngineBase {
   }
   public LongPollingTransport(ConnectionOptions connection) : base("longPolling", connection) {
     lastPoll = DateTime.MinValue;
-    pollTimeout = connection.DFBJOOIBBLI.LJGGFGMIMPC + TimeSpan.FromSeconds(10);
+    pollTimeout = connection.DFBJOOIBBLI.ConnectionTimeout + TimeSpan.FromSeconds(10);
   }
   public override void OpenConnection() {
     HttpManager.ActiveLogger.Information("Transport - "+FMLOBMFDAIL, "Sending Open Request");
@@ -46,13 +46,13 @@ public sealed class LongPollingTransport : ITransport, EngineBase {
         if (response.IsSuccess) {
           HttpManager.ActiveLogger.Information("Transport - "+FMLOBMFDAIL, "Connect - Request Finished Successfully! "+response.Text);
           IIFDBINHNFE();
-          ConnectionResult message = IConnectionOwner.NNLEDCNPJDA(ConnectionContext.IELNOFALIPG, response.Text);
+          ConnectionResult message = IConnectionOwner.Parse(ConnectionContext.IELNOFALIPG, response.Text);
           if (message != null) {
             ConnectionContext.APLKOJNPOEE(message);
             RetryHint hint = message as RetryHint;
             if (hint != null) {
-              if (hint.HBICMCACLFB.HasValue) {
-                pollDelay = hint.HBICMCACLFB.Value;
+              if (hint.LongPollDelay.HasValue) {
+                pollDelay = hint.LongPollDelay.Value;
               }
             }
           }
@@ -88,7 +88,7 @@ public sealed class LongPollingTransport : ITransport, EngineBase {
     ConnectionState3 state = CCEGKAMHKHK;
     switch(state) {
       case ConnectionState3.Started:
-        if(pollRequest == null && DateTime.UtcNow >= lastPoll+pollDelay+ConnectionContext.DFBJOOIBBLI.KPPDEDFAFCB) {
+        if(pollRequest == null && DateTime.UtcNow >= lastPoll+pollDelay+ConnectionContext.DFBJOOIBBLI.LongPollDelay) {
           Poll();
         }
       break;
@@ -111,13 +111,13 @@ public sealed class LongPollingTransport : ITransport, EngineBase {
       case RequestState.Finished:
         if (response.IsSuccess) {
           HttpManager.ActiveLogger.Information("Transport - "+FMLOBMFDAIL, "Poll - Request Finished Successfully! "+response.Text);
-          ConnectionResult message = IConnectionOwner.NNLEDCNPJDA(ConnectionContext.IELNOFALIPG, response.Text);
+          ConnectionResult message = IConnectionOwner.Parse(ConnectionContext.IELNOFALIPG, response.Text);
           if (message != null) {
             ConnectionContext.APLKOJNPOEE(message);
             RetryHint hint = message as RetryHint;
             if (hint != null) {
-              if (hint.HBICMCACLFB.HasValue) {
-                pollDelay = hint.HBICMCACLFB.Value;
+              if (hint.LongPollDelay.HasValue) {
+                pollDelay = hint.LongPollDelay.Value;
               }
             }
             lastPoll = DateTime.UtcNow;

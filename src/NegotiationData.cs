@@ -19,10 +19,6 @@ public sealed class NegotiationData
 
 	public TimeSpan LongPollDelay { get; private set; }
 
-	public TimeSpan LJGGFGMIMPC => ConnectionTimeout;
-
-	public TimeSpan KPPDEDFAFCB => LongPollDelay;
-
 	public static NegotiationData Parse(IDictionary<string, object> json)
 	{
 		return new NegotiationData

@@ -251,12 +251,6 @@ public sealed class Notice
         return this.detail;
     }
 
-    public AuthenticationType NNFGNOKHKCG { get { return this.Kind; } }
-
-    public string FPGCGIHAAJE { get { return this.Title; } }
-
-    public string JJCCMMBBOFA { get { return this.Detail; } }
-
     public AuthenticationType GetKind14()
     {
         return this.kind;

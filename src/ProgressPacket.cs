@@ -30,7 +30,7 @@ public sealed class ProgressPacket : ConnectionResult, IServerMessage
             identifier = value;
         }
     }
-    MessageKind ConnectionResult.NNFGNOKHKCG
+    MessageKind ConnectionResult.Kind
     {
         get
         {
@@ -40,7 +40,7 @@ public sealed class ProgressPacket : ConnectionResult, IServerMessage
     public ProgressPacket()
     {
     }
-    void ConnectionResult.NNLEDCNPJDA(object data)
+    void ConnectionResult.Parse(object data)
     {
         System.Collections.Generic.IDictionary<string, object> a = data as System.Collections.Generic.IDictionary<string, object>;
         // Fields sit in a nested "P" dictionary. A non-dictionary value gives null and a

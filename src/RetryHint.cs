@@ -15,7 +15,7 @@ public sealed class RetryHint : ConnectionResult
 	public bool ShouldReconnect { get; private set; }
 
 	/// <summary>L: how long a long-polling client waits before its next poll.</summary>
-	public TimeSpan? HBICMCACLFB { get; private set; }
+	public TimeSpan? LongPollDelay { get; private set; }
 
 	public List<ConnectionResult> Data { get; private set; }
 
@@ -31,7 +31,7 @@ public sealed class RetryHint : ConnectionResult
 			GroupsToken = value.ToString();
 		ShouldReconnect = json.TryGetValue("T", out value) && value.ToString() == "1";
 		if (json.TryGetValue("L", out value))
-			HBICMCACLFB = TimeSpan.FromMilliseconds(Convert.ToDouble(value));
+			LongPollDelay = TimeSpan.FromMilliseconds(Convert.ToDouble(value));
 		Data = new List<ConnectionResult>();
 		if (json.TryGetValue("M", out value) && value is IEnumerable<object> items)
 			foreach (object item in items)

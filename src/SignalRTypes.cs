@@ -66,20 +66,15 @@ public delegate void AuthSucceededHandler(AuthenticationBase provider);
 public delegate void AuthFailedHandler(AuthenticationBase provider, string reason);
 
 /// <summary>
-/// A message from a SignalR server. Implementers name its kind Type, Kind or NNFGNOKHKCG and its parser Parse or
-/// NNLEDCNPJDA; each implements one of each, and the others reach it.
+/// A message from a SignalR server. Implementers name its kind Type or Kind; each implements one, and the other reaches it.
 /// </summary>
 public interface ConnectionResult
 {
 	MessageKind Type => Kind;
 
-	MessageKind Kind => NNFGNOKHKCG;
+	MessageKind Kind => Type;
 
-	MessageKind NNFGNOKHKCG => Type;
-
-	void Parse(object data) => NNLEDCNPJDA(data);
-
-	void NNLEDCNPJDA(object data) => Parse(data);
+	void Parse(object data);
 }
 
 /// <summary>A server message that answers one hub call: implementers name its id ChatId, Id or Identifier.</summary>

@@ -17,7 +17,7 @@ public sealed class ValueHolder : ConnectionResult
 		}
 	}
 
-	void ConnectionResult.NNLEDCNPJDA(object data)
+	void ConnectionResult.Parse(object data)
 	{
 		this.Current = data;
 	}
