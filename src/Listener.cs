@@ -14,7 +14,7 @@ if (handlerCache[a] != null) {
 handlerCache[a].Invoke(socket, packet, args);
 }
 } catch (System.Exception b) {
-((IEventEmitter)socket).NKDJPGPEIDN(ErrorCode.User, b.Message + " " + b.StackTrace);
+((IEventEmitter)socket).EmitError(ErrorCode.User, b.Message + " " + b.StackTrace);
 HttpManager.ActiveLogger.Exception("EventDescriptor", "Call", b);
 }
 // Removal happens even when the handler threw.

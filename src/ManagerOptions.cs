@@ -39,7 +39,7 @@ public sealed class ManagerOptions
     }
 
     /// <summary>The additional query parameters as "&amp;key=value..." or an empty string.</summary>
-    public string ODEPDDPBBLF()
+    public string AdditionalQueryString()
     {
         if (AdditionalQueryParams == null || AdditionalQueryParams.Count == 0)
             return string.Empty;
@@ -58,7 +58,6 @@ public sealed class ManagerOptions
         return sb.ToString();
     }
 
-    public bool FDDAOEGDFDG => QueryParamsOnlyForHandshake;
     public bool QueryEmpty => QueryParamsOnlyForHandshake;
     public bool HasQueryParams => QueryParamsOnlyForHandshake;
     public bool QueryOnlyForHandshake => QueryParamsOnlyForHandshake;
@@ -78,20 +77,20 @@ public sealed class ManagerOptions
     public bool IsQueryOnlyForHandshake() => QueryParamsOnlyForHandshake;
     public bool IsQueryParamsOnlyForHandshake() => QueryParamsOnlyForHandshake;
     public bool UsesHandshakeOnly() => QueryParamsOnlyForHandshake;
-    public string BuildParamsString() => ODEPDDPBBLF();
-    public string BuildQuery() => ODEPDDPBBLF();
-    public string BuildQueryParams() => ODEPDDPBBLF();
-    public string BuildQueryString() => ODEPDDPBBLF();
-    public string CreateQueryParams() => ODEPDDPBBLF();
-    public string FormatQueryParams() => ODEPDDPBBLF();
-    public string GetAdditionalParams() => ODEPDDPBBLF();
-    public string GetParamsString() => ODEPDDPBBLF();
-    public string GetQuery() => ODEPDDPBBLF();
-    public string GetQuery2() => ODEPDDPBBLF();
-    public string GetQuery3() => ODEPDDPBBLF();
-    public string GetQuery4() => ODEPDDPBBLF();
-    public string GetQuery5() => ODEPDDPBBLF();
-    public string GetQuery6() => ODEPDDPBBLF();
-    public string GetQueryParams() => ODEPDDPBBLF();
-    public string GetQueryString() => ODEPDDPBBLF();
+    public string BuildParamsString() => AdditionalQueryString();
+    public string BuildQuery() => AdditionalQueryString();
+    public string BuildQueryParams() => AdditionalQueryString();
+    public string BuildQueryString() => AdditionalQueryString();
+    public string CreateQueryParams() => AdditionalQueryString();
+    public string FormatQueryParams() => AdditionalQueryString();
+    public string GetAdditionalParams() => AdditionalQueryString();
+    public string GetParamsString() => AdditionalQueryString();
+    public string GetQuery() => AdditionalQueryString();
+    public string GetQuery2() => AdditionalQueryString();
+    public string GetQuery3() => AdditionalQueryString();
+    public string GetQuery4() => AdditionalQueryString();
+    public string GetQuery5() => AdditionalQueryString();
+    public string GetQuery6() => AdditionalQueryString();
+    public string GetQueryParams() => AdditionalQueryString();
+    public string GetQueryString() => AdditionalQueryString();
 }

@@ -93,7 +93,7 @@ internal sealed partial class PollingTransport : Transport
 		}
 		catch (System.Exception ex)
 		{
-			((IManagerHost)this.counter).NKDJPGPEIDN(ErrorCode.Internal, ex.Message + " " + ex.StackTrace);
+			((IManagerHost)this.counter).EmitError(ErrorCode.Internal, ex.Message + " " + ex.StackTrace);
 			// Errors are reported to the manager instead of propagating, and no request is made.
 			return;
 		}
@@ -104,8 +104,8 @@ internal sealed partial class PollingTransport : Transport
 																 4,
 																 this.counter.TimestampMs.ToString(),
 																 (this.counter.Sequence++).ToString(),
-																 this.counter.Engine.KKCEBAEIEPB,
-																 !this.counter.Options.FDDAOEGDFDG ? this.counter.Options.ODEPDDPBBLF() : string.Empty)),
+																 this.counter.Engine.SessionId,
+																 !this.counter.Options.QueryParamsOnlyForHandshake ? this.counter.Options.AdditionalQueryString() : string.Empty)),
 											RequestFlags.Post,
 											new RequestCallback(this.OnPollStateChanged));
 
@@ -121,7 +121,7 @@ internal sealed partial class PollingTransport : Transport
 		// The t value joins the timestamp with a per-request counter. Timestamp 5000 and counter 7
 		// give "t=5000-7" and leave the counter at 8, so two URLs built in the same millisecond
 		// still differ.
-		var uri = new Uri(string.Format("{0}?EIO={1}&transport=polling&t={2}-{3}&sid={4}{5}&b64=true", this.counter.Uri.ToString(), 4, this.counter.TimestampMs.ToString(), (this.counter.Sequence++).ToString(), this.counter.Engine.KKCEBAEIEPB, !this.counter.Options.FDDAOEGDFDG ? this.counter.Options.ODEPDDPBBLF() : string.Empty));
+		var uri = new Uri(string.Format("{0}?EIO={1}&transport=polling&t={2}-{3}&sid={4}{5}&b64=true", this.counter.Uri.ToString(), 4, this.counter.TimestampMs.ToString(), (this.counter.Sequence++).ToString(), this.counter.Engine.SessionId, !this.counter.Options.QueryParamsOnlyForHandshake ? this.counter.Options.AdditionalQueryString() : string.Empty));
 
 		var request = new HTTPRequest(uri, new RequestCallback(this.OnPollStateChanged));
 		request.DisableCache = true;

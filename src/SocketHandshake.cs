@@ -195,7 +195,7 @@ public sealed class SocketHandshake
                 4,
                 Context.TimestampMs,
                 this.Context.Sequence++,
-                this.Context.Options.ODEPDDPBBLF()
+                this.Context.Options.AdditionalQueryString()
         });
         HandshakeRequest = new HTTPRequest(new Uri(uriString), new RequestCallback(OnHandshakeCallback))
         {
@@ -239,7 +239,6 @@ public sealed class SocketHandshake
             this.OnFailed = null;
         }
     }
-    public string KKCEBAEIEPB { get { return SessionId; } }
 
     public string Sid { get { return SessionId; } }
 

@@ -113,8 +113,6 @@ public interface IEventEmitter
     void EmitEvent(string eventName, params object[] args);
 
     void EmitError(ErrorCode code, string msg);
-
-    void NKDJPGPEIDN(ErrorCode code, string msg) => EmitError(code, msg);
 }
 
 /// <summary>What sockets and transports call on their manager.</summary>
@@ -143,8 +141,6 @@ public interface IManagerHost
     void EmitError(ErrorCode errCode, string msg);
 
     void RemoveSocket(Socket socket) => Remove(socket);
-
-    void NKDJPGPEIDN(ErrorCode errCode, string msg) => EmitError(errCode, msg);
 
     void OnError(ErrorCode errCode, string msg) => EmitError(errCode, msg);
 

@@ -31,7 +31,7 @@ internal sealed class WebSocketTransport : Transport
         UriBuilder builder = new UriBuilder(Manager.Uri);
         builder.Scheme = ResponseFactory.IsSecureScheme(Manager.Uri) ? "wss" : "ws";
         builder.Query = string.Format("EIO={0}&transport=websocket&sid={1}{2}", SocketManager.ProtocolVersion, Manager.Engine.SessionId,
-                                      !Manager.Options.FDDAOEGDFDG ? Manager.Options.ODEPDDPBBLF() : string.Empty);
+                                      !Manager.Options.QueryParamsOnlyForHandshake ? Manager.Options.AdditionalQueryString() : string.Empty);
 
         implementation = new WebSocket2(builder.Uri);
         implementation.Opened = OnOpen;
