@@ -136,10 +136,10 @@ public sealed class WebSocket2 {
         }
 
         if (UseCompression) {
-            connection.MBKEGILNMNG(Math.Max(ReceiveLimit, 100));
+            connection.StartPinging(Math.Max(ReceiveLimit, 100));
         }
 
-        connection.EPOIJAIAJKJ();
+        connection.StartReceive();
     }
 
     private void OnTextReceived(WebSocketConnection ws, string message) {
@@ -177,37 +177,37 @@ public sealed class WebSocket2 {
 
     public void Send(string message) {
         if (IsOpen) {
-            connection.JANIPDGIIEK(message);
+            connection.Send(message);
         }
     }
 
     public void Send(byte[] buffer) {
         if (IsOpen) {
-            connection.JANIPDGIIEK(buffer);
+            connection.Send(buffer);
         }
     }
 
     public void Send(byte[] buffer, ulong offset, ulong count) {
         if (IsOpen) {
-            connection.JANIPDGIIEK(buffer, offset, count);
+            connection.Send(buffer, offset, count);
         }
     }
 
     public void Send(FrameBase frame) {
         if (IsOpen) {
-            connection.JANIPDGIIEK(frame);
+            connection.Send(frame);
         }
     }
 
     public void Close() {
         if (IsOpen) {
-            connection.JFFPFJDPEOI();
+            connection.Close();
         }
     }
 
     public void Close(ushort code, string message) {
         if (IsOpen) {
-            connection.JFFPFJDPEOI(code, message);
+            connection.Close(code, message);
         }
     }
 

@@ -51,14 +51,6 @@ public sealed class WebSocketConnection : HttpResponse, EngineBase, IFrameDispat
         PingFrequency = TimeSpan.FromMilliseconds((double)frequency);
         HttpManager.Cookies.CHDOJIMMAAB(this);
     }
-    internal void MBKEGILNMNG(int frequency) { StartPinging(frequency); }
-    internal void EPOIJAIAJKJ() { StartReceive(); }
-    internal void JANIPDGIIEK(string message) { Send(message); }
-    internal void JANIPDGIIEK(byte[] data) { Send(data); }
-    internal void JANIPDGIIEK(byte[] data, ulong offset, ulong count) { Send(data, offset, count); }
-    internal void JANIPDGIIEK(FrameBase frame) { Send(frame); }
-    internal void JFFPFJDPEOI() { Close(); }
-    internal void JFFPFJDPEOI(ushort code, string message) { Close(code, message); }
     public TimeSpan PingFrequency {
         get;
         private set;
