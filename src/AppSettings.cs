@@ -10,10 +10,4 @@ public static class AppSettings
 	public static ConfigEntry Current => CurrentUser;
 
 	public static ConfigEntry Instance => CurrentUser;
-
-	public static ConfigEntry IJMIEEGHONE => CurrentUser;
-
-	public static ConfigEntry EJHDFBDEOOB() => CurrentUser;
-
-	public static ConfigEntry NINGEHPFIOI() => CurrentUser;
 }

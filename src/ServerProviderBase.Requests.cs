@@ -7,8 +7,6 @@ public abstract partial class ServerProviderBase : MonoBehaviour
 {
 	protected string DecodeResult(string data) => DeleteAssetBundleString(data);
 
-	protected string GAEOMDOPIGF(string data) => DeleteAssetBundleString(data);
-
 	public partial class RequestForm
 	{
 		public static WWWForm BuildBracketForm(RequestForm form) => BuildSignedForm(form);

@@ -10,20 +10,6 @@ namespace Selravex.Social {
 	public class SocialWrapper {
 		public static ConfigEntry CurrentUser { get; set; }
 
-		public static ConfigEntry IJMIEEGHONE {
-			get {
-				return CurrentUser;
-			}
-		}
-
-		public static ConfigEntry KPNMCADLDLG() {
-			return CurrentUser;
-		}
-
-		public static ConfigEntry OEKCPHCLAEG() {
-			return CurrentUser;
-		}
-
 		public bool Initialized { get; private set; }
 
 		public bool Enabled { get; private set; }
