@@ -29,7 +29,7 @@ AndroidNativeDialogBridge
 	}
 	
 	public static void 
-	JOLCLKDCLIC(string title, string message, string buttons, LogSeverity theme)
+	ShowDialog(string title, string message, string buttons, LogSeverity theme)
 	{
 		CallNative("ShowDialog", new object[] { title, message, buttons, (int)theme });
 	}
@@ -43,6 +43,6 @@ AndroidNativeDialogBridge
 	private static void 
 	CallNative(string methodName, params object[] args)
 	{
-		LogWriter.ECGIBFGEDMH(NativeManagerClass, methodName, args);
+		LogWriter.CallStatic(NativeManagerClass, methodName, args);
 	}
 }

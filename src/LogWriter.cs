@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class LogWriter
 {
-	public static void ECGIBFGEDMH(string className, string methodName, object[] args)
+	public static void CallStatic(string className, string methodName, object[] args)
 	{
 		new AndroidJavaClass(className).CallStatic(methodName, args);
 	}

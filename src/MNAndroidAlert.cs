@@ -42,7 +42,7 @@ public class MNAndroidAlert : MonoBehaviour {
 			messageBuilder.Append("|");
 			messageBuilder.Append(enumeratorButtons.Current);
 		}
-		AndroidNativeDialogBridge.JOLCLKDCLIC(_title, _message, messageBuilder.ToString(), MNP_PlatformSettings.Instance.AndroidDialogTheme);
+		AndroidNativeDialogBridge.ShowDialog(_title, _message, messageBuilder.ToString(), MNP_PlatformSettings.Instance.AndroidDialogTheme);
 	}
 
 	public void ShowDictAlert() => Show();

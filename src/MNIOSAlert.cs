@@ -38,6 +38,6 @@ public class MNIOSAlert : MonoBehaviour {
 			messageBuilder.Append("|");
 			messageBuilder.Append(enumeratorButtons.Current);
 		}
-		IosNativeDialogBridge.JOLCLKDCLIC(_title, _message, messageBuilder.ToString());
+		IosNativeDialogBridge.ShowDialog(_title, _message, messageBuilder.ToString());
 	}
 }

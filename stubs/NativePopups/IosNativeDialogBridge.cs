@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class IosNativeDialogBridge
 {
-	public static void JOLCLKDCLIC(string title, string message, string buttons)
+	public static void ShowDialog(string title, string message, string buttons)
 	{
 		NativeCalls.Record(nameof(IosNativeDialogBridge), "ShowDialog", new object[] { title, message, buttons });
 	}
