@@ -100,7 +100,7 @@ namespace Selravex.Yaml
 			ValueReader reader = new ValueReader(new YamlParser(new StringReader(yamlText)));
 			reader.ExpectEvent<StreamStartEvent>();
 			reader.ExpectEvent<DocumentStartEvent>();
-			HCCHNPGKAMG state = new HCCHNPGKAMG();
+			DocumentLoadingState state = new DocumentLoadingState();
 			YamlNode node = YamlNode.Load(reader, state);
 			state.ResolveAll();
 			root = (Mapping)Node.Create(string.Empty, node);

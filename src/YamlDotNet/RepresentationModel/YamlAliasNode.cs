@@ -12,14 +12,14 @@ namespace YamlDotNet.RepresentationModel
 		}
 
 		/// <summary>
-		/// Equal only to another alias node with the same anchor that also passes BJJCMEEOPDN.
+		/// Equal only to another alias node with the same anchor that also passes HasSameTypeAndTag.
 		/// </summary>
 		public override Boolean Equals(Object obj) {
 			var other = obj as YamlAliasNode;
-			return (other != null) && (BJJCMEEOPDN(other) && YamlNode.GBICNJIOAPK(Anchor, other.Anchor));
+			return (other != null) && (HasSameTypeAndTag(other) && YamlNode.SafeEquals(Anchor, other.Anchor));
 		}
 
-		public override void Accept(NLNNOGIAIBD visitor) {
+		public override void Accept(IYamlVisitor visitor) {
 			throw new NotSupportedException("A YamlAliasNode is an implementation detail and should never be visited.");
 		}
 
@@ -53,7 +53,7 @@ namespace YamlDotNet.RepresentationModel
 			throw new NotSupportedException("A YamlAliasNode is an implementation detail and should never be saved.");
 		}
 
-		internal override void ResolveAlias(HCCHNPGKAMG state) {
+		internal override void ResolveAlias(DocumentLoadingState state) {
 			throw new NotSupportedException("Resolving an alias on an alias node does not make sense");
 		}
 

@@ -18,17 +18,17 @@ namespace YamlDotNet.RepresentationModel
 		/// <summary>
 		/// Same node type and tag.
 		/// </summary>
-		protected bool BJJCMEEOPDN(YamlNode other)
+		protected bool HasSameTypeAndTag(YamlNode other)
 		{
-			return other != null && GetType() == other.GetType() && GBICNJIOAPK(Tag, other.Tag);
+			return other != null && GetType() == other.GetType() && SafeEquals(Tag, other.Tag);
 		}
 
-		protected static bool GBICNJIOAPK(object first, object second)
+		protected static bool SafeEquals(object first, object second)
 		{
 			return first == null ? second == null : first.Equals(second);
 		}
 
-		public abstract void Accept(NLNNOGIAIBD visitor);
+		public abstract void Accept(IYamlVisitor visitor);
 
 		/// <summary>
 		/// This node and all the nodes under it.
@@ -45,7 +45,7 @@ namespace YamlDotNet.RepresentationModel
 		/// <summary>
 		/// Puts the anchored nodes in place of the alias nodes among the children.
 		/// </summary>
-		internal abstract void ResolveAlias(HCCHNPGKAMG state);
+		internal abstract void ResolveAlias(DocumentLoadingState state);
 
 		internal void SaveTo(IEventSink eventEmitter, NameSetHolder state)
 		{
@@ -63,7 +63,7 @@ namespace YamlDotNet.RepresentationModel
 		/// Reads one node, with all it holds, from the events. An alias to a node that is not complete yet
 		/// stays an alias node until the state resolves it.
 		/// </summary>
-		internal static YamlNode Load(ValueReader reader, HCCHNPGKAMG state)
+		internal static YamlNode Load(ValueReader reader, DocumentLoadingState state)
 		{
 			LabelRecord alias = reader.TryGetEvent<LabelRecord>();
 			if (alias != null)
@@ -106,7 +106,7 @@ namespace YamlDotNet.RepresentationModel
 	/// <summary>
 	/// Visits the nodes of a document.
 	/// </summary>
-	public interface NLNNOGIAIBD
+	public interface IYamlVisitor
 	{
 		void Visit(YamlScalarNode scalar);
 
@@ -118,7 +118,7 @@ namespace YamlDotNet.RepresentationModel
 	/// <summary>
 	/// The anchored nodes of a document being loaded, and the nodes whose aliases wait for them.
 	/// </summary>
-	internal class HCCHNPGKAMG
+	internal class DocumentLoadingState
 	{
 		private readonly Dictionary<string, YamlNode> anchors = new Dictionary<string, YamlNode>();
 
@@ -172,7 +172,7 @@ namespace YamlDotNet.RepresentationModel
 
 		public string Value { get; set; }
 
-		public override void Accept(NLNNOGIAIBD visitor)
+		public override void Accept(IYamlVisitor visitor)
 		{
 			visitor.Visit(this);
 		}
@@ -192,14 +192,14 @@ namespace YamlDotNet.RepresentationModel
 			eventEmitter.Emit(new MemberRecord(Anchor, Tag, Value, ScalarStyle.Any, Tag == null, Tag == null));
 		}
 
-		internal override void ResolveAlias(HCCHNPGKAMG state)
+		internal override void ResolveAlias(DocumentLoadingState state)
 		{
 		}
 
 		public override bool Equals(object obj)
 		{
 			YamlScalarNode other = obj as YamlScalarNode;
-			return BJJCMEEOPDN(other) && GBICNJIOAPK(Value, other.Value);
+			return HasSameTypeAndTag(other) && SafeEquals(Value, other.Value);
 		}
 
 		public override int GetHashCode()
@@ -223,7 +223,7 @@ namespace YamlDotNet.RepresentationModel
 
 		public IList<YamlNode> Children { get; private set; }
 
-		public override void Accept(NLNNOGIAIBD visitor)
+		public override void Accept(IYamlVisitor visitor)
 		{
 			visitor.Visit(this);
 		}
@@ -253,7 +253,7 @@ namespace YamlDotNet.RepresentationModel
 			eventEmitter.Emit(new FlushRecord());
 		}
 
-		internal override void ResolveAlias(HCCHNPGKAMG state)
+		internal override void ResolveAlias(DocumentLoadingState state)
 		{
 			for (int i = 0; i < Children.Count; i++)
 			{
@@ -275,7 +275,7 @@ namespace YamlDotNet.RepresentationModel
 
 		public IDictionary<YamlNode, YamlNode> Children { get; private set; }
 
-		public override void Accept(NLNNOGIAIBD visitor)
+		public override void Accept(IYamlVisitor visitor)
 		{
 			visitor.Visit(this);
 		}
@@ -306,7 +306,7 @@ namespace YamlDotNet.RepresentationModel
 			eventEmitter.Emit(new DictionaryEnd());
 		}
 
-		internal override void ResolveAlias(HCCHNPGKAMG state)
+		internal override void ResolveAlias(DocumentLoadingState state)
 		{
 			foreach (KeyValuePair<YamlNode, YamlNode> entry in Children.ToList())
 			{
