@@ -1,5 +1,5 @@
 public sealed class CollectionTypeResolver : ITypeResolver {
-    bool ITypeResolver.NGPMAJIFPCP(Node2 node, ref System.Type type) {
+    bool ITypeResolver.Resolve(Node2 node, ref System.Type type) {
         if((object)type == (object)typeof(System.Object)) {
             if(node is ListBeginMarker) {
                 type = typeof(System.Collections.Generic.List<System.Object>);

@@ -18,7 +18,7 @@ public sealed class ListDecoder : IArrayHandler {
 			return false;
 		}
 		reader.AGIELEJKDHH<ListBeginMarker>();
-		IList items = (IList)objectCreator.NAKEEDJEAIB(type);
+		IList items = (IList)objectCreator.Create(type);
 		while (!reader.MGCFHCFNMGH<FlushRecord>())
 		{
 			object value = readValue(reader, typeof(object));
@@ -27,7 +27,7 @@ public sealed class ListDecoder : IArrayHandler {
 			{
 				int index = items.Count;
 				items.Add((object)null);
-				reference.GHOIGMFKFML += delegate(object resolved)
+				reference.Resolved += delegate(object resolved)
 				{
 					items[index] = resolved;
 				};

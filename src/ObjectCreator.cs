@@ -36,11 +36,6 @@ public sealed class ObjectCreator
 		}
 		return Activator.CreateInstance(type, true);
 	}
-
-	public object NAKEEDJEAIB(Type type)
-	{
-		return Create(type);
-	}
 }
 
 /// <summary>
@@ -49,12 +44,6 @@ public sealed class ObjectCreator
 public sealed class ObjectReference
 {
 	public event Action<object> Resolved;
-
-	public event Action<object> GHOIGMFKFML
-	{
-		add { Resolved += value; }
-		remove { Resolved -= value; }
-	}
 
 	public void Resolve(object value)
 	{
@@ -98,9 +87,9 @@ public static class TypeCodeResolver
 
 	public static bool IsInterface(Type type) { return type.IsInterface; }
 
-	public static bool LECKIAIHINJ(Type type) { return type.IsEnum; }
+	public static bool IsEnum(Type type) { return type.IsEnum; }
 
-	public static TypeCode GKOJIPHHLBC(Type type) { return Type.GetTypeCode(type); }
+	public static TypeCode GetTypeCode(Type type) { return Type.GetTypeCode(type); }
 
 	/// <summary>
 	/// Whether an instance can be made without arguments: a value type or a public parameterless constructor.
@@ -125,7 +114,7 @@ public static class ObjectConverter
 	/// <summary>
 	/// Converts a scalar's text to the type through the type's TypeConverter, else Convert.ChangeType.
 	/// </summary>
-	public static object GDLCEGPDEBK(object value, Type type)
+	public static object ChangeType(object value, Type type)
 	{
 		if (value == null || type.IsInstanceOfType(value))
 		{
@@ -155,7 +144,7 @@ public interface Converter
 /// </summary>
 public interface ITypeResolver
 {
-	bool NGPMAJIFPCP(Node2 node, ref Type type);
+	bool Resolve(Node2 node, ref Type type);
 }
 
 /// <summary>

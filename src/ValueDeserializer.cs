@@ -47,7 +47,7 @@ public sealed class ValueDeserializer
 		Node2 node = reader.PeekEvent<Node2>();
 		foreach (ITypeResolver resolver in typeResolvers)
 		{
-			if (resolver.NGPMAJIFPCP(node, ref type))
+			if (resolver.Resolve(node, ref type))
 			{
 				break;
 			}

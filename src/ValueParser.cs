@@ -23,11 +23,11 @@ public sealed class ValueParser : IArrayHandler {
 			result = null;
 			return false;
 		}
-		if (TypeCodeResolver.LECKIAIHINJ(targetType)) {
+		if (TypeCodeResolver.IsEnum(targetType)) {
 			result = Enum.Parse(targetType, record.HHFJAHABKDL);
 			return true;
 		}
-		switch (TypeCodeResolver.GKOJIPHHLBC(targetType)) {
+		switch (TypeCodeResolver.GetTypeCode(targetType)) {
 		case TypeCode.Boolean:
 			result = bool.Parse(record.HHFJAHABKDL);
 			break;
@@ -77,7 +77,7 @@ public sealed class ValueParser : IArrayHandler {
 			if (targetType == typeof(object)) {
 				result = record.HHFJAHABKDL;
 			} else {
-				result = ObjectConverter.GDLCEGPDEBK(record.HHFJAHABKDL, targetType);
+				result = ObjectConverter.ChangeType(record.HHFJAHABKDL, targetType);
 			}
 			break;
 		}
