@@ -38,11 +38,6 @@ public class MemberRecord : Node2
 
 	public string Value { get; private set; }
 
-	public string HHFJAHABKDL
-	{
-		get { return Value; }
-	}
-
 	public ScalarStyle Style { get; private set; }
 
 	public bool IsPlainImplicit { get; private set; }

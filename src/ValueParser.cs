@@ -24,60 +24,60 @@ public sealed class ValueParser : IArrayHandler {
 			return false;
 		}
 		if (TypeCodeResolver.IsEnum(targetType)) {
-			result = Enum.Parse(targetType, record.HHFJAHABKDL);
+			result = Enum.Parse(targetType, record.Value);
 			return true;
 		}
 		switch (TypeCodeResolver.GetTypeCode(targetType)) {
 		case TypeCode.Boolean:
-			result = bool.Parse(record.HHFJAHABKDL);
+			result = bool.Parse(record.Value);
 			break;
 		case TypeCode.Byte:
-			result = byte.Parse(record.HHFJAHABKDL, NumberFormat);
+			result = byte.Parse(record.Value, NumberFormat);
 			break;
 		case TypeCode.Int16:
-			result = short.Parse(record.HHFJAHABKDL, NumberFormat);
+			result = short.Parse(record.Value, NumberFormat);
 			break;
 		case TypeCode.Int32:
-			result = int.Parse(record.HHFJAHABKDL, NumberFormat);
+			result = int.Parse(record.Value, NumberFormat);
 			break;
 		case TypeCode.Int64:
-			result = long.Parse(record.HHFJAHABKDL, NumberFormat);
+			result = long.Parse(record.Value, NumberFormat);
 			break;
 		case TypeCode.SByte:
-			result = sbyte.Parse(record.HHFJAHABKDL, NumberFormat);
+			result = sbyte.Parse(record.Value, NumberFormat);
 			break;
 		case TypeCode.UInt16:
-			result = ushort.Parse(record.HHFJAHABKDL, NumberFormat);
+			result = ushort.Parse(record.Value, NumberFormat);
 			break;
 		case TypeCode.UInt32:
-			result = uint.Parse(record.HHFJAHABKDL, NumberFormat);
+			result = uint.Parse(record.Value, NumberFormat);
 			break;
 		case TypeCode.UInt64:
-			result = ulong.Parse(record.HHFJAHABKDL, NumberFormat);
+			result = ulong.Parse(record.Value, NumberFormat);
 			break;
 		case TypeCode.Single:
-			result = float.Parse(record.HHFJAHABKDL, NumberFormat);
+			result = float.Parse(record.Value, NumberFormat);
 			break;
 		case TypeCode.Double:
-			result = double.Parse(record.HHFJAHABKDL, NumberFormat);
+			result = double.Parse(record.Value, NumberFormat);
 			break;
 		case TypeCode.Decimal:
-			result = decimal.Parse(record.HHFJAHABKDL, NumberFormat);
+			result = decimal.Parse(record.Value, NumberFormat);
 			break;
 		case TypeCode.String:
-			result = record.HHFJAHABKDL;
+			result = record.Value;
 			break;
 		case TypeCode.Char:
-			result = record.HHFJAHABKDL[0];
+			result = record.Value[0];
 			break;
 		case TypeCode.DateTime:
-			result = DateTime.Parse(record.HHFJAHABKDL, System.Globalization.CultureInfo.InvariantCulture);
+			result = DateTime.Parse(record.Value, System.Globalization.CultureInfo.InvariantCulture);
 			break;
 		default:
 			if (targetType == typeof(object)) {
-				result = record.HHFJAHABKDL;
+				result = record.Value;
 			} else {
-				result = ObjectConverter.ChangeType(record.HHFJAHABKDL, targetType);
+				result = ObjectConverter.ChangeType(record.Value, targetType);
 			}
 			break;
 		}
