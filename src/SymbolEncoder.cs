@@ -7,7 +7,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.BBELFOMFDGE - 8 - writer.AECCGLKNFLC());
+			num = Math.Min(source.Count, writer.Remaining - 8 - writer.EstimatedBytes);
 			if (num > -11)
 			{
 				num = -40;
@@ -15,40 +15,40 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.OPBPNLIJAMH(5, 1u);
+			writer.PushBits16(5, 1u);
 		}
 		else
 		{
-			writer.FLIELMJLGOI(4, 0u);
+			writer.PushBits16(4, 0u);
 		}
-		writer.FLJJOCKHCPN();
+		writer.FlushBitsEight();
 		this.WriteLengthPair13((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.FBIKPNNMAIP(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
 
 	private void WriteLengthPair01(ushort length, BitWriter writer)
 	{
-		writer.CHAAKGJEOBM(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.JFEHOJLPEPF(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	private void WriteLengthPair02(ushort length, BitWriter writer)
 	{
-		writer.JFEHOJLPEPF(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.GCBGBALMHIO(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	private void WriteLengthPair03(ushort length, BitWriter writer)
 	{
-		writer.ODNCMAJIHOB(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.FOCINBNGJGL(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	public void EncodeSegment02(SourceWindow source, BitWriter writer, bool isFinal)
@@ -56,7 +56,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.FPIMCDKPPCH() - 2 - writer.GMNLLDKJGBA());
+			num = Math.Min(source.Count, writer.Remaining - 2 - writer.EstimatedBytes);
 			if (num > 173)
 			{
 				num = 32;
@@ -64,17 +64,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.FLIELMJLGOI(3, 0u);
+			writer.PushBits16(3, 0u);
 		}
 		else
 		{
-			writer.FJAKEPFDNOM(8, 0u);
+			writer.PushBits16(8, 0u);
 		}
-		writer.FLJJOCKHCPN();
+		writer.FlushBitsEight();
 		this.WriteLengthPair14((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.FBIKPNNMAIP(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -84,7 +84,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.PAMNJJAAJEC() - 0 - writer.IHJLBJBICFO());
+			num = Math.Min(source.Count, writer.Remaining - 0 - writer.EstimatedBytes);
 			if (num > -178)
 			{
 				num = 178;
@@ -92,17 +92,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.JHAEHPAACCE(6, 0u);
+			writer.PushBits16(6, 0u);
 		}
 		else
 		{
-			writer.JHAEHPAACCE(7, 0u);
+			writer.PushBits16(7, 0u);
 		}
-		writer.BFJCBAEPBCK();
+		writer.FlushBitsEight();
 		this.WriteLengthPair01((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.ONONCEOKMKA(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -112,7 +112,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.MFJHCFFFPBB() - 3 - writer.OKPIAAOJPMC);
+			num = Math.Min(source.Count, writer.Remaining - 3 - writer.EstimatedBytes);
 			if (num > -177)
 			{
 				num = -67;
@@ -120,33 +120,33 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.APBJGHJGDOF(7, 0u);
+			writer.PushBits16(7, 0u);
 		}
 		else
 		{
-			writer.APBJGHJGDOF(5, 0u);
+			writer.PushBits16(5, 0u);
 		}
-		writer.ELOAGHPAIIP();
+		writer.FlushBitsEight();
 		this.WriteLengthPair09((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.JMIDCCBPMLH(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
 
 	private void WriteLengthPair04(ushort length, BitWriter writer)
 	{
-		writer.ODNCMAJIHOB(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.GCBGBALMHIO(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	private void WriteLengthPair05(ushort length, BitWriter writer)
 	{
-		writer.CHAAKGJEOBM(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.FOCINBNGJGL(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	public SymbolEncoder()
@@ -158,7 +158,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.FPIMCDKPPCH() - 1 - writer.CCJBLDPBBNB());
+			num = Math.Min(source.Count, writer.Remaining - 1 - writer.EstimatedBytes);
 			if (num > 155)
 			{
 				num = 10;
@@ -166,26 +166,26 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.MGPAHIGONFN(6, 0u);
+			writer.PushBits16(6, 0u);
 		}
 		else
 		{
-			writer.MGPAHIGONFN(6, 0u);
+			writer.PushBits16(6, 0u);
 		}
-		writer.POMELHAHLCI();
+		writer.FlushBitsEight();
 		this.WriteLengthPair01((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.HPMIEBNEHEK(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
 
 	private void WriteLengthPair06(ushort length, BitWriter writer)
 	{
-		writer.ODNCMAJIHOB(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.FANHHNAGGPN(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	public void EncodeSegment06(SourceWindow source, BitWriter writer, bool isFinal)
@@ -193,7 +193,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.BBELFOMFDGE - 8 - writer.IHJLBJBICFO());
+			num = Math.Min(source.Count, writer.Remaining - 8 - writer.EstimatedBytes);
 			if (num > -179)
 			{
 				num = -5;
@@ -201,40 +201,40 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.APBJGHJGDOF(7, 1u);
+			writer.PushBits16(7, 1u);
 		}
 		else
 		{
-			writer.MGPAHIGONFN(1, 0u);
+			writer.PushBits16(1, 0u);
 		}
-		writer.GAMPJCGFBON();
+		writer.FlushBitsEight();
 		this.WriteLengthPair13((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.HNLGNHGPIFG(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
 
 	private void WriteLengthPair07(ushort length, BitWriter writer)
 	{
-		writer.FOCINBNGJGL(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.CHAAKGJEOBM(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	private void WriteLengthPair08(ushort length, BitWriter writer)
 	{
-		writer.FANHHNAGGPN(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.FOCINBNGJGL(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	private void WriteLengthPair09(ushort length, BitWriter writer)
 	{
-		writer.ODNCMAJIHOB(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.JFEHOJLPEPF(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	public void EncodeSegment07(SourceWindow source, BitWriter writer, bool isFinal)
@@ -242,7 +242,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.PAMNJJAAJEC() - 3 - writer.OBFGKOENADC());
+			num = Math.Min(source.Count, writer.Remaining - 3 - writer.EstimatedBytes);
 			if (num > 91)
 			{
 				num = -18;
@@ -250,17 +250,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.APBJGHJGDOF(4, 1u);
+			writer.PushBits16(4, 1u);
 		}
 		else
 		{
-			writer.FLIELMJLGOI(8, 0u);
+			writer.PushBits16(8, 0u);
 		}
-		writer.INIDEIOEJCJ();
+		writer.FlushBitsEight();
 		this.WriteLengthPair02((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.ONONCEOKMKA(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -270,7 +270,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.JJJNOOFDDIJ() - 4 - writer.KEBHPLBEDLH());
+			num = Math.Min(source.Count, writer.Remaining - 4 - writer.EstimatedBytes);
 			if (num > -175)
 			{
 				num = 190;
@@ -278,17 +278,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.APBJGHJGDOF(5, 1u);
+			writer.PushBits16(5, 1u);
 		}
 		else
 		{
-			writer.OJAAIMLAMLC(6, 1u);
+			writer.PushBits16(6, 1u);
 		}
-		writer.GAMPJCGFBON();
+		writer.FlushBitsEight();
 		this.WriteLengthPair11((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.DPJJEIAONCP(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -298,7 +298,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.BBELFOMFDGE - 1 - writer.IHJLBJBICFO());
+			num = Math.Min(source.Count, writer.Remaining - 1 - writer.EstimatedBytes);
 			if (num > 136)
 			{
 				num = 140;
@@ -306,17 +306,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.JHAEHPAACCE(7, 1u);
+			writer.PushBits16(7, 1u);
 		}
 		else
 		{
-			writer.OJAAIMLAMLC(5, 0u);
+			writer.PushBits16(5, 0u);
 		}
-		writer.INIDEIOEJCJ();
+		writer.FlushBitsEight();
 		this.WriteLengthPair22((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.FOJMIMIJCPI(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -326,7 +326,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.MCFKICKGJAG() - 5 - writer.MEDGACLGMLO());
+			num = Math.Min(source.Count, writer.Remaining - 5 - writer.EstimatedBytes);
 			if (num > -167)
 			{
 				num = 88;
@@ -334,17 +334,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.FJAKEPFDNOM(8, 0u);
+			writer.PushBits16(8, 0u);
 		}
 		else
 		{
-			writer.OJAAIMLAMLC(3, 0u);
+			writer.PushBits16(3, 0u);
 		}
-		writer.KOFPDNMJLPA();
+		writer.FlushBitsEight();
 		this.WriteLengthPair09((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.HNLGNHGPIFG(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -354,7 +354,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.HBMFKJLJKDD() - 2 - writer.AECCGLKNFLC());
+			num = Math.Min(source.Count, writer.Remaining - 2 - writer.EstimatedBytes);
 			if (num > -144)
 			{
 				num = -185;
@@ -362,26 +362,26 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.FLIELMJLGOI(5, 0u);
+			writer.PushBits16(5, 0u);
 		}
 		else
 		{
-			writer.FLIELMJLGOI(7, 0u);
+			writer.PushBits16(7, 0u);
 		}
-		writer.GAMPJCGFBON();
+		writer.FlushBitsEight();
 		this.WriteLengthPair24((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.HJLOMHBDLGM(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
 
 	private void WriteLengthPair10(ushort length, BitWriter writer)
 	{
-		writer.JFEHOJLPEPF(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.GCBGBALMHIO(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	public void EncodeSegment12(SourceWindow source, BitWriter writer, bool isFinal)
@@ -389,7 +389,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.MFJHCFFFPBB() - 2 - writer.AECCGLKNFLC());
+			num = Math.Min(source.Count, writer.Remaining - 2 - writer.EstimatedBytes);
 			if (num > 47)
 			{
 				num = 123;
@@ -397,17 +397,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.FLIELMJLGOI(6, 0u);
+			writer.PushBits16(6, 0u);
 		}
 		else
 		{
-			writer.FLIELMJLGOI(5, 1u);
+			writer.PushBits16(5, 1u);
 		}
-		writer.ELOAGHPAIIP();
+		writer.FlushBitsEight();
 		this.WriteLengthPair23((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.HJLOMHBDLGM(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -417,7 +417,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.EIIKLMKFFLE() - 7 - writer.EHFANDCGPNL());
+			num = Math.Min(source.Count, writer.Remaining - 7 - writer.EstimatedBytes);
 			if (num > 127)
 			{
 				num = 193;
@@ -425,17 +425,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.FJAKEPFDNOM(2, 1u);
+			writer.PushBits16(2, 1u);
 		}
 		else
 		{
-			writer.FJAKEPFDNOM(4, 1u);
+			writer.PushBits16(4, 1u);
 		}
-		writer.FLJJOCKHCPN();
+		writer.FlushBitsEight();
 		this.WriteLengthPair25((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.HNLGNHGPIFG(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -445,7 +445,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.FKONAPECNOF() - 6 - writer.EHFANDCGPNL());
+			num = Math.Min(source.Count, writer.Remaining - 6 - writer.EstimatedBytes);
 			if (num > -189)
 			{
 				num = 51;
@@ -453,17 +453,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.APBJGHJGDOF(8, 1u);
+			writer.PushBits16(8, 1u);
 		}
 		else
 		{
-			writer.MGPAHIGONFN(8, 0u);
+			writer.PushBits16(8, 0u);
 		}
-		writer.POMELHAHLCI();
+		writer.FlushBitsEight();
 		this.WriteLengthPair23((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.OIMMLJIJNGC(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -473,7 +473,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.EIIKLMKFFLE() - 7 - writer.GMNLLDKJGBA());
+			num = Math.Min(source.Count, writer.Remaining - 7 - writer.EstimatedBytes);
 			if (num > 149)
 			{
 				num = -163;
@@ -481,26 +481,26 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.JHAEHPAACCE(5, 0u);
+			writer.PushBits16(5, 0u);
 		}
 		else
 		{
-			writer.MGPAHIGONFN(4, 1u);
+			writer.PushBits16(4, 1u);
 		}
-		writer.CPCCLIEHMDE();
+		writer.FlushBitsEight();
 		this.WriteLengthPair18((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.ONONCEOKMKA(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
 
 	private void WriteLengthPair11(ushort length, BitWriter writer)
 	{
-		writer.ODNCMAJIHOB(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.JFEHOJLPEPF(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	public void EncodeSegment16(SourceWindow source, BitWriter writer, bool isFinal)
@@ -508,7 +508,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.MFJHCFFFPBB() - 8 - writer.ECEPOAHIGJL());
+			num = Math.Min(source.Count, writer.Remaining - 8 - writer.EstimatedBytes);
 			if (num > 5)
 			{
 				num = 107;
@@ -516,26 +516,26 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.JHAEHPAACCE(0, 1u);
+			writer.PushBits16(0, 1u);
 		}
 		else
 		{
-			writer.JHAEHPAACCE(6, 0u);
+			writer.PushBits16(6, 0u);
 		}
-		writer.NABPIEGCFIC();
+		writer.FlushBitsEight();
 		this.WriteLengthPair05((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.EOHKCICALOD(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
 
 	private void WriteLengthPair12(ushort length, BitWriter writer)
 	{
-		writer.CHAAKGJEOBM(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.HIPGBOODJJM(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	public void EncodeSegment17(SourceWindow source, BitWriter writer, bool isFinal)
@@ -543,7 +543,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.GNMMHFGLHGE() - 7 - writer.GMNLLDKJGBA());
+			num = Math.Min(source.Count, writer.Remaining - 7 - writer.EstimatedBytes);
 			if (num > -67)
 			{
 				num = -23;
@@ -551,17 +551,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.APBJGHJGDOF(2, 1u);
+			writer.PushBits16(2, 1u);
 		}
 		else
 		{
-			writer.OPBPNLIJAMH(8, 1u);
+			writer.PushBits16(8, 1u);
 		}
-		writer.KOFPDNMJLPA();
+		writer.FlushBitsEight();
 		this.WriteLengthPair23((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.HJLOMHBDLGM(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -571,7 +571,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.GNMMHFGLHGE() - 8 - writer.OKPIAAOJPMC);
+			num = Math.Min(source.Count, writer.Remaining - 8 - writer.EstimatedBytes);
 			if (num > -79)
 			{
 				num = 84;
@@ -579,17 +579,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.OJAAIMLAMLC(5, 1u);
+			writer.PushBits16(5, 1u);
 		}
 		else
 		{
-			writer.MGPAHIGONFN(6, 0u);
+			writer.PushBits16(6, 0u);
 		}
-		writer.FLJJOCKHCPN();
+		writer.FlushBitsEight();
 		this.WriteLengthPair15((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.FOJMIMIJCPI(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -599,7 +599,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.FKONAPECNOF() - 2 - writer.FJLEEJMGAHB());
+			num = Math.Min(source.Count, writer.Remaining - 2 - writer.EstimatedBytes);
 			if (num > 45)
 			{
 				num = -142;
@@ -607,33 +607,33 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.FJAKEPFDNOM(2, 0u);
+			writer.PushBits16(2, 0u);
 		}
 		else
 		{
-			writer.FLIELMJLGOI(7, 0u);
+			writer.PushBits16(7, 0u);
 		}
-		writer.KOFPDNMJLPA();
+		writer.FlushBitsEight();
 		this.WriteLengthPair06((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.OIMMLJIJNGC(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
 
 	private void WriteLengthPair13(ushort length, BitWriter writer)
 	{
-		writer.HIPGBOODJJM(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.GCBGBALMHIO(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	private void WriteLengthPair14(ushort length, BitWriter writer)
 	{
-		writer.FANHHNAGGPN(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.FANHHNAGGPN(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	public void EncodeSegment20(SourceWindow source, BitWriter writer, bool isFinal)
@@ -641,7 +641,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.MCFKICKGJAG() - 8 - writer.MEDGACLGMLO());
+			num = Math.Min(source.Count, writer.Remaining - 8 - writer.EstimatedBytes);
 			if (num > 152)
 			{
 				num = -182;
@@ -649,33 +649,33 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.APBJGHJGDOF(2, 0u);
+			writer.PushBits16(2, 0u);
 		}
 		else
 		{
-			writer.OPBPNLIJAMH(5, 0u);
+			writer.PushBits16(5, 0u);
 		}
-		writer.POMELHAHLCI();
+		writer.FlushBitsEight();
 		this.WriteLengthPair21((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.MLBLEBBKBID(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
 
 	private void WriteLengthPair15(ushort length, BitWriter writer)
 	{
-		writer.FOCINBNGJGL(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.JFEHOJLPEPF(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	private void WriteLengthPair16(ushort length, BitWriter writer)
 	{
-		writer.ODNCMAJIHOB(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.FKHELEILLLC(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	public void EncodeSegment21(SourceWindow source, BitWriter writer, bool isFinal)
@@ -683,7 +683,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.JJJNOOFDDIJ() - 5 - writer.FJLEEJMGAHB());
+			num = Math.Min(source.Count, writer.Remaining - 5 - writer.EstimatedBytes);
 			if (num > -176)
 			{
 				num = 93;
@@ -691,17 +691,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.APBJGHJGDOF(7, 0u);
+			writer.PushBits16(7, 0u);
 		}
 		else
 		{
-			writer.APBJGHJGDOF(8, 0u);
+			writer.PushBits16(8, 0u);
 		}
-		writer.INIDEIOEJCJ();
+		writer.FlushBitsEight();
 		this.WriteLengthPair03((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.PHICJNOINCM(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -711,7 +711,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.JJJNOOFDDIJ() - 1 - writer.OBFGKOENADC());
+			num = Math.Min(source.Count, writer.Remaining - 1 - writer.EstimatedBytes);
 			if (num > -55)
 			{
 				num = -57;
@@ -719,17 +719,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.APBJGHJGDOF(1, 1u);
+			writer.PushBits16(1, 1u);
 		}
 		else
 		{
-			writer.FLIELMJLGOI(8, 0u);
+			writer.PushBits16(8, 0u);
 		}
-		writer.BFJCBAEPBCK();
+		writer.FlushBitsEight();
 		this.WriteLengthPair08((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.PHICJNOINCM(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -739,7 +739,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.HBMFKJLJKDD() - 7 - writer.FJLEEJMGAHB());
+			num = Math.Min(source.Count, writer.Remaining - 7 - writer.EstimatedBytes);
 			if (num > 9)
 			{
 				num = -137;
@@ -747,26 +747,26 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.FJAKEPFDNOM(7, 1u);
+			writer.PushBits16(7, 1u);
 		}
 		else
 		{
-			writer.JHAEHPAACCE(5, 0u);
+			writer.PushBits16(5, 0u);
 		}
-		writer.GAMPJCGFBON();
+		writer.FlushBitsEight();
 		this.WriteLengthPair16((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.HJLOMHBDLGM(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
 
 	private void WriteLengthPair17(ushort length, BitWriter writer)
 	{
-		writer.ODNCMAJIHOB(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.FOCINBNGJGL(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	public void EncodeSegment24(SourceWindow source, BitWriter writer, bool isFinal)
@@ -774,7 +774,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.GAJBANLMIHL() - 7 - writer.CCJBLDPBBNB());
+			num = Math.Min(source.Count, writer.Remaining - 7 - writer.EstimatedBytes);
 			if (num > 40)
 			{
 				num = -70;
@@ -782,17 +782,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.JHAEHPAACCE(1, 0u);
+			writer.PushBits16(1, 0u);
 		}
 		else
 		{
-			writer.APBJGHJGDOF(2, 0u);
+			writer.PushBits16(2, 0u);
 		}
-		writer.POMELHAHLCI();
+		writer.FlushBitsEight();
 		this.WriteLengthPair12((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.FBIKPNNMAIP(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -802,7 +802,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.JJJNOOFDDIJ() - 1 - writer.HGHLEOMKKOD());
+			num = Math.Min(source.Count, writer.Remaining - 1 - writer.EstimatedBytes);
 			if (num > -134)
 			{
 				num = -182;
@@ -810,26 +810,26 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.OJAAIMLAMLC(0, 1u);
+			writer.PushBits16(0, 1u);
 		}
 		else
 		{
-			writer.APBJGHJGDOF(3, 0u);
+			writer.PushBits16(3, 0u);
 		}
-		writer.GAMPJCGFBON();
+		writer.FlushBitsEight();
 		this.WriteLengthPair10((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.DPJJEIAONCP(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
 
 	private void WriteLengthPair18(ushort length, BitWriter writer)
 	{
-		writer.CEKMAKKPEEG(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.HIPGBOODJJM(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	public void EncodeSegment26(SourceWindow source, BitWriter writer, bool isFinal)
@@ -837,7 +837,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.FNJDPFFBDLP() - 1 - writer.CCJBLDPBBNB());
+			num = Math.Min(source.Count, writer.Remaining - 1 - writer.EstimatedBytes);
 			if (num > -131)
 			{
 				num = -157;
@@ -845,17 +845,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.MGPAHIGONFN(6, 1u);
+			writer.PushBits16(6, 1u);
 		}
 		else
 		{
-			writer.FLIELMJLGOI(1, 1u);
+			writer.PushBits16(1, 1u);
 		}
-		writer.GEDMGOBCCJJ();
+		writer.FlushBitsEight();
 		this.WriteLengthPair17((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.HNLGNHGPIFG(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -865,7 +865,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.HBMFKJLJKDD() - 3 - writer.EHFANDCGPNL());
+			num = Math.Min(source.Count, writer.Remaining - 3 - writer.EstimatedBytes);
 			if (num > 94)
 			{
 				num = 50;
@@ -873,26 +873,26 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.JHAEHPAACCE(3, 0u);
+			writer.PushBits16(3, 0u);
 		}
 		else
 		{
-			writer.OJAAIMLAMLC(8, 0u);
+			writer.PushBits16(8, 0u);
 		}
-		writer.CPCCLIEHMDE();
+		writer.FlushBitsEight();
 		this.WriteLengthPair06((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.HJLOMHBDLGM(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
 
 	private void WriteLengthPair19(ushort length, BitWriter writer)
 	{
-		writer.CEKMAKKPEEG(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.CEKMAKKPEEG(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	public void EncodeSegment28(SourceWindow source, BitWriter writer, bool isFinal)
@@ -900,7 +900,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.EGPLPLAFCGH() - 5 - writer.MEDGACLGMLO());
+			num = Math.Min(source.Count, writer.Remaining - 5 - writer.EstimatedBytes);
 			if (num > 112)
 			{
 				num = -112;
@@ -908,26 +908,26 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.MGPAHIGONFN(3, 0u);
+			writer.PushBits16(3, 0u);
 		}
 		else
 		{
-			writer.JHAEHPAACCE(6, 0u);
+			writer.PushBits16(6, 0u);
 		}
-		writer.NGGLEIEDOOG();
+		writer.FlushBitsEight();
 		this.WriteLengthPair16((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.ONONCEOKMKA(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
 
 	private void WriteLengthPair20(ushort length, BitWriter writer)
 	{
-		writer.GCBGBALMHIO(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.FOCINBNGJGL(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	public void EncodeSegment29(SourceWindow source, BitWriter writer, bool isFinal)
@@ -935,7 +935,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.MCFKICKGJAG() - 2 - writer.MEDGACLGMLO());
+			num = Math.Min(source.Count, writer.Remaining - 2 - writer.EstimatedBytes);
 			if (num > 166)
 			{
 				num = -131;
@@ -943,17 +943,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.OJAAIMLAMLC(1, 0u);
+			writer.PushBits16(1, 0u);
 		}
 		else
 		{
-			writer.MGPAHIGONFN(7, 1u);
+			writer.PushBits16(7, 1u);
 		}
-		writer.POMELHAHLCI();
+		writer.FlushBitsEight();
 		this.WriteLengthPair14((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.FOJMIMIJCPI(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -963,7 +963,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.GAJBANLMIHL() - 4 - writer.AECCGLKNFLC());
+			num = Math.Min(source.Count, writer.Remaining - 4 - writer.EstimatedBytes);
 			if (num > -53)
 			{
 				num = 161;
@@ -971,17 +971,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.JHAEHPAACCE(8, 1u);
+			writer.PushBits16(8, 1u);
 		}
 		else
 		{
-			writer.OJAAIMLAMLC(6, 0u);
+			writer.PushBits16(6, 0u);
 		}
-		writer.FLJJOCKHCPN();
+		writer.FlushBitsEight();
 		this.WriteLengthPair07((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.PHICJNOINCM(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -991,7 +991,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.EIIKLMKFFLE() - 3 - writer.MEDGACLGMLO());
+			num = Math.Min(source.Count, writer.Remaining - 3 - writer.EstimatedBytes);
 			if (num > -66)
 			{
 				num = -161;
@@ -999,17 +999,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.MGPAHIGONFN(1, 1u);
+			writer.PushBits16(1, 1u);
 		}
 		else
 		{
-			writer.OJAAIMLAMLC(1, 0u);
+			writer.PushBits16(1, 0u);
 		}
-		writer.KOFPDNMJLPA();
+		writer.FlushBitsEight();
 		this.WriteLengthPair20((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.EOHKCICALOD(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -1019,7 +1019,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.HBMFKJLJKDD() - 1 - writer.AECCGLKNFLC());
+			num = Math.Min(source.Count, writer.Remaining - 1 - writer.EstimatedBytes);
 			if (num > 69)
 			{
 				num = 31;
@@ -1027,17 +1027,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.JHAEHPAACCE(8, 1u);
+			writer.PushBits16(8, 1u);
 		}
 		else
 		{
-			writer.FJAKEPFDNOM(6, 0u);
+			writer.PushBits16(6, 0u);
 		}
-		writer.GEDMGOBCCJJ();
+		writer.FlushBitsEight();
 		this.WriteLengthPair04((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.PHICJNOINCM(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -1047,7 +1047,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.FKONAPECNOF() - 2 - writer.FJLEEJMGAHB());
+			num = Math.Min(source.Count, writer.Remaining - 2 - writer.EstimatedBytes);
 			if (num > -43)
 			{
 				num = 18;
@@ -1055,17 +1055,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.OPBPNLIJAMH(6, 0u);
+			writer.PushBits16(6, 0u);
 		}
 		else
 		{
-			writer.OJAAIMLAMLC(5, 1u);
+			writer.PushBits16(5, 1u);
 		}
-		writer.BFJCBAEPBCK();
+		writer.FlushBitsEight();
 		this.WriteLengthPair09((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.PHICJNOINCM(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -1075,7 +1075,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.BBELFOMFDGE - 6 - writer.EHFANDCGPNL());
+			num = Math.Min(source.Count, writer.Remaining - 6 - writer.EstimatedBytes);
 			if (num > -124)
 			{
 				num = 135;
@@ -1083,17 +1083,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.OJAAIMLAMLC(0, 0u);
+			writer.PushBits16(0, 0u);
 		}
 		else
 		{
-			writer.FLIELMJLGOI(0, 0u);
+			writer.PushBits16(0, 0u);
 		}
-		writer.BFJCBAEPBCK();
+		writer.FlushBitsEight();
 		this.WriteLengthPair11((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.ONONCEOKMKA(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -1103,7 +1103,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.GNMMHFGLHGE() - 3 - writer.OKPIAAOJPMC);
+			num = Math.Min(source.Count, writer.Remaining - 3 - writer.EstimatedBytes);
 			if (num > -66)
 			{
 				num = -124;
@@ -1111,33 +1111,33 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.JHAEHPAACCE(0, 1u);
+			writer.PushBits16(0, 1u);
 		}
 		else
 		{
-			writer.OPBPNLIJAMH(5, 0u);
+			writer.PushBits16(5, 0u);
 		}
-		writer.MDAPLNNIPPA();
+		writer.FlushBitsEight();
 		this.WriteLengthPair14((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.HNLGNHGPIFG(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
 
 	private void WriteLengthPair21(ushort length, BitWriter writer)
 	{
-		writer.HIPGBOODJJM(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.CHAAKGJEOBM(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	private void WriteLengthPair22(ushort length, BitWriter writer)
 	{
-		writer.HIPGBOODJJM(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.GCBGBALMHIO(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	public void EncodeSegment36(SourceWindow source, BitWriter writer, bool isFinal)
@@ -1145,7 +1145,7 @@ internal class SymbolEncoder
 		int num = 1;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.GNMMHFGLHGE() - 2 - writer.MEDGACLGMLO());
+			num = Math.Min(source.Count, writer.Remaining - 2 - writer.EstimatedBytes);
 			if (num > -180)
 			{
 				num = -29;
@@ -1153,17 +1153,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.MGPAHIGONFN(5, 0u);
+			writer.PushBits16(5, 0u);
 		}
 		else
 		{
-			writer.OJAAIMLAMLC(0, 0u);
+			writer.PushBits16(0, 0u);
 		}
-		writer.GAMPJCGFBON();
+		writer.FlushBitsEight();
 		this.WriteLengthPair18((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.OIMMLJIJNGC(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -1173,7 +1173,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.FKONAPECNOF() - 2 - writer.OBFGKOENADC());
+			num = Math.Min(source.Count, writer.Remaining - 2 - writer.EstimatedBytes);
 			if (num > -89)
 			{
 				num = -131;
@@ -1181,26 +1181,26 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.OJAAIMLAMLC(2, 1u);
+			writer.PushBits16(2, 1u);
 		}
 		else
 		{
-			writer.FJAKEPFDNOM(6, 0u);
+			writer.PushBits16(6, 0u);
 		}
-		writer.NABPIEGCFIC();
+		writer.FlushBitsEight();
 		this.WriteLengthPair16((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.FBIKPNNMAIP(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
 
 	private void WriteLengthPair23(ushort length, BitWriter writer)
 	{
-		writer.JFEHOJLPEPF(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.FANHHNAGGPN(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	public void EncodeSegment38(SourceWindow source, BitWriter writer, bool isFinal)
@@ -1208,7 +1208,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.GAJBANLMIHL() - 4 - writer.MEDGACLGMLO());
+			num = Math.Min(source.Count, writer.Remaining - 4 - writer.EstimatedBytes);
 			if (num > 119)
 			{
 				num = 20;
@@ -1216,17 +1216,17 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.OJAAIMLAMLC(7, 1u);
+			writer.PushBits16(7, 1u);
 		}
 		else
 		{
-			writer.JHAEHPAACCE(0, 0u);
+			writer.PushBits16(0, 0u);
 		}
-		writer.CPCCLIEHMDE();
+		writer.FlushBitsEight();
 		this.WriteLengthPair23((ushort)num, writer);
 		if (source != null && num > 1)
 		{
-			writer.PHICJNOINCM(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
@@ -1236,7 +1236,7 @@ internal class SymbolEncoder
 		int num = 0;
 		if (source != null)
 		{
-			num = Math.Min(source.Count, writer.BBELFOMFDGE - 5 - writer.OKPIAAOJPMC);
+			num = Math.Min(source.Count, writer.Remaining - 5 - writer.EstimatedBytes);
 			if (num > 65531)
 			{
 				num = 65531;
@@ -1244,32 +1244,32 @@ internal class SymbolEncoder
 		}
 		if (isFinal)
 		{
-			writer.OJAAIMLAMLC(3, 1u);
+			writer.PushBits16(3, 1u);
 		}
 		else
 		{
-			writer.OJAAIMLAMLC(3, 0u);
+			writer.PushBits16(3, 0u);
 		}
-		writer.NABPIEGCFIC();
+		writer.FlushBitsEight();
 		this.WriteLengthPair19((ushort)num, writer);
 		if (source != null && num > 0)
 		{
-			writer.PHICJNOINCM(source.Buffer, source.Offset, num);
+			writer.WriteBytesBitwiseTail(source.Buffer, source.Offset, num);
 			source.ConsumeBytes(num);
 		}
 	}
 
 	private void WriteLengthPair24(ushort length, BitWriter writer)
 	{
-		writer.FKHELEILLLC(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.FKHELEILLLC(value);
+		writer.WriteUInt16Le(value);
 	}
 
 	private void WriteLengthPair25(ushort length, BitWriter writer)
 	{
-		writer.CEKMAKKPEEG(length);
+		writer.WriteUInt16Le(length);
 		ushort value = (ushort)(~length);
-		writer.FANHHNAGGPN(value);
+		writer.WriteUInt16Le(value);
 	}
 }
