@@ -45,12 +45,4 @@ internal class BlockNode
 		}
 		return price;
 	}
-
-	public uint ICJMPAGKFKP(uint symbol) => GetPrice(symbol);
-
-	public uint INJNBPKBADJ(uint symbol) => GetPrice(symbol);
-
-	public void KPKNNAFJDMC() => Reset();
-
-	public void MGBLFNFGOPB() => Reset();
 }

@@ -31,38 +31,4 @@ public class BlockNode2 : ConfigNode
 	public void SetEntry(string key, ConfigNode value) => this[key] = value;
 
 	public void AddEntry(string key, ConfigNode value) => SetEntry(key, value);
-
-	public void MLFHHCNDDBI(string key, ConfigNode value) => SetEntry(key, value);
-
-	public void KLLOOCHECHJ(string key, ConfigNode value) => SetEntry(key, value);
-
-	public void BABMLOCEKHM(string key, ConfigNode value) => SetEntry(key, value);
-
-	public void FPCLNIFJAKP(string key, ConfigNode value) => SetEntry(key, value);
-
-	public void FDAHNGNJGKN(string key, ConfigNode value) => SetEntry(key, value);
-
-	public void FEMOJJDDMCD(string key, ConfigNode value) => SetEntry(key, value);
-
-	public void APEMGIFIPPP(string key, ConfigNode value) => SetEntry(key, value);
-
-	public void CMPCPOPOGON(string key, ConfigNode value) => SetEntry(key, value);
-
-	public void BMEICFEHHJG(string key, ConfigNode value) => SetEntry(key, value);
-
-	public void KDFJGIGFDCP(string key, ConfigNode value) => SetEntry(key, value);
-
-	public void CKJOGPFKLAG(string key, ConfigNode value) => SetEntry(key, value);
-
-	public ConfigNode MCHEPKDEGPL(string key) => this[key];
-
-	public ConfigNode BNGIDCOJMLG(string key) => this[key];
-
-	public ConfigNode LMHKFFJPDBH(string key) => this[key];
-
-	public ConfigNode GGHEDNCOMML(string key) => this[key];
-
-	public ConfigNode BENGOKNJFFD(string key) => this[key];
-
-	public ConfigNode IJBCHEPEBDE(string key) => this[key];
 }

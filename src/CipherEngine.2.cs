@@ -5,15 +5,15 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		/// <summary>
 		/// Builds the price row for one posState. The first 14 symbols go through the mid branch
 		/// with the per-posState model. Any later symbols go through the high branch with the
-		/// shared model FOIFBKECDKA.
+		/// shared model tailNode.
 		/// </summary>
 		public void DecodeBlock(uint posState, uint numSymbols, uint[] prices, uint offset)
 		{
 			// Both branches start from the same choice price. The mid and high totals differ only
 			// by the second-level price added to it.
-			uint choicePrice = NCFCKPACIFA.ReadTailMid();
-			uint midPrice = choicePrice + HCAENJJNIBG.ReadHalfHigh();
-			uint highPrice = choicePrice + HCAENJJNIBG.ReadTailSlow();
+			uint choicePrice = primaryState.ReadTailMid();
+			uint midPrice = choicePrice + secondaryState.ReadHalfHigh();
+			uint highPrice = choicePrice + secondaryState.ReadTailSlow();
 			uint index = 0u;
 			for (; index < 14u; index++)
 			{
@@ -23,14 +23,14 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 				{
 					return;
 				}
-				prices[offset + index] = midPrice + KMAJACBBBLC[posState].ICJMPAGKFKP(index);
+				prices[offset + index] = midPrice + branchesB[posState].GetPrice(index);
 			}
 			// index carries over from the first loop, so this loop starts at 14. The model
 			// argument is index - 8, so symbol 14 reads entry 6, symbol 15 reads entry 7, and so
 			// on.
 			for (; index < numSymbols; index++)
 			{
-				prices[offset + index] = highPrice + FOIFBKECDKA.INJNBPKBADJ(index - 6u - 2u);
+				prices[offset + index] = highPrice + tailNode.GetPrice(index - 6u - 2u);
 			}
 		}
 		/// <summary>
@@ -39,14 +39,14 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		/// </summary>
 		public void Reset(uint numPosStates)
 		{
-			NCFCKPACIFA.ResetToMid();
-			HCAENJJNIBG.ResetToMid();
+			primaryState.ResetToMid();
+			secondaryState.ResetToMid();
 			for (uint i = 0u; i < numPosStates; i++)
 			{
-				EOIJOENFNLB[i].MGBLFNFGOPB();
-				KMAJACBBBLC[i].KPKNNAFJDMC();
+				branchesA[i].Reset();
+				branchesB[i].Reset();
 			}
-			FOIFBKECDKA.KPKNNAFJDMC();
+			tailNode.Reset();
 		}
 	}
 
@@ -319,7 +319,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void UpdateRowTheta(BitCursor cursor, uint symbol, uint posState)
 		{
-			LNGFBBGPCDN(cursor, symbol, posState);
+			SplitPathH(cursor, symbol, posState);
 			if ((counters[posState] -= 1u) == 0u)
 			{
 				RefreshByFillN(posState);
@@ -444,7 +444,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void UpdateRowXi(BitCursor cursor, uint symbol, uint posState)
 		{
-			LNGFBBGPCDN(cursor, symbol, posState);
+			SplitPathH(cursor, symbol, posState);
 			if ((counters[posState] -= 1u) == 0u)
 			{
 				RefreshByFillDWide(posState);
@@ -459,7 +459,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void SplitPathC(BitCursor cursor, uint symbol, uint posState)
 		{
-			LNGFBBGPCDN(cursor, symbol, posState);
+			SplitPathH(cursor, symbol, posState);
 			if ((counters[posState] -= 1u) == 0u)
 			{
 				RefreshByFillDWide(posState);

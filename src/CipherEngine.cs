@@ -91,16 +91,6 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 
 		// The names the rest of CipherEngine calls, each standing for one member above.
-		private ref WordState NCFCKPACIFA => ref primaryState;
-
-		private ref WordState HCAENJJNIBG => ref secondaryState;
-
-		private BlockNode[] EOIJOENFNLB => branchesA;
-
-		private BlockNode[] KMAJACBBBLC => branchesB;
-
-		private BlockNode FOIFBKECDKA => tailNode;
-
 		public void FillSegmentB(uint branch, uint count, uint[] output, uint offset) => FillSegmentN(branch, count, output, offset);
 
 		public void FillSegmentC(uint branch, uint count, uint[] output, uint offset) => FillSegmentN(branch, count, output, offset);
@@ -124,7 +114,5 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		public void SplitPathF(BitCursor cursor, uint symbol, uint branch) => SplitPathH(cursor, symbol, branch);
 
 		public void SplitPathG(BitCursor cursor, uint symbol, uint branch) => SplitPathH(cursor, symbol, branch);
-
-		public void LNGFBBGPCDN(BitCursor cursor, uint symbol, uint branch) => SplitPathH(cursor, symbol, branch);
 	}
 }

@@ -21,7 +21,7 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public void SetChild1(string key, ConfigNode value) {
-        AsStore8().MLFHHCNDDBI(key, value);
+        AsStore8().SetEntry(key, value);
     }
 
     public BlockNode2 AsStore3() {
@@ -51,7 +51,7 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public void SetChild2(string key, ConfigNode value) {
-        AsStore3().KLLOOCHECHJ(key, value);
+        AsStore3().SetEntry(key, value);
     }
 
     public bool ReadBoolValue3() {
@@ -60,7 +60,7 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public void SetChild3(string key, ConfigNode value) {
-        AsStore7().BABMLOCEKHM(key, value);
+        AsStore7().SetEntry(key, value);
     }
 
     public bool ReadBoolValue4() {
@@ -81,12 +81,12 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public ConfigNode GetChild1(string key) {
-        return AsStore4().MCHEPKDEGPL(key);
+        return AsStore4()[key];
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     public void SetChild4(string key, ConfigNode value) {
-        AsStore1().FPCLNIFJAKP(key, value);
+        AsStore1().SetEntry(key, value);
     }
 
     public string ReadTextValue4() {
@@ -95,12 +95,12 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public void SetChild5(string key, ConfigNode value) {
-        AsStore5().FDAHNGNJGKN(key, value);
+        AsStore5().SetEntry(key, value);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     public void SetChild6(string key, ConfigNode value) {
-        AsStore11().FPCLNIFJAKP(key, value);
+        AsStore11().SetEntry(key, value);
     }
 
     public TreeBuilder AsNode1() {
@@ -121,17 +121,17 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public void SetChild7(string key, ConfigNode value) {
-        AsStore5().FEMOJJDDMCD(key, value);
+        AsStore5().SetEntry(key, value);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     public ConfigNode GetChild2(string key) {
-        return AsStore1().BNGIDCOJMLG(key);
+        return AsStore1()[key];
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     public void SetChild8(string key, ConfigNode value) {
-        AsStore2().APEMGIFIPPP(key, value);
+        AsStore2().SetEntry(key, value);
     }
 
     public BlockNode2 AsStore6() {
@@ -140,7 +140,7 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public ConfigNode GetChild3(string key) {
-        return AsStore9().LMHKFFJPDBH(key);
+        return AsStore9()[key];
     }
 
     [System.Runtime.CompilerServices.SpecialName]
@@ -159,7 +159,7 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public void SetChild9(string key, ConfigNode value) {
-        AsStore12().CMPCPOPOGON(key, value);
+        AsStore12().SetEntry(key, value);
     }
 
     public string ReadTextValue3() {
@@ -172,7 +172,7 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public ConfigNode GetChild6(string key) {
-        return AsStore7().GGHEDNCOMML(key);
+        return AsStore7()[key];
     }
 
     public bool ReadBoolValue10() {
@@ -181,7 +181,7 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public ConfigNode GetChild7(string key) {
-        return AsStore5().BENGOKNJFFD(key);
+        return AsStore5()[key];
     }
 
     public int ReadIntValue2() {
@@ -194,12 +194,12 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public void SetChild10(string key, ConfigNode value) {
-        AsStore7().BMEICFEHHJG(key, value);
+        AsStore7().SetEntry(key, value);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     public ConfigNode GetChild8(string key) {
-        return AsStore2().BENGOKNJFFD(key);
+        return AsStore2()[key];
     }
 
     public BlockNode2 AsStore7() {
@@ -224,12 +224,12 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public void SetChild11(string key, ConfigNode value) {
-        AsStore1().KDFJGIGFDCP(key, value);
+        AsStore1().SetEntry(key, value);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     public void SetChild12(string key, ConfigNode value) {
-        AsStore6().FPCLNIFJAKP(key, value);
+        AsStore6().SetEntry(key, value);
     }
 
     public BlockNode2 AsStore8() {
@@ -238,7 +238,7 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public ConfigNode GetChild9(string key) {
-        return AsStore12().MCHEPKDEGPL(key);
+        return AsStore12()[key];
     }
 
     public bool ReadBoolValue12() {
@@ -251,7 +251,7 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public ConfigNode GetChild10(string key) {
-        return AsStore9().IJBCHEPEBDE(key);
+        return AsStore9()[key];
     }
 
     public int ReadIntValue5() {
@@ -275,7 +275,7 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public void SetChild18(string key, ConfigNode value) {
-        AsStore11().BMEICFEHHJG(key, value);
+        AsStore11().SetEntry(key, value);
     }
 
     public TreeBuilder AsNode7() {
@@ -284,7 +284,7 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public void SetChild13(string key, ConfigNode value) {
-        AsStore6().BABMLOCEKHM(key, value);
+        AsStore6().SetEntry(key, value);
     }
 
     public string ReadTextValue7() {
@@ -305,7 +305,7 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public void SetChild14(string key, ConfigNode value) {
-        AsStore13().KDFJGIGFDCP(key, value);
+        AsStore13().SetEntry(key, value);
     }
 
     public BlockNode2 AsStore10() {
@@ -326,7 +326,7 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public void SetChild15(string key, ConfigNode value) {
-        AsStore3().CKJOGPFKLAG(key, value);
+        AsStore3().SetEntry(key, value);
     }
 
     public string ReadTextValue6() {
@@ -339,7 +339,7 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public ConfigNode GetChild11(string key) {
-        return AsStore11().IJBCHEPEBDE(key);
+        return AsStore11()[key];
     }
 
     public TreeBuilder AsNode9() {
@@ -368,7 +368,7 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public void SetChild16(string key, ConfigNode value) {
-        AsStore9().FPCLNIFJAKP(key, value);
+        AsStore9().SetEntry(key, value);
     }
 
     public bool ReadBoolValue14() {
@@ -398,7 +398,7 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public ConfigNode GetChild13(string key) {
-        return AsStore7().BENGOKNJFFD(key);
+        return AsStore7()[key];
     }
 
     public BlockNode2 AsStore13() {
@@ -423,7 +423,7 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public ConfigNode GetChild14(string key) {
-        return AsStore15().GGHEDNCOMML(key);
+        return AsStore15()[key];
     }
 
     public string ReadTextValue15() {
@@ -440,12 +440,12 @@ public class ConfigNode {
 
     [System.Runtime.CompilerServices.SpecialName]
     public void SetChild17(string key, ConfigNode value) {
-        AsStore4().KLLOOCHECHJ(key, value);
+        AsStore4().SetEntry(key, value);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     public ConfigNode GetChild15(string key) {
-        return AsStore7().BENGOKNJFFD(key);
+        return AsStore7()[key];
     }
 
     public BlockNode2 AsStore14() {
