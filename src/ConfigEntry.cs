@@ -65,21 +65,9 @@ public class ConfigEntry
 	// The social user's names: Name is the uid, Path the photo URL, Category and Tag the first and last name.
 	public string Uid => Name;
 	public string UserId => Name;
-	public string EDOOIKHGHGL => Name;
-	public string CMFFLPMGPMC() => Name;
-	public string FBDKMBNBGJK() => Name;
-	public string DIKKCEGHIPF() => Name;
-	public string BEOLGEDODHC() => Name;
 	public string Photo => Path;
-	public string LGDJKFFPGDD => Path;
-	public string ACJNJEHCKEP() => Path;
-	public string EMOLACCCEOK() => Path;
 	public string FirstName => Category;
-	public string HMNLKBMFKPB() => Category;
-	public string OICPFNKJGGC() => Category;
 	public string LastName => Tag;
-	public string PBIGCAHHKHG() => Tag;
-	public string PPPMNHELCEN() => Tag;
 
 	internal static bool IsNotNullFifth(ConfigEntry entry)
 	{

@@ -62,10 +62,10 @@ public abstract partial class ServerProviderBase : MonoBehaviour
                     RequestForm form = this.Form;
                     // These values are read from AppSettings when the request is built, so changes
                     // made before the first MoveNext are included in the form.
-                    form.AddField("StartControllerModule", AppSettings.CurrentUser.CMFFLPMGPMC());
-                    form.AddField(">", AppSettings.CurrentUser.ACJNJEHCKEP());
-                    form.AddField("money", AppSettings.CurrentUser.HMNLKBMFKPB());
-                    form.AddField("System.Object", AppSettings.CurrentUser.PBIGCAHHKHG());
+                    form.AddField("StartControllerModule", AppSettings.CurrentUser.Name);
+                    form.AddField(">", AppSettings.CurrentUser.Path);
+                    form.AddField("money", AppSettings.CurrentUser.Category);
+                    form.AddField("System.Object", AppSettings.CurrentUser.Tag);
                     this.Request = new WWW(string.Format(")", this.Owner.GetBaseUrl()), ServerProviderBase.RequestForm.BuildBracketForm(this.Form));
                     this.Current8 = this.Request;
                     if (!this.Cancelled)
@@ -199,10 +199,10 @@ public abstract partial class ServerProviderBase : MonoBehaviour
                 case 0u:
                     this.Form = new RequestForm();
                     RequestForm form = this.Form;
-                    form.AddField("plainText", AppSettings.CurrentUser.EDOOIKHGHGL);
-                    form.AddField("{0}/{1}/SceneRoot_{2}_config.ab", AppSettings.CurrentUser.LGDJKFFPGDD);
-                    form.AddField("cache-control", AppSettings.CurrentUser.HMNLKBMFKPB());
-                    form.AddField("Free:", AppSettings.CurrentUser.PPPMNHELCEN());
+                    form.AddField("plainText", AppSettings.CurrentUser.Name);
+                    form.AddField("{0}/{1}/SceneRoot_{2}_config.ab", AppSettings.CurrentUser.Path);
+                    form.AddField("cache-control", AppSettings.CurrentUser.Category);
+                    form.AddField("Free:", AppSettings.CurrentUser.Tag);
                     this.Request = new WWW(string.Format("standaloneMacOSX", this.Owner.GetBaseUrl()), ServerProviderBase.RequestForm.BuildSignedForm(this.Form));
                     this.Current8 = this.Request;
                     if (!this.Cancelled)
@@ -249,10 +249,10 @@ public abstract partial class ServerProviderBase : MonoBehaviour
                 case 0u:
                     this.Form = new RequestForm();
                     RequestForm form = this.Form;
-                    form.AddField("upgrades", AppSettings.CurrentUser.FBDKMBNBGJK());
-                    form.AddField("Found duplicate %YAML directive.", AppSettings.CurrentUser.EMOLACCCEOK());
-                    form.AddField("SignalR Connection", AppSettings.CurrentUser.OICPFNKJGGC());
-                    form.AddField("you must call Social.Init(..) method first", AppSettings.CurrentUser.PBIGCAHHKHG());
+                    form.AddField("upgrades", AppSettings.CurrentUser.Name);
+                    form.AddField("Found duplicate %YAML directive.", AppSettings.CurrentUser.Path);
+                    form.AddField("SignalR Connection", AppSettings.CurrentUser.Category);
+                    form.AddField("you must call Social.Init(..) method first", AppSettings.CurrentUser.Tag);
                     this.Request = new WWW(string.Format("{\"Name\":\"", this.Owner.GetBaseUrl()), ServerProviderBase.RequestForm.BuildMacOsxForm(this.Form));
                     this.Current8 = this.Request;
                     if (!this.Cancelled)
@@ -338,7 +338,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
                     // The uid value is read when the first MoveNext runs, not when the iterator is
                     // created. Alias and Data are posted exactly as the creator set them, with no
                     // null or length checks here.
-                    form.AddField("uid", Selravex.Social.SocialWrapper.CurrentUser.EDOOIKHGHGL);
+                    form.AddField("uid", Selravex.Social.SocialWrapper.CurrentUser.Name);
                     form.AddField("alias", this.Alias);
                     form.AddField("data", this.Data);
                     // The owner's base URL fills {0}, so a base of B gives B/put.php. The form
@@ -405,7 +405,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
                 case 0u:
                     this.Form = new RequestForm();
                     RequestForm form = this.Form;
-                    form.AddField("StatusHub", Selravex.Social.SocialWrapper.CurrentUser.DIKKCEGHIPF());
+                    form.AddField("StatusHub", Selravex.Social.SocialWrapper.CurrentUser.Name);
                     form.AddField("synchronousException", this.Alias);
                     form.AddField(" ", this.Data);
                     this.Request = new WWW(string.Format("WebSocketTransport", this.Owner.GetBaseUrl()), ServerProviderBase.RequestForm.BuildMacOsxForm(this.Form));
@@ -464,7 +464,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
                 case 0u:
                     this.Form = new RequestForm();
                     RequestForm form = this.Form;
-                    form.AddField("{", Selravex.Social.SocialWrapper.CurrentUser.EDOOIKHGHGL);
+                    form.AddField("{", Selravex.Social.SocialWrapper.CurrentUser.Name);
                     form.AddField("string", this.Alias);
                     form.AddField("InputBuffer is null. ", this.Data);
                     this.Request = new WWW(string.Format("content-length", this.Owner.GetBaseUrl()), ServerProviderBase.RequestForm.BuildMacOsxForm(this.Form));
@@ -559,7 +559,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
                 case 0u:
                     this.Form = new RequestForm();
                     RequestForm form = this.Form;
-                    form.AddField("RequestFriends", Selravex.Social.SocialWrapper.CurrentUser.EDOOIKHGHGL);
+                    form.AddField("RequestFriends", Selravex.Social.SocialWrapper.CurrentUser.Name);
                     form.AddField("Y", this.Alias);
                     form.AddField("Validate", this.Data);
                     this.Request = new WWW(string.Format("[", this.Owner.GetBaseUrl()), ServerProviderBase.RequestForm.BuildSignedForm2(this.Form));
@@ -613,7 +613,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
                 case 0u:
                     this.Form = new RequestForm();
                     RequestForm form = this.Form;
-                    form.AddField("-", Selravex.Social.SocialWrapper.CurrentUser.EDOOIKHGHGL);
+                    form.AddField("-", Selravex.Social.SocialWrapper.CurrentUser.Name);
                     form.AddField("pingInterval", this.Alias);
                     form.AddField("N0", this.Data);
                     this.Request = new WWW(string.Format("joined", this.Owner.GetBaseUrl()), ServerProviderBase.RequestForm.BuildDefaultForm(this.Form));
@@ -694,7 +694,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
                 case 0u:
                     this.Form = new RequestForm();
                     RequestForm form = this.Form;
-                    form.AddField("[ACTk] Obscured Cheating Detector: already running!", Selravex.Social.SocialWrapper.CurrentUser.BEOLGEDODHC());
+                    form.AddField("[ACTk] Obscured Cheating Detector: already running!", Selravex.Social.SocialWrapper.CurrentUser.Name);
                     form.AddField("[", this.Alias);
                     form.AddField("namingConvention", this.Data);
                     this.Request = new WWW(string.Format("lt", this.Owner.GetBaseUrl()), ServerProviderBase.RequestForm.BuildMacOsxForm(this.Form));
@@ -782,7 +782,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
                 case 0u:
                     this.Form = new RequestForm();
                     RequestForm form = this.Form;
-                    form.AddField("Anti-Cheat Toolkit Detectors", Selravex.Social.SocialWrapper.CurrentUser.CMFFLPMGPMC());
+                    form.AddField("Anti-Cheat Toolkit Detectors", Selravex.Social.SocialWrapper.CurrentUser.Name);
                     form.AddField("response", this.Alias);
                     form.AddField("R", this.Data);
                     this.Request = new WWW(string.Format("unk", this.Owner.GetBaseUrl()), ServerProviderBase.RequestForm.BuildSignedAvatarForm(this.Form));
@@ -936,7 +936,7 @@ public abstract partial class ServerProviderBase : MonoBehaviour
                 case 0u:
                     this.Form = new RequestForm();
                     RequestForm form = this.Form;
-                    form.AddField("true", AppSettings.CurrentUser.FBDKMBNBGJK());
+                    form.AddField("true", AppSettings.CurrentUser.Name);
                     form.AddField(" ", this.FallbackMessage);
                     this.Request = new WWW(string.Format("EventSource Receiver Thread", this.Owner.GetBaseUrl()), ServerProviderBase.RequestForm.BuildBracketForm(this.Form));
                     this.CurrentItem = this.Request;
