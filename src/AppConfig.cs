@@ -29,5 +29,4 @@ public class AppConfig
     }
 
     public static bool UsePersistentPath { get { return UsePersistentData; } }
-    public static bool NHHFJPDDBFJ { get { return UsePersistentData; } }
 }

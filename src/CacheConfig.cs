@@ -22,8 +22,6 @@ public static class CacheConfig
     /// <summary>True when the cache folder could be made.</summary>
     public static bool CacheSupported { get; private set; }
 
-    internal static bool GGCNDHAKBGL { get { return CacheSupported; } }
-
     public static string CacheFolder { get; private set; }
 
     private static string LibraryPath { get; set; }
@@ -84,11 +82,6 @@ public static class CacheConfig
 
         return response.HasHeader("etag") || response.HasHeader("last-modified") || response.HasHeader("expires") ||
                (cacheControl != null && cacheControl.ToLower().Contains("max-age"));
-    }
-
-    internal static bool ODALAKADGLN(Uri uri, RequestFlags method, HttpResponse response)
-    {
-        return IsCacheable(uri, method, response);
     }
 
     private static CacheEntry2 GetEntry(Uri uri, bool create)
@@ -251,11 +244,6 @@ public static class CacheConfig
                 HttpManager.ActiveLogger.Exception("CacheConfig", "SaveLibrary", ex);
             }
         }
-    }
-
-    internal static void HONOGGHAJKF()
-    {
-        SaveLibrary();
     }
 
     public static int GetCacheEntityCount()

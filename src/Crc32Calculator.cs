@@ -30,6 +30,4 @@ internal static class Crc32Calculator
 		}
 		return ~crc;
 	}
-
-	public static uint IJLPBCOOPFF(uint crc, byte[] buffer, int offset, int count) => Update(crc, buffer, offset, count);
 }

@@ -106,10 +106,6 @@ public class FormContent
         AddPlainTextPart(fieldName, value, Encoding.UTF8);
     }
 
-    public List<EncodedMessage> NDOIMJKDHEJ { get { return Parts; } set { Parts = value; } }
-
-    protected bool BOCLMBMFBDI { get { return HasBody; } set { HasBody = value; } }
-
     /// <summary>Sets the request's headers for this form (its Content-Type).</summary>
     public virtual void LogContentTypeHeader(HTTPRequest request)
     {

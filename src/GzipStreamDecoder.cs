@@ -66,7 +66,7 @@ internal class GzipStreamDecoder : DecoderBase
 
 	public void ConsumeBlock(byte[] buffer, int offset, int count)
 	{
-		this.actualCrc32 = Crc32Calculator.IJLPBCOOPFF(this.actualCrc32, buffer, offset, count);
+		this.actualCrc32 = Crc32Calculator.Update(this.actualCrc32, buffer, offset, count);
 		long num = this.actualOutputSizeModulo + (uint)count;
 		if (num >= 4294967296L)
 		{

@@ -270,8 +270,6 @@ public sealed class HTTPRequest : IEnumerator<HTTPRequest>
     /// <summary>When set, a failed request is not sent again, and a bad status line throws (the same flag).</summary>
     public bool DisableRetry { get; set; }
 
-    internal bool HHKKIFLMEIG { get { return DisableRetry; } set { DisableRetry = value; } }
-
     internal bool ThrowOnError { get { return DisableRetry; } }
 
     public Uri CurrentUri { get { return TargetUri; } }

@@ -244,7 +244,7 @@ internal sealed class HttpConnection : IDisposable
                     {
                         throw new Exception("AbortRequested");
                     }
-                    bool flag10 = !retried && !this.Request.HHKKIFLMEIG;
+                    bool flag10 = !retried && !this.Request.DisableRetry;
                     if (flag10)
                     {
                         retried = true;
@@ -263,7 +263,7 @@ internal sealed class HttpConnection : IDisposable
                     {
                         throw new Exception("AbortRequested");
                     }
-                    bool flag13 = !flag11 && !retried && !this.Request.HHKKIFLMEIG;
+                    bool flag13 = !flag11 && !retried && !this.Request.DisableRetry;
                     if (flag13)
                     {
                         retried = true;
@@ -444,7 +444,7 @@ internal sealed class HttpConnection : IDisposable
                     }
                     this.lastProcessTime = DateTime.UtcNow;
                 }
-                CacheConfig.HONOGGHAJKF();
+                CacheConfig.SaveLibrary();
                 CookieJar.SaveCookies();
             }
         }
@@ -619,7 +619,7 @@ internal sealed class HttpConnection : IDisposable
 
     private bool TryLoadFromCache()
     {
-        bool flag = this.Request.DisableCache || !CacheConfig.GGCNDHAKBGL;
+        bool flag = this.Request.DisableCache || !CacheConfig.CacheSupported;
         bool result;
         if (flag)
         {
@@ -651,7 +651,7 @@ internal sealed class HttpConnection : IDisposable
 
     private void TryStoreInCache()
     {
-        bool flag = !this.Request.UseStreaming && !this.Request.DisableCache && this.Request.Response != null && CacheConfig.GGCNDHAKBGL && CacheConfig.ODALAKADGLN(this.Request.TargetUri, this.Request.Method, this.Request.Response);
+        bool flag = !this.Request.UseStreaming && !this.Request.DisableCache && this.Request.Response != null && CacheConfig.CacheSupported && CacheConfig.IsCacheable(this.Request.TargetUri, this.Request.Method, this.Request.Response);
         if (flag)
         {
             CacheConfig.NPDCCJOPNNH(this.Request.TargetUri, this.Request.Method, this.Request.Response);

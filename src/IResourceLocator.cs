@@ -37,7 +37,7 @@ public class IResourceLocator {
 
     public static string GameDataDirectory {
         get {
-            if ( RuntimeEnvironment.NHHFJPDDBFJ ) {
+            if ( RuntimeEnvironment.UsePersistentData ) {
                 return UnityEngine.Application.persistentDataPath + "/gamedata";
             } else {
                 // In the editor dataPath ends in "/Assets", so "/proj/Assets" becomes "/proj/",

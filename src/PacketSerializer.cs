@@ -9,8 +9,8 @@ public sealed class PacketSerializer : FormContent {
             return this.cachedData;
         }
         using(System.IO.MemoryStream stream = new System.IO.MemoryStream()) {
-            for(int i = 0; i < NDOIMJKDHEJ.Count; i++) {
-                EncodedMessage field = NDOIMJKDHEJ[i];
+            for(int i = 0; i < Parts.Count; i++) {
+                EncodedMessage field = Parts[i];
                 TextExtensions.WriteLine(stream, "--" + this.boundary);
                 TextExtensions.WriteLine(stream, "Content-Disposition: form-data; name=\"" + field.Title + "\"" + (!string.IsNullOrEmpty(field.Summary) ? "; filename=\"" + field.Summary + "\"" : string.Empty));
                 if(!string.IsNullOrEmpty(field.Category)) {
@@ -22,7 +22,7 @@ public sealed class PacketSerializer : FormContent {
                 ((System.IO.Stream)stream).Write(HTTPRequest.CrLf, 0, HTTPRequest.CrLf.Length);
             }
             TextExtensions.WriteLine(stream, "--" + this.boundary + "--");
-            this.BOCLMBMFBDI = false;
+            this.HasBody = false;
             cachedData = stream.ToArray();
             return cachedData;
         }

@@ -125,7 +125,7 @@ internal sealed partial class PollingTransport : Transport
 
 		var request = new HTTPRequest(uri, new RequestCallback(this.OnPollStateChanged));
 		request.DisableCache = true;
-		request.HHKKIFLMEIG = true;
+		request.DisableRetry = true;
 		request.SubmitRequest();
 
 		this.State2 = TransportState.Opening;
