@@ -12,8 +12,6 @@ public class CallSite
 
 	public string Name { get; private set; }
 
-	public string FMLOBMFDAIL => Name;
-
 	public ConnectionOptions Connection { get; internal set; }
 
 	public CallSite(string name)
@@ -26,8 +24,6 @@ public class CallSite
 	{
 		methods[method] = handler;
 	}
-
-	public void CJLMPMBAHBI(string method, TypedHandler handler) => On(method, handler);
 
 	public bool Call(string method, Handler onResult, params object[] args) => Invoke(method, onResult, null, null, args);
 

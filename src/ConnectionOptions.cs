@@ -22,15 +22,11 @@ public sealed class ConnectionOptions : EngineBase
 
 	public NegotiationData NegotiationResult { get; private set; }
 
-	public NegotiationData DFBJOOIBBLI => NegotiationResult;
-
 	public IConnectionOwner Transport { get; private set; }
 
 	public AuthenticationBase AuthenticationProvider { get; set; }
 
 	public JsonServiceBase JsonEncoder { get; set; }
-
-	public JsonServiceBase IELNOFALIPG => JsonEncoder;
 
 	/// <summary>Time between two ping requests while connected.</summary>
 	public TimeSpan PingInterval { get; set; }
@@ -66,7 +62,7 @@ public sealed class ConnectionOptions : EngineBase
 		if (State != ConnectionState2.Initial && State != ConnectionState2.Closed)
 			return;
 		messageId = groupsToken = null;
-		HttpManager.Cookies.CHDOJIMMAAB(this);
+		HttpManager.Cookies.Subscribe(this);
 		if (AuthenticationProvider != null)
 		{
 			AuthenticationProvider.PrepareAuthentication();
@@ -161,7 +157,7 @@ public sealed class ConnectionOptions : EngineBase
 	{
 		if (State == ConnectionState2.Closed)
 			return;
-		HttpManager.Cookies.LJAKLFAJAII(this);
+		HttpManager.Cookies.Unsubscribe(this);
 		if (Transport != null)
 			Transport.Abort();
 		Transport = null;
@@ -263,8 +259,6 @@ public sealed class ConnectionOptions : EngineBase
 		}
 	}
 
-	public void APLKOJNPOEE(ConnectionResult message) => OnMessage(message);
-
 	internal ulong NextInvocationId() => invocationId++;
 
 	/// <summary>Sends a message as JSON through the transport; false when not connected.</summary>
@@ -308,16 +302,12 @@ public sealed class ConnectionOptions : EngineBase
 		return result.Uri;
 	}
 
-	public Uri GNOKLJJGDOH(ConnectionMode mode, IConnectionOwner transport) => BuildUri(mode, transport);
-
 	/// <summary>Lets the authentication provider prepare a request of the protocol (its headers).</summary>
 	public void PrepareRequest(HTTPRequest request, ConnectionMode mode)
 	{
 		if (AuthenticationProvider != null)
 			AuthenticationProvider.PrepareRequest(request, mode);
 	}
-
-	public void CDEOEOIBDAC(HTTPRequest request, ConnectionMode mode) => PrepareRequest(request, mode);
 
 	void SetState(ConnectionState2 state)
 	{

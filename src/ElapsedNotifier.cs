@@ -723,8 +723,4 @@ public sealed class ElapsedNotifier
 			}
 		}
 	}
-
-	public void CHDOJIMMAAB(EngineBase engine) => Subscribe(engine);
-
-	public void LJAKLFAJAII(EngineBase engine) => Unsubscribe(engine);
 }

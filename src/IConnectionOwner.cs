@@ -10,13 +10,9 @@ public abstract class IConnectionOwner
 {
 	public string Name { get; private set; }
 
-	public string FMLOBMFDAIL => Name;
-
 	public ConnectionOptions ConnectionContext { get; private set; }
 
 	public ConnectionState3 State { get; set; }
-
-	public ConnectionState3 CCEGKAMHKHK { get => State; set => State = value; }
 
 	protected IConnectionOwner(string name, ConnectionOptions connection)
 	{
@@ -87,8 +83,6 @@ public abstract class IConnectionOwner
 		ConnectionContext.PrepareRequest(request, ConnectionMode.Start);
 		request.SubmitRequest();
 	}
-
-	public void IIFDBINHNFE() => OnConnected();
 
 	void OnStartFinished(HTTPRequest request, HttpResponse response)
 	{

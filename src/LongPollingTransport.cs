@@ -7,18 +7,18 @@ public sealed class LongPollingTransport : ITransport, EngineBase {
   DateTime lastPoll;
 
   public override void OnAbort() {
-    HttpManager.Cookies.LJAKLFAJAII(this);
+    HttpManager.Cookies.Unsubscribe(this);
     if(pollRequest != null) {
       pollRequest.Abort();
       pollRequest = null;
     }
   }
   protected override void OnStop() {
-    HttpManager.Cookies.LJAKLFAJAII(this);
+    HttpManager.Cookies.Unsubscribe(this);
   }
   protected override void OnStart() {
     lastPoll = DateTime.UtcNow;
-    HttpManager.Cookies.CHDOJIMMAAB(this);
+    HttpManager.Cookies.Subscribe(this);
   }
   public override bool IsKeepAliveEnabled {
     get {
@@ -27,16 +27,16 @@ public sealed class LongPollingTransport : ITransport, EngineBase {
   }
   public LongPollingTransport(ConnectionOptions connection) : base("longPolling", connection) {
     lastPoll = DateTime.MinValue;
-    pollTimeout = connection.DFBJOOIBBLI.ConnectionTimeout + TimeSpan.FromSeconds(10);
+    pollTimeout = connection.NegotiationResult.ConnectionTimeout + TimeSpan.FromSeconds(10);
   }
   public override void OpenConnection() {
-    HttpManager.ActiveLogger.Information("Transport - "+FMLOBMFDAIL, "Sending Open Request");
-    if(CCEGKAMHKHK != ConnectionState3.Reconnecting) {
-      CCEGKAMHKHK = ConnectionState3.Connecting;
+    HttpManager.ActiveLogger.Information("Transport - "+Name, "Sending Open Request");
+    if(State != ConnectionState3.Reconnecting) {
+      State = ConnectionState3.Connecting;
     }
-    ConnectionMode mode = CCEGKAMHKHK == ConnectionState3.Reconnecting?ConnectionMode.Reconnect:ConnectionMode.Connect;
-    HTTPRequest request = new HTTPRequest(ConnectionContext.GNOKLJJGDOH(mode, this), RequestFlags.Get, true, true, OnConnectFinished);
-    ConnectionContext.CDEOEOIBDAC(request, mode);
+    ConnectionMode mode = State == ConnectionState3.Reconnecting?ConnectionMode.Reconnect:ConnectionMode.Connect;
+    HTTPRequest request = new HTTPRequest(ConnectionContext.BuildUri(mode, this), RequestFlags.Get, true, true, OnConnectFinished);
+    ConnectionContext.PrepareRequest(request, mode);
     request.SubmitRequest();
   }
   void OnConnectFinished(HTTPRequest request, HttpResponse response) {
@@ -44,11 +44,11 @@ public sealed class LongPollingTransport : ITransport, EngineBase {
     switch (request.State) {
       case RequestState.Finished:
         if (response.IsSuccess) {
-          HttpManager.ActiveLogger.Information("Transport - "+FMLOBMFDAIL, "Connect - Request Finished Successfully! "+response.Text);
-          IIFDBINHNFE();
-          ConnectionResult message = IConnectionOwner.Parse(ConnectionContext.IELNOFALIPG, response.Text);
+          HttpManager.ActiveLogger.Information("Transport - "+Name, "Connect - Request Finished Successfully! "+response.Text);
+          OnConnected();
+          ConnectionResult message = IConnectionOwner.Parse(ConnectionContext.JsonEncoder, response.Text);
           if (message != null) {
-            ConnectionContext.APLKOJNPOEE(message);
+            ConnectionContext.OnMessage(message);
             RetryHint hint = message as RetryHint;
             if (hint != null) {
               if (hint.LongPollDelay.HasValue) {
@@ -85,24 +85,24 @@ public sealed class LongPollingTransport : ITransport, EngineBase {
     }
   }
   void EngineBase.LBCOOGPJBAN(TimeSpan elapsed) {
-    ConnectionState3 state = CCEGKAMHKHK;
+    ConnectionState3 state = State;
     switch(state) {
       case ConnectionState3.Started:
-        if(pollRequest == null && DateTime.UtcNow >= lastPoll+pollDelay+ConnectionContext.DFBJOOIBBLI.LongPollDelay) {
+        if(pollRequest == null && DateTime.UtcNow >= lastPoll+pollDelay+ConnectionContext.NegotiationResult.LongPollDelay) {
           Poll();
         }
       break;
     }
   }
   void Poll() {
-    pollRequest = new HTTPRequest(ConnectionContext.GNOKLJJGDOH(ConnectionMode.Poll, this), RequestFlags.Get, true, true, OnPollFinished);
-    ConnectionContext.CDEOEOIBDAC(pollRequest, ConnectionMode.Poll);
+    pollRequest = new HTTPRequest(ConnectionContext.BuildUri(ConnectionMode.Poll, this), RequestFlags.Get, true, true, OnPollFinished);
+    ConnectionContext.PrepareRequest(pollRequest, ConnectionMode.Poll);
     pollRequest.Timeout = pollTimeout;
     pollRequest.SubmitRequest();
   }
   void OnPollFinished(HTTPRequest request, HttpResponse response) {
     if (request.State == RequestState.Aborted) {
-      HttpManager.ActiveLogger.Warning("Transport - "+FMLOBMFDAIL, "Poll - Request Aborted!");
+      HttpManager.ActiveLogger.Warning("Transport - "+Name, "Poll - Request Aborted!");
       return;
     }
     pollRequest = null;
@@ -110,10 +110,10 @@ public sealed class LongPollingTransport : ITransport, EngineBase {
     switch (request.State) {
       case RequestState.Finished:
         if (response.IsSuccess) {
-          HttpManager.ActiveLogger.Information("Transport - "+FMLOBMFDAIL, "Poll - Request Finished Successfully! "+response.Text);
-          ConnectionResult message = IConnectionOwner.Parse(ConnectionContext.IELNOFALIPG, response.Text);
+          HttpManager.ActiveLogger.Information("Transport - "+Name, "Poll - Request Finished Successfully! "+response.Text);
+          ConnectionResult message = IConnectionOwner.Parse(ConnectionContext.JsonEncoder, response.Text);
           if (message != null) {
-            ConnectionContext.APLKOJNPOEE(message);
+            ConnectionContext.OnMessage(message);
             RetryHint hint = message as RetryHint;
             if (hint != null) {
               if (hint.LongPollDelay.HasValue) {

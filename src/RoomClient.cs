@@ -7,10 +7,10 @@ internal class RoomClient : global::CallSite
 	public RoomClient(string name, string displayTitle) : base(name)
 	{
 		title = displayTitle;
-		CJLMPMBAHBI("joined", new TypedHandler(OnJoined));
-		CJLMPMBAHBI("rejoined", new TypedHandler(OnRejoined));
-		CJLMPMBAHBI("left", new TypedHandler(OnLeft));
-		CJLMPMBAHBI("invoked", new TypedHandler(OnInvoked));
+		On("joined", new TypedHandler(OnJoined));
+		On("rejoined", new TypedHandler(OnRejoined));
+		On("left", new TypedHandler(OnLeft));
+		On("invoked", new TypedHandler(OnInvoked));
 	}
 
 	public void DrawRoomLabel()
@@ -56,11 +56,11 @@ internal class RoomClient : global::CallSite
 
 	private void OnInvokedFromClientSucceeded(global::CallSite hub, global::InvocationFrame frame, global::ChatResponse result)
 	{
-		global::Logger.Log((object)(hub.FMLOBMFDAIL + " invokedFromClient success!"));
+		global::Logger.Log((object)(hub.Name + " invokedFromClient success!"));
 	}
 
 	private void OnInvokedFromClientFailed(global::CallSite hub, global::InvocationFrame frame, global::ServerResponse error)
 	{
-		global::Logger.LogWarning((object)(hub.FMLOBMFDAIL + " " + error.Text));
+		global::Logger.LogWarning((object)(hub.Name + " " + error.Text));
 	}
 }

@@ -49,7 +49,7 @@ public sealed class WebSocketConnection : HttpResponse, EngineBase, IFrameDispat
             throw new ArgumentException("frequency must be at least 100 millisec!");
         }
         PingFrequency = TimeSpan.FromMilliseconds((double)frequency);
-        HttpManager.Cookies.CHDOJIMMAAB(this);
+        HttpManager.Cookies.Subscribe(this);
     }
     public TimeSpan PingFrequency {
         get;
@@ -253,7 +253,7 @@ public sealed class WebSocketConnection : HttpResponse, EngineBase, IFrameDispat
                 }
             }
         } finally {
-            HttpManager.Cookies.LJAKLFAJAII(this);
+            HttpManager.Cookies.Unsubscribe(this);
         }
     }
 }

@@ -21,11 +21,11 @@ namespace Program.Tests.Utilities
 			var b = new ByUpdate();
 			var c = new ByHeartbeat();
 			var gone = new ByUpdate();
-			notifier.CHDOJIMMAAB(c);
+			notifier.Subscribe(c);
 			notifier.Subscribe(a);
-			notifier.CHDOJIMMAAB(b);
-			notifier.CHDOJIMMAAB(gone);
-			notifier.LJAKLFAJAII(gone);
+			notifier.Subscribe(b);
+			notifier.Subscribe(gone);
+			notifier.Unsubscribe(gone);
 			notifier.PublishElapsed();
 			Thread.Sleep(50);
 			notifier.PublishElapsed();
