@@ -687,10 +687,5 @@ public class AssetLoader : IResourceLocator
         AssetBundle bundle = BundleCacheManager.LoadBundleByKey(bundleName);
         return (null == bundle) ? null : bundle.LoadAssetWithSubAssets<T>(atlasPath);
     }
-    public static void LNJLAIHMPII(Object pObject, bool pDestroy = true) { DestroyObject(pObject, pDestroy); }
-    public static void MCOOHMGGNHM(Object pObject, bool pDestroy = true) { DestroyObject2(pObject, pDestroy); }
-    public static void COFBHILBEFL(Object pObject, bool pDestroy = true) { DestroyObject3(pObject, pDestroy); }
-    public static void MJEPBCEJIDJ(Object pObject, bool pDestroy = true) { DestroyObject4(pObject, pDestroy); }
-    public static void GLPAENLOKKP(Object pObject, bool pDestroy = true) { DestroyObject5(pObject, pDestroy); }
     public static void DestroyAsset(Texture texture, bool pDestroy = true) { DestroyObject(texture, pDestroy); }
 }

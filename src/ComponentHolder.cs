@@ -537,8 +537,6 @@ public sealed class ComponentHolder
         return componentType;
     }
 
-    public string LIINKOICGNJ => ObjectName;
-
     public string ObjectName
     {
         get

@@ -22,7 +22,7 @@ public static class GuiLayoutUtility {
         GUI.Box(area, string.Empty);
         GUILayout.BeginArea(area);
         if (showTitle) {
-            DrawCenteredLabel(SampleSelector.SelectedSample.LIINKOICGNJ);
+            DrawCenteredLabel(SampleSelector.SelectedSample.ObjectName);
             GUILayout.Space(5f);
         }
 

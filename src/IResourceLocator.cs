@@ -123,6 +123,4 @@ public class IResourceLocator {
     public static string ResolvePath ( string path ) {
         return path.StartsWith ( BasePath ) ? path : BuildSlashPath ( path );
     }
-
-    public static int HNOHBGEDJIM ( string value , int offset ) { return IndexOfLastDot ( value , offset ); }
 }

@@ -6,15 +6,15 @@ public class ResourceManager {
 		Resources.UnloadUnusedAssets (); }
 	public static void ReleaseObject1(Object obj, bool immediate=true) {
 		if (obj is GameObject) {
-			AssetLoader.LNJLAIHMPII(obj,immediate); }
+			AssetLoader.DestroyObject(obj,immediate); }
 		else { Resources.UnloadAsset (obj); } }
 	public static void ReleaseObject2(Object obj, bool immediate=true) {
 		if (obj is GameObject) {
-			AssetLoader.MCOOHMGGNHM(obj,immediate); }
+			AssetLoader.DestroyObject2(obj,immediate); }
 		else { Resources.UnloadAsset (obj); } }
 	public static void ReleaseObject3(Object obj, bool immediate=true) {
 		if (obj is GameObject) {
-			AssetLoader.COFBHILBEFL(obj,immediate); }
+			AssetLoader.DestroyObject3(obj,immediate); }
 		else { Resources.UnloadAsset (obj); } }
 	public static void CollectUnusedAssets3() {
 		Resources.UnloadUnusedAssets (); }
@@ -22,7 +22,7 @@ public class ResourceManager {
 		Resources.UnloadUnusedAssets (); }
 	public static void ReleaseObject4(Object obj, bool immediate=true) {
 		if (obj is GameObject) {
-			AssetLoader.MJEPBCEJIDJ(obj,immediate); }
+			AssetLoader.DestroyObject4(obj,immediate); }
 		else { Resources.UnloadAsset (obj); } }
 	public static void CollectUnusedAssets5() {
 		Resources.UnloadUnusedAssets (); }
@@ -38,7 +38,7 @@ public class ResourceManager {
 		Resources.UnloadUnusedAssets (); }
 	public static void ReleaseObject5(Object obj, bool immediate=true) {
 		if (obj is GameObject) {
-			AssetLoader.COFBHILBEFL(obj,immediate); }
+			AssetLoader.DestroyObject3(obj,immediate); }
 		else { Resources.UnloadAsset (obj); } }
   public static void CollectUnusedAssets9()
   {
@@ -51,7 +51,7 @@ public class ResourceManager {
     if (index > -1)
     {
       index += marker.Length;
-      int length = IResourceLocator.HNOHBGEDJIM(path, index);
+      int length = IResourceLocator.IndexOfLastDot(path, index);
       return path.Substring(index, length);
     }
     return path;
@@ -67,7 +67,7 @@ public class ResourceManager {
   }
 	public static void ReleaseObject6(Object obj, bool immediate=true) {
 		if (obj is GameObject) {
-			AssetLoader.GLPAENLOKKP(obj,immediate); }
+			AssetLoader.DestroyObject5(obj,immediate); }
 		else { Resources.UnloadAsset (obj); } }
   public static void CollectUnusedAssets11()
   {
@@ -75,35 +75,35 @@ public class ResourceManager {
   }
 	public static void ReleaseObject7(Object obj, bool immediate=true) {
 		if (obj is GameObject) {
-			AssetLoader.GLPAENLOKKP(obj,immediate); }
+			AssetLoader.DestroyObject5(obj,immediate); }
 		else { Resources.UnloadAsset (obj); } }
 	public static void ReleaseObject8(Object obj, bool immediate=true) {
 		if (obj is GameObject) {
-			AssetLoader.LNJLAIHMPII(obj,immediate); }
+			AssetLoader.DestroyObject(obj,immediate); }
 		else { Resources.UnloadAsset (obj); } }
 	public static void CollectUnusedAssets12() {
 		Resources.UnloadUnusedAssets (); }
 	public static void ReleaseObject9(Object obj, bool immediate=true) {
 		if (obj is GameObject) {
-			AssetLoader.COFBHILBEFL(obj,immediate); }
+			AssetLoader.DestroyObject3(obj,immediate); }
 		else { Resources.UnloadAsset (obj); } }
 	public static void ReleaseObject10(Object obj, bool immediate=true) {
 		if (obj is GameObject) {
-			AssetLoader.MJEPBCEJIDJ(obj,immediate); }
+			AssetLoader.DestroyObject4(obj,immediate); }
 		else { Resources.UnloadAsset (obj); } }
 	public static void CollectUnusedAssets13() {
 		Resources.UnloadUnusedAssets (); }
 	public static void ReleaseObject11(Object obj, bool immediate=true) {
 		if (obj is GameObject) {
-			AssetLoader.COFBHILBEFL(obj,immediate); }
+			AssetLoader.DestroyObject3(obj,immediate); }
 		else { Resources.UnloadAsset (obj); } }
 	public static void ReleaseObject12(Object obj, bool immediate=true) {
 		if (obj is GameObject) {
-			AssetLoader.GLPAENLOKKP(obj,immediate); }
+			AssetLoader.DestroyObject5(obj,immediate); }
 		else { Resources.UnloadAsset (obj); } }
 	public static void ReleaseObject13(Object obj, bool immediate=true) {
 		if (obj is GameObject) {
-			AssetLoader.MCOOHMGGNHM(obj,immediate); }
+			AssetLoader.DestroyObject2(obj,immediate); }
 		else { Resources.UnloadAsset (obj); } }
   public static T[] LoadAllResources<T>(string path) where T : UnityEngine.Object
   {
@@ -116,7 +116,7 @@ public class ResourceManager {
   }
 	public static void ReleaseObject14(Object obj, bool immediate=true) {
 		if (obj is GameObject) {
-			AssetLoader.MJEPBCEJIDJ(obj,immediate); }
+			AssetLoader.DestroyObject4(obj,immediate); }
 		else { Resources.UnloadAsset (obj); } }
   public static void CollectUnusedAssets15()
   {
@@ -132,7 +132,7 @@ public class ResourceManager {
   }
 	public static void ReleaseObject15(Object obj, bool immediate=true) {
 		if (obj is GameObject) {
-			AssetLoader.GLPAENLOKKP(obj,immediate); }
+			AssetLoader.DestroyObject5(obj,immediate); }
 		else { Resources.UnloadAsset (obj); } }
 	public static void CollectUnusedAssets18() {
 		Resources.UnloadUnusedAssets (); }
@@ -142,18 +142,18 @@ public class ResourceManager {
   }
 	public static void ReleaseObject16(Object obj, bool immediate=true) {
 		if (obj is GameObject) {
-			AssetLoader.LNJLAIHMPII(obj,immediate); }
+			AssetLoader.DestroyObject(obj,immediate); }
 		else { Resources.UnloadAsset (obj); } }
 	public static void ReleaseObject17(Object obj, bool immediate=true) {
 		if (obj is GameObject) {
-			AssetLoader.GLPAENLOKKP(obj,immediate); }
+			AssetLoader.DestroyObject5(obj,immediate); }
 		else { Resources.UnloadAsset (obj); } }
 	public static void ReleaseObject18(Object obj, bool immediate=true) {
 		if (obj is GameObject) {
-			AssetLoader.COFBHILBEFL(obj,immediate); }
+			AssetLoader.DestroyObject3(obj,immediate); }
 		else { Resources.UnloadAsset (obj); } }
 	public static void ReleaseObject19(Object obj, bool immediate=true) {
 		if (obj is GameObject) {
-			AssetLoader.MCOOHMGGNHM(obj,immediate); }
+			AssetLoader.DestroyObject2(obj,immediate); }
 		else { Resources.UnloadAsset (obj); } }
 }
