@@ -47,12 +47,6 @@ public static class ExpressionHelpers
 
 	public static void RegisterOperations(Dictionary<string, ScalarSource> scalars, Dictionary<string, BinaryOperation> operations) => RegisterDefaults(scalars, operations);
 
-	public static void FCEMOCIHKPN(Dictionary<string, ScalarSource> scalars, Dictionary<string, BinaryOperation> operations) => RegisterDefaults(scalars, operations);
-
-	public static void HFJBPBPFHID(Dictionary<string, ScalarSource> scalars, Dictionary<string, BinaryOperation> operations) => RegisterDefaults(scalars, operations);
-
-	public static void POOFEHHMBDM(Dictionary<string, ScalarSource> scalars, Dictionary<string, BinaryOperation> operations) => RegisterDefaults(scalars, operations);
-
 	/// <summary>One expression; it is read again on every evaluation, so named values are always current.</summary>
 	public class ConfigSource
 	{
@@ -109,24 +103,6 @@ public static class ExpressionHelpers
 
 		/// <summary>The value as invariant text (what ConfigValue parses), or the text itself when it is not valid.</summary>
 		public object GetValueOrDefault() => Convert.ToString(Evaluate(), CultureInfo.InvariantCulture);
-
-		public object LHDLLGIJDOC() => Evaluate();
-
-		public object ICJMOPCEJBH() => Evaluate();
-
-		public object NGJKIEEAFCE() => Evaluate();
-
-		public object PIFBOGABPMB() => Evaluate();
-
-		public object MLJFCDOGLEE() => Evaluate();
-
-		public object CJEGPOFGDBC() => Evaluate();
-
-		public object NHJMCGOLPJD() => Evaluate();
-
-		public object KFPBGCEDFNC() => Evaluate();
-
-		public object BBCDEEHHCMH() => Evaluate();
 
 		private double Run()
 		{

@@ -13,10 +13,10 @@ public class ValueParser2
 		{
 			var scalarSources = new Dictionary<string, ExpressionHelpers.ScalarSource>();
 			var binaryOperations = new Dictionary<string, ExpressionHelpers.BinaryOperation>();
-			ExpressionHelpers.FCEMOCIHKPN(scalarSources, binaryOperations);
+			ExpressionHelpers.RegisterDefaults(scalarSources, binaryOperations);
 
 			var retrieveValueAgain = new ExpressionHelpers.ConfigSource(RawValue);
-			var getRetrievedValue= retrieveValueAgain.LHDLLGIJDOC();
+			var getRetrievedValue= retrieveValueAgain.Evaluate();
 
 			if (!float.TryParse(getRetrievedValue.ToString(), out myReturnValue))
 			{
@@ -35,10 +35,10 @@ public class ValueParser2
 		{
 			var scalarSources = new Dictionary<string, ExpressionHelpers.ScalarSource>();
 			var binaryOperations = new Dictionary<string, ExpressionHelpers.BinaryOperation>();
-			ExpressionHelpers.HFJBPBPFHID(scalarSources, binaryOperations);
+			ExpressionHelpers.RegisterDefaults(scalarSources, binaryOperations);
 
 			var retrieveValueAgain = new ExpressionHelpers.ConfigSource(RawValue);
-			var getRetrievedValue= retrieveValueAgain.ICJMOPCEJBH();
+			var getRetrievedValue= retrieveValueAgain.Evaluate();
 
 			if (!float.TryParse(getRetrievedValue.ToString(), out myReturnValue))
 			{
@@ -57,10 +57,10 @@ public class ValueParser2
 		{
 			var scalarSources = new Dictionary<string, ExpressionHelpers.ScalarSource>();
 			var binaryOperations = new Dictionary<string, ExpressionHelpers.BinaryOperation>();
-			ExpressionHelpers.HFJBPBPFHID(scalarSources, binaryOperations);
+			ExpressionHelpers.RegisterDefaults(scalarSources, binaryOperations);
 
 			var retrieveValueAgain = new ExpressionHelpers.ConfigSource(RawValue);
-			var getRetrievedValue= retrieveValueAgain.NGJKIEEAFCE();
+			var getRetrievedValue= retrieveValueAgain.Evaluate();
 
 			if (!float.TryParse(getRetrievedValue.ToString(), out myReturnValue))
 			{
@@ -79,10 +79,10 @@ public class ValueParser2
 		{
 			var scalarSources = new Dictionary<string, ExpressionHelpers.ScalarSource>();
 			var binaryOperations = new Dictionary<string, ExpressionHelpers.BinaryOperation>();
-			ExpressionHelpers.POOFEHHMBDM(scalarSources, binaryOperations);
+			ExpressionHelpers.RegisterDefaults(scalarSources, binaryOperations);
 
 			var retrieveValueAgain = new ExpressionHelpers.ConfigSource(RawValue);
-			var getRetrievedValue= retrieveValueAgain.PIFBOGABPMB();
+			var getRetrievedValue= retrieveValueAgain.Evaluate();
 
 			if (!float.TryParse(getRetrievedValue.ToString(), out myReturnValue))
 			{
@@ -101,10 +101,10 @@ public class ValueParser2
 		{
 			var scalarSources = new Dictionary<string, ExpressionHelpers.ScalarSource>();
 			var binaryOperations = new Dictionary<string, ExpressionHelpers.BinaryOperation>();
-			ExpressionHelpers.HFJBPBPFHID(scalarSources, binaryOperations);
+			ExpressionHelpers.RegisterDefaults(scalarSources, binaryOperations);
 
 			var retrieveValueAgain = new ExpressionHelpers.ConfigSource(RawValue);
-			var getRetrievedValue= retrieveValueAgain.MLJFCDOGLEE();
+			var getRetrievedValue= retrieveValueAgain.Evaluate();
 
 			if (!float.TryParse(getRetrievedValue.ToString(), out myReturnValue))
 			{
@@ -123,10 +123,10 @@ public class ValueParser2
 		{
 			var scalarSources = new Dictionary<string, ExpressionHelpers.ScalarSource>();
 			var binaryOperations = new Dictionary<string, ExpressionHelpers.BinaryOperation>();
-			ExpressionHelpers.POOFEHHMBDM(scalarSources, binaryOperations);
+			ExpressionHelpers.RegisterDefaults(scalarSources, binaryOperations);
 
 			var retrieveValueAgain = new ExpressionHelpers.ConfigSource(RawValue);
-			var getRetrievedValue= retrieveValueAgain.CJEGPOFGDBC();
+			var getRetrievedValue= retrieveValueAgain.Evaluate();
 
 			if (!float.TryParse(getRetrievedValue.ToString(), out myReturnValue))
 			{
@@ -150,10 +150,10 @@ public class ValueParser2
 		{
 			var scalarSources = new Dictionary<string, ExpressionHelpers.ScalarSource>();
 			var binaryOperations = new Dictionary<string, ExpressionHelpers.BinaryOperation>();
-			ExpressionHelpers.HFJBPBPFHID(scalarSources, binaryOperations);
+			ExpressionHelpers.RegisterDefaults(scalarSources, binaryOperations);
 
 			var retrieveValueAgain = new ExpressionHelpers.ConfigSource(RawValue);
-			var getRetrievedValue= retrieveValueAgain.MLJFCDOGLEE();
+			var getRetrievedValue= retrieveValueAgain.Evaluate();
 
 			if (!float.TryParse(getRetrievedValue.ToString(), out myReturnValue))
 			{
@@ -172,10 +172,10 @@ public class ValueParser2
 		{
 			var scalarSources = new Dictionary<string, ExpressionHelpers.ScalarSource>();
 			var binaryOperations = new Dictionary<string, ExpressionHelpers.BinaryOperation>();
-			ExpressionHelpers.POOFEHHMBDM(scalarSources, binaryOperations);
+			ExpressionHelpers.RegisterDefaults(scalarSources, binaryOperations);
 
 			var retrieveValueAgain = new ExpressionHelpers.ConfigSource(RawValue);
-			var getRetrievedValue= retrieveValueAgain.PIFBOGABPMB();
+			var getRetrievedValue= retrieveValueAgain.Evaluate();
 
 			if (!float.TryParse(getRetrievedValue.ToString(), out myReturnValue))
 			{
@@ -194,10 +194,10 @@ public class ValueParser2
 		{
 			var scalarSources = new Dictionary<string, ExpressionHelpers.ScalarSource>();
 			var binaryOperations = new Dictionary<string, ExpressionHelpers.BinaryOperation>();
-			ExpressionHelpers.FCEMOCIHKPN(scalarSources, binaryOperations);
+			ExpressionHelpers.RegisterDefaults(scalarSources, binaryOperations);
 
 			var retrieveValueAgain = new ExpressionHelpers.ConfigSource(RawValue);
-			var getRetrievedValue= retrieveValueAgain.NHJMCGOLPJD();
+			var getRetrievedValue= retrieveValueAgain.Evaluate();
 
 			if (!float.TryParse(getRetrievedValue.ToString(), out myReturnValue))
 			{
@@ -216,10 +216,10 @@ public class ValueParser2
 		{
 			var scalarSources = new Dictionary<string, ExpressionHelpers.ScalarSource>();
 			var binaryOperations = new Dictionary<string, ExpressionHelpers.BinaryOperation>();
-			ExpressionHelpers.POOFEHHMBDM(scalarSources, binaryOperations);
+			ExpressionHelpers.RegisterDefaults(scalarSources, binaryOperations);
 
 			var retrieveValueAgain = new ExpressionHelpers.ConfigSource(RawValue);
-			var getRetrievedValue= retrieveValueAgain.CJEGPOFGDBC();
+			var getRetrievedValue= retrieveValueAgain.Evaluate();
 
 			if (!float.TryParse(getRetrievedValue.ToString(), out myReturnValue))
 			{
@@ -238,10 +238,10 @@ public class ValueParser2
 		{
 			var scalarSources = new Dictionary<string, ExpressionHelpers.ScalarSource>();
 			var binaryOperations = new Dictionary<string, ExpressionHelpers.BinaryOperation>();
-			ExpressionHelpers.POOFEHHMBDM(scalarSources, binaryOperations);
+			ExpressionHelpers.RegisterDefaults(scalarSources, binaryOperations);
 
 			var retrieveValueAgain = new ExpressionHelpers.ConfigSource(RawValue);
-			var getRetrievedValue= retrieveValueAgain.PIFBOGABPMB();
+			var getRetrievedValue= retrieveValueAgain.Evaluate();
 
 			if (!float.TryParse(getRetrievedValue.ToString(), out myReturnValue))
 			{
@@ -260,10 +260,10 @@ public class ValueParser2
 		{
 			var scalarSources = new Dictionary<string, ExpressionHelpers.ScalarSource>();
 			var binaryOperations = new Dictionary<string, ExpressionHelpers.BinaryOperation>();
-			ExpressionHelpers.HFJBPBPFHID(scalarSources, binaryOperations);
+			ExpressionHelpers.RegisterDefaults(scalarSources, binaryOperations);
 
 			var retrieveValueAgain = new ExpressionHelpers.ConfigSource(RawValue);
-			var getRetrievedValue= retrieveValueAgain.KFPBGCEDFNC();
+			var getRetrievedValue= retrieveValueAgain.Evaluate();
 
 			if (!float.TryParse(getRetrievedValue.ToString(), out myReturnValue))
 			{
@@ -282,10 +282,10 @@ public class ValueParser2
 		{
 			var scalarSources = new Dictionary<string, ExpressionHelpers.ScalarSource>();
 			var binaryOperations = new Dictionary<string, ExpressionHelpers.BinaryOperation>();
-			ExpressionHelpers.POOFEHHMBDM(scalarSources, binaryOperations);
+			ExpressionHelpers.RegisterDefaults(scalarSources, binaryOperations);
 
 			var retrieveValueAgain = new ExpressionHelpers.ConfigSource(RawValue);
-			var getRetrievedValue= retrieveValueAgain.BBCDEEHHCMH();
+			var getRetrievedValue= retrieveValueAgain.Evaluate();
 
 			if (!float.TryParse(getRetrievedValue.ToString(), out myReturnValue))
 			{
