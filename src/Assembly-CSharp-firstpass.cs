@@ -101,11 +101,8 @@ public class ValueReader
     // The names the deserializers use for the members above.
     public T Read<T>() where T : ParsingEvent { return ExpectEvent<T>(); }
     public T Consume<T>() where T : ParsingEvent { return ExpectEvent<T>(); }
-    public T AGIELEJKDHH<T>() where T : ParsingEvent { return ExpectEvent<T>(); }
     public bool IsNext<T>() where T : ParsingEvent { return IsEvent<T>(); }
     public bool Peek<T>() where T : ParsingEvent { return IsEvent<T>(); }
-    public bool MGCFHCFNMGH<T>() where T : ParsingEvent { return IsEvent<T>(); }
-    public T CLHINDDGLAG<T>() where T : ParsingEvent { return TryGetEvent<T>(); }
     public IEventParser CurrentValue { get { return Parser; } }
 }
 

@@ -17,13 +17,8 @@ public static class JsonCodec
 		writer.Write(JsonParser.Encode(value));
 	}
 
-	public static T EGIIDCFGFHD<T>(JsonStringSource source) { return Deserialize<T>(source); }
 	public static void SerializePretty(object value, JsonStringWriter writer) { Serialize(value, writer); }
 	public static void SerializeCompact(object value, JsonStringWriter writer) { Serialize(value, writer); }
-	public static void FMBMHFCNGGJ(object value, JsonStringWriter writer) { Serialize(value, writer); }
-	public static void DPFMCDLIJAD(object value, JsonStringWriter writer) { Serialize(value, writer); }
-	public static void IEAPAKPNHFL(object value, JsonStringWriter writer) { Serialize(value, writer); }
-	public static void GDIEKPBIJOO(object value, JsonStringWriter writer) { Serialize(value, writer); }
 }
 
 /// <summary>JSON text read by JsonCodec.</summary>

@@ -202,27 +202,4 @@ public static class JsonParser
 		}
 		builder.Append('"');
 	}
-
-	// The names the callers use for Decode and Encode.
-	public static object MEPPGAPNENA(string json) { return Decode(json); }
-	public static object BDPMAOAMBIF(string json) { return Decode(json); }
-	public static object DBOLOPGJMFM(string json) { return Decode(json); }
-	public static object MFKPGNJHEAL(string json) { return Decode(json); }
-	public static object DMPPGNLPCDH(string json) { return Decode(json); }
-	public static object NPPAMNLIDKJ(string json) { return Decode(json); }
-	public static object MKILFGJDGAN(string json) { return Decode(json); }
-	public static object FNACIJDEHMH(string json) { return Decode(json); }
-	public static object NJPKLGHFNBJ(string json) { return Decode(json); }
-	public static object PKEJPGPFOJG(string json) { return Decode(json); }
-	public static object MEPPGAPNENA(string json, ref bool success) { return Decode(json, ref success); }
-	public static object EBFEMHMLOOO(string json, ref bool success) { return Decode(json, ref success); }
-	public static object KJPPPMAPBEM(string json, ref bool success) { return Decode(json, ref success); }
-	public static string IEFHEFLOHCO(object value) { return Encode(value); }
-	public static string AKCBJKFLHLI(object value) { return Encode(value); }
-	public static string PIFADBHMBLF(object value) { return Encode(value); }
-	public static string BILFAENPLNN(object value) { return Encode(value); }
-	public static string EGOJEBIOEIG(object value) { return Encode(value); }
-	public static string MGOLKMJOJCO(object value) { return Encode(value); }
-	public static string NFDHCINOODG(object value) { return Encode(value); }
-	public static string FCDAIFDMNBF(object value) { return Encode(value); }
 }

@@ -17,9 +17,9 @@ public sealed class ListDecoder : IArrayHandler {
 			result = false;
 			return false;
 		}
-		reader.AGIELEJKDHH<ListBeginMarker>();
+		reader.ExpectEvent<ListBeginMarker>();
 		IList items = (IList)objectCreator.Create(type);
-		while (!reader.MGCFHCFNMGH<FlushRecord>())
+		while (!reader.IsEvent<FlushRecord>())
 		{
 			object value = readValue(reader, typeof(object));
 			ObjectReference reference = value as ObjectReference;
@@ -38,7 +38,7 @@ public sealed class ListDecoder : IArrayHandler {
 			}
 		}
 		result = items;
-		reader.AGIELEJKDHH<FlushRecord>();
+		reader.ExpectEvent<FlushRecord>();
 		return true;
 	}
 }

@@ -162,7 +162,7 @@ public sealed class SocketHandshake
     private SocketHandshake Parse(string str)
 	{
 		bool success = false;
-		Dictionary<string, object> json = (JsonParser.MEPPGAPNENA(str, ref success) as Dictionary<string, object>);
+		Dictionary<string, object> json = (JsonParser.Decode(str, ref success) as Dictionary<string, object>);
 		if (!success)
 		{
 			return null;

@@ -18,7 +18,7 @@ public sealed class ValueParser : IArrayHandler {
 	};
 
 	bool IArrayHandler.TryResolveArrayForInterface(ValueReader reader, Type targetType, Func<ValueReader, Type, object> readElement, out object result) {
-		MemberRecord record = reader.CLHINDDGLAG<MemberRecord>();
+		MemberRecord record = reader.TryGetEvent<MemberRecord>();
 		if (record == null) {
 			result = null;
 			return false;

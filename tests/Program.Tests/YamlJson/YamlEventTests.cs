@@ -90,8 +90,8 @@ namespace Program.Tests.YamlJson
 		public void ReaderExpectsTheEventType()
 		{
 			var reader = new ValueReader(Parse("[a]"));
-			Assert.NotNull(reader.CLHINDDGLAG<StreamStartEvent>());
-			Assert.Null(reader.CLHINDDGLAG<MemberRecord>());
+			Assert.NotNull(reader.TryGetEvent<StreamStartEvent>());
+			Assert.Null(reader.TryGetEvent<MemberRecord>());
 			var error = Assert.Throws<YamlException>(() => reader.Consume<DictionaryStart>());
 			Assert.StartsWith("Expected 'DictionaryStart', got 'DocumentStartEvent'", error.Message);
 			reader.SkipUntilDepthZeroFromZero();
