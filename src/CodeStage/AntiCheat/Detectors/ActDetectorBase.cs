@@ -93,11 +93,6 @@ namespace CodeStage.AntiCheat.Detectors
 			}
 		}
 
-		internal void BADNHELNMPF()
-		{
-			OnCheatingDetected();
-		}
-
 		private void Start()
 		{
 			if (autoStart && !isRunning)

@@ -87,7 +87,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
                 fakeValue != (byte) 0 &&
                 result != fakeValue)
             {
-                ObscuredCheatingDetector.Instance.BADNHELNMPF();
+                ObscuredCheatingDetector.Instance.OnCheatingDetected();
             }
             return result;
         }
@@ -164,7 +164,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
                 fakeValue != (byte) 0 &&
                 result != fakeValue)
             {
-                ObscuredCheatingDetector.GetInstanceOne().BADNHELNMPF();
+                ObscuredCheatingDetector.GetInstanceOne().OnCheatingDetected();
             }
             return result;
         }
@@ -324,7 +324,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
                 fakeValue != (byte) 0 &&
                 result != fakeValue)
             {
-                ObscuredCheatingDetector.GetInstanceTwo().BADNHELNMPF();
+                ObscuredCheatingDetector.GetInstanceTwo().OnCheatingDetected();
             }
             return result;
         }
@@ -343,7 +343,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
                 fakeValue != (byte) 0 &&
                 result != fakeValue)
             {
-                ObscuredCheatingDetector.GetInstanceOne().BADNHELNMPF();
+                ObscuredCheatingDetector.GetInstanceOne().OnCheatingDetected();
             }
             return result;
         }
@@ -395,7 +395,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
                 fakeValue != (byte) 0 &&
                 result != fakeValue)
             {
-                ObscuredCheatingDetector.Instance.BADNHELNMPF();
+                ObscuredCheatingDetector.Instance.OnCheatingDetected();
             }
             return result;
         }
@@ -432,7 +432,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
                 fakeValue != (byte) 0 &&
                 result != fakeValue)
             {
-                ObscuredCheatingDetector.GetInstanceOne().BADNHELNMPF();
+                ObscuredCheatingDetector.GetInstanceOne().OnCheatingDetected();
             }
             return result;
         }

@@ -41,7 +41,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			sbyte result = XorWithKeyChecked(hiddenValue, currentCryptoKey);
 			if (ObscuredCheatingDetector.IsRunningInstance() && fakeValue != 0 && result != fakeValue)
 			{
-				ObscuredCheatingDetector.GetInstanceThree().BADNHELNMPF();
+				ObscuredCheatingDetector.GetInstanceThree().OnCheatingDetected();
 			}
 			return result;
 		}
@@ -229,7 +229,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			sbyte result = XorWithKeyChecked(hiddenValue, currentCryptoKey);
 			if (ObscuredCheatingDetector.IsRunningInstance() && fakeValue != 0 && result != fakeValue)
 			{
-				ObscuredCheatingDetector.GetInstanceThree().BADNHELNMPF();
+				ObscuredCheatingDetector.GetInstanceThree().OnCheatingDetected();
 			}
 			return result;
 		}
@@ -328,7 +328,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			sbyte result = XorWithKey(hiddenValue, currentCryptoKey);
 			if (ObscuredCheatingDetector.IsDetectorRunning && fakeValue != 0 && result != fakeValue)
 			{
-				ObscuredCheatingDetector.Instance.BADNHELNMPF();
+				ObscuredCheatingDetector.Instance.OnCheatingDetected();
 			}
 			return result;
 		}
@@ -380,7 +380,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			sbyte result = XorWithKeyChecked(hiddenValue, currentCryptoKey);
 			if (ObscuredCheatingDetector.IsDetectorRunning && fakeValue != 0 && result != fakeValue)
 			{
-				ObscuredCheatingDetector.Instance.BADNHELNMPF();
+				ObscuredCheatingDetector.Instance.OnCheatingDetected();
 			}
 			return result;
 		}
@@ -535,7 +535,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			sbyte result = XorWithKeyChecked(hiddenValue, currentCryptoKey);
 			if (ObscuredCheatingDetector.IsDetectorRunning && fakeValue != 0 && result != fakeValue)
 			{
-				ObscuredCheatingDetector.Instance.BADNHELNMPF();
+				ObscuredCheatingDetector.Instance.OnCheatingDetected();
 			}
 			return result;
 		}

@@ -351,7 +351,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 				short decrypted = EncryptWithKey (hiddenValue, currentCryptoKey);
 				if (ObscuredCheatingDetector.IsDetectorRunning && fakeValue != 0 && decrypted != fakeValue)
 				{
-					ObscuredCheatingDetector.Instance.BADNHELNMPF ();
+					ObscuredCheatingDetector.Instance.OnCheatingDetected ();
 				}
 
 				return decrypted;
@@ -515,7 +515,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 				short decrypted = ApplyKey (hiddenValue, currentCryptoKey);
 				if (ObscuredCheatingDetector.IsDetectorRunning && fakeValue != 0 && decrypted != fakeValue)
 				{
-					ObscuredCheatingDetector.GetInstanceOne ().BADNHELNMPF ();
+					ObscuredCheatingDetector.GetInstanceOne ().OnCheatingDetected ();
 				}
 
 				return decrypted;
