@@ -38,13 +38,13 @@ internal class BitReader
 	}
 
 	/// <summary>The bits in the bit buffer.</summary>
-	public int EKOMIEFAEAJ
+	public int AvailableBits
 	{
 		get { return bitsInBuffer; }
 	}
 
 	/// <summary>The whole bytes not yet read: those in the bit buffer and those left in the array.</summary>
-	public int OIKLPKEHGOB
+	public int AvailableBytes
 	{
 		get { return end - start + bitsInBuffer / 8; }
 	}
@@ -64,45 +64,45 @@ internal class BitReader
 	}
 
 	/// <summary>Takes the next count bits (at most 24), or -1 and nothing when there are not that many.</summary>
-	public int EKBHLFAOIEE(int count)
+	public int GetBits(int count)
 	{
 		if (!EnsureBits(count))
 		{
 			return -1;
 		}
 		int result = (int)(bitBuffer & (1u << count) - 1u);
-		HOEAMPKDGHP(count);
+		SkipBits(count);
 		return result;
 	}
 
 	/// <summary>Fills the bit buffer to 16 bits or more if the input allows, and returns it.</summary>
-	public uint FHMGIPFBKKK()
+	public uint PeekBits()
 	{
 		EnsureBits(16);
 		return bitBuffer;
 	}
 
 	/// <summary>Drops count bits of the bit buffer.</summary>
-	public void HOEAMPKDGHP(int count)
+	public void SkipBits(int count)
 	{
 		bitBuffer >>= count;
 		bitsInBuffer -= count;
 	}
 
 	/// <summary>Drops the rest of a partly read byte.</summary>
-	public void GHHHAJCKCDC()
+	public void SkipToByteBoundary()
 	{
-		HOEAMPKDGHP(bitsInBuffer % 8);
+		SkipBits(bitsInBuffer % 8);
 	}
 
 	/// <summary>Copies up to length whole bytes out, those in the bit buffer first; returns how many.</summary>
-	public int KBACKOJEGMI(byte[] output, int offset, int length)
+	public int CopyBytes(byte[] output, int offset, int length)
 	{
 		int copied = 0;
 		while (bitsInBuffer >= 8 && copied < length)
 		{
 			output[offset + copied++] = (byte)bitBuffer;
-			HOEAMPKDGHP(8);
+			SkipBits(8);
 		}
 		int count = Math.Min(length - copied, end - start);
 		Array.Copy(buffer, start, output, offset + copied, count);

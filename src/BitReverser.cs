@@ -1,7 +1,7 @@
 internal static class BitReverser
 {
 	/// <summary>Reverses the low <paramref name="length"/> bits of <paramref name="code"/>.</summary>
-	public static uint PCAKBKLCLOJ(uint code, int length)
+	public static uint Reverse(uint code, int length)
 	{
 		uint reversed = 0u;
 		for (int i = 0; i < length; i++)

@@ -1,7 +1,7 @@
 internal static class ErrorMessages
 {
 	/// <summary>The text of a deflate error message; it is passed through as it is.</summary>
-	public static string CNIEFHOOMAD(string message)
+	public static string Get(string message)
 	{
 		return message;
 	}

@@ -39,7 +39,7 @@ internal class GzipDecodeStream : DeflateDecodeStream
 	{
 		reader.SetInput(z.InputBuffer, z.NextIn, z.AvailableBytesIn);
 		bool done = read(reader);
-		int used = z.AvailableBytesIn - reader.OIKLPKEHGOB;
+		int used = z.AvailableBytesIn - reader.AvailableBytes;
 		z.NextIn += used;
 		z.AvailableBytesIn -= used;
 		return done;

@@ -79,11 +79,11 @@ internal class GzipStreamDecoder : DecoderBase
 	{
 		if (this.expectedCrc32 != this.actualCrc32)
 		{
-			throw new InvalidDataException(ErrorMessages.CNIEFHOOMAD("Invalid CRC"));
+			throw new InvalidDataException(ErrorMessages.Get("Invalid CRC"));
 		}
 		if (this.actualOutputSizeModulo != this.expectedOutputSize)
 		{
-			throw new InvalidDataException(ErrorMessages.CNIEFHOOMAD("Invalid stream size"));
+			throw new InvalidDataException(ErrorMessages.Get("Invalid stream size"));
 		}
 	}
 
@@ -93,49 +93,49 @@ internal class GzipStreamDecoder : DecoderBase
 		{
 		case GzipReaderState.ReadingID1:
 		{
-			int num = input.EKBHLFAOIEE(8);
+			int num = input.GetBits(8);
 			if (num < 0)
 			{
 				return false;
 			}
 			if (num != 31)
 			{
-				throw new InvalidDataException(ErrorMessages.CNIEFHOOMAD("Corrupted gzip header"));
+				throw new InvalidDataException(ErrorMessages.Get("Corrupted gzip header"));
 			}
 			this.headerState = GzipReaderState.ReadingID2;
 			goto case GzipReaderState.ReadingID2;
 		}
 		case GzipReaderState.ReadingID2:
 		{
-			int num = input.EKBHLFAOIEE(8);
+			int num = input.GetBits(8);
 			if (num < 0)
 			{
 				return false;
 			}
 			if (num != 139)
 			{
-				throw new InvalidDataException(ErrorMessages.CNIEFHOOMAD("Corrupted gzip header"));
+				throw new InvalidDataException(ErrorMessages.Get("Corrupted gzip header"));
 			}
 			this.headerState = GzipReaderState.ReadingCM;
 			goto case GzipReaderState.ReadingCM;
 		}
 		case GzipReaderState.ReadingCM:
 		{
-			int num = input.EKBHLFAOIEE(8);
+			int num = input.GetBits(8);
 			if (num < 0)
 			{
 				return false;
 			}
 			if (num != 8)
 			{
-				throw new InvalidDataException(ErrorMessages.CNIEFHOOMAD("Unknown compression mode"));
+				throw new InvalidDataException(ErrorMessages.Get("Unknown compression mode"));
 			}
 			this.headerState = GzipReaderState.ReadingFLG;
 			goto case GzipReaderState.ReadingFLG;
 		}
 		case GzipReaderState.ReadingFLG:
 		{
-			int num = input.EKBHLFAOIEE(8);
+			int num = input.GetBits(8);
 			if (num < 0)
 			{
 				return false;
@@ -148,7 +148,7 @@ internal class GzipStreamDecoder : DecoderBase
 		case GzipReaderState.ReadingMMTime:
 			while (this.loopCounter < 4)
 			{
-				int num = input.EKBHLFAOIEE(8);
+				int num = input.GetBits(8);
 				if (num < 0)
 				{
 					return false;
@@ -160,7 +160,7 @@ internal class GzipStreamDecoder : DecoderBase
 			goto case GzipReaderState.ReadingXFL;
 		case GzipReaderState.ReadingXFL:
 		{
-			int num = input.EKBHLFAOIEE(8);
+			int num = input.GetBits(8);
 			if (num < 0)
 			{
 				return false;
@@ -170,7 +170,7 @@ internal class GzipStreamDecoder : DecoderBase
 		}
 		case GzipReaderState.ReadingOS:
 		{
-			int num = input.EKBHLFAOIEE(8);
+			int num = input.GetBits(8);
 			if (num < 0)
 			{
 				return false;
@@ -184,7 +184,7 @@ internal class GzipStreamDecoder : DecoderBase
 			{
 				goto case GzipReaderState.ReadingFileName;
 			}
-			int num = input.EKBHLFAOIEE(8);
+			int num = input.GetBits(8);
 			if (num < 0)
 			{
 				return false;
@@ -195,7 +195,7 @@ internal class GzipStreamDecoder : DecoderBase
 		}
 		case GzipReaderState.ReadingXLen2:
 		{
-			int num = input.EKBHLFAOIEE(8);
+			int num = input.GetBits(8);
 			if (num < 0)
 			{
 				return false;
@@ -208,7 +208,7 @@ internal class GzipStreamDecoder : DecoderBase
 		case GzipReaderState.ReadingXLenData:
 			while (this.loopCounter < this.extraFieldLength)
 			{
-				int num = input.EKBHLFAOIEE(8);
+				int num = input.GetBits(8);
 				if (num < 0)
 				{
 					return false;
@@ -226,7 +226,7 @@ internal class GzipStreamDecoder : DecoderBase
 			else
 			{
 				int num;
-				while ((num = input.EKBHLFAOIEE(8)) != 0)
+				while ((num = input.GetBits(8)) != 0)
 				{
 					if (num < 0)
 					{
@@ -244,7 +244,7 @@ internal class GzipStreamDecoder : DecoderBase
 			else
 			{
 				int num;
-				while ((num = input.EKBHLFAOIEE(8)) != 0)
+				while ((num = input.GetBits(8)) != 0)
 				{
 					if (num < 0)
 					{
@@ -261,7 +261,7 @@ internal class GzipStreamDecoder : DecoderBase
 				this.headerState = GzipReaderState.Done;
 				goto case GzipReaderState.Done;
 			}
-			int num = input.EKBHLFAOIEE(8);
+			int num = input.GetBits(8);
 			if (num < 0)
 			{
 				return false;
@@ -271,7 +271,7 @@ internal class GzipStreamDecoder : DecoderBase
 		}
 		case GzipReaderState.ReadingCRC16Part2:
 		{
-			int num = input.EKBHLFAOIEE(8);
+			int num = input.GetBits(8);
 			if (num < 0)
 			{
 				return false;
@@ -282,18 +282,18 @@ internal class GzipStreamDecoder : DecoderBase
 		case GzipReaderState.Done:
 			return true;
 		default:
-			throw new InvalidDataException(ErrorMessages.CNIEFHOOMAD("Unknown state"));
+			throw new InvalidDataException(ErrorMessages.Get("Unknown state"));
 		}
 	}
 
 	public bool ReadLittleEndianCrc(BitReader input)
 	{
-		input.GHHHAJCKCDC();
+		input.SkipToByteBoundary();
 		if (this.footerState == GzipReaderState.ReadingCRC)
 		{
 			while (this.loopCounter < 4)
 			{
-				int num = input.EKBHLFAOIEE(8);
+				int num = input.GetBits(8);
 				if (num < 0)
 				{
 					return false;
@@ -312,7 +312,7 @@ internal class GzipStreamDecoder : DecoderBase
 			}
 			while (this.loopCounter < 4)
 			{
-				int num2 = input.EKBHLFAOIEE(8);
+				int num2 = input.GetBits(8);
 				if (num2 < 0)
 				{
 					return false;

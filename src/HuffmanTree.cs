@@ -84,7 +84,7 @@ internal class HuffmanTree
 			int length = (int)this.codeLengthArray[i];
 			if (length > 0)
 			{
-				codes[i] = BitReverser.PCAKBKLCLOJ(nextCode[length], length);
+				codes[i] = BitReverser.Reverse(nextCode[length], length);
 				nextCode[length] += 1u;
 			}
 		}
@@ -131,7 +131,7 @@ internal class HuffmanTree
 					int increment = 1 << length;
 					if (start >= increment)
 					{
-						throw new Unity.IO.Compression.InvalidDataException(ErrorMessages.CNIEFHOOMAD("Invalid Huffman data"));
+						throw new Unity.IO.Compression.InvalidDataException(ErrorMessages.Get("Invalid Huffman data"));
 					}
 					for (int locs = 1 << this.tableBits - length, j = 0; j < locs; j++)
 					{
@@ -156,7 +156,7 @@ internal class HuffmanTree
 						}
 						if (value > 0)
 						{
-							throw new Unity.IO.Compression.InvalidDataException(ErrorMessages.CNIEFHOOMAD("Invalid Huffman data"));
+							throw new Unity.IO.Compression.InvalidDataException(ErrorMessages.Get("Invalid Huffman data"));
 						}
 						if ((start & codeBitMask) == 0)
 						{
@@ -179,8 +179,8 @@ internal class HuffmanTree
 
 	public int DecodeSymbolG(BitReader input)
 	{
-		uint bitBuffer = input.FHMGIPFBKKK();
-		if (input.EKOMIEFAEAJ == 0)
+		uint bitBuffer = input.PeekBits();
+		if (input.AvailableBits == 0)
 		{
 			return -1;
 		}
@@ -206,13 +206,13 @@ internal class HuffmanTree
 		int codeLength = (int)this.codeLengthArray[symbol];
 		if (codeLength <= 0)
 		{
-			throw new Unity.IO.Compression.InvalidDataException(ErrorMessages.CNIEFHOOMAD("Invalid Huffman data"));
+			throw new Unity.IO.Compression.InvalidDataException(ErrorMessages.Get("Invalid Huffman data"));
 		}
-		if (codeLength > input.EKOMIEFAEAJ)
+		if (codeLength > input.AvailableBits)
 		{
 			return -1;
 		}
-		input.HOEAMPKDGHP(codeLength);
+		input.SkipBits(codeLength);
 		return symbol;
 	}
 

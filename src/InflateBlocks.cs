@@ -132,7 +132,7 @@ internal sealed class InflateBlocks
 		{
 			input.ReturnWholeBytes();
 		}
-		int used = z.AvailableBytesIn - (stalled ? 0 : input.OIKLPKEHGOB);
+		int used = z.AvailableBytesIn - (stalled ? 0 : input.AvailableBytes);
 		z.NextIn += used;
 		z.AvailableBytesIn -= used;
 		z.TotalBytesIn += used;
@@ -149,7 +149,7 @@ internal sealed class InflateBlocks
 		{
 			case Mode.Header:
 			{
-				int header = input.EKBHLFAOIEE(3);
+				int header = input.GetBits(3);
 				if (header < 0)
 				{
 					return false;
@@ -158,7 +158,7 @@ internal sealed class InflateBlocks
 				switch (header >> 1)
 				{
 					case 0:
-						input.GHHHAJCKCDC();
+						input.SkipToByteBoundary();
 						mode = Mode.StoredLength;
 						break;
 					case 1:
@@ -175,7 +175,7 @@ internal sealed class InflateBlocks
 				return true;
 			}
 			case Mode.StoredLength:
-				count = input.EKBHLFAOIEE(16);
+				count = input.GetBits(16);
 				if (count < 0)
 				{
 					return false;
@@ -184,7 +184,7 @@ internal sealed class InflateBlocks
 				return true;
 			case Mode.StoredCheck:
 			{
-				int complement = input.EKBHLFAOIEE(16);
+				int complement = input.GetBits(16);
 				if (complement < 0)
 				{
 					return false;
@@ -209,7 +209,7 @@ internal sealed class InflateBlocks
 			}
 			case Mode.TableSizes:
 			{
-				int sizes = input.EKBHLFAOIEE(14);
+				int sizes = input.GetBits(14);
 				if (sizes < 0)
 				{
 					return false;
@@ -224,7 +224,7 @@ internal sealed class InflateBlocks
 			}
 			case Mode.CodeLengthCodes:
 			{
-				int bits = input.EKBHLFAOIEE(3);
+				int bits = input.GetBits(3);
 				if (bits < 0)
 				{
 					return false;
@@ -251,7 +251,7 @@ internal sealed class InflateBlocks
 				}
 				else
 				{
-					int repeat = input.EKBHLFAOIEE(code == 16 ? 2 : code == 17 ? 3 : 7);
+					int repeat = input.GetBits(code == 16 ? 2 : code == 17 ? 3 : 7);
 					if (repeat < 0)
 					{
 						return false;
@@ -300,7 +300,7 @@ internal sealed class InflateBlocks
 					{
 						throw new InvalidDataException("invalid literal/length code");
 					}
-					int extra = input.EKBHLFAOIEE(LengthExtraBits[code - 257]);
+					int extra = input.GetBits(LengthExtraBits[code - 257]);
 					if (extra < 0)
 					{
 						return false;
@@ -321,7 +321,7 @@ internal sealed class InflateBlocks
 				{
 					throw new InvalidDataException("invalid distance code");
 				}
-				int extra = input.EKBHLFAOIEE(code < 4 ? 0 : code / 2 - 1);
+				int extra = input.GetBits(code < 4 ? 0 : code / 2 - 1);
 				if (extra < 0)
 				{
 					return false;

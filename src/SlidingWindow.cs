@@ -73,20 +73,20 @@ internal class SlidingWindow
 
     public int FillFromInputSourceP(BitReader input, int length)
     {
-        length = Math.Min(Math.Min(length, WindowSize - this.windowFilled), input.OIKLPKEHGOB);
+        length = Math.Min(Math.Min(length, WindowSize - this.windowFilled), input.AvailableBytes);
         int num;
         int num2 = WindowSize - this.windowEnd;
         if (length > num2)
         {
-            num = input.KBACKOJEGMI(this.window, this.windowEnd, num2);
+            num = input.CopyBytes(this.window, this.windowEnd, num2);
             if (num == num2)
             {
-                num += input.KBACKOJEGMI(this.window, 0, length - num2);
+                num += input.CopyBytes(this.window, 0, length - num2);
             }
         }
         else
         {
-            num = input.KBACKOJEGMI(this.window, this.windowEnd, length);
+            num = input.CopyBytes(this.window, this.windowEnd, length);
         }
         this.windowEnd = (this.windowEnd + num & WindowMask);
         this.windowFilled += num;
