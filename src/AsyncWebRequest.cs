@@ -250,13 +250,13 @@ public class AsyncWebRequest
 
     protected virtual void RaiseProgress()
     {
-        DelegateInvoker.PABGJBMDMKH(Progressed, this);
+        DelegateInvoker.InvokeIfSet(Progressed, this);
     }
 
     protected virtual void ReportSuccess()
     {
         Log("WebRequest Successful " + Url);
-        DelegateInvoker.PABGJBMDMKH(Succeeded, this);
+        DelegateInvoker.InvokeIfSet(Succeeded, this);
         ClearHandlers();
     }
 
@@ -273,7 +273,7 @@ public class AsyncWebRequest
             Log(message);
         }
 
-        DelegateInvoker.PABGJBMDMKH(Failed, this);
+        DelegateInvoker.InvokeIfSet(Failed, this);
         ClearHandlers();
     }
 

@@ -34,25 +34,25 @@ public class FileHelper
     public static void UseFileStreamEnsured(string path, Action<FileStream> action, FileMode mode = FileMode.OpenOrCreate, FileAccess access = FileAccess.Write)
     {
         using (FileStream fileStream = OpenForWrite(path, mode, access))
-            DelegateInvoker.PABGJBMDMKH(action, fileStream);
+            DelegateInvoker.InvokeIfSet(action, fileStream);
     }
 
     public static void UseFileStreamAlt(string path, Action<FileStream> action, FileMode mode = FileMode.OpenOrCreate, FileAccess access = FileAccess.Write)
     {
         using (FileStream fileStream = OpenStreamEnsured(path, mode, access))
-            DelegateInvoker.PABGJBMDMKH(action, fileStream);
+            DelegateInvoker.InvokeIfSet(action, fileStream);
     }
 
     public static void WriteFileStream(string path, Action<FileStream> action, FileMode mode = FileMode.OpenOrCreate, FileAccess access = FileAccess.Write)
     {
         using (FileStream fileStream = OpenForWrite(path, mode, access))
-            DelegateInvoker.PABGJBMDMKH(action, fileStream);
+            DelegateInvoker.InvokeIfSet(action, fileStream);
     }
 
     public static void UseFileStream(string path, Action<FileStream> action, FileMode mode = FileMode.OpenOrCreate, FileAccess access = FileAccess.Write)
     {
         using (FileStream fileStream = OpenStreamEnsured(path, mode, access))
-            DelegateInvoker.PABGJBMDMKH(action, fileStream);
+            DelegateInvoker.InvokeIfSet(action, fileStream);
     }
 
     public static byte[] ReadBytes(string path)
@@ -179,13 +179,13 @@ public class FileHelper
     public static void WriteTextUsing(string path, Action<TextWriter> action, bool append = false)
     {
         using (TextWriter textWriter = OpenTextWriter(path, append))
-            DelegateInvoker.PABGJBMDMKH(action, textWriter);
+            DelegateInvoker.InvokeIfSet(action, textWriter);
     }
 
     public static void WriteTextWith(string path, Action<TextWriter> action, bool append = false)
     {
         using (TextWriter textWriter = OpenTextWriter(path, append))
-            DelegateInvoker.PABGJBMDMKH(action, textWriter);
+            DelegateInvoker.InvokeIfSet(action, textWriter);
     }
 
     public static TextWriter OpenTextWriter(string path, bool append = false)
