@@ -4,8 +4,7 @@ using System.IO;
 
 /// <summary>
 /// The HTTP client's disk cache of GET responses: one file per URI under &lt;root&gt;/HTTPCache (status line, headers,
-/// body) and a library file that keeps each entry's caching headers between runs. The scrambled names are the same
-/// members under the names HttpConnection calls.
+/// body) and a library file that keeps each entry's caching headers between runs.
 /// </summary>
 public static class CacheConfig
 {
@@ -96,7 +95,7 @@ public static class CacheConfig
     }
 
     /// <summary>Stores a downloaded response with its body.</summary>
-    internal static void NPDCCJOPNNH(Uri uri, RequestFlags method, HttpResponse response)
+    internal static void Store(Uri uri, RequestFlags method, HttpResponse response)
     {
         if (response == null || response.RawData == null)
             return;
@@ -120,7 +119,7 @@ public static class CacheConfig
     }
 
     /// <summary>True when a fresh copy of the request's URI is on disk.</summary>
-    internal static bool DJGNKPPAFIL(HTTPRequest request)
+    internal static bool IsFresh(HTTPRequest request)
     {
         CacheEntry2 entry = GetEntry(request.CurrentUri, false);
         if (entry == null)
@@ -131,7 +130,7 @@ public static class CacheConfig
     }
 
     /// <summary>The stored response of the request's URI.</summary>
-    internal static HttpResponse CHPKPKHDDMN(HTTPRequest request)
+    internal static HttpResponse ReadResponse(HTTPRequest request)
     {
         CacheEntry2 entry = GetEntry(request.CurrentUri, false);
         if (entry == null)
@@ -142,7 +141,7 @@ public static class CacheConfig
     }
 
     /// <summary>Adds If-None-Match / If-Modified-Since when a copy is on disk.</summary>
-    internal static void OPHAACPCHGC(HTTPRequest request)
+    internal static void AddConditionalHeaders(HTTPRequest request)
     {
         CacheEntry2 entry = GetEntry(request.CurrentUri, false);
         if (entry != null)
@@ -151,7 +150,7 @@ public static class CacheConfig
     }
 
     /// <summary>Opens the stored body of the URI (after a 304).</summary>
-    internal static Stream MFIOEEGGOHA(Uri uri, out int length)
+    internal static Stream OpenBody(Uri uri, out int length)
     {
         length = 0;
         CacheEntry2 entry = GetEntry(uri, false);
@@ -163,7 +162,7 @@ public static class CacheConfig
     }
 
     /// <summary>Deletes the stored file of the URI, and its entry too when asked.</summary>
-    internal static void BGNMBKBDPMA(Uri uri, bool removeFromLibrary)
+    internal static void DeleteEntry(Uri uri, bool removeFromLibrary)
     {
         CacheEntry2 entry = GetEntry(uri, false);
         if (entry == null)
@@ -282,7 +281,7 @@ public static class CacheConfig
             {
                 if (entry.ContentLength > 0)
                     size -= Math.Min(size, (ulong)entry.ContentLength);
-                BGNMBKBDPMA(entry.SourceUri, true);
+                DeleteEntry(entry.SourceUri, true);
             }
         }
 

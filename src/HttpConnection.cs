@@ -228,7 +228,7 @@ internal sealed class HttpConnection : IDisposable
                 bool flag7 = !this.Request.DisableCache;
                 if (flag7)
                 {
-                    CacheConfig.OPHAACPCHGC(this.Request);
+                    CacheConfig.AddConditionalHeaders(this.Request);
                 }
                 bool flag8 = false;
                 try
@@ -385,7 +385,7 @@ internal sealed class HttpConnection : IDisposable
                 bool useStreaming = this.Request.UseStreaming;
                 if (useStreaming)
                 {
-                    CacheConfig.BGNMBKBDPMA(this.Request.TargetUri, true);
+                    CacheConfig.DeleteEntry(this.Request.TargetUri, true);
                 }
                 this.Request.Response = null;
                 switch (this.State)
@@ -629,10 +629,10 @@ internal sealed class HttpConnection : IDisposable
         {
             try
             {
-                bool flag2 = CacheConfig.DJGNKPPAFIL(this.Request);
+                bool flag2 = CacheConfig.IsFresh(this.Request);
                 if (flag2)
                 {
-                    this.Request.Response = CacheConfig.CHPKPKHDDMN(this.Request);
+                    this.Request.Response = CacheConfig.ReadResponse(this.Request);
                     bool flag3 = this.Request.Response != null;
                     if (flag3)
                     {
@@ -642,7 +642,7 @@ internal sealed class HttpConnection : IDisposable
             }
             catch
             {
-                CacheConfig.BGNMBKBDPMA(this.Request.TargetUri, true);
+                CacheConfig.DeleteEntry(this.Request.TargetUri, true);
             }
             result = false;
         }
@@ -654,7 +654,7 @@ internal sealed class HttpConnection : IDisposable
         bool flag = !this.Request.UseStreaming && !this.Request.DisableCache && this.Request.Response != null && CacheConfig.CacheSupported && CacheConfig.IsCacheable(this.Request.TargetUri, this.Request.Method, this.Request.Response);
         if (flag)
         {
-            CacheConfig.NPDCCJOPNNH(this.Request.TargetUri, this.Request.Method, this.Request.Response);
+            CacheConfig.Store(this.Request.TargetUri, this.Request.Method, this.Request.Response);
         }
     }
 
@@ -675,7 +675,7 @@ internal sealed class HttpConnection : IDisposable
             if (flag2)
             {
                 int contentLength;
-                using (Stream cacheStream = CacheConfig.MFIOEEGGOHA(this.Request.TargetUri, out contentLength))
+                using (Stream cacheStream = CacheConfig.OpenBody(this.Request.TargetUri, out contentLength))
                 {
                     bool flag3 = !this.Request.Response.HasHeader("content-length");
                     if (flag3)
