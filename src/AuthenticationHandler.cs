@@ -14,7 +14,7 @@ public sealed class AuthenticationHandler
     public string Realm { get; private set; }
 
     /// <summary>True when the server said the last nonce was stale: send again with the new one.</summary>
-    public bool FFFMOINDJFM { get; private set; }
+    public bool IsStale { get; private set; }
 
     private string Nonce { get; set; }
 
@@ -35,7 +35,7 @@ public sealed class AuthenticationHandler
     }
 
     /// <summary>Reads a challenge such as: Digest realm="r", nonce="n", qop="auth".</summary>
-    public void CHNINBLFPJJ(string challenge)
+    public void ParseChallenge(string challenge)
     {
         EntryListParser parser = new EntryListParser(challenge);
         if (parser.Pairs.Count == 0)
@@ -43,7 +43,7 @@ public sealed class AuthenticationHandler
 
         string scheme = parser.Pairs[0].Name;
         Type = scheme == "digest" ? AuthenticationType.Digest : scheme == "basic" ? AuthenticationType.Basic : AuthenticationType.Unknown;
-        FFFMOINDJFM = false;
+        IsStale = false;
 
         for (int i = 1; i < parser.Pairs.Count; i++)
         {
@@ -59,7 +59,7 @@ public sealed class AuthenticationHandler
                 case "opaque": Opaque = pair.Value; break;
                 case "algorithm": Algorithm = (pair.Value ?? "md5").ToLower(); break;
                 case "qop": QualityOfProtections = pair.Value; break;
-                case "stale": FFFMOINDJFM = string.Equals(pair.Value, "true", StringComparison.OrdinalIgnoreCase); break;
+                case "stale": IsStale = string.Equals(pair.Value, "true", StringComparison.OrdinalIgnoreCase); break;
                 case "domain":
                     if (string.IsNullOrEmpty(pair.Value))
                         break;
@@ -72,7 +72,7 @@ public sealed class AuthenticationHandler
     }
 
     /// <summary>True when the challenge covers this uri (no domain list covers every uri of the host).</summary>
-    public bool CMCFMDJFJHP(Uri uri)
+    public bool Covers(Uri uri)
     {
         if (ProtectedUris == null)
             return true;
@@ -88,7 +88,7 @@ public sealed class AuthenticationHandler
     }
 
     /// <summary>The Authorization header value for the request with these credentials.</summary>
-    public string DNBMNKIDBCO(HTTPRequest request, Notice credentials)
+    public string GetAuthorizationHeader(HTTPRequest request, Notice credentials)
     {
         switch (Type)
         {
@@ -143,7 +143,7 @@ public static class AuthenticationHandlerRegistry
     private static object Locker = new object();
 
     /// <summary>The handler of the uri's host, or null when the host never asked for authentication.</summary>
-    public static AuthenticationHandler DPOFFAGLJIL(Uri uri)
+    public static AuthenticationHandler Find(Uri uri)
     {
         lock (Locker)
         {
@@ -153,7 +153,7 @@ public static class AuthenticationHandlerRegistry
     }
 
     /// <summary>The handler of the uri's host, created when missing.</summary>
-    public static AuthenticationHandler NGEODJDAMBK(Uri uri)
+    public static AuthenticationHandler GetOrAdd(Uri uri)
     {
         lock (Locker)
         {
@@ -165,7 +165,7 @@ public static class AuthenticationHandlerRegistry
     }
 
     /// <summary>The strongest challenge the server offers: Digest before Basic.</summary>
-    public static string FLPCBJALGNM(List<string> challenges)
+    public static string SelectChallenge(List<string> challenges)
     {
         if (challenges == null || challenges.Count == 0)
             return null;

@@ -357,8 +357,8 @@ public sealed class HTTPRequest : IEnumerator<HTTPRequest>
         if (credentials.Kind == AuthenticationType.Basic)
             return "Basic " + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(credentials.Title + ":" + credentials.Detail));
 
-        AuthenticationHandler handler = AuthenticationHandlerRegistry.DPOFFAGLJIL(uri);
-        return handler != null ? handler.DNBMNKIDBCO(this, credentials) : null;
+        AuthenticationHandler handler = AuthenticationHandlerRegistry.Find(uri);
+        return handler != null ? handler.GetAuthorizationHeader(this, credentials) : null;
     }
 
     /// <summary>Writes the whole request (request line, headers, body) to the stream.</summary>

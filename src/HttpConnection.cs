@@ -276,16 +276,16 @@ internal sealed class HttpConnection : IDisposable
                         {
                             case 401:
                                 {
-                                    string firstHeaderValue = AuthenticationHandlerRegistry.FLPCBJALGNM(this.Request.Response.GetHeaderList("www-authenticate"));
+                                    string firstHeaderValue = AuthenticationHandlerRegistry.SelectChallenge(this.Request.Response.GetHeaderList("www-authenticate"));
                                     bool flag15 = !string.IsNullOrEmpty(firstHeaderValue);
                                     if (flag15)
                                     {
-                                        AuthenticationHandler handler = AuthenticationHandlerRegistry.NGEODJDAMBK(this.Request.TargetUri);
-                                        handler.CHNINBLFPJJ(firstHeaderValue);
-                                        bool flag16 = this.Request.Authentication != null && handler.CMCFMDJFJHP(this.Request.TargetUri);
+                                        AuthenticationHandler handler = AuthenticationHandlerRegistry.GetOrAdd(this.Request.TargetUri);
+                                        handler.ParseChallenge(firstHeaderValue);
+                                        bool flag16 = this.Request.Authentication != null && handler.Covers(this.Request.TargetUri);
                                         if (flag16)
                                         {
-                                            bool flag17 = !this.Request.HasHeader("Authorization") || handler.FFFMOINDJFM;
+                                            bool flag17 = !this.Request.HasHeader("Authorization") || handler.IsStale;
                                             if (flag17)
                                             {
                                                 action = ReconnectStep.Authenticate;
@@ -299,16 +299,16 @@ internal sealed class HttpConnection : IDisposable
                                     bool hasProxy = this.Request.HasProxy;
                                     if (hasProxy)
                                     {
-                                        string firstHeaderValue2 = AuthenticationHandlerRegistry.FLPCBJALGNM(this.Request.Response.GetHeaderList("proxy-authenticate"));
+                                        string firstHeaderValue2 = AuthenticationHandlerRegistry.SelectChallenge(this.Request.Response.GetHeaderList("proxy-authenticate"));
                                         bool flag18 = !string.IsNullOrEmpty(firstHeaderValue2);
                                         if (flag18)
                                         {
-                                            AuthenticationHandler handler2 = AuthenticationHandlerRegistry.NGEODJDAMBK(this.Request.Proxy.Address);
-                                            handler2.CHNINBLFPJJ(firstHeaderValue2);
-                                            bool flag19 = this.Request.Proxy.Handler != null && handler2.CMCFMDJFJHP(this.Request.Proxy.Address);
+                                            AuthenticationHandler handler2 = AuthenticationHandlerRegistry.GetOrAdd(this.Request.Proxy.Address);
+                                            handler2.ParseChallenge(firstHeaderValue2);
+                                            bool flag19 = this.Request.Proxy.Handler != null && handler2.Covers(this.Request.Proxy.Address);
                                             if (flag19)
                                             {
-                                                bool flag20 = !this.Request.HasHeader("Proxy-Authorization") || handler2.FFFMOINDJFM;
+                                                bool flag20 = !this.Request.HasHeader("Proxy-Authorization") || handler2.IsStale;
                                                 if (flag20)
                                                 {
                                                     action = ReconnectStep.ProxyAuthenticate;
@@ -520,11 +520,11 @@ internal sealed class HttpConnection : IDisposable
                                 case AuthenticationType.Unknown:
                                 case AuthenticationType.Digest:
                                     {
-                                        AuthenticationHandler handler = AuthenticationHandlerRegistry.DPOFFAGLJIL(this.Proxy.Address);
+                                        AuthenticationHandler handler = AuthenticationHandlerRegistry.Find(this.Proxy.Address);
                                         bool flag12 = handler != null;
                                         if (flag12)
                                         {
-                                            string value2 = handler.DNBMNKIDBCO(this.Request, this.Proxy.Handler);
+                                            string value2 = handler.GetAuthorizationHeader(this.Request, this.Proxy.Handler);
                                             bool flag13 = !string.IsNullOrEmpty(value2);
                                             if (flag13)
                                             {
@@ -558,16 +558,16 @@ internal sealed class HttpConnection : IDisposable
                         int statusCode = this.Request.FinalResponse.StatusCode;
                         if (statusCode == 407)
                         {
-                            string firstHeaderValue = AuthenticationHandlerRegistry.FLPCBJALGNM(this.Request.FinalResponse.GetHeaderList("proxy-authenticate"));
+                            string firstHeaderValue = AuthenticationHandlerRegistry.SelectChallenge(this.Request.FinalResponse.GetHeaderList("proxy-authenticate"));
                             bool flag19 = !string.IsNullOrEmpty(firstHeaderValue);
                             if (flag19)
                             {
-                                AuthenticationHandler handler2 = AuthenticationHandlerRegistry.NGEODJDAMBK(this.Proxy.Address);
-                                handler2.CHNINBLFPJJ(firstHeaderValue);
-                                bool flag20 = this.Proxy.Handler != null && handler2.CMCFMDJFJHP(this.Proxy.Address);
+                                AuthenticationHandler handler2 = AuthenticationHandlerRegistry.GetOrAdd(this.Proxy.Address);
+                                handler2.ParseChallenge(firstHeaderValue);
+                                bool flag20 = this.Proxy.Handler != null && handler2.Covers(this.Proxy.Address);
                                 if (flag20)
                                 {
-                                    bool flag21 = !this.Request.HasHeader("Proxy-Authorization") || handler2.FFFMOINDJFM;
+                                    bool flag21 = !this.Request.HasHeader("Proxy-Authorization") || handler2.IsStale;
                                     if (flag21)
                                     {
                                         okToSendFlag2 = true;
