@@ -35,7 +35,7 @@ public class BundleConfig
     /// <summary>The bundle's file, or "" if there is none.</summary>
     public string GetAvailableBundlePath(string bundleName)
     {
-        string path = InternalSettings.BPKDGHABDFK(bundleName);
+        string path = InternalSettings.GetBundlePath(bundleName);
         return File.Exists(path) ? path : string.Empty;
     }
 

@@ -4,7 +4,7 @@ public class IResourceLocator {
     public static readonly string BasePath;
 
     private static string ResolveInternalKey ( string key ) {
-        return InternalSettings.KBKEJOBMEHB ( key );
+        return InternalSettings.ResolvePath ( key );
     }
 
     public static int IndexOfLastDot ( string value , int offset = 0 ) {
@@ -57,7 +57,7 @@ public class IResourceLocator {
     }
 
     private static string ResolveBundleKey ( string key ) {
-        return InternalSettings.BPKDGHABDFK ( key );
+        return InternalSettings.GetBundlePath ( key );
     }
 
     /// <summary>
@@ -85,7 +85,7 @@ public class IResourceLocator {
     }
 
     private static string ResolveLocalKey ( string key ) {
-        return InternalSettings.KBKEJOBMEHB ( key );
+        return InternalSettings.ResolvePath ( key );
     }
 
     public static string MapBundleKeyWithSuffix ( string key , string suffix = "" ) {
@@ -97,7 +97,7 @@ public class IResourceLocator {
     /// different one.
     /// </summary>
     private static string ResolveHashedKey ( string key ) {
-        return InternalSettings.KBKEJOBMEHB ( key );
+        return InternalSettings.ResolvePath ( key );
     }
 
     public static string CombineWithGameDataFile ( string path ) {
@@ -105,7 +105,7 @@ public class IResourceLocator {
     }
 
     private static string ResolveResourceKey ( string key ) {
-        return InternalSettings.KBKEJOBMEHB ( key );
+        return InternalSettings.ResolvePath ( key );
     }
 
     public static string MapLocalInternalKeyWithSuffix ( string key , string suffix = "" ) {

@@ -32,12 +32,12 @@ public static class InternalSettings
     public static string GetNoImageTexturePath2() { return NoImageTexture; }
     public static string GetNoImageTexturePath3() { return NoImageTexture; }
 
-    public static string KBKEJOBMEHB(string key)
+    public static string ResolvePath(string key)
     {
         return ResourcePaths.GetResolvedPath(key);
     }
 
-    public static string BPKDGHABDFK(string key)
+    public static string GetBundlePath(string key)
     {
         return IResourceLocator.CombineWithGameDataFolder(Settings.BundlesPath + "/" + key);
     }
