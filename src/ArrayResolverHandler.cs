@@ -7,13 +7,13 @@ public sealed class ArrayResolverHandler : IArrayHandler
 
     static ArrayResolverHandler()
     {
-        invoker = new GenericMethodInvoker(() => AFLMEJOACNJ<object>(null, null, null));
+        invoker = new GenericMethodInvoker(() => ReadItems<object>(null, null, null));
     }
 
-    private static TItem[] AFLMEJOACNJ<TItem>(ValueReader reader, Type type, Func<ValueReader, Type, object> resolver)
+    private static TItem[] ReadItems<TItem>(ValueReader reader, Type type, Func<ValueReader, Type, object> resolver)
     {
         List<TItem> items = new List<TItem>();
-        ArrayCollector.AFLMEJOACNJ<TItem>(reader, type, resolver, items);
+        ArrayCollector.ReadItems<TItem>(reader, type, resolver, items);
         return items.ToArray();
     }
 

@@ -59,7 +59,7 @@ internal static class ArrayCollector
 	/// <summary>
 	/// Reads a sequence into items; an item that is an ObjectReference keeps its place until it is resolved.
 	/// </summary>
-	public static void AFLMEJOACNJ<TItem>(ValueReader reader, Type type, Func<ValueReader, Type, object> readValue, IList<TItem> items)
+	public static void ReadItems<TItem>(ValueReader reader, Type type, Func<ValueReader, Type, object> readValue, IList<TItem> items)
 	{
 		reader.ExpectEvent<ListBeginMarker>();
 		while (!reader.IsEvent<FlushRecord>())
