@@ -676,7 +676,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		/// through the setters shown. Every setter also sets IsPending, so the two are always
 		/// written together.
 		/// </summary>
-		public COBFDBAHMLN.ChannelContext Source;
+		public CoderStates.ChannelContext Source;
 		public bool IsPending;
 		public bool IsActive2;
 		public uint RunLength;
