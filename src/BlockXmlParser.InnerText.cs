@@ -13,9 +13,8 @@ public partial class BlockXmlParser
     private static  string GetInnerText(System.Xml.Linq.XElement element)
     {
         // Pieces join directly; with no text nodes the result is empty.
-        string a = string.Empty;
         // XCData derives from XText, so CDATA counts; text inside nested elements does not.
-        return string.Join(a, (System.Linq.Enumerable.ToArray((from x in ((System.Xml.Linq.XContainer)element).Nodes().OfType<System.Xml.Linq.XText>()
+        return string.Join(string.Empty, (System.Linq.Enumerable.ToArray((from x in ((System.Xml.Linq.XContainer)element).Nodes().OfType<System.Xml.Linq.XText>()
         select x.Value))));
     }
 }

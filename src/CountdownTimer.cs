@@ -86,10 +86,9 @@ using System.Timers;
 
     public bool PauseAndCheckRepeating()
     {
-      bool flag = true;
       if (!repeating)
         timer.Enabled = false;
-      return repeating == flag;
+      return repeating == true;
     }
 
     public bool TryDisable()
@@ -174,10 +173,9 @@ using System.Timers;
 
     public bool TryDisableAndCheck()
     {
-      bool flag = true;
       if (!repeating)
         timer.Enabled = false;
-      return repeating == flag;
+      return repeating == true;
     }
 
     public void RestartOnceWithInterval(float interval)
@@ -196,18 +194,16 @@ using System.Timers;
 
     public bool TryEnableAndCheck()
     {
-      bool flag = true;
       if (!repeating)
         timer.Enabled = true;
-      return repeating == flag;
+      return repeating == true;
     }
 
     public bool TryEnableCheckRepeat()
     {
-      bool flag = true;
       if (!repeating)
         timer.Enabled = true;
-      return repeating == flag;
+      return repeating == true;
     }
 
     public void StartRepeatingWithInterval(float interval)

@@ -94,8 +94,7 @@ internal sealed class HttpConnection : IDisposable
         {
             this.RedirectedAt = DateTime.UtcNow;
         }
-        bool flag = this.stream != null;
-        if (flag)
+        if (this.stream != null)
         {
             this.stream.Dispose();
         }
@@ -103,8 +102,7 @@ internal sealed class HttpConnection : IDisposable
 
     internal void ResetState()
     {
-        bool flag = this.State == AbortReason.TimedOut;
-        if (flag)
+        if (this.State == AbortReason.TimedOut)
         {
             this.lastProcessTime = DateTime.MinValue;
         }
@@ -114,8 +112,7 @@ internal sealed class HttpConnection : IDisposable
 
     internal void InvokeProgressCallbacks()
     {
-        bool flag = this.Request.FormMode != null && this.Request.IsCompleted;
-        if (flag)
+        if (this.Request.FormMode != null && this.Request.IsCompleted)
         {
             try
             {
@@ -127,8 +124,7 @@ internal sealed class HttpConnection : IDisposable
             }
             this.Request.IsCompleted = false;
         }
-        bool flag2 = this.Request.Listener != null && this.Request.HasSentData;
-        if (flag2)
+        if (this.Request.Listener != null && this.Request.HasSentData)
         {
             try
             {
@@ -147,11 +143,9 @@ internal sealed class HttpConnection : IDisposable
         try
         {
             this.InvokeProgressCallbacks();
-            bool flag = this.State == AbortReason.Upgraded;
-            if (flag)
+            if (this.State == AbortReason.Upgraded)
             {
-                bool flag2 = this.Request != null && this.Request.Response != null && this.Request.Response.SwitchingProtocols;
-                if (flag2)
+                if (this.Request != null && this.Request.Response != null && this.Request.Response.SwitchingProtocols)
                 {
                     this.Request.InvokeUpgradeCallback();
                 }
@@ -194,25 +188,21 @@ internal sealed class HttpConnection : IDisposable
         ReconnectStep action = ReconnectStep.None;
         try
         {
-            bool flag2 = !this.HasProxyConfig && this.Request.HasProxy;
-            if (flag2)
+            if (!this.HasProxyConfig && this.Request.HasProxy)
             {
                 this.Proxy = this.Request.Proxy;
             }
-            bool flag3 = this.TryLoadFromCache();
-            if (flag3)
+            if (this.TryLoadFromCache())
             {
                 return;
             }
-            bool flag4 = this.client != null && !this.client.IsConnected();
-            if (flag4)
+            if (this.client != null && !this.client.IsConnected())
             {
                 this.Close();
             }
             do
             {
-                bool flag5 = action == ReconnectStep.Reconnect;
-                if (flag5)
+                if (action == ReconnectStep.Reconnect)
                 {
                     this.Close();
                     Thread.Sleep(100);
@@ -220,13 +210,11 @@ internal sealed class HttpConnection : IDisposable
                 this.CurrentUri = this.Request.TargetUri;
                 action = ReconnectStep.None;
                 this.Connect();
-                bool flag6 = this.State == AbortReason.AbortRequested;
-                if (flag6)
+                if (this.State == AbortReason.AbortRequested)
                 {
                     throw new Exception("AbortRequested");
                 }
-                bool flag7 = !this.Request.DisableCache;
-                if (flag7)
+                if (!this.Request.DisableCache)
                 {
                     CacheConfig.AddConditionalHeaders(this.Request);
                 }
@@ -239,13 +227,11 @@ internal sealed class HttpConnection : IDisposable
                 catch (Exception ex)
                 {
                     this.Close();
-                    bool flag9 = this.State == AbortReason.TimedOut;
-                    if (flag9)
+                    if (this.State == AbortReason.TimedOut)
                     {
                         throw new Exception("AbortRequested");
                     }
-                    bool flag10 = !retried && !this.Request.DisableRetry;
-                    if (flag10)
+                    if (!retried && !this.Request.DisableRetry)
                     {
                         retried = true;
                         action = ReconnectStep.Reconnect;
@@ -258,35 +244,29 @@ internal sealed class HttpConnection : IDisposable
                 if (flag8)
                 {
                     bool flag11 = this.ReceiveResponse();
-                    bool flag12 = this.State == AbortReason.TimedOut;
-                    if (flag12)
+                    if (this.State == AbortReason.TimedOut)
                     {
                         throw new Exception("AbortRequested");
                     }
-                    bool flag13 = !flag11 && !retried && !this.Request.DisableRetry;
-                    if (flag13)
+                    if (!flag11 && !retried && !this.Request.DisableRetry)
                     {
                         retried = true;
                         action = ReconnectStep.Reconnect;
                     }
-                    bool flag14 = this.Request.Response != null;
-                    if (flag14)
+                    if (this.Request.Response != null)
                     {
                         switch (this.Request.Response.StatusCode)
                         {
                             case 401:
                                 {
                                     string firstHeaderValue = AuthenticationHandlerRegistry.SelectChallenge(this.Request.Response.GetHeaderList("www-authenticate"));
-                                    bool flag15 = !string.IsNullOrEmpty(firstHeaderValue);
-                                    if (flag15)
+                                    if (!string.IsNullOrEmpty(firstHeaderValue))
                                     {
                                         AuthenticationHandler handler = AuthenticationHandlerRegistry.GetOrAdd(this.Request.TargetUri);
                                         handler.ParseChallenge(firstHeaderValue);
-                                        bool flag16 = this.Request.Authentication != null && handler.Covers(this.Request.TargetUri);
-                                        if (flag16)
+                                        if (this.Request.Authentication != null && handler.Covers(this.Request.TargetUri))
                                         {
-                                            bool flag17 = !this.Request.HasHeader("Authorization") || handler.IsStale;
-                                            if (flag17)
+                                            if (!this.Request.HasHeader("Authorization") || handler.IsStale)
                                             {
                                                 action = ReconnectStep.Authenticate;
                                             }
@@ -300,16 +280,13 @@ internal sealed class HttpConnection : IDisposable
                                     if (hasProxy)
                                     {
                                         string firstHeaderValue2 = AuthenticationHandlerRegistry.SelectChallenge(this.Request.Response.GetHeaderList("proxy-authenticate"));
-                                        bool flag18 = !string.IsNullOrEmpty(firstHeaderValue2);
-                                        if (flag18)
+                                        if (!string.IsNullOrEmpty(firstHeaderValue2))
                                         {
                                             AuthenticationHandler handler2 = AuthenticationHandlerRegistry.GetOrAdd(this.Request.Proxy.Address);
                                             handler2.ParseChallenge(firstHeaderValue2);
-                                            bool flag19 = this.Request.Proxy.Handler != null && handler2.Covers(this.Request.Proxy.Address);
-                                            if (flag19)
+                                            if (this.Request.Proxy.Handler != null && handler2.Covers(this.Request.Proxy.Address))
                                             {
-                                                bool flag20 = !this.Request.HasHeader("Proxy-Authorization") || handler2.IsStale;
-                                                if (flag20)
+                                                if (!this.Request.HasHeader("Proxy-Authorization") || handler2.IsStale)
                                                 {
                                                     action = ReconnectStep.ProxyAuthenticate;
                                                 }
@@ -328,12 +305,10 @@ internal sealed class HttpConnection : IDisposable
                                     {
                                         this.Request.RedirectCount++;
                                         string value = this.Request.Response.GetFirstHeader("location");
-                                        bool flag22 = !string.IsNullOrEmpty(value);
-                                        if (flag22)
+                                        if (!string.IsNullOrEmpty(value))
                                         {
                                             Uri uri = this.GetRedirectUri(value);
-                                            bool flag23 = !this.Request.InvokeBeforeRedirect(uri);
-                                            if (flag23)
+                                            if (!this.Request.InvokeBeforeRedirect(uri))
                                             {
                                                 HttpManager.ActiveLogger.Information("HTTPConnection", "OnBeforeRedirection returned False");
                                             }
@@ -360,8 +335,7 @@ internal sealed class HttpConnection : IDisposable
                             CookieJar.StoreResponseCookies(this.Request.Response);
                         }
                         this.TryStoreInCache();
-                        bool flag25 = this.Request.Response == null || (!this.Request.Response.Failed && this.Request.Response.HasHeaderValue("connection", "close"));
-                        if (flag25)
+                        if (this.Request.Response == null || (!this.Request.Response.Failed && this.Request.Response.HasHeaderValue("connection", "close")))
                         {
                             this.Close();
                         }
@@ -379,8 +353,7 @@ internal sealed class HttpConnection : IDisposable
         }
         catch (Exception ex3)
         {
-            bool flag26 = this.Request != null;
-            if (flag26)
+            if (this.Request != null)
             {
                 bool useStreaming = this.Request.UseStreaming;
                 if (useStreaming)
@@ -406,13 +379,11 @@ internal sealed class HttpConnection : IDisposable
         }
         finally
         {
-            bool flag27 = this.Request != null;
-            if (flag27)
+            if (this.Request != null)
             {
                 lock (HttpManager.syncRoot)
                 {
-                    bool flag29 = this.Request != null && this.Request.Response != null && this.Request.Response.SwitchingProtocols;
-                    if (flag29)
+                    if (this.Request != null && this.Request.Response != null && this.Request.Response.SwitchingProtocols)
                     {
                         this.State = AbortReason.Upgraded;
                     }
@@ -420,11 +391,9 @@ internal sealed class HttpConnection : IDisposable
                     {
                         this.State = tryToRedirect ? AbortReason.Redirected : ((this.client == null) ? AbortReason.Closed : AbortReason.WaitForRecycle);
                     }
-                    bool flag30 = this.Request.State == RequestState.Processing;
-                    if (flag30)
+                    if (this.Request.State == RequestState.Processing)
                     {
-                        bool flag31 = this.State == AbortReason.Closed || this.State == AbortReason.WaitForRecycle;
-                        if (flag31)
+                        if (this.State == AbortReason.Closed || this.State == AbortReason.WaitForRecycle)
                         {
                             bool hasResponse = this.Request.Response != null;
                             if (hasResponse)
@@ -437,8 +406,7 @@ internal sealed class HttpConnection : IDisposable
                             }
                         }
                     }
-                    bool flag32 = this.Request.State == RequestState.ConnectionTimedOut;
-                    if (flag32)
+                    if (this.Request.State == RequestState.ConnectionTimedOut)
                     {
                         this.State = AbortReason.Closed;
                     }
@@ -453,26 +421,22 @@ internal sealed class HttpConnection : IDisposable
     private void Connect()
     {
         Uri uri = this.Request.HasProxy ? this.Request.Proxy.Address : this.Request.TargetUri;
-        bool flag = this.client == null;
-        if (flag)
+        if (this.client == null)
         {
             this.client = new TcpClient();
         }
-        bool flag2 = !this.client.Connected;
-        if (flag2)
+        if (!this.client.Connected)
         {
             this.client.ConnectTimeout = this.Request.ConnectTimeout;
             this.client.Connect(uri.Host, uri.Port);
-            bool flag3 = (int)HttpManager.ActiveLogger.Level <= 1;
-            if (flag3)
+            if ((int)HttpManager.ActiveLogger.Level <= 1)
             {
                 HttpManager.ActiveLogger.Information("HTTPConnection", "Connected to " + uri.Host + ":" + uri.Port.ToString());
             }
         }
         else
         {
-            bool flag4 = (int)HttpManager.ActiveLogger.Level <= 1;
-            if (flag4)
+            if ((int)HttpManager.ActiveLogger.Level <= 1)
             {
                 HttpManager.ActiveLogger.Information("HTTPConnection", "Already connected to " + uri.Host + ":" + uri.Port.ToString());
             }
@@ -481,15 +445,12 @@ internal sealed class HttpConnection : IDisposable
         {
             this.LastActivity = DateTime.UtcNow;
         }
-        bool flag6 = this.stream == null;
-        if (flag6)
+        if (this.stream == null)
         {
             bool flag7 = ResponseFactory.IsSecureScheme(this.Request.TargetUri);
-            bool flag8 = this.HasProxyConfig;
-            if (flag8)
+            if (this.HasProxyConfig)
             {
-                bool flag9 = !this.Proxy.KeepAlive || (flag7 && this.Proxy.AllowRedirect);
-                if (flag9)
+                if (!this.Proxy.KeepAlive || (flag7 && this.Proxy.AllowRedirect))
                 {
                     this.stream = this.client.GetStream();
                     BinaryWriter bw = new BinaryWriter(this.stream);
@@ -505,8 +466,7 @@ internal sealed class HttpConnection : IDisposable
                         bw.Write(HTTPRequest.CrLf);
                         TextExtensions.WriteAsciiString(bw, string.Format("Host: {0}:{1}", this.Request.TargetUri.Host, this.Request.TargetUri.Port));
                         bw.Write(HTTPRequest.CrLf);
-                        bool flag11 = this.HasProxyConfig && this.Proxy.Handler != null;
-                        if (flag11)
+                        if (this.HasProxyConfig && this.Proxy.Handler != null)
                         {
                             switch (this.Proxy.Handler.Kind)
                             {
@@ -521,12 +481,10 @@ internal sealed class HttpConnection : IDisposable
                                 case AuthenticationType.Digest:
                                     {
                                         AuthenticationHandler handler = AuthenticationHandlerRegistry.Find(this.Proxy.Address);
-                                        bool flag12 = handler != null;
-                                        if (flag12)
+                                        if (handler != null)
                                         {
                                             string value2 = handler.GetAuthorizationHeader(this.Request, this.Proxy.Handler);
-                                            bool flag13 = !string.IsNullOrEmpty(value2);
-                                            if (flag13)
+                                            if (!string.IsNullOrEmpty(value2))
                                             {
                                                 bw.Write(TextExtensions.StringToAsciiBytes(string.Format("Proxy-Authorization: {0}", value2)));
                                                 bw.Write(HTTPRequest.CrLf);
@@ -539,13 +497,11 @@ internal sealed class HttpConnection : IDisposable
                         bw.Write(HTTPRequest.CrLf);
                         bw.Flush();
                         this.Request.FinalResponse = new CompressedStream(this.Request, this.stream, false, false);
-                        bool flag15 = !this.Request.FinalResponse.ReadStatusLine(-1, true);
-                        if (flag15)
+                        if (!this.Request.FinalResponse.ReadStatusLine(-1, true))
                         {
                             throw new Exception("Connection to the Proxy Server failed!");
                         }
-                        bool flag16 = (int)HttpManager.ActiveLogger.Level <= 1;
-                        if (flag16)
+                        if ((int)HttpManager.ActiveLogger.Level <= 1)
                         {
                             HttpManager.ActiveLogger.Information("HTTPConnection", string.Concat(new object[]
                             {
@@ -559,16 +515,13 @@ internal sealed class HttpConnection : IDisposable
                         if (statusCode == 407)
                         {
                             string firstHeaderValue = AuthenticationHandlerRegistry.SelectChallenge(this.Request.FinalResponse.GetHeaderList("proxy-authenticate"));
-                            bool flag19 = !string.IsNullOrEmpty(firstHeaderValue);
-                            if (flag19)
+                            if (!string.IsNullOrEmpty(firstHeaderValue))
                             {
                                 AuthenticationHandler handler2 = AuthenticationHandlerRegistry.GetOrAdd(this.Proxy.Address);
                                 handler2.ParseChallenge(firstHeaderValue);
-                                bool flag20 = this.Proxy.Handler != null && handler2.Covers(this.Proxy.Address);
-                                if (flag20)
+                                if (this.Proxy.Handler != null && handler2.Covers(this.Proxy.Address))
                                 {
-                                    bool flag21 = !this.Request.HasHeader("Proxy-Authorization") || handler2.IsStale;
-                                    if (flag21)
+                                    if (!this.Request.HasHeader("Proxy-Authorization") || handler2.IsStale)
                                     {
                                         okToSendFlag2 = true;
                                     }
@@ -577,8 +530,7 @@ internal sealed class HttpConnection : IDisposable
                         }
                         else
                         {
-                            bool flag22 = !this.Request.FinalResponse.IsSuccess;
-                            if (flag22)
+                            if (!this.Request.FinalResponse.IsSuccess)
                             {
                                 throw new Exception(string.Format("Proxy returned Status Code: \"{0}\", Message: \"{1}\" and Response: {2}", this.Request.FinalResponse.StatusCode, this.Request.FinalResponse.ReasonPhrase, this.Request.FinalResponse.Text));
                             }
@@ -602,8 +554,7 @@ internal sealed class HttpConnection : IDisposable
                 else
                 {
                     SslStream tmpStream = new SslStream(this.client.GetStream(), false, new RemoteCertificateValidationCallback((sender, cert, chain, errors) => this.Request.ValidateCertificateDefault(cert, chain)));
-                    bool flag16 = !tmpStream.IsAuthenticated;
-                    if (flag16)
+                    if (!tmpStream.IsAuthenticated)
                     {
                         tmpStream.AuthenticateAsClient(this.Request.TargetUri.Host);
                     }
@@ -629,12 +580,10 @@ internal sealed class HttpConnection : IDisposable
         {
             try
             {
-                bool flag2 = CacheConfig.IsFresh(this.Request);
-                if (flag2)
+                if (CacheConfig.IsFresh(this.Request))
                 {
                     this.Request.Response = CacheConfig.ReadResponse(this.Request);
-                    bool flag3 = this.Request.Response != null;
-                    if (flag3)
+                    if (this.Request.Response != null)
                     {
                         return true;
                     }
@@ -651,8 +600,7 @@ internal sealed class HttpConnection : IDisposable
 
     private void TryStoreInCache()
     {
-        bool flag = !this.Request.UseStreaming && !this.Request.DisableCache && this.Request.Response != null && CacheConfig.CacheSupported && CacheConfig.IsCacheable(this.Request.TargetUri, this.Request.Method, this.Request.Response);
-        if (flag)
+        if (!this.Request.UseStreaming && !this.Request.DisableCache && this.Request.Response != null && CacheConfig.CacheSupported && CacheConfig.IsCacheable(this.Request.TargetUri, this.Request.Method, this.Request.Response))
         {
             CacheConfig.Store(this.Request.TargetUri, this.Request.Method, this.Request.Response);
         }
@@ -671,14 +619,12 @@ internal sealed class HttpConnection : IDisposable
         }
         else
         {
-            bool flag2 = this.Request.Response.StatusCode == 304;
-            if (flag2)
+            if (this.Request.Response.StatusCode == 304)
             {
                 int contentLength;
                 using (Stream cacheStream = CacheConfig.OpenBody(this.Request.TargetUri, out contentLength))
                 {
-                    bool flag3 = !this.Request.Response.HasHeader("content-length");
-                    if (flag3)
+                    if (!this.Request.Response.HasHeader("content-length"))
                     {
                         this.Request.Response.Headers.Add("content-length", new List<string>(1)
                         {
