@@ -91,7 +91,7 @@ public class AsyncWebRequest
     {
         get
         {
-            return request.downloadHandler.text as string;
+            return request.downloadHandler.text;
         }
     }
 
@@ -335,7 +335,7 @@ public class AsyncWebRequest
         }
         else
         {
-            request.downloadHandler = downloadHandler as DownloadHandler;
+            request.downloadHandler = downloadHandler;
             routine = Routiner.Go(RunRequest());
         }
     }

@@ -14,7 +14,7 @@ public partial class BlockXmlParser
     {
         // Pieces join directly; with no text nodes the result is empty.
         // XCData derives from XText, so CDATA counts; text inside nested elements does not.
-        return string.Join(string.Empty, (System.Linq.Enumerable.ToArray((from x in ((System.Xml.Linq.XContainer)element).Nodes().OfType<System.Xml.Linq.XText>()
+        return string.Join(string.Empty, (System.Linq.Enumerable.ToArray((from x in element.Nodes().OfType<System.Xml.Linq.XText>()
         select x.Value))));
     }
 }

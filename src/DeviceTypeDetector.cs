@@ -31,7 +31,7 @@ public class DeviceTypeDetector
 			int j = 0;
 			while (j < 4)
 			{
-				result[j, i] = float.Parse(array[(int)num], CultureInfo.InvariantCulture);
+				result[j, i] = float.Parse(array[num], CultureInfo.InvariantCulture);
 				num += 1;
 				j++;
 			}
@@ -118,7 +118,7 @@ public class DeviceTypeDetector
 			int j = 0;
 			while (j < 4)
 			{
-				result[i, j] = float.Parse(array[(int)num], CultureInfo.InvariantCulture);
+				result[i, j] = float.Parse(array[num], CultureInfo.InvariantCulture);
 				num += 1;
 				j++;
 			}
@@ -290,9 +290,9 @@ public class DeviceTypeDetector
 	{
 		return new Color
 		{
-			r = (float)((value & 16711680) >> 16) / 255f,
-			g = (float)((value & 65280) >> 8) / 255f,
-			b = (float)(value & 255) / 255f,
+			r = ((value & 16711680) >> 16) / 255f,
+			g = ((value & 65280) >> 8) / 255f,
+			b = (value & 255) / 255f,
 			a = 1f
 		};
 	}
@@ -319,11 +319,11 @@ public class DeviceTypeDetector
 		float num;
 		if (Screen.width > Screen.height)
 		{
-			num = (float)Screen.width;
+			num = Screen.width;
 		}
 		else
 		{
-			num = (float)Screen.height;
+			num = Screen.height;
 		}
 		if (num < 800f)
 		{
@@ -332,8 +332,8 @@ public class DeviceTypeDetector
 		}
 		if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
 		{
-			float num2 = (float)Screen.width / Screen.dpi;
-			float num3 = (float)Screen.height / Screen.dpi;
+			float num2 = Screen.width / Screen.dpi;
+			float num3 = Screen.height / Screen.dpi;
 			float num4 = Mathf.Sqrt(Mathf.Pow(num2, 2f) + Mathf.Pow(num3, 2f));
 			if (num4 >= 6.5f)
 			{

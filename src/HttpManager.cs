@@ -129,7 +129,7 @@ public static class HttpManager
 
         PipeliningEnabled = true;
 
-        CacheSize = (uint)(10 * 1024 * 1024);
+        CacheSize = 10 * 1024 * 1024;
 
         CacheEnabled = false;
 

@@ -81,7 +81,7 @@ internal class HuffmanTree
 		uint[] codes = new uint[288];
 		for (int i = 0; i < this.codeLengthArray.Length; i++)
 		{
-			int length = (int)this.codeLengthArray[i];
+			int length = this.codeLengthArray[i];
 			if (length > 0)
 			{
 				codes[i] = BitReverser.Reverse(nextCode[length], length);
@@ -122,7 +122,7 @@ internal class HuffmanTree
 		short avail = (short)this.codeLengthArray.Length;
 		for (int ch = 0; ch < this.codeLengthArray.Length; ch++)
 		{
-			int length = (int)this.codeLengthArray[ch];
+			int length = this.codeLengthArray[ch];
 			if (length > 0)
 			{
 				int start = (int)codes[ch];
@@ -184,7 +184,7 @@ internal class HuffmanTree
 		{
 			return -1;
 		}
-		int symbol = (int)this.table[(int)((long)bitBuffer) & this.tableMask];
+		int symbol = this.table[(int)((long)bitBuffer) & this.tableMask];
 		if (symbol < 0)
 		{
 			uint mask = 1u << this.tableBits;
@@ -193,17 +193,17 @@ internal class HuffmanTree
 				symbol = -symbol;
 				if ((bitBuffer & mask) == 0u)
 				{
-					symbol = (int)this.left[symbol];
+					symbol = this.left[symbol];
 				}
 				else
 				{
-					symbol = (int)this.right[symbol];
+					symbol = this.right[symbol];
 				}
 				mask <<= 1;
 			}
 			while (symbol < 0);
 		}
-		int codeLength = (int)this.codeLengthArray[symbol];
+		int codeLength = this.codeLengthArray[symbol];
 		if (codeLength <= 0)
 		{
 			throw new Unity.IO.Compression.InvalidDataException(ErrorMessages.Get("Invalid Huffman data"));

@@ -76,7 +76,7 @@ public class ValueReader
         if ((object)expected == null)
         {
             ParsingEvent actual = parser.Current;
-            throw new YamlDotNet.Core.YamlException(actual.Start, actual.End, string.Format((System.IFormatProvider)System.Globalization.CultureInfo.InvariantCulture, "Expected '{0}', got '{1}' (at {2}).", new object[] { ((System.Reflection.MemberInfo)typeof(T)).Name, ((System.Reflection.MemberInfo)actual.GetType()).Name, actual.Start }));
+            throw new YamlDotNet.Core.YamlException(actual.Start, actual.End, string.Format(System.Globalization.CultureInfo.InvariantCulture, "Expected '{0}', got '{1}' (at {2}).", new object[] { ((System.Reflection.MemberInfo)typeof(T)).Name, ((System.Reflection.MemberInfo)actual.GetType()).Name, actual.Start }));
         }
 
         return expected;
@@ -95,7 +95,7 @@ public class ValueReader
     public bool IsEvent<T>() where T : ParsingEvent
     {
         ThrowIfAtEnd();
-        return (object)parser.Current is T;
+        return parser.Current is T;
     }
 
     // The names the deserializers use for the members above.
@@ -137,7 +137,7 @@ public class LabelRecord : ParsingEvent
 
     public override string ToString()
     {
-        return string.Format((System.IFormatProvider)System.Globalization.CultureInfo.InvariantCulture, "Alias [value = {0}]", new object[] { anchor });
+        return string.Format(System.Globalization.CultureInfo.InvariantCulture, "Alias [value = {0}]", new object[] { anchor });
     }
 
     public LabelRecord(string anchor, YamlDotNet.Core.Mark start, YamlDotNet.Core.Mark end) : base(start, end)
