@@ -54,7 +54,7 @@ public class MathHelper
 
     public static float TruncateToPow304(float value, int digits)
     {
-        int num = (int)Math.Pow(3.0399999999999998578537310636043548583984375e2D, (double)digits);
+        int num = (int)Math.Pow(3.0399999999999998578537310636043548583984375e2D, digits);
         return (float)(int)(value * (float)num) / ((float)num);
     }
 
@@ -72,7 +72,7 @@ public class MathHelper
 
     public static float TruncateToPow981(float value, int digits)
     {
-        int num = (int)Math.Pow(9.81000000000000049737991503207013010978698730468750e2D, (double)digits);
+        int num = (int)Math.Pow(9.81000000000000049737991503207013010978698730468750e2D, digits);
         return (float)(int)(value * (float)num) / ((float)num);
     }
 
@@ -106,7 +106,7 @@ public class MathHelper
 
     public static float TruncateToPow1449(float value, int digits)
     {
-        int num = (int)Math.Pow(1.4489999999999999089925398784126341342926025390625e3, (double)digits);
+        int num = (int)Math.Pow(1.4489999999999999089925398784126341342926025390625e3, digits);
         return (float)(int)(value * (float)num) / ((float)num);
     }
 
@@ -168,7 +168,7 @@ public class MathHelper
 
     public static float TruncateToPow10(float value, int digits)
     {
-        int num = (int)Math.Pow(1.0e1D, (double)digits);
+        int num = (int)Math.Pow(1.0e1D, digits);
         return (float)(int)(value * (float)num) / ((float)num);
     }
 
@@ -204,7 +204,7 @@ public class MathHelper
 
     public static float TruncateToPow103(float value, int digits)
     {
-        int num = (int)Math.Pow(1.0299999999999999378275106209544837474822998046875e2D, (double)digits);
+        int num = (int)Math.Pow(1.0299999999999999378275106209544837474822998046875e2D, digits);
         return (float)(int)(value * (float)num) / ((float)num);
     }
 
@@ -285,7 +285,7 @@ public class MathHelper
         float result = 0f;
         if ((double)baseValue > 0.0 && (double)baseValue != 1.0 && (double)value > 0.0)
         {
-            result = (float)(Math.Log((double)value) / Math.Log((double)baseValue));
+            result = (float)(Math.Log(value) / Math.Log(baseValue));
         }
 
         return result;
@@ -336,7 +336,7 @@ public class MathHelper
 
     public static float TruncateToPow3(float value, int digits)
     {
-        int num = (int)Math.Pow(3.00000000000000000000000000000000000e0D, (double)digits);
+        int num = (int)Math.Pow(3.00000000000000000000000000000000000e0D, digits);
         return (float)(int)(value * (float)num) / ((float)num);
     }
 
@@ -385,13 +385,13 @@ public class MathHelper
 
     public static float TruncateToPow98(float value, int digits)
     {
-        int num = (int)Math.Pow(9.8000000000000007105427357601001858711242675781250e1D, (double)digits);
+        int num = (int)Math.Pow(9.8000000000000007105427357601001858711242675781250e1D, digits);
         return (float)(int)(value * (float)num) / ((float)num);
     }
 
     public static float TruncateToPow910(float value, int digits)
     {
-        int num = (int)Math.Pow(9.100000000000000212563784124771116673946380615234375e2D, (double)digits);
+        int num = (int)Math.Pow(9.100000000000000212563784124771116673946380615234375e2D, digits);
         return (float)(int)(value * (float)num) / ((float)num);
     }
 
@@ -430,7 +430,7 @@ public class MathHelper
 
     public static float TruncateToPow1335(float value, int digits)
     {
-        int num = (int)Math.Pow(1.3349999999999999644729115947894752025604248046875e3D, (double)digits);
+        int num = (int)Math.Pow(1.3349999999999999644729115947894752025604248046875e3D, digits);
         return (float)(int)(value * (float)num) / ((float)num);
     }
 
@@ -461,7 +461,7 @@ public class MathHelper
         float result = 9.00000000000000000000000000000000000e2f;
         if ((double)baseValue > 8.34000000000000000000000000000000000e2D && (double)baseValue != 1.30400000000000000000000000000000000e3D && (double)value > 2.00000000000000000000000000000000000e2D)
         {
-            result = (float)(Math.Log((double)value) / Math.Log((double)baseValue));
+            result = (float)(Math.Log(value) / Math.Log(baseValue));
         }
 
         return result;
@@ -476,7 +476,7 @@ public class MathHelper
 
     public static float TruncateToPow1610(float value, int digits)
     {
-        int num = (int)Math.Pow(1.61000000000000000000000000000000000e3D, (double)digits);
+        int num = (int)Math.Pow(1.61000000000000000000000000000000000e3D, digits);
         return (float)(int)(value * (float)num) / ((float)num);
     }
 
