@@ -99,11 +99,11 @@ class AudioGroup
 	/// Units are cleared only after the loop. Changing the dictionary while foreach runs over it
 	/// would throw InvalidOperationException.
 	/// </summary>
-	public void StopAllImmediate(bool immediate = false)
+	public void StopAllImmediate(bool fade = false)
 	{
 		foreach (Selravex.Audio.AudioUnit unit in this.units.Values)
 		{
-			unit.StopWithFade(immediate);
+			unit.StopWithFade(fade);
 		}
 		this.units.Clear();
 	}
@@ -121,11 +121,11 @@ class AudioGroup
 			}
 		}
 	}
-	public void StopAllFaded(bool immediate = false)
+	public void StopAllFaded(bool fade = false)
 	{
 		foreach (Selravex.Audio.AudioUnit unit in this.units.Values)
 		{
-			unit.StopAndResetBus(immediate);
+			unit.StopAndResetBus(fade);
 		}
 		this.units.Clear();
 	}
@@ -245,11 +245,11 @@ class AudioGroup
 			this.units.Add(cue.ClipKey, unit);
 		}
 	}
-	public void ReleaseAll(bool immediate = false)
+	public void ReleaseAll(bool fade = false)
 	{
 		foreach (Selravex.Audio.AudioUnit unit in this.units.Values)
 		{
-			unit.StopAndClear(immediate);
+			unit.StopAndClear(fade);
 		}
 		this.units.Clear();
 	}
@@ -309,19 +309,19 @@ class AudioGroup
 			}
 		}
 	}
-	public void StopAllLayer(bool immediate = false)
+	public void StopAllLayer(bool fade = false)
 	{
 		foreach (Selravex.Audio.AudioUnit unit in this.units.Values)
 		{
-			unit.StopWithFadeOut(immediate);
+			unit.StopWithFadeOut(fade);
 		}
 		this.units.Clear();
 	}
-	public void StopAll(bool immediate = false)
+	public void StopAll(bool fade = false)
 	{
 		foreach (Selravex.Audio.AudioUnit unit in this.units.Values)
 		{
-			unit.Stop(immediate);
+			unit.Stop(fade);
 		}
 		this.units.Clear();
 	}

@@ -29,13 +29,13 @@ namespace Selravex.Audio
 			}
 		}
 
-		public void Stop(bool hardStop = false)
+		public void Stop(bool fade = false)
 		{
 			if (!this._audioSource)
 			{
 				return;
 			}
-			if (!hardStop)
+			if (!fade)
 			{
 				this._audioSource.Stop();
 				this.IsHeld = false;
@@ -232,10 +232,10 @@ namespace Selravex.Audio
 		internal void SetMuteCheck(bool value) => this.Muted = value;
 		internal void SetMuted(bool value) => this.Muted = value;
 		internal void SetMuteFlag(bool value) => this.Muted = value;
-		internal void StopWithFade(bool hardStop) => this.Stop(hardStop);
-		internal void StopAndResetBus(bool hardStop) => this.Stop(hardStop);
-		internal void StopAndClear(bool hardStop) => this.Stop(hardStop);
-		internal void StopWithFadeOut(bool hardStop) => this.Stop(hardStop);
+		internal void StopWithFade(bool fade) => this.Stop(fade);
+		internal void StopAndResetBus(bool fade) => this.Stop(fade);
+		internal void StopAndClear(bool fade) => this.Stop(fade);
+		internal void StopWithFadeOut(bool fade) => this.Stop(fade);
 		internal void PauseAndHold() => this.Pause();
 		internal void PauseAfterHold() => this.Pause();
 		internal void PauseHeld() => this.Pause();
