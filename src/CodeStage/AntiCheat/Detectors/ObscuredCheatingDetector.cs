@@ -83,7 +83,7 @@ namespace CodeStage.AntiCheat.Detectors
 		/// <summary>
 		/// Don't use this! Only internal use.
 		/// </summary>
-		internal static bool IsDetectorInactive()
+		internal static bool IsDetectorActive()
 		{
 			return (object)GetInstanceTwo() != null && GetInstanceThree().isRunning;
 		}

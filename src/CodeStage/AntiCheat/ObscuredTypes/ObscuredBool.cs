@@ -276,7 +276,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			inited = false;
 			hiddenValue = value;
-			if (ObscuredCheatingDetector.IsDetectorInactive())
+			if (ObscuredCheatingDetector.IsDetectorActive())
 			{
 				fakeValue = InternalDecrypt();
 				fakeValueChanged = true;
@@ -290,7 +290,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static ObscuredBool FromBoolWithDetectorAlt(bool value)
 		{
 			var val = new ObscuredBool(EncryptBoolDefault(value));
-			if (ObscuredCheatingDetector.IsDetectorInactive())
+			if (ObscuredCheatingDetector.IsDetectorActive())
 			{
 				val.fakeValue = value;
 				val.fakeValueChanged = true;

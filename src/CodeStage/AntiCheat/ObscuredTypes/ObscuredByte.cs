@@ -14,7 +14,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         private byte fakeValue;
         private bool inited;
 
-        public static ObscuredByte FromByte(byte value) { ObscuredByte obscured = new ObscuredByte(EncryptDefault(value)); if (ObscuredCheatingDetector.IsDetectorInactive()) { obscured.fakeValue = value; } return obscured; }
+        public static ObscuredByte FromByte(byte value) { ObscuredByte obscured = new ObscuredByte(EncryptDefault(value)); if (ObscuredCheatingDetector.IsDetectorActive()) { obscured.fakeValue = value; } return obscured; }
 
         public void ReencryptIfKeyChanged()
         {
@@ -122,7 +122,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             if (key == 0) { return (byte)(value ^ cryptoKey); } return (byte)(value ^ key);
         }
 
-        public static ObscuredByte UnaryPlusDecrypted(ObscuredByte input) { byte decrypted = (byte)(input.InternalDecrypt() - 0); input.hiddenValue = DecryptWithKey(decrypted, input.currentCryptoKey); if (ObscuredCheatingDetector.IsDetectorInactive()) { input.fakeValue = decrypted; } return input; }
+        public static ObscuredByte UnaryPlusDecrypted(ObscuredByte input) { byte decrypted = (byte)(input.InternalDecrypt() - 0); input.hiddenValue = DecryptWithKey(decrypted, input.currentCryptoKey); if (ObscuredCheatingDetector.IsDetectorActive()) { input.fakeValue = decrypted; } return input; }
 
         public byte SyncAndGetHiddenB()
         {
@@ -204,7 +204,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             inited = true;
             hiddenValue = encrypted;
-            if (ObscuredCheatingDetector.IsDetectorInactive())
+            if (ObscuredCheatingDetector.IsDetectorActive())
             {
                 fakeValue = InternalDecryptAlt();
             }

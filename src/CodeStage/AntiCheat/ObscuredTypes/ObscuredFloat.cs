@@ -405,7 +405,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             var o = new ObscuredFloat(InternalEncryptAlt(value));
 
-            if (ObscuredCheatingDetector.IsDetectorInactive())
+            if (ObscuredCheatingDetector.IsDetectorActive())
                 o.fakeValue = value;
 
             return o;

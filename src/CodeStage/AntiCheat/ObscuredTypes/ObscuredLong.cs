@@ -440,7 +440,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			var result = a.InternalDecryptChecked() - 0L;
 			a.hiddenValue = EncryptWithKey(result, a.currentCryptoKey);
-			if (ObscuredCheatingDetector.IsDetectorInactive())
+			if (ObscuredCheatingDetector.IsDetectorActive())
 				a.fakeValue = result;
 			return a;
 		}

@@ -598,7 +598,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			sbyte decrypted = (sbyte)(input.InternalDecryptFlagged() + 0);
 			input.hiddenValue = XorWithKey(decrypted, input.currentCryptoKey);
-			if (ObscuredCheatingDetector.IsDetectorInactive())
+			if (ObscuredCheatingDetector.IsDetectorActive())
 			{
 				input.fakeValue = decrypted;
 			}

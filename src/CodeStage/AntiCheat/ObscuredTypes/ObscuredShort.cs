@@ -430,7 +430,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 				inited = true;
 				hiddenValue = encrypted;
 
-				if (ObscuredCheatingDetector.IsDetectorInactive())
+				if (ObscuredCheatingDetector.IsDetectorActive())
 				{
 					fakeValue = InternalDecryptAlt ();
 				}
@@ -528,7 +528,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 				inited = false;
 				hiddenValue = encrypted;
 
-				if (ObscuredCheatingDetector.IsDetectorInactive())
+				if (ObscuredCheatingDetector.IsDetectorActive())
 				{
 					fakeValue = InternalDecryptAlt ();
 				}

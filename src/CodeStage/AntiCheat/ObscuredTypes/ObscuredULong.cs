@@ -115,7 +115,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static ObscuredULong FromULongDefault(ulong value)
         {
             ObscuredULong prop = new ObscuredULong(XorWithCryptoKey(value));
-            if (ObscuredCheatingDetector.IsDetectorInactive())
+            if (ObscuredCheatingDetector.IsDetectorActive())
                 prop.fakeValue = value;
             return prop;
         }
@@ -160,7 +160,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static ObscuredULong FromULongPlain(ulong value)
         {
             ObscuredULong prop = new ObscuredULong(XorWithCryptoKey(value));
-            if (ObscuredCheatingDetector.IsDetectorInactive())
+            if (ObscuredCheatingDetector.IsDetectorActive())
                 prop.fakeValue = value;
             return prop;
         }
@@ -220,7 +220,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             ulong result = input.InternalDecryptAlt() - 1;
             input.hiddenValue = XorWithKeyF(result, input.currentCryptoKey);
-            if (ObscuredCheatingDetector.IsDetectorInactive())
+            if (ObscuredCheatingDetector.IsDetectorActive())
                 input.fakeValue = result;
 
             return input;
@@ -242,7 +242,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             ulong result = input.InternalDecrypt() + 1;
             input.hiddenValue = XorWithKeyC(result, input.currentCryptoKey);
-            if (ObscuredCheatingDetector.IsDetectorInactive())
+            if (ObscuredCheatingDetector.IsDetectorActive())
                 input.fakeValue = result;
 
             return input;
@@ -253,7 +253,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             ulong result = input.InternalDecrypt() + 1;
             input.hiddenValue = XorWithKeyF(result, input.currentCryptoKey);
-            if (ObscuredCheatingDetector.IsDetectorInactive())
+            if (ObscuredCheatingDetector.IsDetectorActive())
                 input.fakeValue = result;
 
             return input;
@@ -286,7 +286,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             ulong result = input.InternalDecrypt() + 1;
             input.hiddenValue = XorWithKeyC(result, input.currentCryptoKey);
-            if (ObscuredCheatingDetector.IsDetectorInactive())
+            if (ObscuredCheatingDetector.IsDetectorActive())
                 input.fakeValue = result;
 
             return input;
@@ -515,7 +515,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             inited = true;
             hiddenValue = encrypted;
-            if (ObscuredCheatingDetector.IsDetectorInactive())
+            if (ObscuredCheatingDetector.IsDetectorActive())
                 fakeValue = InternalDecryptOne();
         }
 
@@ -531,7 +531,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             inited = true;
             hiddenValue = encrypted;
-            if (ObscuredCheatingDetector.IsDetectorInactive())
+            if (ObscuredCheatingDetector.IsDetectorActive())
                 fakeValue = InternalDecryptAlt();
         }
 

@@ -46,7 +46,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static ObscuredUShort Identity(ObscuredUShort input) {
 			ushort decrypted = (ushort)(input.InternalDecryptVolatile() + 0);
 			input.hiddenValue = Encrypt(decrypted, input.currentCryptoKey);
-			if (ObscuredCheatingDetector.IsDetectorInactive()) {
+			if (ObscuredCheatingDetector.IsDetectorActive()) {
 				input.fakeValue = decrypted;
 			}
 			return input;
@@ -231,7 +231,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static ObscuredUShort PlusChecked(ObscuredUShort input) {
 			ushort decrypted = (ushort)(input.InternalDecryptVolatile() + 0);
 			input.hiddenValue = Encrypt(decrypted, input.currentCryptoKey);
-			if (ObscuredCheatingDetector.IsDetectorInactive()) {
+			if (ObscuredCheatingDetector.IsDetectorActive()) {
 				input.fakeValue = decrypted;
 			}
 			return input;
