@@ -266,7 +266,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			inited = true;
 			currentCryptoKey = cryptoKey;
-			if (currentCryptoKey == 0) currentCryptoKey = cryptoKey;
 
 			DoubleBits bytes = new DoubleBits();
 			bytes.LongValue = value;
