@@ -42,11 +42,7 @@ public class IResourceLocator {
             } else {
                 // In the editor dataPath ends in "/Assets", so "/proj/Assets" becomes "/proj/",
                 // then "/proj", then "/proj/gamedata".
-                string a = UnityEngine.Application.dataPath;
-                if ( a.EndsWith ( "Assets" , System.StringComparison.Ordinal ) ) {
-                    a = a.Substring ( 0 , a.Length - "Assets".Length );
-                }
-                a = a.TrimEnd ( '/' );
+                string a = System.Text.RegularExpressions.Regex.Replace ( UnityEngine.Application.dataPath , "Assets$" , string.Empty ).TrimEnd ( '/' );
                 return a + "/gamedata";
             }
         }
