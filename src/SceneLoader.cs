@@ -67,7 +67,6 @@ public class SceneLoader : ExtentionBehaviour {
         if (!Directory.Exists(CachePath)) {
             Directory.CreateDirectory(CachePath);
         }
-        Directory.CreateDirectory(CachePath + "/" + GetPlatformFolder());
     }
 
     private static string GetPlatformFolder() {
