@@ -343,6 +343,10 @@ public class BundleCacheManager
       bundle.Unload(false);
     }
     dependencyBundles.Clear();
+    foreach (string name in new List<string>(CacheFiles.Keys))
+    {
+      if (!CacheFiles[name]) CacheFiles.Remove(name);
+    }
   }
 
   private static void UnloadDependenciesC()
@@ -352,6 +356,10 @@ public class BundleCacheManager
       bundle.Unload(false);
     }
     dependencyBundles.Clear();
+    foreach (string name in new List<string>(CacheFiles.Keys))
+    {
+      if (!CacheFiles[name]) CacheFiles.Remove(name);
+    }
   }
 
   private static void UnloadDependenciesD()
@@ -361,6 +369,10 @@ public class BundleCacheManager
       bundle.Unload(false);
     }
     dependencyBundles.Clear();
+    foreach (string name in new List<string>(CacheFiles.Keys))
+    {
+      if (!CacheFiles[name]) CacheFiles.Remove(name);
+    }
   }
 
   private static void UnloadDependenciesWithAssetsC()
@@ -370,6 +382,10 @@ public class BundleCacheManager
       bundle.Unload(true);
     }
     dependencyBundles.Clear();
+    foreach (string name in new List<string>(CacheFiles.Keys))
+    {
+      if (!CacheFiles[name]) CacheFiles.Remove(name);
+    }
   }
 
   private static void UnloadDependenciesWithAssets()
@@ -379,6 +395,10 @@ public class BundleCacheManager
       bundle.Unload(true);
     }
     dependencyBundles.Clear();
+    foreach (string name in new List<string>(CacheFiles.Keys))
+    {
+      if (!CacheFiles[name]) CacheFiles.Remove(name);
+    }
   }
 
   private static void UnloadDependenciesWithAssetsB()
@@ -388,6 +408,10 @@ public class BundleCacheManager
       bundle.Unload(true);
     }
     dependencyBundles.Clear();
+    foreach (string name in new List<string>(CacheFiles.Keys))
+    {
+      if (!CacheFiles[name]) CacheFiles.Remove(name);
+    }
   }
 
   private static void LoadAllListedDependencies()

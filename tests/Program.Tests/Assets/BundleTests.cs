@@ -18,6 +18,8 @@ namespace Program.Tests.Assets
 				Assert.Equal(16, AssetLoader.LoadTexture("ui", "no_image").width);
 				BundleCacheManager.InitializeUnloadAndLoad(config);
 				Assert.Equal(16, AssetLoader.LoadTexture("ui", "no_image").width);
+				BundleCacheManager.InitializeForcedReload(config);
+				Assert.Equal(16, AssetLoader.LoadTexture("ui", "no_image").width);
 			}
 			finally
 			{
