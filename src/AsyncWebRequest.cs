@@ -305,6 +305,7 @@ public class AsyncWebRequest
     {
         aborted = false;
         timedOut = false;
+        certificateCheckFailed = false;
         lastProgressTime = 0;
         lastDownloadedBytes = default(int);
     }

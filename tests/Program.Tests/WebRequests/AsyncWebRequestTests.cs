@@ -70,6 +70,7 @@ namespace Program.Tests.WebRequests
 			Assert.Equal("HTTPS certificate check error", failure);
 			EngineHost.Run(5);
 			Assert.Equal(3, hits);
+			Assert.Equal("{\"a\":1,\"b\":2}", Await(untrusted, r => r.StartGet(server.Url + "data.json", false)));
 		}
 
 		[Fact]
