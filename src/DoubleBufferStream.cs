@@ -16,7 +16,6 @@ public sealed class DoubleBufferStream : Stream
 
     public override void Flush()
     {
-        this.CompleteWrites();
     }
 
     private bool IsReadBufferEmpty

@@ -23,6 +23,8 @@ namespace Program.Tests.Http
 				}
 				upload.CompleteWrites();
 			});
+			upload.Flush(); // a writer's Flush ends nothing: the writes after it are sent too
+			upload.Flush();
 			writer.Start();
 			Assert.Equal(data, Run(request).Response.RawData);
 			Assert.Equal("chunked", Servers.Headers["/echo"]["Transfer-Encoding"]);
