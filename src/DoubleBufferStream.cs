@@ -107,7 +107,7 @@ public sealed class DoubleBufferStream : Stream
     {
         get
         {
-            throw new NotSupportedException();
+            return false;
         }
     }
 
@@ -190,7 +190,7 @@ public sealed class DoubleBufferStream : Stream
     {
         get
         {
-            throw new NotSupportedException();
+            return true;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -25,6 +26,7 @@ namespace Program.Tests.Http
 			});
 			upload.Flush(); // a writer's Flush ends nothing: the writes after it are sent too
 			upload.Flush();
+			new StreamWriter(upload).Flush(); // a writer may wrap it (asks CanWrite and CanSeek)
 			writer.Start();
 			Assert.Equal(data, Run(request).Response.RawData);
 			Assert.Equal("chunked", Servers.Headers["/echo"]["Transfer-Encoding"]);
