@@ -60,6 +60,9 @@ namespace Program.Tests.Config
 			Assert.False(ExpressionEvaluator.EvaluateCommaCondition("abc,abd,Equal"));
 			Assert.False(ExpressionEvaluator.EvaluateCommaCondition("abc,3,Equal"));
 			Assert.False(ExpressionEvaluator.EvaluateCommaCondition("3,3"));
+			Assert.True(ExpressionEvaluator.CompareNumbers(2, 2, ExpressionEvaluator.CompareOperator.COMPARE_EQUAL));
+			Assert.False(ExpressionEvaluator.CompareNumbers(2, 3, ExpressionEvaluator.CompareOperator.COMPARE_GREATER));
+			Assert.True(ExpressionEvaluator.CompareNumbers(2, 3, ExpressionEvaluator.CompareOperator.COMPARE_LESS_EQUAL));
 		}
 
 		[Fact]
