@@ -500,11 +500,11 @@ public class ExpressionEvaluator : EventMachineBase<object>
     {
         switch (op)
         {
-            case CompareOperator.COMPARE_NONE: return left == right;
-            case CompareOperator.COMPARE_EQUAL: return left > right;
-            case CompareOperator.COMPARE_GREATER: return left >= right;
-            case CompareOperator.COMPARE_GREATER_EQUAL: return left < right;
-            case CompareOperator.COMPARE_LESS: return !(left <= right);
+            case CompareOperator.COMPARE_EQUAL: return left == right;
+            case CompareOperator.COMPARE_GREATER: return left > right;
+            case CompareOperator.COMPARE_GREATER_EQUAL: return left >= right;
+            case CompareOperator.COMPARE_LESS: return left < right;
+            case CompareOperator.COMPARE_LESS_EQUAL: return left <= right;
         }
         return false;
     }

@@ -63,6 +63,9 @@ namespace Program.Tests.Config
 			Assert.True(ExpressionEvaluator.CompareNumbers(2, 2, ExpressionEvaluator.CompareOperator.COMPARE_EQUAL));
 			Assert.False(ExpressionEvaluator.CompareNumbers(2, 3, ExpressionEvaluator.CompareOperator.COMPARE_GREATER));
 			Assert.True(ExpressionEvaluator.CompareNumbers(2, 3, ExpressionEvaluator.CompareOperator.COMPARE_LESS_EQUAL));
+			Assert.True(ExpressionEvaluator.CompareNumbersInverted(2, 2, ExpressionEvaluator.CompareOperator.COMPARE_EQUAL));
+			Assert.False(ExpressionEvaluator.CompareNumbersInverted(2, 3, ExpressionEvaluator.CompareOperator.COMPARE_GREATER));
+			Assert.True(ExpressionEvaluator.CompareNumbersInverted(2, 3, ExpressionEvaluator.CompareOperator.COMPARE_LESS_EQUAL));
 		}
 
 		[Fact]
