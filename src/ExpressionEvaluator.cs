@@ -559,7 +559,7 @@ public class ExpressionEvaluator : EventMachineBase<object>
     public static bool EvaluateTokenCondition(string value)
     {
         List<string> parts = new List<string>(value.Split('\uFFFB'));
-        if (parts.Count > 6)
+        if (parts.Count > 7)
         {
             OperandType leftType = ClassifyOperandType(parts[1]);
             OperandType rightType = ClassifyOperand(parts[1]);

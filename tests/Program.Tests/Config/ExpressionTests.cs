@@ -66,6 +66,7 @@ namespace Program.Tests.Config
 			Assert.True(ExpressionEvaluator.CompareNumbersInverted(2, 2, ExpressionEvaluator.CompareOperator.COMPARE_EQUAL));
 			Assert.False(ExpressionEvaluator.CompareNumbersInverted(2, 3, ExpressionEvaluator.CompareOperator.COMPARE_GREATER));
 			Assert.True(ExpressionEvaluator.CompareNumbersInverted(2, 3, ExpressionEvaluator.CompareOperator.COMPARE_LESS_EQUAL));
+			Assert.False(ExpressionEvaluator.EvaluateTokenCondition(string.Join("\uFFFB", Enumerable.Repeat("1", 7))));
 		}
 
 		[Fact]
