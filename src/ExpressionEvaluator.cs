@@ -595,7 +595,7 @@ public class ExpressionEvaluator : EventMachineBase<object>
     public static bool EvaluateRowCondition(string value)
     {
         List<string> parts = new List<string>(value.Split('\uFFD0'));
-        if (parts.Count > 7)
+        if (parts.Count > 8)
         {
             OperandType leftType = ClassifyOperand(parts[0]);
             OperandType rightType = ClassifyOperandType(parts[0]);

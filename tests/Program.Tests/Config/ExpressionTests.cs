@@ -67,6 +67,7 @@ namespace Program.Tests.Config
 			Assert.False(ExpressionEvaluator.CompareNumbersInverted(2, 3, ExpressionEvaluator.CompareOperator.COMPARE_GREATER));
 			Assert.True(ExpressionEvaluator.CompareNumbersInverted(2, 3, ExpressionEvaluator.CompareOperator.COMPARE_LESS_EQUAL));
 			Assert.False(ExpressionEvaluator.EvaluateTokenCondition(string.Join("\uFFFB", Enumerable.Repeat("1", 7))));
+			Assert.False(ExpressionEvaluator.EvaluateRowCondition(string.Join("\uFFD0", Enumerable.Repeat("1", 8))));
 		}
 
 		[Fact]
