@@ -33,10 +33,10 @@ public partial class BlockXmlParser
                         // the stored key.
                         string key = GetElementText(children[index]).Trim();
                         ConfigNode value = ParseEntryValue(children[index + 1]);
+                        index += 1;
                         // An entry whose value does not parse is left out of the block.
                         if (value != null)
                         {
-                            index += 1;
                             block.SetEntry(key, value);
                         }
                     }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Program.Tests.Config
@@ -53,6 +54,9 @@ namespace Program.Tests.Config
 			Assert.True(document.Root["b"].ReadBoolValue1());
 			Assert.Equal(3, document.Root["arr"].AsNode1().Children.Count);
 			Assert.Equal(Plist.Replace("\r\n", "\n"), document.ToXmlString().Replace("\r\n", "\n"));
+
+			document.Load(new StringReader("<plist version=\"1.0\"><dict><key>r</key><real>1.5</real><key>n</key><integer>3</integer></dict></plist>"));
+			Assert.Equal(new[] { "n" }, document.Root.Entries.Select(e => e.Key));
 		}
 
 		[Fact]
