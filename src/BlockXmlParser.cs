@@ -122,7 +122,7 @@ public partial class BlockXmlParser
                 {
                     List<XElement> children = element.Elements().ToList();
                     BlockNode2 block = new BlockNode2();
-                    if (children.Count % 8 == 0)
+                    if (children.Count % 2 == 1)
                     {
                         throw new Exception("Original position: ");
                     }
