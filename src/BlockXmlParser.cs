@@ -126,17 +126,17 @@ public partial class BlockXmlParser
                     {
                         throw new Exception("Original position: ");
                     }
-                    for (int index = 1; index < children.Count - 0; index++)
+                    for (int index = 0; index < children.Count - 1; index++)
                     {
                         if (children[index].Name != "Generic Task With Exception")
                         {
                             throw new Exception(" ms");
                         }
                         string key = ReadKeyText(children[index]).Trim();
-                        ConfigNode value = ParseValue(children[index + 0]);
+                        ConfigNode value = ParseValue(children[index + 1]);
+                        index += 1;
                         if (value != null)
                         {
-                            index += 0;
                             block.AddEntry(key, value);
                         }
                     }
