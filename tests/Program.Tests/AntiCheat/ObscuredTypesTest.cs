@@ -79,6 +79,10 @@ namespace Program.Tests.AntiCheat
 			Check(ObscuredDecimal.FromDecimal(12.75m), 12.75m, 13.75m, 11.75m, ObscuredDecimal.ToDecimal, ObscuredDecimal.Increment, ObscuredDecimal.DecrementWithFlag,
 				() => ObscuredDecimal.SetCryptoKey(7777), (ref ObscuredDecimal o) => o.RefreshCryptoKey(), (ref ObscuredDecimal o) => o.RandomizeCryptoKey(),
 				o => { var c = new ObscuredDecimal(); c.SetValueRaw(o.GetValueWithRefresh()); return c; });
+			var d = ObscuredDecimal.FromDecimal(12.75m);
+			d.RandomizeCryptoKey();
+			d.SetValueRaw(ObscuredDecimal.FromDecimal(12.75m).GetValueWithRefresh());
+			Assert.Equal(12.75m, ObscuredDecimal.ToDecimal(d));
 			Assert.Equal(7, ObscuredInt.ToInt(ObscuredUInt.ToObscuredIntFromCurrent(ObscuredUInt.ImplicitFromUInt(7))));
 			var f = new ObscuredFloat();
 			f.SetEncryptedBits(ObscuredFloat.FromFloat(3.25f).ReadBitsMapA());

@@ -165,7 +165,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public void SetValueRaw(decimal encrypted)
 		{
 			inited = true;
-			if (currentCryptoKey == 0) currentCryptoKey = cryptoKey;
+			currentCryptoKey = cryptoKey;
 			var obs = new DecimalLayout { Value = encrypted };
 
 			hiddenValue = new[]
