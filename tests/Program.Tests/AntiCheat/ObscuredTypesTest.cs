@@ -131,6 +131,9 @@ namespace Program.Tests.AntiCheat
 			var v2Copy = new ObscuredVector2();
 			v2Copy.SetRawValue(v2.GetRawValue());
 			Assert.Equal("(7.0, 2.0)", v2Copy.ToString());
+			v2Copy.ReencryptWithFullRangeKey();
+			v2Copy.SetRawValue(v2.GetRawValue());
+			Assert.Equal(new Vector2(7, 2), (Vector2)v2Copy);
 
 			var v3 = ObscuredVector3.FromVector3(new Vector3(1, 2, 3));
 			v3.RandomizeCryptoKeyFull();

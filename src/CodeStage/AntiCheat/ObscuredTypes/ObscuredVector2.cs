@@ -124,7 +124,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public void SetRawValue(RawEncryptedVector2 encrypted)
         {
             inited = true;
-            if (currentCryptoKey == 0) currentCryptoKey = cryptoKey;
+            currentCryptoKey = cryptoKey;
             hiddenValue = encrypted;
             if (ObscuredCheatingDetector.IsDetectorRunning) fakeValue = GetDecrypted();
         }
