@@ -146,6 +146,9 @@ namespace Program.Tests.AntiCheat
 			var v3Copy = new ObscuredVector3();
 			v3Copy.InitFromRaw(v3.GetRawValue());
 			Assert.Equal("(1.0, 5.0, 3.0)", v3Copy.ToString());
+			v3Copy.RandomizeCryptoKeyFull();
+			v3Copy.InitFromRaw(v3.GetRawValue());
+			Assert.Equal(new Vector3(1, 5, 3), ObscuredVector3.ToVector3(v3Copy));
 
 			ObscuredQuaternion q = new Quaternion(0.5f, -0.5f, 0.5f, 0.5f);
 			q.RekeyFromReadFullRange();

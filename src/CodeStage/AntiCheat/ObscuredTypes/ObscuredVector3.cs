@@ -323,7 +323,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public void InitFromRaw(RawEncryptedVector3 encrypted)
 		{
 			inited = true;
-			if (currentCryptoKey == 0) currentCryptoKey = cryptoKey;
+			currentCryptoKey = cryptoKey;
 			hiddenValue = encrypted;
 			if (ObscuredCheatingDetector.IsDetectorRunning)
 				fakeValue = InternalDecode();
