@@ -157,6 +157,9 @@ namespace Program.Tests.AntiCheat
 			var qCopy = new ObscuredQuaternion();
 			qCopy.SetRawInitialized(q.GetRawValueUniform());
 			Assert.Equal(new Quaternion(0.5f, -0.5f, 0.5f, 0.5f), (Quaternion)qCopy);
+			qCopy.RekeyFromReadFullRange();
+			qCopy.SetRawInitialized(q.GetRawValueUniform());
+			Assert.Equal(new Quaternion(0.5f, -0.5f, 0.5f, 0.5f), (Quaternion)qCopy);
 			Assert.Equal(0, detections);
 		}
 	}

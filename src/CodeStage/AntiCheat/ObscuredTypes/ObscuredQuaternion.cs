@@ -151,9 +151,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			inited = true;
 			if (currentCryptoKey == 0)
 			{
-				currentCryptoKey = cryptoKey;
 				fakeValue = initialFakeValue;
 			}
+			currentCryptoKey = cryptoKey;
 			hiddenValue = encrypted;
 			if (ObscuredCheatingDetector.IsDetectorRunning)
 			{
