@@ -105,6 +105,7 @@ namespace Program.Tests.AntiCheat
 				ObscuredBool.SetCryptoKey(99);
 				b.RefreshEncryption();
 				b.RandomizeKeyFull();
+				Assert.Equal(value, ObscuredBool.ToBool(ObscuredBool.FromBoolWithDetectorAlt(value)));
 				var copy = new ObscuredBool();
 				copy.SetHiddenValue(b.GetHiddenValue());
 				Assert.Equal(value, ObscuredBool.ToBool(copy));

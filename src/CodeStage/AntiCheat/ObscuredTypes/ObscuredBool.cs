@@ -59,7 +59,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (cryptoKey == 0)
 				cryptoKey = ObscuredBool.cryptoKey;
 
-			var encrypted = value ? 130 : -5;
+			var encrypted = value ? 130 : 181;
 			encrypted ^= cryptoKey;
 			return encrypted;
 		}
