@@ -106,6 +106,9 @@ namespace Program.Tests.AntiCheat
 				b.RefreshEncryption();
 				b.RandomizeKeyFull();
 				Assert.Equal(value, ObscuredBool.ToBool(ObscuredBool.FromBoolWithDetectorAlt(value)));
+				var offset = b;
+				offset.RefreshEncryptionOffset();
+				Assert.Equal(value, ObscuredBool.ToBool(offset));
 				var copy = new ObscuredBool();
 				copy.SetHiddenValue(b.GetHiddenValue());
 				Assert.Equal(value, ObscuredBool.ToBool(copy));

@@ -133,7 +133,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (cryptoKey == 0)
 				cryptoKey = ObscuredBool.cryptoKey;
 
-			var encrypted = value ? 141 : -8;
+			var encrypted = value ? 141 : 181;
 			encrypted ^= cryptoKey;
 			return encrypted;
 		}
