@@ -106,9 +106,11 @@ namespace Program.Tests.AntiCheat
 				b.RefreshEncryption();
 				b.RandomizeKeyFull();
 				Assert.Equal(value, ObscuredBool.ToBool(ObscuredBool.FromBoolWithDetectorAlt(value)));
-				var offset = b;
+				ObscuredBool offset = b, variant = b;
 				offset.RefreshEncryptionOffset();
+				variant.RefreshEncryptionVariant();
 				Assert.Equal(value, ObscuredBool.ToBool(offset));
+				Assert.Equal(value, ObscuredBool.ToBool(variant));
 				var copy = new ObscuredBool();
 				copy.SetHiddenValue(b.GetHiddenValue());
 				Assert.Equal(value, ObscuredBool.ToBool(copy));

@@ -250,7 +250,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (cryptoKey == 0)
 				cryptoKey = ObscuredBool.cryptoKey;
 
-			var encrypted = value ? 0x36 : 0x50;
+			var encrypted = value ? 0x36 : 0xB5;
 			encrypted ^= cryptoKey;
 			return encrypted;
 		}
