@@ -55,6 +55,9 @@ namespace Program.Tests.AntiCheat
 			Check(ObscuredShort.ToObscuredChecked(100), (short)100, (short)101, (short)99, ObscuredShort.ToShort, ObscuredShort.Increment, ObscuredShort.Decrement,
 				() => ObscuredShort.SetCryptoKey(321), (ref ObscuredShort o) => o.SyncCryptoKey(), (ref ObscuredShort o) => o.RekeyFullRange(),
 				o => { var c = new ObscuredShort(); c.SetHiddenValueChecked(o.GetEncryptedValue()); return c; });
+			var sh = new ObscuredShort();
+			sh.SetHiddenValueUninit(ObscuredShort.ToObscuredChecked(100).GetEncryptedValue());
+			Assert.Equal((short)100, ObscuredShort.ToShort(sh));
 			Check(ObscuredUShort.FromUShortChecked(60000), (ushort)60000, (ushort)60001, (ushort)59999, ObscuredUShort.ToUShortRaw, ObscuredUShort.IncrementValue, ObscuredUShort.DecrementChecked,
 				() => ObscuredUShort.SetCryptoKey(4321), (ref ObscuredUShort o) => o.SyncKey(), (ref ObscuredUShort o) => o.RandomizeKeyFull(),
 				o => { var c = new ObscuredUShort(); c.SetValue(o.GetSyncedValue()); return c; });

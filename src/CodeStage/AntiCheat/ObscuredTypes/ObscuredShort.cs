@@ -509,7 +509,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 					currentCryptoKey = cryptoKey;
 					hiddenValue = ScrambleLowBit (0);
 					fakeValue = 0;
-					inited = false;
+					inited = true;
 				}
 
 				short decrypted = ApplyKey (hiddenValue, currentCryptoKey);
@@ -525,7 +525,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		
 			 public void SetHiddenValueUninit(short encrypted)
 			{
-				inited = false;
+				inited = true;
 				hiddenValue = encrypted;
 
 				if (ObscuredCheatingDetector.IsDetectorActive())
