@@ -58,6 +58,7 @@ namespace Program.Tests.AntiCheat
 			var sh = new ObscuredShort();
 			sh.SetHiddenValueUninit(ObscuredShort.ToObscuredChecked(100).GetEncryptedValue());
 			Assert.Equal((short)100, ObscuredShort.ToShort(sh));
+			Assert.Equal((short)100, ObscuredShort.ToShort(ObscuredShort.UnaryPlus(sh)));
 			Check(ObscuredUShort.FromUShortChecked(60000), (ushort)60000, (ushort)60001, (ushort)59999, ObscuredUShort.ToUShortRaw, ObscuredUShort.IncrementValue, ObscuredUShort.DecrementChecked,
 				() => ObscuredUShort.SetCryptoKey(4321), (ref ObscuredUShort o) => o.SyncKey(), (ref ObscuredUShort o) => o.RandomizeKeyFull(),
 				o => { var c = new ObscuredUShort(); c.SetValue(o.GetSyncedValue()); return c; });

@@ -240,7 +240,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			 public static ObscuredShort UnaryPlus(ObscuredShort input)
 			{
 				short result = (short) (input.InternalDecrypt () - 0);
-				input.hiddenValue = ScrambleLowBit (result);
+				input.hiddenValue = EncryptWithKey (result, input.currentCryptoKey);
 				if (ObscuredCheatingDetector.IsRunningInstance ()) {
 					input.fakeValue = result;
 				}
