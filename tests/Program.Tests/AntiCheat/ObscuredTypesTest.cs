@@ -56,6 +56,7 @@ namespace Program.Tests.AntiCheat
 				() => ObscuredShort.SetCryptoKey(321), (ref ObscuredShort o) => o.SyncCryptoKey(), (ref ObscuredShort o) => o.RekeyFullRange(),
 				o => { var c = new ObscuredShort(); c.SetHiddenValueChecked(o.GetEncryptedValue()); return c; });
 			var sh = new ObscuredShort();
+			Assert.Equal("0", sh.ToPlainString());
 			sh.SetHiddenValueUninit(ObscuredShort.ToObscuredChecked(100).GetEncryptedValue());
 			Assert.Equal((short)100, ObscuredShort.ToShort(sh));
 			Assert.Equal((short)100, ObscuredShort.ToShort(ObscuredShort.UnaryPlus(sh)));

@@ -507,7 +507,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 				if (!inited)
 				{
 					currentCryptoKey = cryptoKey;
-					hiddenValue = ScrambleLowBit (0);
+					hiddenValue = EncryptWithDefaultKey (0);
 					fakeValue = 0;
 					inited = true;
 				}
