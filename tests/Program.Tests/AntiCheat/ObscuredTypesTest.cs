@@ -116,6 +116,7 @@ namespace Program.Tests.AntiCheat
 				variant.RefreshEncryptionVariant();
 				Assert.Equal(value, ObscuredBool.ToBool(offset));
 				Assert.Equal(value, ObscuredBool.ToBool(variant));
+				Assert.True(b.IsEqualTo(ObscuredBool.FromBool(value)));
 				var copy = new ObscuredBool();
 				copy.SetHiddenValue(b.GetHiddenValue());
 				Assert.Equal(value, ObscuredBool.ToBool(copy));

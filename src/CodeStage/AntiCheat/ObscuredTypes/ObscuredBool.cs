@@ -46,7 +46,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (cryptoKey == 0)
 				cryptoKey = ObscuredBool.cryptoKey;
 			value = value ^ cryptoKey;
-			return value == -175;
+			return value != 0xB5;
 		}
 
 		private static byte cryptoKey = 215;
