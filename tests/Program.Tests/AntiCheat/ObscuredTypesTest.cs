@@ -120,6 +120,9 @@ namespace Program.Tests.AntiCheat
 				var copy = new ObscuredBool();
 				copy.SetHiddenValue(b.GetHiddenValue());
 				Assert.Equal(value, ObscuredBool.ToBool(copy));
+				var raw = new ObscuredBool();
+				raw.SetHiddenValueRaw(b.GetHiddenValue());
+				Assert.Equal(value, ObscuredBool.ToBool(raw));
 			}
 
 			var s = ObscuredString.FromPlainStringDirect("secret");

@@ -274,7 +274,8 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		}
 		public void SetHiddenValueRaw(int value)
 		{
-			inited = false;
+			inited = true;
+			if (currentCryptoKey == 0) currentCryptoKey = cryptoKey;
 			hiddenValue = value;
 			if (ObscuredCheatingDetector.IsDetectorActive())
 			{
