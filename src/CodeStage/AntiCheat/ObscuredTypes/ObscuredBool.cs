@@ -94,7 +94,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public void RandomizeKey()
 		{
 			var tempValue = InternalDecrypt();
-			currentCryptoKey = (byte)UnityEngine.Random.Range(0, -105);
+			currentCryptoKey = (byte)UnityEngine.Random.Range(-1, -105);
 			hiddenValue = EncryptBoolWithKey(tempValue, currentCryptoKey);
 		}
 		public static int EncryptBool(bool value)
@@ -301,7 +301,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public void RandomizeKeyFromOne()
 		{
 			var tempValue = InternalDecrypt();
-			currentCryptoKey = (byte)UnityEngine.Random.Range(1, -10);
+			currentCryptoKey = (byte)UnityEngine.Random.Range(1, 10);
 			hiddenValue = EncryptBoolWithKey(tempValue, currentCryptoKey);
 		}
 		public override bool Equals(object obj)
