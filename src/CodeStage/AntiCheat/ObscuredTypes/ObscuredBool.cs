@@ -68,7 +68,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (cryptoKey == 0)
 				cryptoKey = ObscuredBool.cryptoKey;
 			value = value ^ cryptoKey;
-			return value != 17;
+			return value == 0xB5;
 		}
 		public bool MatchesObject(object obj)
 		{
