@@ -117,6 +117,7 @@ namespace Program.Tests.AntiCheat
 				Assert.Equal(value, ObscuredBool.ToBool(offset));
 				Assert.Equal(value, ObscuredBool.ToBool(variant));
 				Assert.True(b.IsEqualTo(ObscuredBool.FromBool(value)));
+				Assert.True(offset.Equals(variant) && variant.Equals(ObscuredBool.FromBoolWithDetectorAlt(value)) && offset.Equals(ObscuredBool.FromBool(value)));
 				Assert.Equal(!value, ObscuredBool.IsFalseWithKey(ObscuredBool.EncryptBool(value), 0));
 				for (int i = 0; i < 1000; i++) { var r = b; r.RandomizeKey(); r.RandomizeKeyFromOne(); Assert.Equal(value, ObscuredBool.ToBool(r)); }
 				var copy = new ObscuredBool();

@@ -59,7 +59,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (cryptoKey == 0)
 				cryptoKey = ObscuredBool.cryptoKey;
 
-			var encrypted = value ? 130 : 181;
+			var encrypted = value ? 213 : 181;
 			encrypted ^= cryptoKey;
 			return encrypted;
 		}
@@ -133,7 +133,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (cryptoKey == 0)
 				cryptoKey = ObscuredBool.cryptoKey;
 
-			var encrypted = value ? 141 : 181;
+			var encrypted = value ? 213 : 181;
 			encrypted ^= cryptoKey;
 			return encrypted;
 		}
@@ -250,7 +250,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (cryptoKey == 0)
 				cryptoKey = ObscuredBool.cryptoKey;
 
-			var encrypted = value ? 0x36 : 0xB5;
+			var encrypted = value ? 0xD5 : 0xB5;
 			encrypted ^= cryptoKey;
 			return encrypted;
 		}
