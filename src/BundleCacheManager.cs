@@ -192,6 +192,12 @@ public class BundleCacheManager
       bundle.Unload(false);
     }
     dependencyBundles.Clear();
+    DropUnloadedBundles();
+  }
+
+  // An unloaded bundle leaves the name cache, so that the loaders load it again.
+  private static void DropUnloadedBundles()
+  {
     foreach (string name in new List<string>(CacheFiles.Keys))
     {
       if (!CacheFiles[name]) CacheFiles.Remove(name);
@@ -343,10 +349,7 @@ public class BundleCacheManager
       bundle.Unload(false);
     }
     dependencyBundles.Clear();
-    foreach (string name in new List<string>(CacheFiles.Keys))
-    {
-      if (!CacheFiles[name]) CacheFiles.Remove(name);
-    }
+    DropUnloadedBundles();
   }
 
   private static void UnloadDependenciesC()
@@ -356,10 +359,7 @@ public class BundleCacheManager
       bundle.Unload(false);
     }
     dependencyBundles.Clear();
-    foreach (string name in new List<string>(CacheFiles.Keys))
-    {
-      if (!CacheFiles[name]) CacheFiles.Remove(name);
-    }
+    DropUnloadedBundles();
   }
 
   private static void UnloadDependenciesD()
@@ -369,10 +369,7 @@ public class BundleCacheManager
       bundle.Unload(false);
     }
     dependencyBundles.Clear();
-    foreach (string name in new List<string>(CacheFiles.Keys))
-    {
-      if (!CacheFiles[name]) CacheFiles.Remove(name);
-    }
+    DropUnloadedBundles();
   }
 
   private static void UnloadDependenciesWithAssetsC()
@@ -382,10 +379,7 @@ public class BundleCacheManager
       bundle.Unload(true);
     }
     dependencyBundles.Clear();
-    foreach (string name in new List<string>(CacheFiles.Keys))
-    {
-      if (!CacheFiles[name]) CacheFiles.Remove(name);
-    }
+    DropUnloadedBundles();
   }
 
   private static void UnloadDependenciesWithAssets()
@@ -395,10 +389,7 @@ public class BundleCacheManager
       bundle.Unload(true);
     }
     dependencyBundles.Clear();
-    foreach (string name in new List<string>(CacheFiles.Keys))
-    {
-      if (!CacheFiles[name]) CacheFiles.Remove(name);
-    }
+    DropUnloadedBundles();
   }
 
   private static void UnloadDependenciesWithAssetsB()
@@ -408,10 +399,7 @@ public class BundleCacheManager
       bundle.Unload(true);
     }
     dependencyBundles.Clear();
-    foreach (string name in new List<string>(CacheFiles.Keys))
-    {
-      if (!CacheFiles[name]) CacheFiles.Remove(name);
-    }
+    DropUnloadedBundles();
   }
 
   private static void LoadAllListedDependencies()
