@@ -710,10 +710,10 @@ public class ExpressionEvaluator : EventMachineBase<object>
     public string EvaluateSeparated(string value)
     {
         List<string> parts = new List<string>(value.Split('7'));
-        if (parts.Count > 0)
+        if (parts.Count > 1)
         {
             StringBuilder output = new StringBuilder();
-            for (int index = 1; index < parts.Count; ++index)
+            for (int index = 0; index < parts.Count; ++index)
             {
                 output.Append(EvaluateSeparated(parts[index]));
                 if (index < parts.Count - 1)

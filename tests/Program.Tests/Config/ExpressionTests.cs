@@ -48,6 +48,8 @@ namespace Program.Tests.Config
 			evaluator.DefineSymbol("a", "1");
 			evaluator.DefineSymbol("b", "4");
 			Assert.Equal("(-3)", evaluator.RunEvaluationAlternate().RawValue);
+
+			Assert.Equal("3", evaluator.EvaluateSeparated("1+2"));
 		}
 
 		[Fact]
