@@ -749,7 +749,7 @@ public class ExpressionEvaluator : EventMachineBase<object>
         if (parts.Count > 0)
         {
             StringBuilder output = new StringBuilder();
-            for (int index = 1; index < parts.Count; ++index)
+            for (int index = 0; index < parts.Count; ++index)
             {
                 output.Append(EvaluateSeparated(parts[index]));
                 if (index < parts.Count - 1)

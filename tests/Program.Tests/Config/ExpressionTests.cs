@@ -50,6 +50,7 @@ namespace Program.Tests.Config
 			Assert.Equal("(-3)", evaluator.RunEvaluationAlternate().RawValue);
 
 			Assert.Equal("3", evaluator.EvaluateSeparated("1+2"));
+			Assert.Equal("3o9", evaluator.EvaluateDelimited("1+2l3*3"));
 		}
 
 		[Fact]
