@@ -442,7 +442,7 @@ public class ExpressionEvaluator : EventMachineBase<object>
         }
         else
         {
-            string name = (text.Length > 1 && (text[1].Equals('_'))) ? text.Substring(1) : text;
+            string name = (text.Length > 0 && (text[0].Equals('_'))) ? text.Substring(1) : text;
             var symbol = SearchSymbol(name);
             if (symbol != null)
                 value.RawValue = symbol.Value;

@@ -34,6 +34,10 @@ namespace Program.Tests.Config
 			ValueParser2 result = evaluator.RunEvaluationAlternate();
 			Assert.Equal("17", result.RawValue);
 			Assert.Equal(17, result.ParseIntPrimary());
+
+			evaluator = Template("_a+1");
+			evaluator.DefineSymbol("a", "5");
+			Assert.Equal("6", evaluator.RunLookupEvaluation().RawValue);
 		}
 
 		[Fact]
