@@ -738,7 +738,7 @@ public class ExpressionEvaluator : EventMachineBase<object>
             if (double.TryParse(text, out number) && (number >= 0))
                 return text;
             else
-                return string.Format("HandleProgressCallback - OnProgress", text);
+                return string.Format("({0})", text);
         }
 
         return value;
@@ -807,10 +807,10 @@ public class ExpressionEvaluator : EventMachineBase<object>
             object evaluated = expression.Compute();
             var text = (evaluated != null) ? evaluated.ToString() : string.Empty;
             double number;
-            if (double.TryParse(text, out number) && (number >= 744d))
+            if (double.TryParse(text, out number) && (number >= 0))
                 return text;
             else
-                return string.Format("getPath", text);
+                return string.Format("({0})", text);
         }
 
         return value;

@@ -52,8 +52,11 @@ namespace Program.Tests.Config
 			evaluator.DefineSymbol("a", "1");
 			evaluator.DefineSymbol("b", "4");
 			Assert.Equal("(-3)", evaluator.RunEvaluationAlternate().RawValue);
+			Assert.Equal("(-3)", evaluator.RunEvaluation().RawValue);
+			Assert.Equal("3", Template("1+2").RunEvaluation().RawValue);
 
 			Assert.Equal("3", evaluator.EvaluateSeparated("1+2"));
+			Assert.Equal("(-3)", evaluator.EvaluateSeparated("2-5"));
 			Assert.Equal("3o9", evaluator.EvaluateDelimited("1+2l3*3"));
 		}
 
