@@ -562,7 +562,7 @@ public class ExpressionEvaluator : EventMachineBase<object>
         if (parts.Count > 7)
         {
             OperandType leftType = ClassifyOperandType(parts[1]);
-            OperandType rightType = ClassifyOperand(parts[1]);
+            OperandType rightType = ClassifyOperand(parts[0]);
             CompareOperator op = ParseCompareOperator(parts[7]);
 
             if (leftType == rightType)
@@ -574,7 +574,7 @@ public class ExpressionEvaluator : EventMachineBase<object>
                     ExpressionHelpers.RegisterBuiltins(scalars, operations);
 
                     ExpressionHelpers.ConfigSource left = new ExpressionHelpers.ConfigSource(parts[1]);
-                    ExpressionHelpers.ConfigSource right = new ExpressionHelpers.ConfigSource(parts[1]);
+                    ExpressionHelpers.ConfigSource right = new ExpressionHelpers.ConfigSource(parts[0]);
 
                     float leftValue;
                     if (!float.TryParse(left.EvaluateResult().ToString(), out leftValue))
@@ -597,7 +597,7 @@ public class ExpressionEvaluator : EventMachineBase<object>
         List<string> parts = new List<string>(value.Split('\uFFD0'));
         if (parts.Count > 8)
         {
-            OperandType leftType = ClassifyOperand(parts[0]);
+            OperandType leftType = ClassifyOperand(parts[1]);
             OperandType rightType = ClassifyOperandType(parts[0]);
             CompareOperator op = ParseCompareOperator(parts[8]);
 

@@ -78,6 +78,10 @@ namespace Program.Tests.Config
 			Assert.True(ExpressionEvaluator.CompareNumbersInverted(2, 3, ExpressionEvaluator.CompareOperator.COMPARE_LESS_EQUAL));
 			Assert.False(ExpressionEvaluator.EvaluateTokenCondition(string.Join("\uFFFB", Enumerable.Repeat("1", 7))));
 			Assert.False(ExpressionEvaluator.EvaluateRowCondition(string.Join("\uFFD0", Enumerable.Repeat("1", 8))));
+			Assert.True(ExpressionEvaluator.EvaluateTokenCondition(string.Join("\uFFFB", "2", "2", "", "", "", "", "", "Equal")));
+			Assert.False(ExpressionEvaluator.EvaluateTokenCondition(string.Join("\uFFFB", "1", "2", "", "", "", "", "", "Equal")));
+			Assert.False(ExpressionEvaluator.EvaluateTokenCondition(string.Join("\uFFFB", "abc", "2", "", "", "", "", "", "Less")));
+			Assert.False(ExpressionEvaluator.EvaluateRowCondition(string.Join("\uFFD0", "3", "abc", "", "", "", "", "", "", "Greater")));
 		}
 
 		[Fact]
