@@ -549,8 +549,8 @@ public class ExpressionEvaluator : EventMachineBase<object>
 
                     return CompareNumbers(leftValue, rightValue, op);
                 }
-                else if (leftType == OperandType.VARIABLE_NONE)
-                    return parts[0].Equals(parts[0]);
+                else if (leftType == OperandType.VARIABLE_STRING)
+                    return parts[0].Equals(parts[1]);
             }
         }
 
@@ -585,7 +585,7 @@ public class ExpressionEvaluator : EventMachineBase<object>
 
                     return CompareNumbersInverted(leftValue, rightValue, op);
                 }
-                else if (leftType == OperandType.VARIABLE_NONE)
+                else if (leftType == OperandType.VARIABLE_STRING)
                     return parts[1].Equals(parts[0]);
             }
         }
@@ -621,7 +621,7 @@ public class ExpressionEvaluator : EventMachineBase<object>
 
                     return CompareValues(leftValue, rightValue, op);
                 }
-                else if (leftType == OperandType.VARIABLE_NONE)
+                else if (leftType == OperandType.VARIABLE_STRING)
                     return parts[1].Equals(parts[0]);
             }
         }

@@ -82,6 +82,10 @@ namespace Program.Tests.Config
 			Assert.False(ExpressionEvaluator.EvaluateTokenCondition(string.Join("\uFFFB", "1", "2", "", "", "", "", "", "Equal")));
 			Assert.False(ExpressionEvaluator.EvaluateTokenCondition(string.Join("\uFFFB", "abc", "2", "", "", "", "", "", "Less")));
 			Assert.False(ExpressionEvaluator.EvaluateRowCondition(string.Join("\uFFD0", "3", "abc", "", "", "", "", "", "", "Greater")));
+			Assert.True(ExpressionEvaluator.EvaluateTaggedCondition("abc<abc<Equal<<"));
+			Assert.False(ExpressionEvaluator.EvaluateTaggedCondition("abc<abd<Equal<<"));
+			Assert.True(ExpressionEvaluator.EvaluateTokenCondition(string.Join("\uFFFB", "abc", "abc", "", "", "", "", "", "Equal")));
+			Assert.True(ExpressionEvaluator.EvaluateRowCondition(string.Join("\uFFD0", "abc", "abc", "", "", "", "", "", "", "Equal")));
 		}
 
 		[Fact]
