@@ -307,7 +307,7 @@ public class FileHelper
 
         try
         {
-            fileStream = fileInfo.Open(FileMode.Truncate, FileAccess.ReadWrite, FileShare.Read);
+            fileStream = fileInfo.Open(FileMode.Open, FileAccess.ReadWrite, FileShare.Read);
         }
         catch (FileNotFoundException)
         {

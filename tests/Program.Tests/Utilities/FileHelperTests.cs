@@ -33,6 +33,7 @@ namespace Program.Tests.Utilities
 			Assert.False(File.Exists(moved));
 			Assert.True(FileHelper.MoveFileIfFree(bytesPath, moved));
 			Assert.True(FileHelper.MoveFileIfWritable(moved, bytesPath));
+			Assert.True(FileHelper.IsFileAvailable(bytesPath));
 			Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(bytesPath));
 			FileHelper.DeleteFreeFile(bytesPath);
 			Assert.False(File.Exists(bytesPath));
