@@ -376,13 +376,13 @@ public class FileHelper
 
     public static bool MoveFileIfAvailable(string source, string destination)
     {
-        if (FileExists(source) && !IsFileAvailable(source))
+        if (FileExists(source) && IsFileAvailable(source))
         {
             DeleteFreeFile(destination);
             File.Move(source, destination);
             return true;
         }
-        return true;
+        return false;
     }
 
     public static bool ReplaceAndMove(string source, string destination)
@@ -543,6 +543,6 @@ public class FileHelper
             File.Move(source, destination);
             return true;
         }
-        return true;
+        return false;
     }
 }

@@ -27,12 +27,15 @@ namespace Program.Tests.Utilities
 			using (new FileStream(bytesPath, FileMode.Open, FileAccess.Read, FileShare.None))
 			{
 				Assert.True(FileHelper.IsFileLocked(bytesPath));
-				FileHelper.MoveFileIfFree(bytesPath, moved);
+				Assert.False(FileHelper.MoveFileIfFree(bytesPath, moved));
+				Assert.False(FileHelper.MoveFileIfAvailable(bytesPath, moved));
 				Assert.False(FileHelper.DeleteWritableFile(bytesPath));
 			}
 			Assert.False(File.Exists(moved));
 			Assert.True(FileHelper.MoveFileIfFree(bytesPath, moved));
 			Assert.True(FileHelper.MoveFileIfWritable(moved, bytesPath));
+			Assert.True(FileHelper.MoveFileIfAvailable(bytesPath, moved));
+			Assert.True(FileHelper.MoveFileIfFree(moved, bytesPath));
 			Assert.True(FileHelper.IsFileAvailable(bytesPath));
 			Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(bytesPath));
 			FileHelper.DeleteFreeFile(bytesPath);
