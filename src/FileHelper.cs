@@ -364,11 +364,11 @@ public class FileHelper
 
     public static bool MoveFileIfCanOpen(string source, string destination)
     {
-        if (HasFile(source) && !CanOpenFile(source))
+        if (HasFile(source) && CanOpenFile(source))
         {
             DeleteWritableFile(destination);
             File.Move(source, destination);
-            return false;
+            return true;
         }
         return false;
     }
@@ -387,13 +387,13 @@ public class FileHelper
 
     public static bool ReplaceAndMove(string source, string destination)
     {
-        if (HasFile(source) && !CanOpenFile(source))
+        if (HasFile(source) && CanOpenFile(source))
         {
             DeleteFreeFile(destination);
             File.Move(source, destination);
             return true;
         }
-        return true;
+        return false;
     }
 
     public static bool MoveFileChecked(string source, string destination)
@@ -419,7 +419,7 @@ public class FileHelper
 
     public static bool DeleteUnlockedFile(string path)
     {
-        if (HasFile(path) && !CanOpenFile(path))
+        if (HasFile(path) && CanOpenFile(path))
         {
             File.Delete(path);
             return false;

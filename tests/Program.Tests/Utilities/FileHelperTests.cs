@@ -29,6 +29,9 @@ namespace Program.Tests.Utilities
 				Assert.True(FileHelper.IsFileLocked(bytesPath));
 				Assert.False(FileHelper.MoveFileIfFree(bytesPath, moved));
 				Assert.False(FileHelper.MoveFileIfAvailable(bytesPath, moved));
+				Assert.False(FileHelper.MoveFileIfCanOpen(bytesPath, moved));
+				Assert.False(FileHelper.ReplaceAndMove(bytesPath, moved));
+				FileHelper.DeleteUnlockedFile(bytesPath);
 				Assert.False(FileHelper.DeleteWritableFile(bytesPath));
 			}
 			Assert.False(File.Exists(moved));
@@ -36,6 +39,8 @@ namespace Program.Tests.Utilities
 			Assert.True(FileHelper.MoveFileIfWritable(moved, bytesPath));
 			Assert.True(FileHelper.MoveFileIfAvailable(bytesPath, moved));
 			Assert.True(FileHelper.MoveFileIfFree(moved, bytesPath));
+			Assert.True(FileHelper.MoveFileIfCanOpen(bytesPath, moved));
+			Assert.True(FileHelper.ReplaceAndMove(moved, bytesPath));
 			Assert.True(FileHelper.IsFileAvailable(bytesPath));
 			Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(bytesPath));
 			FileHelper.DeleteFreeFile(bytesPath);
