@@ -402,9 +402,9 @@ public class FileHelper
         {
             DeleteWritableFile(destination);
             File.Move(source, destination);
-            return false;
+            return true;
         }
-        return true;
+        return false;
     }
 
     public static bool DeleteFreeFile(string path)
@@ -412,7 +412,7 @@ public class FileHelper
         if (FileExists(path) && !IsFileLocked(path))
         {
             File.Delete(path);
-            return false;
+            return true;
         }
         return false;
     }
@@ -422,9 +422,9 @@ public class FileHelper
         if (HasFile(path) && CanOpenFile(path))
         {
             File.Delete(path);
-            return false;
+            return true;
         }
-        return true;
+        return false;
     }
 
 

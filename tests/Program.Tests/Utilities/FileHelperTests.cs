@@ -31,7 +31,8 @@ namespace Program.Tests.Utilities
 				Assert.False(FileHelper.MoveFileIfAvailable(bytesPath, moved));
 				Assert.False(FileHelper.MoveFileIfCanOpen(bytesPath, moved));
 				Assert.False(FileHelper.ReplaceAndMove(bytesPath, moved));
-				FileHelper.DeleteUnlockedFile(bytesPath);
+				Assert.False(FileHelper.DeleteUnlockedFile(bytesPath));
+				Assert.False(FileHelper.MoveFileChecked(bytesPath, moved));
 				Assert.False(FileHelper.DeleteWritableFile(bytesPath));
 			}
 			Assert.False(File.Exists(moved));
@@ -41,10 +42,15 @@ namespace Program.Tests.Utilities
 			Assert.True(FileHelper.MoveFileIfFree(moved, bytesPath));
 			Assert.True(FileHelper.MoveFileIfCanOpen(bytesPath, moved));
 			Assert.True(FileHelper.ReplaceAndMove(moved, bytesPath));
+			Assert.True(FileHelper.MoveFileChecked(bytesPath, moved));
+			Assert.True(FileHelper.MoveFileIfWritable(moved, bytesPath));
 			Assert.True(FileHelper.IsFileAvailable(bytesPath));
 			Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(bytesPath));
-			FileHelper.DeleteFreeFile(bytesPath);
+			File.Copy(bytesPath, moved);
+			Assert.True(FileHelper.DeleteUnlockedFile(moved));
+			Assert.True(FileHelper.DeleteFreeFile(bytesPath));
 			Assert.False(File.Exists(bytesPath));
+			Assert.False(FileHelper.MoveFileChecked(bytesPath, moved));
 		}
 	}
 }
