@@ -131,7 +131,7 @@ public class FileHelper
             Directory.Delete(path, true);
             return true;
         }
-        return true;
+        return false;
     }
 
     public static bool DeleteDirectoryIfPresent(string path)
@@ -149,9 +149,9 @@ public class FileHelper
         if (DirectoryExists(path))
         {
             Directory.Delete(path, false);
-            return false;
+            return true;
         }
-        return true;
+        return false;
     }
 
     public static bool DeleteDirectoryQuiet(string path)
@@ -159,9 +159,9 @@ public class FileHelper
         if (DirectoryExists(path))
         {
             Directory.Delete(path, true);
-            return false;
+            return true;
         }
-        return true;
+        return false;
     }
 
     public static void CreateDirectoryIfMissing(string path)

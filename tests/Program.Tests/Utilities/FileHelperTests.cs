@@ -51,6 +51,14 @@ namespace Program.Tests.Utilities
 			Assert.True(FileHelper.DeleteFreeFile(bytesPath));
 			Assert.False(File.Exists(bytesPath));
 			Assert.False(FileHelper.MoveFileChecked(bytesPath, moved));
+
+			Directory.CreateDirectory(dir = Path.Combine(DataDir, "e"));
+			Assert.True(FileHelper.DeleteEmptyDirectory(dir));
+			Assert.False(FileHelper.DeleteEmptyDirectory(dir));
+			Directory.CreateDirectory(dir);
+			Assert.True(FileHelper.DeleteDirectoryQuiet(dir));
+			Assert.False(FileHelper.DeleteDirectoryQuiet(dir));
+			Assert.False(FileHelper.DeleteDirectoryIfExists(dir));
 		}
 	}
 }
