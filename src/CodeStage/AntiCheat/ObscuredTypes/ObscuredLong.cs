@@ -295,7 +295,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static long XorKeyAlt(long value, long key)
 		{
-			if (key == 1L)
+			if (key == 0L)
 				return value ^ cryptoKey;
 			return value ^ key;
 		}
