@@ -72,7 +72,8 @@ namespace Program.Tests.AntiCheat
 			Check(ObscuredLong.FromLong(-5000000000L), -5000000000L, -4999999999L, -5000000001L, ObscuredLong.ToLong, ObscuredLong.Increment, ObscuredLong.Decrement,
 				() => ObscuredLong.SetCryptoKey(24680), (ref ObscuredLong o) => o.SyncCryptoKey(), (ref ObscuredLong o) => o.RandomizeKeyFull(),
 				o => { var c = new ObscuredLong(); c.SetValue(o.ReadValue()); return c; });
-			for (int i = 0; i < 1000; i++) { var l = ObscuredLong.FromLong(-5000000000L); l.RandomizeCryptoKey(); Assert.Equal(-5000000000L, ObscuredLong.ToLongChecked(l)); }
+			for (int i = 0; i < 1000; i++) { var l = ObscuredLong.FromLong(-5000000000L); l.RandomizeCryptoKey(); Assert.Equal(-5000000000L, ObscuredLong.ToLongChecked(l));
+				Assert.Equal("-5000000000", l.FormatAlt("D")); Assert.True(ObscuredLong.FromLong(-5000000000L).EqualsByXorRight(l)); }
 			Check(ObscuredULong.FromULongChecked(10000000000UL), 10000000000UL, 10000000001UL, 9999999999UL, ObscuredULong.ExplicitToULong, ObscuredULong.IncrementFlagged, ObscuredULong.DecrementFlagged,
 				() => ObscuredULong.SetCryptoKey(11223), (ref ObscuredULong o) => o.RefreshKeyAlt(), (ref ObscuredULong o) => o.RandomizeKey(),
 				o => { var c = new ObscuredULong(); c.AssignValueSeeded(o.GetValueSynced()); return c; });

@@ -288,7 +288,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static long XorWithKey(long value, long key)
 		{
-			if (key == 1L)
+			if (key == 0L)
 				return value ^ cryptoKey;
 			return value ^ key;
 		}
@@ -309,7 +309,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static long XorKeyOne(long value, long key)
 		{
-			if (key == 1L)
+			if (key == 0L)
 				return value ^ cryptoKey;
 			return value ^ key;
 		}
