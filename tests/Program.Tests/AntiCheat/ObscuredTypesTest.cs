@@ -60,6 +60,10 @@ namespace Program.Tests.AntiCheat
 			sh.SetHiddenValueUninit(ObscuredShort.ToObscuredChecked(100).GetEncryptedValue());
 			Assert.Equal((short)100, ObscuredShort.ToShort(sh));
 			Assert.Equal((short)100, ObscuredShort.ToShort(ObscuredShort.UnaryPlus(sh)));
+			short raw100 = ObscuredShort.ToObscuredChecked(100).GetEncryptedValue();
+			ObscuredShort sh1 = ObscuredShort.ToObscuredChecked(5), sh2 = sh1, sh3 = sh1; // a raw value set onto one that holds another
+			sh1.SetHiddenValue(raw100); sh2.SetHiddenValueChecked(raw100); sh3.SetHiddenValueUninit(raw100);
+			Assert.True(ObscuredShort.ToShort(sh1) == 100 && ObscuredShort.ToShort(sh2) == 100 && ObscuredShort.ToShort(sh3) == 100 && detections == 0);
 			Check(ObscuredUShort.FromUShortChecked(60000), (ushort)60000, (ushort)60001, (ushort)59999, ObscuredUShort.ToUShortRaw, ObscuredUShort.IncrementValue, ObscuredUShort.DecrementChecked,
 				() => ObscuredUShort.SetCryptoKey(4321), (ref ObscuredUShort o) => o.SyncKey(), (ref ObscuredUShort o) => o.RandomizeKeyFull(),
 				o => { var c = new ObscuredUShort(); c.SetValue(o.GetSyncedValue()); return c; });

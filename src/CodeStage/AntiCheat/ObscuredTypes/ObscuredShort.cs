@@ -429,6 +429,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			{
 				inited = true;
 				hiddenValue = encrypted;
+				fakeValue = 0;
 
 				if (ObscuredCheatingDetector.IsDetectorActive())
 				{
@@ -495,6 +496,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			{
 				inited = true;
 				hiddenValue = encrypted;
+				fakeValue = 0;
 
 				if (ObscuredCheatingDetector.IsDetectorRunning)
 				{
@@ -527,6 +529,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			{
 				inited = true;
 				hiddenValue = encrypted;
+				fakeValue = 0;
 
 				if (ObscuredCheatingDetector.IsDetectorActive())
 				{
