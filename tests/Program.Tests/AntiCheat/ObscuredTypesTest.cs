@@ -95,6 +95,11 @@ namespace Program.Tests.AntiCheat
 			d.SetValueRaw(ObscuredDecimal.FromDecimal(12.75m).GetValueWithRefresh());
 			Assert.Equal(12.75m, ObscuredDecimal.ToDecimal(d));
 			Assert.Equal(7, ObscuredInt.ToInt(ObscuredUInt.ToObscuredIntFromCurrent(ObscuredUInt.ImplicitFromUInt(7))));
+			var u = ObscuredUInt.ImplicitFromUInt(5);
+			u.SetValue(ObscuredUInt.ImplicitFromUInt(7).GetHiddenValue());
+			var lo = ObscuredLong.FromLong(5);
+			lo.SetValue(ObscuredLong.FromLong(7).ReadValue());
+			Assert.True(ObscuredUInt.ExplicitToUInt(u) == 7 && ObscuredLong.ToLong(lo) == 7 && detections == 0);
 			var f = new ObscuredFloat();
 			f.SetEncryptedBits(ObscuredFloat.FromFloat(3.25f).ReadBitsMapA());
 			Assert.Equal(3.25f, ObscuredFloat.ToFloat(f));
@@ -132,6 +137,10 @@ namespace Program.Tests.AntiCheat
 				var raw = new ObscuredBool();
 				raw.SetHiddenValueRaw(b.GetHiddenValue());
 				Assert.Equal(value, ObscuredBool.ToBool(raw));
+				ObscuredBool onto = ObscuredBool.FromBool(!value), ontoRaw = onto; // a raw value set onto one that holds another
+				onto.SetHiddenValue(b.GetHiddenValue());
+				ontoRaw.SetHiddenValueRaw(b.GetHiddenValue());
+				Assert.True(ObscuredBool.ToBool(onto) == value && ObscuredBool.ToBool(ontoRaw) == value && detections == 0);
 			}
 
 			var s = ObscuredString.FromPlainStringDirect("secret");

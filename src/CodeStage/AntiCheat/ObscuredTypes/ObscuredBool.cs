@@ -113,6 +113,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			inited = true;
 			if (currentCryptoKey == 0) currentCryptoKey = cryptoKey;
 			hiddenValue = value;
+			fakeValueChanged = false;
 
 			if (ObscuredCheatingDetector.IsDetectorRunning)
 			{
@@ -277,6 +278,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			inited = true;
 			if (currentCryptoKey == 0) currentCryptoKey = cryptoKey;
 			hiddenValue = value;
+			fakeValueChanged = false;
 			if (ObscuredCheatingDetector.IsDetectorActive())
 			{
 				fakeValue = InternalDecrypt();

@@ -248,6 +248,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			inited = true;
 			hiddenValue = encrypted;
+			fakeValue = 0L;
 			if (ObscuredCheatingDetector.IsDetectorRunning)
 				fakeValue = InternalDecrypt();
 		}
