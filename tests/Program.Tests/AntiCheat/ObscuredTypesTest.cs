@@ -61,7 +61,9 @@ namespace Program.Tests.AntiCheat
 			Assert.Equal((short)100, ObscuredShort.ToShort(sh));
 			Assert.Equal((short)100, ObscuredShort.ToShort(ObscuredShort.UnaryPlus(sh)));
 			short raw100 = ObscuredShort.ToObscuredChecked(100).GetEncryptedValue();
-			ObscuredShort sh1 = ObscuredShort.ToObscuredChecked(5), sh2 = sh1, sh3 = sh1; // a raw value set onto one that holds another
+			var sh1 = ObscuredShort.ToObscuredChecked(5); // a raw value set onto one that holds another, under a random key
+			sh1.RekeyFullRange();
+			ObscuredShort sh2 = sh1, sh3 = sh1;
 			sh1.SetHiddenValue(raw100); sh2.SetHiddenValueChecked(raw100); sh3.SetHiddenValueUninit(raw100);
 			Assert.True(ObscuredShort.ToShort(sh1) == 100 && ObscuredShort.ToShort(sh2) == 100 && ObscuredShort.ToShort(sh3) == 100 && detections == 0);
 			Check(ObscuredUShort.FromUShortChecked(60000), (ushort)60000, (ushort)60001, (ushort)59999, ObscuredUShort.ToUShortRaw, ObscuredUShort.IncrementValue, ObscuredUShort.DecrementChecked,
@@ -96,8 +98,10 @@ namespace Program.Tests.AntiCheat
 			Assert.Equal(12.75m, ObscuredDecimal.ToDecimal(d));
 			Assert.Equal(7, ObscuredInt.ToInt(ObscuredUInt.ToObscuredIntFromCurrent(ObscuredUInt.ImplicitFromUInt(7))));
 			var u = ObscuredUInt.ImplicitFromUInt(5);
+			u.RandomizeCryptoKeyLarge();
 			u.SetValue(ObscuredUInt.ImplicitFromUInt(7).GetHiddenValue());
 			var lo = ObscuredLong.FromLong(5);
+			lo.RandomizeKeyFull();
 			lo.SetValue(ObscuredLong.FromLong(7).ReadValue());
 			Assert.True(ObscuredUInt.ExplicitToUInt(u) == 7 && ObscuredLong.ToLong(lo) == 7 && detections == 0);
 			var f = new ObscuredFloat();
@@ -137,7 +141,9 @@ namespace Program.Tests.AntiCheat
 				var raw = new ObscuredBool();
 				raw.SetHiddenValueRaw(b.GetHiddenValue());
 				Assert.Equal(value, ObscuredBool.ToBool(raw));
-				ObscuredBool onto = ObscuredBool.FromBool(!value), ontoRaw = onto; // a raw value set onto one that holds another
+				var onto = ObscuredBool.FromBool(!value); // a raw value set onto one that holds another, under a random key
+				onto.RandomizeKeyFromOne();
+				var ontoRaw = onto;
 				onto.SetHiddenValue(b.GetHiddenValue());
 				ontoRaw.SetHiddenValueRaw(b.GetHiddenValue());
 				Assert.True(ObscuredBool.ToBool(onto) == value && ObscuredBool.ToBool(ontoRaw) == value && detections == 0);

@@ -111,7 +111,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public void SetHiddenValue(int value)
 		{
 			inited = true;
-			if (currentCryptoKey == 0) currentCryptoKey = cryptoKey;
+			currentCryptoKey = cryptoKey;
 			hiddenValue = value;
 			fakeValueChanged = false;
 
@@ -276,7 +276,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public void SetHiddenValueRaw(int value)
 		{
 			inited = true;
-			if (currentCryptoKey == 0) currentCryptoKey = cryptoKey;
+			currentCryptoKey = cryptoKey;
 			hiddenValue = value;
 			fakeValueChanged = false;
 			if (ObscuredCheatingDetector.IsDetectorActive())

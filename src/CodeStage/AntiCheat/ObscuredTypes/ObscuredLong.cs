@@ -247,6 +247,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public void SetValue(long encrypted)
 		{
 			inited = true;
+			currentCryptoKey = cryptoKey;
 			hiddenValue = encrypted;
 			fakeValue = 0L;
 			if (ObscuredCheatingDetector.IsDetectorRunning)

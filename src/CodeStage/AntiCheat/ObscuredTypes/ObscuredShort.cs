@@ -428,6 +428,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			 public void SetHiddenValue(short encrypted)
 			{
 				inited = true;
+				currentCryptoKey = cryptoKey;
 				hiddenValue = encrypted;
 				fakeValue = 0;
 
@@ -495,6 +496,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			 public void SetHiddenValueChecked(short encrypted)
 			{
 				inited = true;
+				currentCryptoKey = cryptoKey;
 				hiddenValue = encrypted;
 				fakeValue = 0;
 
@@ -528,6 +530,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			 public void SetHiddenValueUninit(short encrypted)
 			{
 				inited = true;
+				currentCryptoKey = cryptoKey;
 				hiddenValue = encrypted;
 				fakeValue = 0;
 
