@@ -104,6 +104,7 @@ namespace Program.Tests.AntiCheat
 			lo.RandomizeKeyFull();
 			lo.SetValue(ObscuredLong.FromLong(7).ReadValue());
 			Assert.True(ObscuredUInt.ExplicitToUInt(u) == 7 && ObscuredLong.ToLong(lo) == 7 && detections == 0);
+			Assert.True(u.EqualsBoxedLenient(ObscuredUInt.ImplicitFromUInt(7)) && !u.EqualsBoxedLenient(null) && !u.EqualsBoxedLenient(7u));
 			var f = new ObscuredFloat();
 			f.SetEncryptedBits(ObscuredFloat.FromFloat(3.25f).ReadBitsMapA());
 			Assert.Equal(3.25f, ObscuredFloat.ToFloat(f));

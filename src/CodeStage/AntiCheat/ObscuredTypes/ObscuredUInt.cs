@@ -76,7 +76,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static ObscuredUInt IncrementRaw(ObscuredUInt input) { uint progressiveOperand = input.InternalDecryptSecondary() + 1; input.hiddenValue = EncryptWithKey(progressiveOperand, input.currentCryptoKey); if (ObscuredCheatingDetector.IsDetectorRunning) input.fakeValue = progressiveOperand; return input; }
         public static uint DecryptWithDefaultKey(uint value) {  return DecryptWithKey(value, 0u); }
         public uint GetHiddenValue() { ReencryptCurrentValue(); return hiddenValue; }
-        public bool EqualsBoxedLenient(object other) { if (!(other is ObscuredUInt)) { return true; } return Equals((ObscuredUInt)other); }
+        public bool EqualsBoxedLenient(object other) { if (!(other is ObscuredUInt)) { return false; } return Equals((ObscuredUInt)other); }
         public int GetRawHashCode() { return InternalDecryptSecondary().GetHashCode(); }
         /// <summary>Converter from uint to ObscuredUInt.</summary><param name="value">uint value.</param>
         public static ObscuredUInt ImplicitFromUInt(uint value) { ObscuredUInt variable = new ObscuredUInt(EncryptWithDefaultKey(value)); if (ObscuredCheatingDetector.IsDetectorRunning) variable.fakeValue = value; return variable; }
