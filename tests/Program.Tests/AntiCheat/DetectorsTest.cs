@@ -42,6 +42,9 @@ namespace Program.Tests.AntiCheat
 			ObscuredCheatingDetector.StopDetection();
 			ObscuredInt.ToInt(tampered);
 			ObscuredCheatingDetector.StartDetection(() => hits++);
+			ObscuredCheatingDetector.StopDetectionSilently();
+			ObscuredInt.ToInt(tampered);
+			ObscuredCheatingDetector.StartDetection(() => hits++);
 			ObscuredCheatingDetector.Instance.enabled = false; // stopped while paused stays stopped
 			ObscuredCheatingDetector.StopDetection();
 			ObscuredCheatingDetector.Instance.enabled = true;

@@ -318,7 +318,7 @@ namespace CodeStage.AntiCheat.Detectors
 		{
 			if (Instance != null)
 			{
-				GetInstanceThree().ApplyCallback(null);
+				GetInstanceThree().ResetDetection();
 			}
 			else
 			{
