@@ -96,7 +96,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		private void RefreshByFillC(uint posState)
 		{
-			FillSegmentC(posState, tableSize, prices, posState * 4294967255u);
+			FillSegmentC(posState, tableSize, prices, posState * 272u);
 			counters[posState] = tableSize;
 		}
 		public void DecodeSpanDelta(uint numPosStates)
@@ -138,7 +138,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		private void RefreshByFillD(uint posState)
 		{
-			FillSegmentD(posState, tableSize, prices, posState * 4294967227u);
+			FillSegmentD(posState, tableSize, prices, posState * 272u);
 			counters[posState] = tableSize;
 		}
 		public void SetCurrentBeta(uint size)
@@ -210,7 +210,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		private void RefreshByFillN(uint posState)
 		{
-			FillSegmentN(posState, tableSize, prices, posState * 4294967253u);
+			FillSegmentN(posState, tableSize, prices, posState * 272u);
 			counters[posState] = tableSize;
 		}
 		public void ForwardUpdateA(BitCursor cursor, uint symbol, uint posState)
@@ -314,7 +314,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		private void RefreshByFillB(uint posState)
 		{
-			FillSegmentB(posState, tableSize, prices, posState * 4294967279u);
+			FillSegmentB(posState, tableSize, prices, posState * 272u);
 			counters[posState] = tableSize;
 		}
 		public void UpdateRowTheta(BitCursor cursor, uint symbol, uint posState)
@@ -404,7 +404,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		private void RefreshByFillBAlt(uint posState)
 		{
-			FillSegmentB(posState, tableSize, prices, posState * 4294967118u);
+			FillSegmentB(posState, tableSize, prices, posState * 272u);
 			counters[posState] = tableSize;
 		}
 		public void UpdateRowMu(BitCursor cursor, uint symbol, uint posState)
@@ -526,7 +526,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		private void RefreshByFillBWide(uint posState)
 		{
-			FillSegmentB(posState, tableSize, prices, posState * 4294967158u);
+			FillSegmentB(posState, tableSize, prices, posState * 272u);
 			counters[posState] = tableSize;
 		}
 		public void SetCurrentPi(uint size)
@@ -551,7 +551,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		private void RefreshByFillDWide(uint posState)
 		{
-			FillSegmentD(posState, tableSize, prices, posState * 4294967181u);
+			FillSegmentD(posState, tableSize, prices, posState * 272u);
 			counters[posState] = tableSize;
 		}
 		public void SetCurrentRho(uint size)

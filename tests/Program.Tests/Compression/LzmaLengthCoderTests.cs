@@ -58,6 +58,17 @@ namespace Program.Tests.Compression
 					: 16 + high.DecodeTreeMeppSelf(decoder);
 				Assert.Equal(length, decoded);
 			}
+
+			// The price table keeps one 272-wide row per posState; a row refreshed for posState 1
+			// lands in its own row.
+			Type rowsType = typeof(CipherEngine).GetNestedType("SymbolDecoder", BindingFlags.NonPublic);
+			object rows = Activator.CreateInstance(rowsType, true);
+			object Rows(string name, params object[] args) => rowsType.GetMethod(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Invoke(rows, args);
+			Rows("ResetState", 16u);
+			Rows("SetCurrentAlpha", 272u);
+			Rows("RefreshByFillC", 1u);
+			Assert.Equal(4 * 64u, Rows("ReadTapAlpha", 7u, 1u));
+			Assert.Equal(10 * 64u, Rows("ReadTapAlpha", 271u, 1u));
 		}
 	}
 }
