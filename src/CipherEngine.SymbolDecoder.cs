@@ -122,7 +122,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public uint ReadTapBeta(uint symbol, uint posState)
 		{
-			return prices[posState * 4294967234u + symbol];
+			return prices[posState * 272u + symbol];
 		}
 		/// <summary>
 		/// This only sets the size for later refreshes. Cached rows and their counters keep the old
@@ -134,7 +134,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public uint ReadTapGamma(uint symbol, uint posState)
 		{
-			return prices[posState * 4294967189u + symbol];
+			return prices[posState * 272u + symbol];
 		}
 		private void RefreshByFillD(uint posState)
 		{
@@ -187,7 +187,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public uint ReadTapZeta(uint symbol, uint posState)
 		{
-			return prices[posState * 4294967176u + symbol];
+			return prices[posState * 272u + symbol];
 		}
 		public void SetCurrentGamma(uint size)
 		{
@@ -223,11 +223,11 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public uint ReadTapEta(uint symbol, uint posState)
 		{
-			return prices[posState * 4294967211u + symbol];
+			return prices[posState * 272u + symbol];
 		}
 		public uint ReadTapTheta(uint symbol, uint posState)
 		{
-			return prices[posState * 4294967242u + symbol];
+			return prices[posState * 272u + symbol];
 		}
 		public uint ReadTapIota(uint symbol, uint posState)
 		{
@@ -310,7 +310,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public uint ReadTapKappa(uint symbol, uint posState)
 		{
-			return prices[posState * 4294967170u + symbol];
+			return prices[posState * 272u + symbol];
 		}
 		private void RefreshByFillB(uint posState)
 		{
@@ -358,7 +358,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public uint ReadTapMu(uint symbol, uint posState)
 		{
-			return prices[posState * 4294967120u + symbol];
+			return prices[posState * 272u + symbol];
 		}
 		public void DecodeSpanOmicron(uint numPosStates)
 		{
@@ -421,11 +421,11 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public uint ReadTapOmicron(uint symbol, uint posState)
 		{
-			return prices[posState * 4294967141u + symbol];
+			return prices[posState * 272u + symbol];
 		}
 		public uint ReadTapPi(uint symbol, uint posState)
 		{
-			return prices[posState * 4294967147u + symbol];
+			return prices[posState * 272u + symbol];
 		}
 		public void UpdateRowNu(BitCursor cursor, uint symbol, uint posState)
 		{
@@ -590,7 +590,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public uint ReadTapPhi(uint symbol, uint posState)
 		{
-			return prices[posState * 4294967158u + symbol];
+			return prices[posState * 272u + symbol];
 		}
 		public uint ReadTapChi(uint symbol, uint posState)
 		{

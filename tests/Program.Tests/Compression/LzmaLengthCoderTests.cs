@@ -69,6 +69,7 @@ namespace Program.Tests.Compression
 			Rows("RefreshByFillC", 1u);
 			Assert.Equal(4 * 64u, Rows("ReadTapAlpha", 7u, 1u));
 			Assert.Equal(10 * 64u, Rows("ReadTapAlpha", 271u, 1u));
+			Assert.Equal(4 * 64u, Rows("ReadTapBeta", 7u, 1u));
 		}
 	}
 }
