@@ -90,7 +90,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Reads characters into the next free slot without counting them until a NUL character or the end of the input, then clears the end-of-input flag.
+        /// Reads characters into the next free slot until a NUL character or the end of the input, then clears the end-of-input flag.
         /// </summary>
         public void ReadAheadWithoutCount(int length)
         {
@@ -105,6 +105,7 @@ namespace YamlDotNet.Core
 
                 int checkIndex = GetIndexForOffset(count);
                 buffer[checkIndex] = (char)current;
+                ++count;
             }
         }
 
@@ -183,7 +184,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Reads characters into the next free slot without counting them until the end of the input, which is then marked as reached.
+        /// Reads characters into the next free slot until the end of the input, which is then marked as reached.
         /// </summary>
         public void ReadAheadFlagEnd(int length)
         {
@@ -198,6 +199,7 @@ namespace YamlDotNet.Core
 
                 int checkIndex = GetIndexForOffset(count);
                 buffer[checkIndex] = (char)current;
+                ++count;
             }
         }
 
@@ -610,7 +612,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Reads characters into the next free slot without counting them until a NUL character or the end of the input, then clears the end-of-input flag.
+        /// Reads characters into the next free slot until a NUL character or the end of the input, then clears the end-of-input flag.
         /// </summary>
         public void ReadAheadSpare(int length)
         {
@@ -625,11 +627,12 @@ namespace YamlDotNet.Core
 
                 int checkIndex = GetIndexForOffset(count);
                 buffer[checkIndex] = (char)current;
+                ++count;
             }
         }
 
         /// <summary>
-        /// Reads characters into the next free slot without counting them until a NUL character or the end of the input, which is then marked as reached.
+        /// Reads characters into the next free slot until a NUL character or the end of the input, which is then marked as reached.
         /// </summary>
         public void ReadAheadTrack(int length)
         {
@@ -644,6 +647,7 @@ namespace YamlDotNet.Core
 
                 int checkIndex = GetIndexForOffset(count);
                 buffer[checkIndex] = (char)current;
+                ++count;
             }
         }
 
@@ -960,7 +964,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Reads characters into the next free slot without counting them until a NUL character or the end of the input, which is then marked as reached.
+        /// Reads characters into the next free slot until a NUL character or the end of the input, which is then marked as reached.
         /// </summary>
         public void ReadAheadFinal(int length)
         {
@@ -975,6 +979,7 @@ namespace YamlDotNet.Core
 
                 int checkIndex = GetIndexForOffset(count);
                 buffer[checkIndex] = (char)current;
+                ++count;
             }
         }
 

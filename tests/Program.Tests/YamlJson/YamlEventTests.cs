@@ -115,6 +115,10 @@ namespace Program.Tests.YamlJson
 			Assert.Equal('\0', buffer.PeekCharAt(1));
 			buffer.DiscardChars(1);
 			Assert.True(buffer.EndOfInput);
+			buffer = new LookAheadBuffer(new StringReader("abc"), 4);
+			buffer.ReadAheadWithoutCount(1);
+			Assert.Equal('a', buffer.PeekCharAt(0));
+			Assert.Equal('b', buffer.PeekCharAt(1));
 
 			var cursor = new Cursor();
 			cursor.AdvanceColumn();
