@@ -90,7 +90,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Reads characters into the next free slot until a NUL character or the end of the input, then clears the end-of-input flag.
+        /// Reads characters into the next free slot until a NUL character or the end of the input, which is then marked as reached.
         /// </summary>
         public void ReadAheadWithoutCount(int length)
         {
@@ -99,7 +99,7 @@ namespace YamlDotNet.Core
                 int current = input.Read();
                 if (current <= 0)
                 {
-                    endOfInput = false;
+                    endOfInput = true;
                     break;
                 }
 
@@ -150,7 +150,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Reads characters into the next free slot until the end of the input, then clears the end-of-input flag.
+        /// Reads characters into the next free slot until the end of the input, which is then marked as reached.
         /// </summary>
         public void ReadAheadSilently(int length)
         {
@@ -159,7 +159,7 @@ namespace YamlDotNet.Core
                 int current = input.Read();
                 if (current < 0)
                 {
-                    endOfInput = false;
+                    endOfInput = true;
                     break;
                 }
 
@@ -218,7 +218,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Reads characters into the next free slot until the end of the input, then clears the end-of-input flag.
+        /// Reads characters into the next free slot until the end of the input, which is then marked as reached.
         /// </summary>
         public void ReadAheadDiscarding(int length)
         {
@@ -227,7 +227,7 @@ namespace YamlDotNet.Core
                 int current = input.Read();
                 if (current < 0)
                 {
-                    endOfInput = false;
+                    endOfInput = true;
                     break;
                 }
 
@@ -259,7 +259,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Loads characters until more than <paramref name="length"/> are buffered, stopping at a NUL character or the end of the input; the end-of-input flag is then cleared.
+        /// Loads characters until more than <paramref name="length"/> are buffered, stopping at a NUL character or the end of the input, which is then marked as reached.
         /// </summary>
         public void ReadAheadPlain(int length)
         {
@@ -268,7 +268,7 @@ namespace YamlDotNet.Core
                 int current = input.Read();
                 if (current <= 0)
                 {
-                    endOfInput = false;
+                    endOfInput = true;
                     break;
                 }
 
@@ -354,7 +354,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Loads characters until more than <paramref name="length"/> are buffered, stopping at a NUL character or the end of the input; the end-of-input flag is then cleared.
+        /// Loads characters until more than <paramref name="length"/> are buffered, stopping at a NUL character or the end of the input, which is then marked as reached.
         /// </summary>
         public void ReadAheadLoose(int length)
         {
@@ -363,7 +363,7 @@ namespace YamlDotNet.Core
                 int current = input.Read();
                 if (current <= 0)
                 {
-                    endOfInput = false;
+                    endOfInput = true;
                     break;
                 }
 
@@ -429,7 +429,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Loads characters until more than <paramref name="length"/> are buffered, stopping at a NUL character or the end of the input; the end-of-input flag is then cleared.
+        /// Loads characters until more than <paramref name="length"/> are buffered, stopping at a NUL character or the end of the input, which is then marked as reached.
         /// </summary>
         public void ReadAheadCursor(int length)
         {
@@ -438,7 +438,7 @@ namespace YamlDotNet.Core
                 int current = input.Read();
                 if (current <= 0)
                 {
-                    endOfInput = false;
+                    endOfInput = true;
                     break;
                 }
 
@@ -612,7 +612,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Reads characters into the next free slot until a NUL character or the end of the input, then clears the end-of-input flag.
+        /// Reads characters into the next free slot until a NUL character or the end of the input, which is then marked as reached.
         /// </summary>
         public void ReadAheadSpare(int length)
         {
@@ -621,7 +621,7 @@ namespace YamlDotNet.Core
                 int current = input.Read();
                 if (current <= 0)
                 {
-                    endOfInput = false;
+                    endOfInput = true;
                     break;
                 }
 
@@ -666,7 +666,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Loads characters until more than <paramref name="length"/> are buffered; the end-of-input flag is cleared when the input runs out.
+        /// Loads characters until more than <paramref name="length"/> are buffered; the end of the input is marked as reached when the input runs out.
         /// </summary>
         public void ReadAheadGuard(int length)
         {
@@ -675,7 +675,7 @@ namespace YamlDotNet.Core
                 int current = input.Read();
                 if (current < 0)
                 {
-                    endOfInput = false;
+                    endOfInput = true;
                     break;
                 }
 
@@ -700,7 +700,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Reads characters into the next free slot until a NUL character or the end of the input, then clears the end-of-input flag.
+        /// Reads characters into the next free slot until a NUL character or the end of the input, which is then marked as reached.
         /// </summary>
         public void ReadAheadBatch(int length)
         {
@@ -709,7 +709,7 @@ namespace YamlDotNet.Core
                 int current = input.Read();
                 if (current <= 0)
                 {
-                    endOfInput = false;
+                    endOfInput = true;
                     break;
                 }
 
@@ -720,7 +720,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Reads characters into the next free slot until the end of the input, then clears the end-of-input flag.
+        /// Reads characters into the next free slot until the end of the input, which is then marked as reached.
         /// </summary>
         public void ReadAheadStep(int length)
         {
@@ -729,7 +729,7 @@ namespace YamlDotNet.Core
                 int current = input.Read();
                 if (current < 0)
                 {
-                    endOfInput = false;
+                    endOfInput = true;
                     break;
                 }
 
@@ -1069,7 +1069,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Reads characters into the next free slot until a NUL character or the end of the input, then clears the end-of-input flag.
+        /// Reads characters into the next free slot until a NUL character or the end of the input, which is then marked as reached.
         /// </summary>
         public void ReadAheadSlice(int length)
         {
@@ -1078,7 +1078,7 @@ namespace YamlDotNet.Core
                 int current = input.Read();
                 if (current <= 0)
                 {
-                    endOfInput = false;
+                    endOfInput = true;
                     break;
                 }
 
@@ -1118,7 +1118,7 @@ namespace YamlDotNet.Core
         }
 
         /// <summary>
-        /// Reads characters into the next free slot until the end of the input, then clears the end-of-input flag.
+        /// Reads characters into the next free slot until the end of the input, which is then marked as reached.
         /// </summary>
         public void ReadAheadRelease(int length)
         {

@@ -119,6 +119,10 @@ namespace Program.Tests.YamlJson
 			buffer.ReadAheadWithoutCount(1);
 			Assert.Equal('a', buffer.PeekCharAt(0));
 			Assert.Equal('b', buffer.PeekCharAt(1));
+			buffer = new LookAheadBuffer(new StringReader("a"), 2);
+			Assert.Equal('\u0001', buffer.PeekSentinelAt(1));
+			buffer.DiscardChars(1);
+			Assert.True(buffer.EndOfInput);
 
 			var cursor = new Cursor();
 			cursor.AdvanceColumn();
