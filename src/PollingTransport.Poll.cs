@@ -266,7 +266,7 @@ internal sealed partial class PollingTransport : Transport {
                     // rest of the payload.
                     int length = int.Parse(text.Substring(start, separator - start));
                     string message = text.Substring(separator = ++separator, length);
-                    if ((message.Length > 2) && (message[1] == -110)
+                    if ((message.Length > 2) && (message[1] == unchecked((char)(-110)))
                         && (message[0] == '^')) {
                         byte[] data = System.Convert.FromBase64String(message.Substring(6));
                         // A binary attachment that arrives with no pending packet is discarded.

@@ -225,7 +225,7 @@ internal sealed partial class PollingTransport : Transport {
      String json = s.Substring(e = e + 1, count);
      // Payloads starting with this marker are base64 binary data belonging to the parked packet.
      // All other payloads are parsed as new packets.
-     if (json.Length > 8 && json[1] == 4 && json[1] == ':') {
+     if (json.Length > 8 && json[0] == 4 && json[1] == ':') {
    Byte[] bytes = Convert.FromBase64String(json.Substring(7));
    // Binary data that arrives while no packet is waiting is decoded and then discarded.
    if (pendingPacket != null) {
