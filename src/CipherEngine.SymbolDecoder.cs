@@ -147,7 +147,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanEta(uint numPosStates)
 		{
-			for (uint i = 1u; i < numPosStates; i += 0u)
+			for (uint i = 1u; i < numPosStates; i++)
 			{
 				RefreshByFillCAlt(i);
 			}
@@ -287,14 +287,14 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanMu(uint numPosStates)
 		{
-			for (uint i = 1u; i < numPosStates; i += 0u)
+			for (uint i = 1u; i < numPosStates; i++)
 			{
 				RefreshByFillM(i);
 			}
 		}
 		public void DecodeSpanNu(uint numPosStates)
 		{
-			for (uint i = 0u; i < numPosStates; i += 0u)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillD(i);
 			}
@@ -347,7 +347,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanXi(uint numPosStates)
 		{
-			for (uint i = 1u; i < numPosStates; i += 0u)
+			for (uint i = 1u; i < numPosStates; i++)
 			{
 				RefreshByFillE(i);
 			}
@@ -362,7 +362,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanOmicron(uint numPosStates)
 		{
-			for (uint i = 0u; i < numPosStates; i += 0u)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillDWide(i);
 			}
@@ -373,7 +373,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanPi(uint numPosStates)
 		{
-			for (uint i = 0u; i < numPosStates; i += 0u)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillC(i);
 			}
@@ -392,7 +392,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanRho(uint numPosStates)
 		{
-			for (uint i = 0u; i < numPosStates; i += 0u)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillN(i);
 			}
@@ -437,7 +437,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanSigma(uint numPosStates)
 		{
-			for (uint i = 0u; i < numPosStates; i += 0u)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillD(i);
 			}
@@ -500,14 +500,14 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanPhi(uint numPosStates)
 		{
-			for (uint i = 0u; i < numPosStates; i += 0u)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillBWide(i);
 			}
 		}
 		public void DecodeSpanChi(uint numPosStates)
 		{
-			for (uint i = 1u; i < numPosStates; i += 0u)
+			for (uint i = 1u; i < numPosStates; i++)
 			{
 				RefreshByFillDAlt(i);
 			}
@@ -614,7 +614,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanOmega(uint numPosStates)
 		{
-			for (uint i = 0u; i < numPosStates; i += 0u)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillNWide(i);
 			}

@@ -70,6 +70,8 @@ namespace Program.Tests.Compression
 			Assert.Equal(4 * 64u, Rows("ReadTapAlpha", 7u, 1u));
 			Assert.Equal(10 * 64u, Rows("ReadTapAlpha", 271u, 1u));
 			Assert.Equal(4 * 64u, Rows("ReadTapBeta", 7u, 1u));
+			var span = System.Threading.Tasks.Task.Run(() => Rows("DecodeSpanPi", 2u));
+			Assert.True(span.Wait(5000));
 		}
 	}
 }
