@@ -64,7 +64,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		private uint tableSize;
 		private void RefreshByDecode(uint posState)
 		{
-			DecodeBlock(posState, tableSize, prices, posState * 178u);
+			DecodeBlock(posState, tableSize, prices, posState * 272u);
 			counters[posState] = tableSize;
 		}
 		public void DecodeSpanAlpha(uint numPosStates)
@@ -165,7 +165,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public uint ReadTapDelta(uint symbol, uint posState)
 		{
-			return prices[posState * 106u + symbol];
+			return prices[posState * 272u + symbol];
 		}
 		public void DecodeSpanTheta(uint numPosStates)
 		{
@@ -178,11 +178,11 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public uint ReadTapEpsilon(uint symbol, uint posState)
 		{
-			return prices[posState * 135u + symbol];
+			return prices[posState * 272u + symbol];
 		}
 		private void RefreshByFillM(uint posState)
 		{
-			FillSegmentM(posState, tableSize, prices, posState * 81u);
+			FillSegmentM(posState, tableSize, prices, posState * 272u);
 			counters[posState] = tableSize;
 		}
 		public uint ReadTapZeta(uint symbol, uint posState)
@@ -231,11 +231,11 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public uint ReadTapIota(uint symbol, uint posState)
 		{
-			return prices[posState * 6u + symbol];
+			return prices[posState * 272u + symbol];
 		}
 		private void RefreshByFillCAlt(uint posState)
 		{
-			FillSegmentC(posState, tableSize, prices, posState * 24u);
+			FillSegmentC(posState, tableSize, prices, posState * 272u);
 			counters[posState] = tableSize;
 		}
 		public void SetCurrentDelta(uint size)
@@ -305,7 +305,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		private void RefreshByFillE(uint posState)
 		{
-			FillSegmentE(posState, tableSize, prices, posState * 11u);
+			FillSegmentE(posState, tableSize, prices, posState * 272u);
 			counters[posState] = tableSize;
 		}
 		public uint ReadTapKappa(uint symbol, uint posState)
@@ -354,7 +354,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public uint ReadTapLambda(uint symbol, uint posState)
 		{
-			return prices[posState * 41u + symbol];
+			return prices[posState * 272u + symbol];
 		}
 		public uint ReadTapMu(uint symbol, uint posState)
 		{
@@ -369,7 +369,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public uint ReadTapNu(uint symbol, uint posState)
 		{
-			return prices[posState * 40u + symbol];
+			return prices[posState * 272u + symbol];
 		}
 		public void DecodeSpanPi(uint numPosStates)
 		{
@@ -399,7 +399,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		private void RefreshByFillCWide(uint posState)
 		{
-			FillSegmentC(posState, tableSize, prices, posState * 57u);
+			FillSegmentC(posState, tableSize, prices, posState * 272u);
 			counters[posState] = tableSize;
 		}
 		private void RefreshByFillBAlt(uint posState)
@@ -417,7 +417,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public uint ReadTapXi(uint symbol, uint posState)
 		{
-			return prices[posState * 106u + symbol];
+			return prices[posState * 272u + symbol];
 		}
 		public uint ReadTapOmicron(uint symbol, uint posState)
 		{
@@ -471,7 +471,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		private void RefreshByFillDAlt(uint posState)
 		{
-			FillSegmentD(posState, tableSize, prices, posState * 103u);
+			FillSegmentD(posState, tableSize, prices, posState * 272u);
 			counters[posState] = tableSize;
 		}
 		public void DecodeSpanUpsilon(uint numPosStates)
@@ -487,7 +487,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		private void RefreshByFillJ(uint posState)
 		{
-			FillSegmentJ(posState, tableSize, prices, posState * 13u);
+			FillSegmentJ(posState, tableSize, prices, posState * 272u);
 			counters[posState] = tableSize;
 		}
 		public void UpdateRowPi(BitCursor cursor, uint symbol, uint posState)
@@ -594,7 +594,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public uint ReadTapChi(uint symbol, uint posState)
 		{
-			return prices[posState * 175u + symbol];
+			return prices[posState * 272u + symbol];
 		}
 		public void UpdateRowPhi(BitCursor cursor, uint symbol, uint posState)
 		{
@@ -621,7 +621,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public uint ReadTapPsi(uint symbol, uint posState)
 		{
-			return prices[posState * 193u + symbol];
+			return prices[posState * 272u + symbol];
 		}
 		public void DecodeSpanAlphaPrime(uint numPosStates)
 		{
@@ -632,7 +632,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public uint ReadTapOmega(uint symbol, uint posState)
 		{
-			return prices[posState * 150u + symbol];
+			return prices[posState * 272u + symbol];
 		}
 		public void DecodeSpanBetaPrime(uint numPosStates)
 		{
@@ -657,7 +657,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		private void RefreshByFillNWide(uint posState)
 		{
-			FillSegmentN(posState, tableSize, prices, posState * 56u);
+			FillSegmentN(posState, tableSize, prices, posState * 272u);
 			counters[posState] = tableSize;
 		}
 		public void DecodeSpanGammaPrime(uint numPosStates)

@@ -72,6 +72,9 @@ namespace Program.Tests.Compression
 			Assert.Equal(4 * 64u, Rows("ReadTapBeta", 7u, 1u));
 			var span = System.Threading.Tasks.Task.Run(() => Rows("DecodeSpanPi", 2u));
 			Assert.True(span.Wait(5000));
+			Rows("DecodeSpanAlphaPrime", 2u);
+			Assert.Equal(10 * 64u, Rows("ReadTapAlpha", 30u, 0u));
+			Assert.Equal(4 * 64u, Rows("ReadTapIota", 7u, 1u));
 		}
 	}
 }
