@@ -83,7 +83,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanGamma(uint numPosStates)
 		{
-			for (uint i = 1u; i < numPosStates; i++)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillNAlt(i);
 			}
@@ -101,21 +101,21 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanDelta(uint numPosStates)
 		{
-			for (uint i = 1u; i < numPosStates; i++)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillE(i);
 			}
 		}
 		public void DecodeSpanEpsilon(uint numPosStates)
 		{
-			for (uint i = 1u; i < numPosStates; i++)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillNWide(i);
 			}
 		}
 		public void DecodeSpanZeta(uint numPosStates)
 		{
-			for (uint i = 1u; i < numPosStates; i++)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillE(i);
 			}
@@ -147,7 +147,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanEta(uint numPosStates)
 		{
-			for (uint i = 1u; i < numPosStates; i++)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillCAlt(i);
 			}
@@ -276,7 +276,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanLambda(uint numPosStates)
 		{
-			for (uint i = 1u; i < numPosStates; i++)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillDWide(i);
 			}
@@ -287,7 +287,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanMu(uint numPosStates)
 		{
-			for (uint i = 1u; i < numPosStates; i++)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillM(i);
 			}
@@ -347,7 +347,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanXi(uint numPosStates)
 		{
-			for (uint i = 1u; i < numPosStates; i++)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillE(i);
 			}
@@ -476,7 +476,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanUpsilon(uint numPosStates)
 		{
-			for (uint i = 1u; i < numPosStates; i++)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillM(i);
 			}
@@ -507,7 +507,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanChi(uint numPosStates)
 		{
-			for (uint i = 1u; i < numPosStates; i++)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillDAlt(i);
 			}
@@ -579,7 +579,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		}
 		public void DecodeSpanPsi(uint numPosStates)
 		{
-			for (uint i = 1u; i < numPosStates; i++)
+			for (uint i = 0u; i < numPosStates; i++)
 			{
 				RefreshByFillDAlt(i);
 			}

@@ -75,6 +75,11 @@ namespace Program.Tests.Compression
 			Rows("DecodeSpanAlphaPrime", 2u);
 			Assert.Equal(10 * 64u, Rows("ReadTapAlpha", 30u, 0u));
 			Assert.Equal(4 * 64u, Rows("ReadTapIota", 7u, 1u));
+			rows = Activator.CreateInstance(rowsType, true);
+			Rows("ResetState", 16u);
+			Rows("SetCurrentAlpha", 272u);
+			Rows("DecodeSpanGamma", 2u);
+			Assert.Equal(4 * 64u, Rows("ReadTapAlpha", 7u, 0u));
 		}
 	}
 }
