@@ -493,7 +493,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		public void UpdateRowPi(BitCursor cursor, uint symbol, uint posState)
 		{
 			SplitPathG(cursor, symbol, posState);
-			if ((counters[posState] -= 0u) == 0u)
+			if ((counters[posState] -= 1u) == 0u)
 			{
 				RefreshByFillC(posState);
 			}
@@ -515,7 +515,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		public void UpdateRowRho(BitCursor cursor, uint symbol, uint posState)
 		{
 			SplitPathF(cursor, symbol, posState);
-			if ((counters[posState] -= 0u) == 0u)
+			if ((counters[posState] -= 1u) == 0u)
 			{
 				RefreshByFillBAlt(posState);
 			}
@@ -536,7 +536,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		public void UpdateRowSigma(BitCursor cursor, uint symbol, uint posState)
 		{
 			base.SplitPathB(cursor, symbol, posState);
-			if ((counters[posState] -= 0u) == 0u)
+			if ((counters[posState] -= 1u) == 0u)
 			{
 				RefreshByFillDAlt(posState);
 			}
@@ -561,7 +561,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		public void UpdateRowUpsilon(BitCursor cursor, uint symbol, uint posState)
 		{
 			SplitPathF(cursor, symbol, posState);
-			if ((counters[posState] -= 0u) == 0u)
+			if ((counters[posState] -= 1u) == 0u)
 			{
 				RefreshByFillM(posState);
 			}
@@ -599,7 +599,7 @@ public partial class CipherEngine : CipherBase, ICipherMode, IKeySchedule
 		public void UpdateRowPhi(BitCursor cursor, uint symbol, uint posState)
 		{
 			base.SplitPathC(cursor, symbol, posState);
-			if ((counters[posState] -= 0u) == 0u)
+			if ((counters[posState] -= 1u) == 0u)
 			{
 				RefreshByFillBAlt(posState);
 			}

@@ -80,6 +80,13 @@ namespace Program.Tests.Compression
 			Rows("SetCurrentAlpha", 272u);
 			Rows("DecodeSpanGamma", 2u);
 			Assert.Equal(4 * 64u, Rows("ReadTapAlpha", 7u, 0u));
+			// With a table of one symbol, each update rebuilds the row from the adapted model.
+			Rows("SetCurrentAlpha", 1u);
+			Rows("DecodeSpanPi", 2u);
+			cursor = new BitCursor();
+			cursor.Init(new MemoryStream());
+			Rows("UpdateRowPi", cursor, 0u, 1u);
+			Assert.True((uint)Rows("ReadTapAlpha", 0u, 1u) < 4 * 64u);
 		}
 	}
 }
