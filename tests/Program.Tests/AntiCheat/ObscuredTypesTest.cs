@@ -105,9 +105,12 @@ namespace Program.Tests.AntiCheat
 			lo.SetValue(ObscuredLong.FromLong(7).ReadValue());
 			Assert.True(ObscuredUInt.ExplicitToUInt(u) == 7 && ObscuredLong.ToLong(lo) == 7 && detections == 0);
 			Assert.True(u.EqualsBoxedLenient(ObscuredUInt.ImplicitFromUInt(7)) && !u.EqualsBoxedLenient(null) && !u.EqualsBoxedLenient(7u));
-			var f = new ObscuredFloat();
+			var f = ObscuredFloat.FromFloat(5f); // a raw value set onto one that holds another, under a random key
+			f.RandomizeKey();
+			ObscuredFloat f2 = f;
 			f.SetEncryptedBits(ObscuredFloat.FromFloat(3.25f).ReadBitsMapA());
-			Assert.Equal(3.25f, ObscuredFloat.ToFloat(f));
+			f2.SetEncryptedBitsDirect(ObscuredFloat.FromFloat(3.25f).ReadBitsMapA());
+			Assert.True(ObscuredFloat.ToFloat(f) == 3.25f && ObscuredFloat.ToSingle(f2) == 3.25f && f.IsEqualTo(f2));
 			var b = new ObscuredByte();
 			b.SetValueNotInited(ObscuredByte.FromByteDetected(200).SyncAndGetHidden());
 			Assert.Equal((byte)200, ObscuredByte.ToByteFast(b));

@@ -252,7 +252,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public void SetEncryptedBits(int encrypted)
         {
             this.inited = true;
-            if (this.currentCryptoKey == 0) this.currentCryptoKey = cryptoKey;
+            this.currentCryptoKey = cryptoKey;
 
             FloatIntUnion valueTypeConverter = new FloatIntUnion();
             valueTypeConverter.IntValue = encrypted;
@@ -264,6 +264,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             value[3] = valueTypeConverter.Byte3;
 
             this.hiddenValue = value;
+            this.fakeValue = 0;
 
             if (ObscuredCheatingDetector.IsRunningInstance())
                 this.fakeValue = this.InternalDecryptAlt();
@@ -509,12 +510,13 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public void SetEncryptedBitsDirect(int encrypted)
         {
             this.inited = true;
-            if (this.currentCryptoKey == 0) this.currentCryptoKey = cryptoKey;
+            this.currentCryptoKey = cryptoKey;
 
             FloatIntUnion valueTypeConverter = new FloatIntUnion();
             valueTypeConverter.IntValue = encrypted;
 
             this.hiddenValue = new byte[] { valueTypeConverter.Byte0, valueTypeConverter.Byte1, valueTypeConverter.Byte2, valueTypeConverter.Byte3 };
+            this.fakeValue = 0;
 
             if (ObscuredCheatingDetector.IsDetectorRunning)
                 this.fakeValue = this.InternalDecrypt();
